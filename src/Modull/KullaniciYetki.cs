@@ -1,0 +1,8 @@
+namespace DranoTor.Modull
+{
+    public class KullaniciYetki
+    {
+        public string SAYFALAR { get; set; }
+        public bool YetkiVar { get; set; }
+    }
+}

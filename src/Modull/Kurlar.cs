@@ -1,0 +1,8 @@
+namespace DranoTor.Modull
+{
+    public class Kurlar
+    {
+        public double Dolar { get; set; }
+        public double Euro { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using SQLite;
+
+namespace DranoTor.Modull
+{
+    /// <summary>
+    /// A second local stock table. Compared with StokVT, it adds the purchase price and the
+    /// currency.
+    /// </summary>
+    public class StokVT2
+    {
+
+        /// <summary>
+        /// The key is assigned by SQLite on insert.
+        /// </summary>
+        [PrimaryKey,AutoIncrement]
+        public int ID { get; set; }
+        public string StokAdi { get; set; }
+        public string StokKodu { get; set; }
+        public string Birim { get; set; }
+        public string BirimFiyati { get; set; }
+        public string BirimFiyatiAlis { get; set; }
+        public string Barkodu { get; set; }
+        public string KalanStok { get; set; }
+        public int Vergi { get; set; }
+        public int sk_kullanilanlar { get; set; }
+        public int Miktar { get; set; }
+        public string ParaBirimi { get; set; }
+    }
+}

@@ -1,0 +1,95 @@
+using DranoTor.GenelClass;
+using DranoTor.GenelIslemler;
+using DranoTor.InstanceClass;
+using DranoTor.Istatistikler.Alacaklar;
+using DranoTor.Rapor.Raporlar;
+using DranoTor.Rapor.Raporlar.cs_pageler.AlacakVeren;
+
+using Rg.Plugins.Popup.Extensions;
+
+
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace DranoTor.Rapor
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Alacakverecek : ContentPage
+    {
+        public static int depoNo = -1;
+        public Alacakverecek()
+        {
+            InitializeComponent();
+            // Rows are built in code rather than XAML; the template calls this factory once for
+            // each cell the list creates, and with recycling a cell may serve several rows.
+            Liste_Anagruplar.ItemTemplate = new DataTemplate(SatirHucresiOlustur);
+        }
+
+        private static ViewCell SatirHucresiOlustur()
+        {
+            var izgara = new Grid();
+            // Star weights 4:2:2 give the name half the row width and each amount a quarter, e.g.
+            // on a 320-unit row: 160, 80, 80.
+            izgara.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) });
+            izgara.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+            izgara.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+
+            var satirIzgara = new Grid();
+            // Each label sits in its own inner grid so column placement is set once on the
+            // wrapper, not on the label.
+            Grid.SetColumn(satirIzgara, 0);
+            var satirEtiket = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                FontSize = 10,
+                HorizontalOptions = LayoutOptions.Start,
+                HorizontalTextAlignment = TextAlignment.Start,
+                Margin = new Thickness(5, 0, 0, 0),
+                TextColor = Color.Gray
+            };
+            // Binding paths are matched by exact name at runtime, so "Satır", "Borç_STR" and
+            // "Alacak_STR" must equal the item's property names, Turkish characters included; a
+            // mismatch leaves the label blank without an error.
+            satirEtiket.SetBinding(Label.TextProperty, "Satır");
+            satirIzgara.Children.Add(satirEtiket);
+            izgara.Children.Add(satirIzgara);
+
+            var borcIzgara = new Grid();
+            Grid.SetColumn(borcIzgara, 1);
+            var borcEtiket = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                FontSize = 10,
+                HorizontalOptions = LayoutOptions.Start,
+                HorizontalTextAlignment = TextAlignment.Start,
+                Margin = new Thickness(5, 0, 0, 0),
+                TextColor = Color.Gray
+            };
+            borcEtiket.SetBinding(Label.TextProperty, "Borç_STR");
+            borcIzgara.Children.Add(borcEtiket);
+            izgara.Children.Add(borcIzgara);
+
+            var alacakIzgara = new Grid();
+            Grid.SetColumn(alacakIzgara, 2);
+            // Unlike the other two labels, this one has no left margin, so its text starts flush
+            // with its column.
+            var alacakEtiket = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                FontSize = 10,
+                TextColor = Color.Gray,
+                HorizontalOptions = LayoutOptions.Start,
+                HorizontalTextAlignment = TextAlignment.Start
+            };
+            alacakEtiket.SetBinding(Label.TextProperty, "Alacak_STR");
+            alacakIzgara.Children.Add(alacakEtiket);
+            izgara.Children.Add(alacakIzgara);
+
+            return new ViewCell { View = izgara };
+        }
+
+    }
+}
