@@ -1,4 +1,3 @@
-using DranoTor.Content.Develop;
 using DranoTor.SQLitee;
 using Syncfusion.Licensing;
 using System;

@@ -11,6 +11,7 @@ using System.Net.Http;
 using DranoTor.Enums;
 using DranoTor.Uretim;
 using DranoTor.Plasiyer;
+using Menu = DranoTor.Modull.Menu;
 
 namespace DranoTor.MasterPage
 { 

@@ -22,7 +22,8 @@ namespace DranoTor.PaketlerMenu
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Eko1 : ContentPage
     {
-        KullaniciModel KullaniciModel;
+        protected KullaniciModel KullaniciModel;
+        protected int IlkModul = 9;
         Page Page;
         public string suanki_tarih = "";
         public Eko1()
@@ -246,9 +247,9 @@ namespace DranoTor.PaketlerMenu
             Name_9.Source = "";
             Name_9.ClassId = "";
 
-            for (int i = 9; i < classlist.Count(); i++)
+            for (int i = IlkModul; i < classlist.Count(); i++)
             {
-                if (i < 18)
+                if (i < IlkModul + 9)
                 {
                     if (Name_1.Source.IsEmpty)
                     {
@@ -301,7 +302,7 @@ namespace DranoTor.PaketlerMenu
         }
 
 
-        public async void SayfaAc(string ClassId)
+        public virtual async void SayfaAc(string ClassId)
         {
             SAYFALAR sayfa = SAYFALAR.MOBIL_VERIGUNCELLE;
 

@@ -109,6 +109,12 @@ namespace DranoTor.Host
                 Device.PlatformServices = new HeadlessPlatformServices();
                 Device.Info = new HeadlessDeviceInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
+                // The phone's region is Turkey: the app reads dates as dd.MM.yyyy.
+                var turkce = new System.Globalization.CultureInfo("tr-TR");
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = turkce;
+                System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = turkce;
+                System.Globalization.CultureInfo.CurrentCulture = turkce;
+                System.Globalization.CultureInfo.CurrentUICulture = turkce;
                 DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
 
                 MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, OnAlert);

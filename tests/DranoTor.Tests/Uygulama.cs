@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using EkoServer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DranoTor.Tests
+{
+    /// <summary>One EkoServer and one headless phone for every test that runs the app.</summary>
+    public sealed class UygulamaFixture : IAsyncLifetime
+    {
+        public Server Server { get; private set; }
+
+        public async Task InitializeAsync()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "dranotor-" + Guid.NewGuid()));
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify));
+            Server = await Server.StartAsync(0);
+            Phone.Start();
+        }
+
+        public async Task DisposeAsync() => await Server.DisposeAsync();
+    }
+
+    [CollectionDefinition("Uygulama", DisableParallelization = true)]
+    public class UygulamaCollection : ICollectionFixture<UygulamaFixture> { }
+
+    /// <summary>What a user does on the screen: typing, pressing, tapping.</summary>
+    public static class Kullanici
+    {
+        public static void Yaz(Page page, string entry, string text) => page.FindByName<Entry>(entry).Text = text;
+
+        public static void Bas(Page page, string button) => ((IButtonController)page.FindByName<Button>(button)).SendClicked();
+
+        public static void Dokun(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+
+        /// <summary>Starts the app and logs in through MainPage; returns MasterDetail once its first page has its tiles.</summary>
+        public static MasterDetail GirisYap(UygulamaFixture f, string user, string sifre)
+        {
+            Phone.Reset();
+            var app = new App();
+            Phone.Show(app);
+            var login = (MainPage)app.MainPage;
+            Yaz(login, "EntryIP", "127.0.0.1");
+            Yaz(login, "EntryPort", f.Server.Port.ToString());
+            Yaz(login, "EntryKullaniciAdi", user);
+            Yaz(login, "EntrySifre", sifre);
+            Bas(login, "BtnGiris");
+            var md = Phone.WaitForPage<MasterDetail>();
+            Assert.NotNull(md);
+            Assert.True(Phone.WaitFor(() => md.FindByName<Label>("EntryKullaniciAdi").Text.StartsWith("Kul.Adı") && Eko(md).FindByName<Image>("Name_1").ClassId != ""));
+            return md;
+        }
+
+        public static CarouselPage Carousel(MasterDetail md) => (CarouselPage)((NavigationPage)md.Detail).RootPage;
+
+        public static PaketlerMenu.Eko Eko(MasterDetail md) => (PaketlerMenu.Eko)Carousel(md).Children[0];
+
+        public static T Acilan<T>(MasterDetail md) where T : Page
+        {
+            var nav = (NavigationPage)md.Detail;
+            Assert.True(Phone.WaitFor(() => nav.CurrentPage is T), "expected " + typeof(T).Name + ", shown " + nav.CurrentPage.GetType().Name);
+            return (T)nav.CurrentPage;
+        }
+    }
+}
