@@ -169,7 +169,7 @@ namespace DranoTor.Etiket
 
         private void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Stoklar(Entry_kodu.Text, ""));
+            Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text, ""));
         }
 
         private async void Btn_Ekle_Clicked(object sender, EventArgs e)

@@ -12,6 +12,15 @@ namespace DranoTor.Stok
 {
     public partial class MOBIL_Stok_StokSayim : ContentPage
     {
+        private Image HizliErisim;
+        private SfTextInputLayout Tarihilk;
+        private DatePicker PickerTarihilk;
+        private Entry EntryDepo, EntryStokKodu, EntryStokAdi, EntryParti, EntryBarkodu, EntryMiktar;
+        private SfButton BtnListele_Depo, BtnListele_StokKodu, BtnListele_StokAdi, BtnListele_Parti, Btn_temizle, Btn_Ekle, Btn_Temizle, Btn_Kaydet;
+        private SfBorder border1, border2, border3, border4;
+        private Picker PckrBirim;
+        private ListView Liste_Sayimlar;
+
         /// <summary>
         /// Builds the page in code; fields like HizliErisim and EntryBarkodu are assigned here for
         /// handlers.
@@ -284,7 +293,7 @@ namespace DranoTor.Stok
                 HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 }
             };
             Liste_Sayimlar.ItemTapped += Liste_Sayimlar_ItemTapped;
-            Liste_Sayimlar.ItemTemplate = new DataTemplate(SayimSatiriOlustur);
+            Liste_Sayimlar.ItemTemplate = new DataTemplate(StokSayimSatiriOlustur);
             listeIzgara.Children.Add(Liste_Sayimlar);
             border4.Content = listeIzgara;
             formIzgara.Children.Add(border4);

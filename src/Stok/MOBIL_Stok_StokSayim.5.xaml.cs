@@ -1,9 +1,4 @@
 using Acr.UserDialogs;
-using SyrerioBarkodOkuMobil.Stok.ModelsTablolari;
-using DranoTor.Connection;
-using DranoTor.DataFile;
-using DranoTor.Stok.Models;
-using DranoTor.Stok.ModelsTablolari;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;

@@ -8,8 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 using System.Collections;
-using DranoTor.Islemler;
-using DranoTor.Hizmetler;
 using Plugin.Connectivity;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;

@@ -2,7 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using static DranoTor.Enums;
+using DranoTor.Enums;
 using DranoTor.MasterPage;
 using System.Collections.Generic;
 using DranoTor.Modull;

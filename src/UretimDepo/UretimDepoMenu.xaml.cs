@@ -1,7 +1,4 @@
-using DranoTor.Depo.AnaMenu;
-using DranoTor.Depo.MenuEkranlari;
 using DranoTor.Modull;
-using DranoTor.SiparisModul;
 using DranoTor.UretimDepo.DepolarArasiSevk;
 using DranoTor.UretimDepo.FireCikisi;
 using DranoTor.UretimDepo.SarfCikisi;

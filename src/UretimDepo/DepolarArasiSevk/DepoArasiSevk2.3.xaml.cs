@@ -8,9 +8,15 @@ using Syncfusion.XForms.TextInputLayout;
 
 namespace DranoTor.UretimDepo.DepolarArasiSevk
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DepoArasiSevk2 : ContentPage
     {
+        private Entry EntryEvrakTip, EntryEvrakNo, EntryBelge, EntryKaynak, EntryHedefDepo, Entry_kodu, EntryStokAdi, EntryPartiKodu, Entry_Miktar;
+        private DatePicker Pckr_Tarih;
+        private SfButton BtnKaynakDepo, BtnHedefDepo, Btn_Stok_Sec, Btn_PartiKodu, Btn_temizle, Btn_Ekle, Btn_Temizle, Btn_Tamamla;
+        private Picker PckrBirim;
+        private SfBorder border2, border3, border5, border6;
+        private ListView Liste_stoklar;
+
         private static readonly Color LookupButtonColor = Color.FromRgb(3, 150, 212);
         private static readonly Color ClearButtonColor = Color.FromRgb(233, 156, 28);
         private static readonly Color ConfirmButtonColor = Color.FromRgb(27, 188, 155);

@@ -273,7 +273,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
             gelen_sayfa_adi = "";
-            Navigation.PushAsync(new Stoklar(Entry_kodu.Text, ""));
+            Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text, ""));
         }
         private async void Liste_stoklar_ItemTapped(object sender, ItemTappedEventArgs e)
         {

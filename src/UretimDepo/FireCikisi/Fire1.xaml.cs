@@ -10,7 +10,7 @@ using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.Enums;
+using DranoTor.Enums;
 
 namespace DranoTor.UretimDepo.FireCikisi
 {

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using DranoTor.Database;
 using DranoTor.Enums;
 using DranoTor.Modull;
 using Newtonsoft.Json;

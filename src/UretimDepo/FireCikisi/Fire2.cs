@@ -9,6 +9,13 @@ namespace DranoTor.UretimDepo.FireCikisi
 {
     public partial class Fire2 : ContentPage
     {
+        private Entry EntryEvrakTip, EntryEvrakNo, EntryBelge, EntryKaynak, EntryMasraf, Entry_kodu, EntryStokAdi, EntryPartiKodu, Entry_Miktar;
+        private DatePicker Pckr_Tarih;
+        private SfButton BtnKaynakDepo, BtnMasraf, Btn_Stok_Sec, Btn_PartiKodu, Btn_temizle, Btn_Ekle, Btn_Temizle, Btn_Tamamla;
+        private Picker PckrBirim;
+        private SfBorder border2, border3, border5, border6;
+        private ListView Liste_stoklar;
+
         /// <summary>
         /// Builds the page in code; fields assigned here must exist before handlers like
         /// Entry_kodu_Completed run.

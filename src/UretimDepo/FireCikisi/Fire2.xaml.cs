@@ -1,16 +1,11 @@
 using Acr.UserDialogs;
 using DranoTor.Depolar;
-using DranoTor.DepoSiparisleri;
 using DranoTor.Enums;
 using DranoTor.Modull;
-using DranoTor.PDF;
 using DranoTor.Ortak;
 using DranoTor.QRServis;
 using DranoTor.StokEkleme;
-using DranoTor.Tasima;
 using DranoTor.UretimDepo.FireCikisi;
-using DranoTor.UrunDaralt;
-using DranoTor.Urunler;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Connectivity;
@@ -332,7 +327,7 @@ namespace DranoTor.UretimDepo.FireCikisi
         private void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
             gelen_sayfa_adi = "";
-            Navigation.PushAsync(new Stoklar(Entry_kodu.Text,""));
+            Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text,""));
         }
 
         private async void Liste_stoklar_ItemTapped(object sender, ItemTappedEventArgs e)

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 using DranoTor.Modull;
 using DranoTor.Enums;
-using DranoTor.Pages;
 using Newtonsoft.Json;
 using System.Net.Http;
 

@@ -95,13 +95,13 @@ namespace DranoTor.UretimDepo.SarfCikisi
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient http = new HttpClient();
                 http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string link = "http://" + Sifrele.BrimeVik(liste.First().VeriTabaniYolu) + ":" +
-                Sifrele.BrimeVik(liste.First().Port) +
+                string link = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" +
+                Sifrele.DBTdecrypt(liste.First().Port) +
                 "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi +
                 "&sifre=" + liste.First().login_sifre;
                 string api = await http.GetStringAsync(link);
                 var result = JsonConvert.DeserializeObject<KullaniciModel>(api);
-                if (Sifrele.BrimeVik(liste.First().VeriTabaniYolu) != "203.0.113.10")
+                if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
                 {
                     if (result.OnlineKod != liste.First().OnlineKod)
                     {
@@ -139,8 +139,8 @@ namespace DranoTor.UretimDepo.SarfCikisi
                 EntryEvrakTip.Text = terminal_serisi;
                 HttpClient http = new HttpClient();
                 http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string link = "http://" + Sifrele.BrimeVik(liste.First().VeriTabaniYolu) + ":" +
-                    Sifrele.BrimeVik(liste.First().Port) +
+                string link = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" +
+                    Sifrele.DBTdecrypt(liste.First().Port) +
                     "/api/EkoYeni/StokHareketleriSonEvrakNoSarf/?tip=" +
                     tip + "&evrakTip="+evrakTip+"&evraknoSeri=" + terminal_serisi +
                     "&evraknoSira=" +
@@ -200,7 +200,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                     var aa = Convert.ToInt32(EntryEvrakNo.Text).ToString();
                     HttpClient http = new HttpClient();
                     http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    string link = "http://" + Sifrele.BrimeVik(liste.First().VeriTabaniYolu) + ":" + Sifrele.BrimeVik(liste.First().Port) +
+                    string link = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) +
                                 "/api/EkoYeni/StokHareketEkle/?" +
                                 "&PartiKodu=" + item.PartiKodu + "&LotNo=" + (item.LotNo != null && item.LotNo != "" ? item.LotNo : "0") +
                                 "&StokKod=" + item.StokKodu +
@@ -298,7 +298,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
         private void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
             gelen_sayfa_adi = "";
-            Navigation.PushAsync(new Stoklar(Entry_kodu.Text, ""));
+            Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text, ""));
         }
 
 

@@ -38,13 +38,9 @@ namespace DranoTor.UretimDepo.SatisFisi
         public string barkod_kod = "";
         public StokPartiBarkod StokPartiBarkod = StokPartiBarkod.Stok;
         public List<Siparis_Model> eklenenler = new List<Siparis_Model>();
-        public static string tarihh;
         public string trh = "";
         List<CustomerPdf> customerDetails = new List<CustomerPdf>();
-        public static string gelen_sayfa_adi;
         public StokDetay StokDetay = new StokDetay();
-        public static string giden;
-        public static string terminal_serisi;
         public SatisFisi2(string ad)
         {
             InitializeComponent();
@@ -322,7 +318,7 @@ namespace DranoTor.UretimDepo.SatisFisi
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
             gelen_sayfa_adi = "";
-            Navigation.PushAsync(new Stoklar(Entry_kodu.Text,""));
+            Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text,""));
         }
 
         private async void Liste_stoklar_ItemTapped(object sender, ItemTappedEventArgs e)
