@@ -11,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Patron.Patron
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlasiyerSatisveDetayliTahsilat : ContentPage
     {
-        public PlasiyerSatisveDetayliTahsilat()
-        {
-            InitializeComponent();
-
-        }
         private void OnFilterTextChanged(object sender, TextChangedEventArgs e)
         {
             searchBar = sender as SearchBar;

@@ -1,6 +1,3 @@
-using DranoTor.DataDikme;
-using DranoTor.Helpers;
-using DranoTor.UserDialog;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfListView.XForms;
 using System;
@@ -14,8 +11,6 @@ using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using DranoTor.APIKutuphanesi;
-using static DranoTor.DataDikme.DatagridDataCikar;
 using System.Web;
 using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.Border;
@@ -25,6 +20,13 @@ namespace DranoTor.Patron.Patron
 {
     public partial class PlasiyerSatisveDetayliTahsilat : ContentPage
     {
+        private Image HizliErisim;
+        private SearchBar filterText;
+        private SfButton BtnGetir;
+        private SfBorder border4;
+        private SfBorder border9;
+        private ListView listView;
+
         /// <summary>
         /// Builds the page in code rather than XAML; the header row's eleven columns (2, 4, then
         /// nine of 2 stars) must stay in step with LoadDataTemplate's row layout.
@@ -194,7 +196,7 @@ namespace DranoTor.Patron.Patron
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new aru { root = this }.LoadDataTemplate)
             };
             border9.Content = listView;
             tableGrid.Children.Add(border9);

@@ -6,6 +6,8 @@ namespace DranoTor.Patron.Patron
     {
         private sealed partial class aru
         {
+            internal PlasiyerSatisveDetayliTahsilat root;
+
             internal object LoadDataTemplate()
             {
                 ViewCell result = new ViewCell();

@@ -1,6 +1,3 @@
-using DranoTor.Patron.PatronClass;
-using DranoTor.Patron.SqLite;
-using DranoTor.Patron.UserDialog_AletayGenel;
 using Rg.Plugins.Popup.Extensions;
 using System.Net.Http;
 using System.Net.Mail;
@@ -13,7 +10,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace DranoTor.Patron.Patron
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlasiyerSatisveDetayliTahsilat : ContentPage
     {
         /// <summary>
@@ -32,12 +28,5 @@ namespace DranoTor.Patron.Patron
         private static bool isAscendingSatışNetMiktarı = true;
         private static bool isAscendingSatışNetTutarı = true;
         private static bool isAscendingSatışNetTutarıVergili = true;
-        /// <summary>
-        /// Builds the page from its compiled XAML; the sort flags are not reset here.
-        /// </summary>
-        public PlasiyerSatisveDetayliTahsilat()
-        {
-            InitializeComponent();
-        }
     }
 }

@@ -1,9 +1,6 @@
-using DranoTor.Base;
 using DranoTor.Enums;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
-using DranoTor.Pages;
-using DranoTor.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;

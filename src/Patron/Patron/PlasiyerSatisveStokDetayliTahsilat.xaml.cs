@@ -50,6 +50,7 @@ namespace DranoTor.Patron.Patron
         private static bool isAscendingSatışIadeTutarıVergili;
         private static bool isAscendingSatışNetMiktarı;
         private static bool isAscendingSatışNetTutarı;
+        private static bool isAscendingSatışNetTutarıVergili;
 
 
         /// <summary>

@@ -1,15 +1,9 @@
-using DranoTor.Patron.Model;
-using DranoTor.Patron.Services;
-using DranoTor.Patron.Services.CalculationStyleConverter.cs;
-using DranoTor.Patron.Util;
-using DranoTor.Patron.View;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Patron.Patron
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlasiyerSatisveTahsilat : ContentPage
     {
         /// <summary>
@@ -29,15 +23,5 @@ namespace DranoTor.Patron.Patron
         private static bool isAscendingSatışNetTutarıVergili = true;
         private static bool isAscendingTahsilatTutar = true;
         private static bool isAscendingDevredenAlacak = true;
-
-        /// <summary>
-        /// Controls must exist before SetSatisTotalayPanel runs, so InitializeComponent has to come
-        /// first.
-        /// </summary>
-        public PlasiyerSatisveTahsilat()
-        {
-            InitializeComponent();
-            SetSatisTotalayPanel();
-        }
     }
 }

@@ -6,6 +6,8 @@ namespace DranoTor.Patron.Patron
     {
         private sealed partial class SalesRowTemplate
         {
+            internal PlasiyerSatisveTahsilat root;
+
             /// <summary>
             /// Builds one cell per row: 13 columns, code and name left-aligned, the eleven figures
             /// right-aligned in columns 2 through 12.

@@ -1,4 +1,3 @@
-using DranoTor.API_Service;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System;

@@ -11,12 +11,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using Acr.UserDialogs;
-using DranoTor.waiting;
 using DranoTor.Modull;
 using DranoTor.Enums;
 using DranoTor.MasterPage;
 using Xamarin.Essentials;
-using DranoTor.Patron.Patron.PopupPages;
 
 
 namespace DranoTor.Patron.Patron

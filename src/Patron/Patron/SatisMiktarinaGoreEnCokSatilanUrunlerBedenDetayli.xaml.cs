@@ -6,7 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.Enums;
+using DranoTor.Enums;
 
 namespace DranoTor.Patron.Patron
 {

@@ -13,6 +13,20 @@ namespace DranoTor.Patron.Patron1
 {
     public partial class SatisFiyatinaGoreEnAzSatilan : ContentPage
     {
+        private Image HizliErisim;
+        private SfButton BtnAnaGrup;
+        private Entry EntryAnaGrup;
+        private SfButton BtnAltGrup;
+        private Entry EntryAltGrup;
+        private SfButton Btn_Temizle;
+        private DatePicker PickerBaslama;
+        private DatePicker PickerBitis;
+        private SfButton BtnGetir;
+        private SearchBar filterText;
+        private SfBorder border4;
+        private SfBorder border9;
+        private ListView listView;
+
         private void InitializeComponent()
         {
             Title = "Satış Fiyatına Göre En Çok Satılan İlk 100 Ürün";

@@ -1,6 +1,4 @@
 using System.Reflection;
-using DranoTor.Models;
-using DranoTor.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
@@ -9,7 +7,6 @@ using Acr.UserDialogs;
 
 namespace DranoTor.Patron.Patron1
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisFiyatinaGoreEnAzSatilan : ContentPage
     {
         /// <summary>
@@ -25,14 +22,5 @@ namespace DranoTor.Patron.Patron1
         private static bool isAscendingSatışFiyatı = true;
         private static bool isAscendingToplamSatışMiktarı = true;
         private static bool isAscendingToplamSatışDeğeri = true;
-
-        public SatisFiyatinaGoreEnAzSatilan()
-        {
-            InitializeComponent();
-
-            // The image is loaded as an embedded resource from this page's assembly, so the
-            // resource name must match the embedded file exactly.
-            HizliErisim.Source = ImageSource.FromResource($"dranotor.student.hizli.png", typeof(SatisFiyatinaGoreEnAzSatilan).GetTypeInfo().Assembly);
-        }
     }
 }

@@ -5,8 +5,10 @@ namespace DranoTor.Patron.Patron1
     public partial class SatisFiyatinaGoreEnAzSatilan : ContentPage
     {
 
-        private sealed partial class ayb
+        private sealed partial class ListItemTemplate
         {
+            internal SatisFiyatinaGoreEnAzSatilan root;
+
             /// <summary>
             /// Builds one row cell for the list: seven labels laid out in a single grid row, one
             /// per column, in the same order as the column definitions below.

@@ -11,7 +11,6 @@ using Acr.UserDialogs;
 using Syncfusion.XForms.Buttons;
 using DranoTor.Patron.Patron1;
 using DranoTor.Patron;
-using static DranoTor.Modull.GenelIslemler;
 using Xamarin.Essentials;
 
 namespace DranoTor.Patron.Patron1

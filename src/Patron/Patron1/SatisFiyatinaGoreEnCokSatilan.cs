@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Patron.Patron1
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisFiyatinaGoreEnCokSatilan : ContentPage
     {
         #region Global-Variables

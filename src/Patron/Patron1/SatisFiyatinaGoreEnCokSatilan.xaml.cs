@@ -2,7 +2,6 @@ using DranoTor.Depolar;
 using DranoTor.Enums;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
-using DranoTor.SiparisTakip;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;

@@ -9,6 +9,8 @@ namespace DranoTor.Patron.Patron1
     {
         private sealed partial class azh
         {
+            internal SatisMiktarinaGoreEnAzSatilan root;
+
             /// <summary>
             /// Builds one list row in code; each call returns a new ViewCell, so no views are
             /// shared between rows.

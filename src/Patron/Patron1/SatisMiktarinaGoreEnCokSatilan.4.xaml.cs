@@ -1,20 +1,19 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using DranoTor.Kantinciler.ky1;
-using DranoTor.Helper;
 namespace DranoTor.Patron.Patron1
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisMiktarinaGoreEnCokSatilan : ContentPage
     {
-        public SatisMiktarinaGoreEnCokSatilan()
+        /// <summary>Row template of the list (7 columns), loaded by the DataTemplate that InitializeComponent builds.</summary>
+        private sealed class ListeSablonu
         {
-            InitializeComponent();
+            internal object[] parentValues;
+            internal SatisMiktarinaGoreEnCokSatilan root;
 
             // The factory runs once for each cell the list creates, so every cell gets its own
             // grid, labels and Appearing handler.
-            listView.ItemTemplate = new DataTemplate(() =>
+            internal object LoadDataTemplate()
             {
                 ViewCell cell = new ViewCell();
 
@@ -34,7 +33,7 @@ namespace DranoTor.Patron.Patron1
                             new ColumnDefinition {Width=new GridLength(2, GridUnitType.Star) },
                         }
                 };
-                cell.Appearing += Cell_OnAppearing;
+                cell.Appearing += root.Cell_OnAppearing;
 
 
                 Label lbl1 = new Label
@@ -129,7 +128,7 @@ namespace DranoTor.Patron.Patron1
                 // The grid must be assigned before returning, or the cell renders empty.
                 cell.View = grid;
                 return cell;
-            });
+            }
         }
     }
 }

@@ -193,12 +193,12 @@ namespace DranoTor.Patron.Patron1
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var IP = "http://" + Liste.First().VeriTabaniYolu.DBTdecrypt() + ":" + Liste.First().Port.DBTdecrypt() + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
+                var IP = "http://" + Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
                 var Json = await client.GetStringAsync(IP);
 
                 var response = JsonConvert.DeserializeObject<KullaniciModel>(Json);
 
-                if (Liste.First().VeriTabaniYolu.DBTdecrypt() != "203.0.113.10")
+                if (Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) != "203.0.113.10")
                 {
                     if (response.OnlineKod != Liste.First().OnlineKod)
                     {
@@ -224,7 +224,7 @@ namespace DranoTor.Patron.Patron1
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var IP = "http://" + Liste.First().VeriTabaniYolu.DBTdecrypt() + ":" + Liste.First().Port.DBTdecrypt() + "/api/EkoYeni/PATRONSatisMiktarinaGoreEnCokIlkYuz/?" +
+                var IP = "http://" + Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Liste.First().Port) + "/api/EkoYeni/PATRONSatisMiktarinaGoreEnCokIlkYuz/?" +
                          "&tarih1=" + PickerBaslama.Date.ToString("yyyyMMdd") + "&tarih2=" + PickerBitis.Date.ToString("yyyyMMdd") + "&AnaGrupKodu=" + Liste.First().AnaGrupKodu + "&AltGrupKodu=" + Liste.First().AltGrupKodu +
                          "&user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
 
