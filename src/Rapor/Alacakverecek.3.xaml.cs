@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Alacakverecek : ContentPage
     {
         public async Task BackButtonPressed()
