@@ -52,7 +52,7 @@ namespace DranoTor.Depolar
             {
 
                 HttpClient Client = new HttpClient() { DefaultRequestHeaders = { { "User-Agent", "Mozilla" } } };
-                string link = "http://" + liste.First().VeriTabaniYolu.DBTdecrypt() + ":" + liste.First().Port.DBTdecrypt() + "/api/EkoYeni/DepoListesi/?&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                string link = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/DepoListesi/?&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                 string result = await Client.GetStringAsync(link);
                 depo_adlari = JsonConvert.DeserializeObject<List<SprModell>>(result);
                 Liste_Depo.ItemsSource = depo_adlari;

@@ -64,7 +64,7 @@ namespace DranoTor.Depolar
                 List<Ayar> getirilen = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri = "http://" + getirilen.First().VeriTabaniYolu.DBTdecrypt() + ":" + getirilen.First().Port.DBTdecrypt() + "/api/EkoYeni/VergiDairesiListesi/?user=" + getirilen.First().login_kul_adi + "&sifre=" + getirilen.First().login_sifre + "";
+                var uri = "http://" + Sifrele.DBTdecrypt(getirilen.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(getirilen.First().Port) + "/api/EkoYeni/VergiDairesiListesi/?user=" + getirilen.First().login_kul_adi + "&sifre=" + getirilen.First().login_sifre + "";
                 var content = await client.GetStringAsync(uri);
                 VergiDairesiListesi = JsonConvert.DeserializeObject<List<Modull.VergiDairesiListesi>>(content);
                 Liste_VergiDaireleri.ItemsSource = VergiDairesiListesi;

@@ -173,7 +173,7 @@ namespace DranoTor.FiyatGor
         private void BtnListe_Clicked(object sender, EventArgs e)
         {
             EntryBarkod.Text = "";
-            Navigation.PushAsync(new Stoklar(EntryStokKodu.Text, ""));
+            Navigation.PushAsync(new Ortak.Stoklar(EntryStokKodu.Text, ""));
         }
 
         private async void BtnSorgula_Clicked(object sender, EventArgs e)

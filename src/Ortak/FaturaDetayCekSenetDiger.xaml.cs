@@ -1,6 +1,4 @@
-using DranoTor.Properties;
 using DranoTor.Modull;
-using DranoTor.Siniflar;
 using Acr.UserDialogs;
 using Syncfusion.SfDataGrid.XForms;
 using System.Collections.Generic;

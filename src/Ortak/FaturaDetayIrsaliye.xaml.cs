@@ -1,9 +1,6 @@
 using Acr.UserDialogs;
-using DranoTor.Depo;
-using DranoTor.Gecici;
 using DranoTor.GridRengi;
 using DranoTor.Modull;
-using DranoTor.Raporlar;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.Compression;
 using Syncfusion.Drawing;

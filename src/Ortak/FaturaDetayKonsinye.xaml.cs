@@ -9,7 +9,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.Compression.Zip;
 using DranoTor.GridRengi;
 using Color = Xamarin.Forms.Color;
-using DranoTor.Servis;
 
 namespace DranoTor.Ortak
 {

@@ -119,7 +119,7 @@ namespace DranoTor.Ortak
                         HttpClient client = new HttpClient();
                         client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                        var url = "http://" + verilerim.First().VeriTabaniYolu.DBTdecrypt() + ":" + verilerim.First().Port.DBTdecrypt() + "/api/EkoYeni/PartiMiktarGetirStokKodunaGore/?StokKodu=" + stok_kodu + "&user=" + verilerim.First().login_kul_adi + "&sifre=" + verilerim.First().login_sifre;
+                        var url = "http://" + Sifrele.DBTdecrypt(verilerim.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(verilerim.First().Port) + "/api/EkoYeni/PartiMiktarGetirStokKodunaGore/?StokKodu=" + stok_kodu + "&user=" + verilerim.First().login_kul_adi + "&sifre=" + verilerim.First().login_sifre;
 
                         var response = await client.GetStringAsync(url);
                 PartiMiktarListesi = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PartiMiktar>>(response);

@@ -1,7 +1,5 @@
 using DranoTor.GridRengi;
 using DranoTor.Modull;
-using DranoTor.Tablolar;
-using DranoTor.WebService;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Extensions;

@@ -1,7 +1,3 @@
-using DranoTor.Rapor.FormRandevuRaporu;
-using DranoTor.Rapor.MüsteriRaporlar;
-using DranoTor.Rapor.Todolist.ToDoListRapor;
-using DranoTor.SatisFon;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using Xamarin.Forms;

@@ -1,7 +1,5 @@
-using DranoTor.Dashboard;
 using DranoTor.Enums;
 using DranoTor.Modull;
-using DranoTor.SatincaAliskanlikKontrolMaliyet;
 using System;
 using System.Collections.Generic;
 using System.Linq;
