@@ -1,4 +1,3 @@
-using DranoTor.Manager;
 using DranoTor.Modull;
 using System;
 using DranoTor.Enums;

@@ -2,7 +2,6 @@ using DranoTor.Enums;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
 using DranoTor.Ortak;
-using DranoTor.Services;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System;

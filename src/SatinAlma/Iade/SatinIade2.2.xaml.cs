@@ -11,7 +11,6 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using DranoTor.Enums;
 using System.Net.NetworkInformation;
-using DranoTor.Services;
 
 namespace DranoTor.SatinAlma.Iade
 {

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.SatinAlma.Iade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatinIade2 : ContentPage
     {
         private SfButton BtnListele_StokKodu;
@@ -287,7 +286,7 @@ namespace DranoTor.SatinAlma.Iade
                 BackgroundColor = Color.White
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
-            Liste_stoklar.ItemTemplate = new DataTemplate(new StokSatiriSablonu { root = this }.LoadDataTemplate);
+            Liste_stoklar.ItemTemplate = new DataTemplate(StokSatiri);
 
             var listeIzgara = new Grid();
             listeIzgara.Children.Add(Liste_stoklar);

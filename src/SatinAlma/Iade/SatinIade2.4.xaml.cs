@@ -1,5 +1,3 @@
-using DranoTor.VeriTabani;
-using ePOSOne.Message;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using System.Collections;
@@ -7,13 +5,10 @@ using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using DranoTor.NavMenu;
-using DranoTor.Common;
 
 
 namespace DranoTor.SatinAlma.Iade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatinIade2 : ContentPage
     {
         public SatinIade2()
@@ -36,32 +31,6 @@ namespace DranoTor.SatinAlma.Iade
         public static string StokKodu = "";
         public static string PartiKodu = "";
         public static string Barkod = "";
-        /// <summary>
-        /// Loads the XAML before any lookup, because FindByName only finds names after the tree
-        /// exists; a name missing from the XAML leaves its field null.
-        /// </summary>
-        void __InitComponentRuntime()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(SatinIade2));
-            EntryStokKodu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "EntryStokKodu");
-            BtnListele_StokKodu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "BtnListele_StokKodu");
-            EntryStokAdi = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "EntryStokAdi");
-            BtnListele_StokAdi = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "BtnListele_StokAdi");
-            EntryParti = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "EntryParti");
-            BtnListele_Parti = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "BtnListele_Parti");
-            EntryBarkodu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "EntryBarkodu");
-            border3 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Border.SfBorder>(this, "border3");
-            Entry_Miktar = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "Entry_Miktar");
-            border2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Border.SfBorder>(this, "border2");
-            PckrBirim = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Picker>(this, "PckrBirim");
-            Entry_Brm_Fiyat = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Entry>(this, "Entry_Brm_Fiyat");
-            Btn_Ekle = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "Btn_Ekle");
-            border5 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Border.SfBorder>(this, "border5");
-            border6 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Border.SfBorder>(this, "border6");
-            Liste_stoklar = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ListView>(this, "Liste_stoklar");
-            Btn_Temizle = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "Btn_Temizle");
-            Btn_Tamamla = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Syncfusion.XForms.Buttons.SfButton>(this, "Btn_Tamamla");
-        }
 
         /// <summary>
         /// Builds one list row with item, quantity, unit and line total, in the same order as the

@@ -21,21 +21,13 @@ namespace DranoTor.SatinAlma.Iade
     {
         public StokDetay StokDetay = new StokDetay();
         public StokPartiBarkod StokPartiBarkod;
-        public static ArrayList stok_bilgileri;
         public List<VeriModel> birimDegerleri = new List<VeriModel>();
         public string donenKatsayi = "1";
         public double birim_miktar;
         public string stok_ad = "";
         public string gelen_birim_degeri = "";
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar;
-        public static decimal? toplamvergi;
-        public static decimal? liste_satir_vergi;
         public string gelen_sayfa_adi = "";
-        public static string Text_stok_degeri;
-        public static string StokKodu;
-        public static string PartiKodu;
-        public static string Barkod;
         public string brim_adi = "";
         public string vergi = "";
         public string satir_toplami = "";

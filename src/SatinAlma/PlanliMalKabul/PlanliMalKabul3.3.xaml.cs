@@ -1,10 +1,6 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Acr.UserDialogs;
-using DranoTor.GenelPrm;
-using DranoTor.GenelPrm.Repository;
-using DranoTor.TnmTanimlama.Models;
-using DranoTor.SatinAlma.Models;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.XForms.Border;
@@ -15,8 +11,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Xaml.Internals;
-using DranoTor.TnmAltTanimlama.Models;
-using DranoTor.DepoHareket.Models;
 
 
 namespace DranoTor.SatinAlma.PlanliMalKabul

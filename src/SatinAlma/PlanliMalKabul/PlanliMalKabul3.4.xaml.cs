@@ -1,9 +1,5 @@
-using DranoTor.Api;
 using DranoTor.Modull;
 using DranoTor.SatinAlma.PlanliMalKabul;
-using DranoTor.SiparisListesiHareketleri;
-using DranoTor.SiparisListesiHareketleriSonuc;
-using DranoTor.Sqlite;
 using Syncfusion.XForms.Buttons;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using Syncfusion.XForms.Buttons;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.Helper.Vars;
 
 namespace DranoTor.SatinAlma.PlanliMalKabul
 {

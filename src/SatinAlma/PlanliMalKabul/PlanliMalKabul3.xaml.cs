@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
-using static DranoTor.Enums;
+using DranoTor.Enums;
 using Acr.UserDialogs;
 
 namespace DranoTor.SatinAlma.PlanliMalKabul

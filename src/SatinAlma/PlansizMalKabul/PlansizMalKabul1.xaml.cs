@@ -6,8 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DranoTor.Enums;
 using DranoTor.Modull;
-using DranoTor.PIN;
-using DoraEkoPIN;
 using DranoTor.MasterPage;
 using System.Threading.Tasks;
 using Syncfusion.XForms.Buttons;

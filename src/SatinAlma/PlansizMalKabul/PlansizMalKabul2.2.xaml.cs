@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using DranoTor.API;
 using DranoTor.Enums;
 using DranoTor.Modull;
 using DranoTor.QRServis;

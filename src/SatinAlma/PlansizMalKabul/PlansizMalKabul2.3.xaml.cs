@@ -1,7 +1,5 @@
 using System.Collections;
 using Acr.UserDialogs;
-using DranoTor.Finans.Cariler.MusteriListele;
-using DranoTor.Genel;
 using DranoTor.SatinAlma.PlansizMalKabul;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
@@ -10,7 +8,6 @@ using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.TextInputLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.GenelIslemler;
 
 namespace DranoTor.SatinAlma.PlansizMalKabul
 {

@@ -1,7 +1,3 @@
-using DranoTor.CariSecim;
-using DranoTor.Pages;
-using DranoTor.Scanner;
-using DranoTor.SiparisKabul;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.Pdf;
@@ -18,9 +14,6 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
-using DranoTor.SatinAlma.MalKabul;
-using DranoTor.SatinAlma.IadeTalep2;
-using DranoTor.SatinAlma.Teklifalma;
 using Xamarin.Essentials;
 
 namespace DranoTor.SatinAlma.PlansizMalKabul

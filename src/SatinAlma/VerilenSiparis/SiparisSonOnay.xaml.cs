@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using DranoTor.Modull;
-using DranoTor.Modull.cs;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.DataSource.Extensions;

@@ -1,13 +1,8 @@
-using DranoTor.VeriKutuphanesi_V2.ModelServer;
-using DranoTor.VeriKutuphanesi_V2.Ortak;
-using DranoTor.VeriKutuphanesi_V2.Ortak.CsKodlari;
-using DranoTor.VeriKutuphanesi_V2.SQL;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.VeriKutuphanesi_V2.Ortak.Enum.Enm_SatinAlma;
 
 namespace DranoTor.SatinAlma.VerilenSiparis
 {
