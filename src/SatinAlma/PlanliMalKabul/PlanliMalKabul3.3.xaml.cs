@@ -15,17 +15,24 @@ using Xamarin.Forms.Xaml.Internals;
 
 namespace DranoTor.SatinAlma.PlanliMalKabul
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanliMalKabul3 : ContentPage
     {       
-        /// <summary>
-        /// Builds the whole page in code; the XAML-generated initializer is replaced by the private
-        /// InitializeComponent below.
-        /// </summary>
-        public PlanliMalKabul3()
-        {
-            InitializeComponent();
-        }
+        private SfButton BtnListele_StokKodu;
+        private Entry EntryStokKodu;
+        private SfButton BtnListele_StokAdi;
+        private Entry EntryStokAdi;
+        private SfButton BtnListele_Parti;
+        private Entry EntryParti;
+        private Entry EntryBarkodu;
+        private SfBorder border3;
+        private Entry Entry_Miktar;
+        private Entry Entry_Brm_Fiyat;
+        private SfButton Btn_Ekle;
+        private SfBorder border5;
+        private ListView Liste_stoklar;
+        private SfBorder border6;
+        private SfButton Btn_Temizle;
+        private SfButton Btn_Tamamla;
 
         /// <summary>
         /// Rows 0–6 of the main grid hold code, name, batch/barcode, quantity/price/add, list
@@ -238,13 +245,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             kenarServisleri.Add(typeof(IProvideValueTarget), new SimpleValueTargetProvider(new object[] { icerik, sayfaGrid, kaydirma, this }, View.MarginProperty, null));
             icerik.Margin = (Thickness)((IMarkupExtension)kenarBoslugu).ProvideValue(kenarServisleri);
 
-            var stokSablonu = new DataTemplate();
-            var stokSablonYukleyici = new StokSatiriSablonu
-            {
-                parentValues = new object[] { stokSablonu, Liste_stoklar, listeGrid, border6, anaGrid, ortaAlan, icerik, sayfaGrid, kaydirma, this },
-                root = this
-            };
-            Liste_stoklar.ItemTemplate = new DataTemplate(stokSablonYukleyici.LoadDataTemplate);
+            Liste_stoklar.ItemTemplate = CreatePlanRowTemplate();
 
             Content = kaydirma;
         }

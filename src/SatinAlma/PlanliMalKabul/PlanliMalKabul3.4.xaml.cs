@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.SatinAlma.PlanliMalKabul
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanliMalKabul3 : ContentPage
     {
         /// <summary>

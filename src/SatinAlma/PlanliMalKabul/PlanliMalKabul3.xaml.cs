@@ -20,12 +20,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         public StokPartiBarkod StokPartiBarkod;
         public StokDetay StokDetay = new StokDetay();
 
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar;
-        public static decimal? toplamvergi;
-        public static decimal? liste_satir_vergi;
         public bool irsaliyemi = false;
-        public static List<Stoklar> stokList;
         public double stokMiktari = 0;
 
         public string gelen_birim_degeri = "";
@@ -39,9 +35,6 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         string gelenStokKodu = "";
         string gelenMiktar = "";
         string p_stokKodu = "";
-        public static string StokKodu;
-        public static string PartiKodu;
-        public static string Barkod;
         public object gelenBirimFiyat = "";
 
         string p_stokBarkod = "";
