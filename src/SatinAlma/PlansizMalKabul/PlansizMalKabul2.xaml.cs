@@ -28,21 +28,11 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
         /// eklenen stokların listeleri alınır
         /// </summary>
         public List<Siparis_Model> eklenenler = new List<Siparis_Model>();
-        public static ArrayList stok_bilgileri;
         public string depo_adi;
         /// <summary>
         /// anlık liatdedki stokların tutasrını hesaplamak için
         /// </summary>
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar;
-        public static decimal? toplamvergi;
-        public static decimal? liste_satir_vergi;
-        /// <summary>
-        /// stok kodu girildiğinde doldurulur ve bu stok koduna göre istek atılarak barkod bilgisi getiriliri
-        /// </summary>
-        public static string StokKodu;
-        public static string PartiKodu;
-        public static string Barkod;
         public string birim_adi = "";
         public string vergi = "";
         public string satir_toplami = "";
