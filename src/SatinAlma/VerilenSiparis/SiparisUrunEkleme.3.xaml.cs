@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.SatinAlma.VerilenSiparis
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SiparisUrunEkleme : ContentPage
     {
         /// <summary>

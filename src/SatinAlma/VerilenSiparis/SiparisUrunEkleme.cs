@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using DranoTor.SatinAlma;
 namespace DranoTor.SatinAlma.VerilenSiparis
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SiparisUrunEkleme : ContentPage
     {
         private Image HizliErisim;
@@ -43,16 +42,6 @@ namespace DranoTor.SatinAlma.VerilenSiparis
         private SfBorder border3;
         private SfBorder border4;
         private ListView Liste_stoklar;
-
-        public SiparisUrunEkleme()
-        {
-            InitializeComponent();
-        }
-
-        private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
-        {
-            await App.Current.MainPage.Navigation.PushPopupAsync(new HizliErisimPopUp());
-        }
 
         /// <summary>
         /// Builds the whole page in code. Each field is created before its row is added, and the
@@ -229,14 +218,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
                 HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 }
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
-            var stokSablonu = new DataTemplate();
-            var sablonYukleyici = new StokSablonu
-            {
-                parentValues = new object[] { stokSablonu, Liste_stoklar, listeIzgara, border4, form, orta, icerik, disIzgara, kaydirma, this },
-                root = this
-            };
-            ((IDataTemplate)stokSablonu).LoadTemplate = sablonYukleyici.LoadDataTemplate;
-            Liste_stoklar.ItemTemplate = stokSablonu;
+            Liste_stoklar.ItemTemplate = new DataTemplate(StokSatiri);
             listeIzgara.Children.Add(Liste_stoklar);
             form.Children.Add(border4);
 
@@ -375,6 +357,37 @@ namespace DranoTor.SatinAlma.VerilenSiparis
             };
             Grid.SetRow(cerceve, satir);
             return cerceve;
+        }
+
+        /// <summary>
+        /// One list row: stock name, quantity, unit and line total, in the columns of the header.
+        /// </summary>
+        private static ViewCell StokSatiri()
+        {
+            var satir = Izgara(2, 1, 1, 1);
+            satir.Children.Add(SatirHucresi(0, "StokAdi", new Thickness(5, 0, 0, 0)));
+            satir.Children.Add(SatirHucresi(1, "Miktar", new Thickness(0)));
+            satir.Children.Add(SatirHucresi(2, "BirimAdi", new Thickness(0)));
+            satir.Children.Add(SatirHucresi(3, "listedeki_satir_sayisi_toplam_tutar", new Thickness(0, 0, 5, 0)));
+            return new ViewCell { View = satir };
+        }
+
+        private static Grid SatirHucresi(int sutun, string yol, Thickness kenarBosluk)
+        {
+            var etiket = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                FontSize = 10,
+                Margin = kenarBosluk,
+                HorizontalOptions = LayoutOptions.Start,
+                HorizontalTextAlignment = TextAlignment.Start,
+                TextColor = Color.Gray
+            };
+            etiket.SetBinding(Label.TextProperty, yol);
+            var hucre = new Grid();
+            Grid.SetColumn(hucre, sutun);
+            hucre.Children.Add(etiket);
+            return hucre;
         }
 
         /// <summary>

@@ -16,8 +16,6 @@ namespace DranoTor.SatinAlma.VerilenSiparis
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SiparisUrunEkleme : ContentPage
     {
-        public static System.Collections.ArrayList stok_bilgileri;
-        public static String StokKodu, PartiKodu, Barkod;
         StokDetay StokDetay = null;
         CariDetay CariDetay = null;
         StokPartiBarkod StokPartiBarkod;
@@ -26,12 +24,10 @@ namespace DranoTor.SatinAlma.VerilenSiparis
         List<OdemePlani> OdemePlaniListesi = null;
         public String depo_adi;
         List<CustomerPdf> customerDetails = new List<CustomerPdf>();
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar = 0.0;
         public List<VeriModel> birimDegerleri = new List<VeriModel>();
         public string birim_adi = "";
         public string vergi = "";
-        public static decimal? toplamvergi, liste_satir_vergi;
         public string satir_toplami = "";
         public string trh = "";
         string fatura_tip = "a";
@@ -59,7 +55,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            if ((await (((Application.Current.MainPage as NavigationPage).Navigation.ModalStack.FirstOrDefault()) as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await ((Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault()) as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
