@@ -64,12 +64,12 @@ namespace DranoTor.SatinAlma.Iade
         private void BtnListele_StokKodu_Clicked(object sender, EventArgs e)
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
-            Navigation.PushAsync(new Stoklar(EntryStokKodu.Text,""));
+            Navigation.PushAsync(new Ortak.Stoklar(EntryStokKodu.Text,""));
         }
         private void BtnListele_StokAdi_Clicked(object sender, EventArgs e)
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
-            Navigation.PushAsync(new Stoklar(EntryStokAdi.Text,""));
+            Navigation.PushAsync(new Ortak.Stoklar(EntryStokAdi.Text,""));
         }
         protected override void OnAppearing()
         {
@@ -105,7 +105,7 @@ namespace DranoTor.SatinAlma.Iade
 
                     var httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var url = "http://" + liste.First().VeriTabaniYolu.DBTdecrypt() + ":" + liste.First().Port.DBTdecrypt() + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/" +
+                    var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/" +
                               "?StokKodu=" + liste.First().StokKodu +
                               "&PartiKodu=" + liste.First().PartiKodu +
                               "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") +
@@ -219,12 +219,12 @@ namespace DranoTor.SatinAlma.Iade
                 var Ayarlar2 = await App.Database.VerileriGetirAsync();
                 var httpClient2 = new HttpClient();
                 httpClient2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var url2 = "http://" + Ayarlar2.First().VeriTabaniYolu.DBTdecrypt() + ":" + Ayarlar2.First().Port.DBTdecrypt() + "/api/EkoYeni/YetkiKisimVeritabani3/" +
+                var url2 = "http://" + Sifrele.DBTdecrypt(Ayarlar2.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Ayarlar2.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/" +
                           "?user=" + Ayarlar2.First().login_kul_adi + "&sifre=" + Ayarlar2.First().login_sifre;
                 var content2 = await httpClient2.GetStringAsync(url2);
                 var baslikModel = JsonConvert.DeserializeObject<KullaniciModel>(content2);
 
-                if (Ayarlar2.First().VeriTabaniYolu.DBTdecrypt() != "203.0.113.10")
+                if (Sifrele.DBTdecrypt(Ayarlar2.First().VeriTabaniYolu) != "203.0.113.10")
                 {
                     if (baslikModel.OnlineKod != Ayarlar2.First().OnlineKod)
                     {
@@ -366,7 +366,7 @@ namespace DranoTor.SatinAlma.Iade
             var Ayarlar = await App.Database.VerileriGetirAsync();
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var url = "http://" + Ayarlar.First().VeriTabaniYolu.DBTdecrypt() + ":" + Ayarlar.First().Port.DBTdecrypt() +
+            var url = "http://" + Sifrele.DBTdecrypt(Ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Ayarlar.First().Port) +
                       "/api/EkoYeni/BirimFiyatidnz/" +
                       "?code=" + EntryStokKodu.Text + "&birim=" + brim_adi + "&user=" + Ayarlar.First().login_kul_adi +
                       "&sifre=" + Ayarlar.First().login_sifre;

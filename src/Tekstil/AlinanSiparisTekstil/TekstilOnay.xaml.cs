@@ -162,7 +162,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
         private void Hesaplama()
         {
             decimal? aratoplam = 0;
-            foreach (var stok in TekstilUrunEkle.stok_bilgileri)
+            foreach (Siparis_Model stok in TekstilUrunEkle.stok_bilgileri)
             {
 
 
