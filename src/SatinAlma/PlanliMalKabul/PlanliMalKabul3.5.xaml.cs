@@ -2,11 +2,9 @@ using Syncfusion.XForms.Buttons;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DranoTor.Helper.Vars;
 
 namespace DranoTor.SatinAlma.PlanliMalKabul
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanliMalKabul3 : ContentPage
     {
         /// <summary>
