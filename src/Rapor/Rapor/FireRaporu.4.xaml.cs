@@ -1,29 +1,10 @@
-using DranoTor.Helpers;
-using DranoTor.Manager;
-using DranoTor.Screens;
-using DranoTor.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FireRaporu : ContentPage
     {
-        /// <summary>
-        /// Code-behind for the waste and scrap report page; it only wires event handlers and holds
-        /// the sort direction for each column.
-        /// </summary>
-        public FireRaporu()
-        {
-            InitializeComponent();
-            filterText.TextChanged += SearchBar_TextChanged;
-            BtnGetir.Clicked += BtnGetir_Clicked;
-            // The shortcut forwards the tap to the shared Anasayfa instance with null args, so
-            // that handler must accept a null EventArgs.
-            HizliErisim.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { Anasayfa.Instance.Action_triggered(sender: this, args: null); }) });
-         
-        }
         /// <summary>
         /// These flags are static, so each column's sort direction is shared by every instance of
         /// this page and survives reopening it. All start true, so the first sort of any column is

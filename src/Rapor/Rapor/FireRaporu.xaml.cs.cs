@@ -22,19 +22,11 @@ using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Grid;
 using Syncfusion.Pdf.Parsing;
 using System.Runtime.CompilerServices;
-using static Raporlar.PORTABLE.Helper.mHelper;
-using Raporlar.PORTABLE.Helper;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FireRaporu : ContentPage
     {
-        public FireRaporu()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for the wastage grid. The factory runs once per created cell, so
         /// each cell gets its own grid, labels and Appearing handler.

@@ -1,0 +1,11 @@
+namespace DranoTor.Rapor.Rapor
+{
+    public partial class FireRaporu : ContentPage
+    {
+        public FireRaporu()
+        {
+            InitializeComponent();
+        }
+
+    }
+}
