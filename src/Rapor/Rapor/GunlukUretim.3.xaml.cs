@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
-using DranoTor.Dokuman;
 using Syncfusion.SfDataGrid.XForms;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
@@ -13,13 +12,14 @@ using Syncfusion.XForms.Buttons;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GunlukUretim : ContentPage
     {
-        public GunlukUretim()
-        {
-            InitializeComponent();
-        }
+        Image HizliErisim;
+        SearchBar filterText;
+        SfButton BtnGetir;
+        SfBorder border4;
+        SfBorder border9;
+        ListView listView;
 
         /// <summary>
         /// Builds the whole page in code. Header and list share one 1800-wide grid inside a
@@ -201,12 +201,7 @@ namespace DranoTor.Rapor.Rapor
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
             };
-            var itemTemplateLoader = new ItemTemplateLoader
-            {
-                parentValues = new object[] { listView, border9, tableGrid, this },
-                root = this
-            };
-            listView.ItemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
+            listView.ItemTemplate = new DataTemplate(CreateRowCell);
             border9.Content = listView;
             tableGrid.Children.Add(border9);
 
@@ -222,47 +217,5 @@ namespace DranoTor.Rapor.Rapor
             Content = new ScrollView { Content = rootGrid };
         }
 
-        async void TapGestureRecognizer_Tapped_HizliErisim(object sender, System.EventArgs e)
-        {
-            try
-            {
-
-            }
-            catch (Exception ex)
-            {
-                // The user name falls back to "Anonymous" when it is null.
-                var objError = new structError
-                {
-                    MessageError = ex.Message,
-                    PermissionSourceCode = ex.Source,
-                    LineNumber = 0,
-                    MethodName = "GunlukUretim::TapGestureRecognizer_Tapped_HizliErisim(object sender, System.EventArgs e)",
-                    PermmisionHostName = Dtbs.MyUserName != null ? Dtbs.MyUserName : "Anonymous"
-                };
-                await Hata.LogException(objError);
-            }
-        }
-        async void OnFilterTextChanged(object sender, System.EventArgs e)
-        {
-            try
-            {
-                // Runs on every keystroke.
-                await Filter(filterText.Text);
-            }
-            catch (Exception ex)
-            {
-                // Errors are logged instead of rethrown, because an exception escaping an async
-                // void handler would crash the app.
-                var objError = new structError
-                {
-                    MessageError = ex.Message,
-                    PermissionSourceCode = ex.Source,
-                    LineNumber = 0,
-                    MethodName = "GunlukUretim::OnFilterTextChanged(object sender, System.EventArgs e)",
-                    PermmisionHostName = Dtbs.MyUserName != null ? Dtbs.MyUserName : "Anonymous"
-                };
-                await Hata.LogException(objError);
-            }
-        }
     }
 }

@@ -1,4 +1,3 @@
-using DranoTor.Soyutlamalar;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.Buttons;
@@ -13,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GunlukUretim : ContentPage
     {
         /// <summary>
@@ -50,12 +48,5 @@ namespace DranoTor.Rapor.Rapor
         private static bool isAscendingPlanlananMiktar = true;
         private static bool isAscendingFark = true;
         private static bool isAscendingBirim = true;
-
-        public GunlukUretim()
-        {
-            // Loads the XAML-defined controls; members declared in the XAML are null until this
-            // call returns.
-            InitializeComponent();
-        }
     }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 
 namespace DranoTor.Rapor.Rapor {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class GunlukUretim : ContentPage {
         /// <summary>
         /// Order sets the column: entry i is bound by name to a row property and shown in grid
@@ -16,10 +15,6 @@ namespace DranoTor.Rapor.Rapor {
             "ÇıkışDepoKodu", "ÇıkışDepoAdı", "SorumlulukMerkeziKodu", "SorumlulukMerkeziAdı",
             "StokKodu", "StokAdı", "GerçekleşenMiktar", "PlanlananMiktar", "Fark", "Birim"
         };
-
-        public GunlukUretim () {
-            InitializeComponent();
-        }
 
         private ViewCell CreateRowCell () {
             var grid = new Grid();
@@ -48,20 +43,6 @@ namespace DranoTor.Rapor.Rapor {
             var cell = new ViewCell { View = grid };
             cell.Appearing += Cell_OnAppearing;
             return cell;
-        }
-
-        /// <summary>
-        /// Runs each time the cell appears, so the grid's background is reset to white on every
-        /// appearance.
-        /// </summary>
-        private void Cell_OnAppearing (object sender, EventArgs e) {
-            var viewCell = (ViewCell)sender;
-
-            if (viewCell.View != null) {
-
-                viewCell.View.BackgroundColor = Color.FromHex("#FFFFFF");
-
-            }
         }
 
     }
