@@ -1,15 +1,8 @@
-using DranoTor.FonksiyonVesaire;
-using DranoTor.FonksiyonVesaire.Popup;
-using DranoTor.FonksiyonVesaire.Rapor;
-using DranoTor.Fonksiyonvesaire.SQL;
-using DranoTor.KayitPenceresi;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Net.Http;
-using DranoTor.FonksiyonVesaire.ListItems;
-using DranoTor.FonksiyonVesaire.Rapor;
 using DranoTor.Rapor.Rapor;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
@@ -20,6 +13,13 @@ namespace DranoTor.Rapor.Rapor
 { 
     public partial class PartiFoy
     {
+        Image HizliErisim;
+        SearchBar filterText;
+        SfButton BtnGetir;
+        SfBorder border4;
+        SfBorder border9;
+        ListView listView;
+
         /// <summary>
         /// Builds the page in code: the header row takes 1 of 12 star rows and the list 11, inside
         /// a 1800-wide horizontal scroll. Header columns are 2:4 then 2 each, so Zaman is twice as
@@ -181,7 +181,7 @@ namespace DranoTor.Rapor.Rapor
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new ListViewItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new afu { root = this }.LoadDataTemplate)
             };
 
             border9 = new SfBorder

@@ -1,5 +1,3 @@
-using DranoTor.Helpers;
-using DranoTor.Models;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.SfDataGrid.XForms;
@@ -10,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PartiFoy : ContentPage
     {
         /// <summary>

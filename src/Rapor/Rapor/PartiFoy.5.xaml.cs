@@ -3,6 +3,8 @@ using Xamarin.Forms;
 namespace DranoTor.Rapor.Rapor {
     public partial class PartiFoy : global::Xamarin.Forms.ContentPage {
         private sealed partial class afu {
+            internal PartiFoy root;
+
             /// <summary>
             /// Builds one list row as a ViewCell whose Grid holds 24 gray labels, one per bound
             /// field, each placed by Grid.ColumnProperty. The column index set on each label must

@@ -1,4 +1,3 @@
-using DranoTor.Class;
 using DranoTor.Modull;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.Border;
