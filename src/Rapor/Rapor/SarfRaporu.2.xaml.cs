@@ -1,19 +1,10 @@
 using Xamarin.Forms;
-using DranoTor.Data.Managers;
-using static DranoTor.FilterEntryMotor;
-using DranoTor.DependencySrv;
-using DranoTor.Data;
-using static DranoTor.SifremiUnuttumModel;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using System.Net.Http;
-using DranoTor.Rapor.Partial;
 using Rg.Plugins.Popup.Services;
-using DranoTor.Supplier;
-using static DranoTor.RaporModel;
 using Syncfusion.XForms.ComboBox;
 using Syncfusion.ListView;
-using PopupPageTrialTag;
 
 namespace DranoTor.Rapor.Rapor
 {

@@ -5,12 +5,8 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
 
 using DranoTor.Stok;
-using DranoTor.Rapor.Stok;
-using DranoTor.Rapor.Depo;
-using DranoTor.Genel;
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SarfRaporu : ContentPage
     {
         private DataTemplate CreateSarfItemTemplate()

@@ -8,6 +8,13 @@ namespace DranoTor.Rapor.Rapor
 {
     public partial class SarfRaporu : Xamarin.Forms.ContentPage
     {
+        Image HizliErisim;
+        SearchBar filterText;
+        SfButton BtnGetir;
+        SfBorder border4;
+        SfBorder border9;
+        ListView listView;
+
         private void InitializeComponent()
         {
             Title = "Sarf Raporu";
@@ -192,14 +199,7 @@ namespace DranoTor.Rapor.Rapor
             var pageScroll = new ScrollView { Content = rootGrid };
             Content = pageScroll;
 
-            var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new ListViewItemTemplate
-            {
-                parentValues = new object[] { itemTemplate, listView, border9, reportGrid, horizontalScroll, reportContainer, innerStack, contentStack, contentScroll, rootGrid, pageScroll, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
-            listView.ItemTemplate = itemTemplate;
+            listView.ItemTemplate = CreateSarfItemTemplate();
         }
     }
 }

@@ -30,12 +30,6 @@ namespace DranoTor.Rapor.Rapor
             SetHizliErisim("");
         }
         /// <summary>
-        /// Each column has its own direction flag, and it is static, so it is shared by every
-        /// instance of this page and a direction survives leaving and reopening the page. It starts
-        /// false, so the first tap on a column sorts descending and the next tap sorts ascending.
-        /// </summary>
-        static bool isAscendingTarih = false;
-        /// <summary>
         /// Sorts the loaded records by date. The pattern here repeats for every column handler
         /// below.
         /// </summary>
@@ -57,7 +51,6 @@ namespace DranoTor.Rapor.Rapor
             // back to this column continues from where it was.
             isAscendingTarih = !isAscendingTarih;
         }
-        static bool isAscendingYıl = false;
         /// <summary>
         /// Sorts by year alone. Records from the same year keep their loaded order, so their months
         /// are not ordered unless that order already holds.
@@ -74,7 +67,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingYıl = !isAscendingYıl;
         }
-        static bool isAscendingAy = false;
         /// <summary>
         /// Sorts by month alone, so the same month from different years ends up grouped together.
         /// </summary>
@@ -90,7 +82,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingAy = !isAscendingAy;
         }
-        static bool isAscendingAyYıl = false;
         /// <summary>
         /// Sorts by the combined month and year value, using the default comparison for the
         /// property's type. The result is chronological only if that value's format orders that
@@ -108,7 +99,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingAyYıl = !isAscendingAyYıl;
         }
-        static bool isAscendingStokKodu = false;
         /// <summary>
         /// The code and name columns below each sort on their own field with their own flag.
         /// Sorting by a name leaves records with the same name in the order they had in the loaded
@@ -126,7 +116,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingStokKodu = !isAscendingStokKodu;
         }
-        static bool isAscendingStokAdı = false;
         private async void StokAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingStokAdı)
@@ -139,7 +128,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingStokAdı = !isAscendingStokAdı;
         }
-        static bool isAscendingGirişDepoKodu = false;
         /// <summary>
         /// The receiving and issuing warehouse columns each have separate flags, so sorting one
         /// side never changes the direction used for the other.
@@ -156,7 +144,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingGirişDepoKodu = !isAscendingGirişDepoKodu;
         }
-        static bool isAscendingGirişDepoAdı = false;
         private async void GirişDepoAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingGirişDepoAdı)
@@ -169,7 +156,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingGirişDepoAdı = !isAscendingGirişDepoAdı;
         }
-        static bool isAscendingÇıkışDepoKodu = false;
         private async void ÇıkışDepoKoduTapped(object sender, EventArgs e)
         {
             if (isAscendingÇıkışDepoKodu)
@@ -182,7 +168,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingÇıkışDepoKodu = !isAscendingÇıkışDepoKodu;
         }
-        static bool isAscendingÇıkışDepoAdı = false;
         private async void ÇıkışDepoAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingÇıkışDepoAdı)
@@ -195,7 +180,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingÇıkışDepoAdı = !isAscendingÇıkışDepoAdı;
         }
-        static bool isAscendingProjeKodu = false;
         private async void ProjeKoduTapped(object sender, EventArgs e)
         {
             if (isAscendingProjeKodu)
@@ -208,7 +192,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingProjeKodu = !isAscendingProjeKodu;
         }
-        static bool isAscendingProjeAdı = false;
         private async void ProjeAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingProjeAdı)
@@ -221,7 +204,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingProjeAdı = !isAscendingProjeAdı;
         }
-        static bool isAscendingSrmMerkeziKodu = false;
         private async void SrmMerkeziKoduTapped(object sender, EventArgs e)
         {
             if (isAscendingSrmMerkeziKodu)
@@ -234,7 +216,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingSrmMerkeziKodu = !isAscendingSrmMerkeziKodu;
         }
-        static bool isAscendingSrmMerkeziAdı = false;
         private async void SrmMerkeziAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingSrmMerkeziAdı)
@@ -247,7 +228,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingSrmMerkeziAdı = !isAscendingSrmMerkeziAdı;
         }
-        static bool isAscendingGiderKodu = false;
         private async void GiderKoduTapped(object sender, EventArgs e)
         {
             if (isAscendingGiderKodu)
@@ -260,7 +240,6 @@ namespace DranoTor.Rapor.Rapor
             }
             isAscendingGiderKodu = !isAscendingGiderKodu;
         }
-        static bool isAscendingGiderAdı = false;
         private async void GiderAdıTapped(object sender, EventArgs e)
         {
             if (isAscendingGiderAdı)
