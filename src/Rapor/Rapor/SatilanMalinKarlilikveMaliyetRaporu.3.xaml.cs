@@ -177,8 +177,7 @@ namespace DranoTor.Rapor.Rapor
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
             };
-            var itemTemplate = new ListViewItemTemplate { root = this };
-            listView.ItemTemplate = new DataTemplate(itemTemplate.LoadDataTemplate);
+            listView.ItemTemplate = new DataTemplate(() => new DetaySablon(this));
 
             border9 = new SfBorder
             {

@@ -1,13 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using DranoTor.Models;
 using Syncfusion.SfDataGrid.XForms;
-using DranoTor.Helper;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatilanMalinKarlilikveMaliyetRaporu : ContentPage
     {
         public class DetaySablon : ViewCell

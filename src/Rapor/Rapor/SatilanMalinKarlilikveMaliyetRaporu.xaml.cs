@@ -1,4 +1,3 @@
-using DranoTor.Utilities;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using DranoTor.Modull;
 using Xamarin.Forms.Xaml;
-using DranoTor.Utilities.Utilityss;
 using DranoTor.MasterPage;
 using DranoTor.Enums;
 

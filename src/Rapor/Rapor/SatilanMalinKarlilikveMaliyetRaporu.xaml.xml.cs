@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Rapor.Rapor
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SatilanMalinKarlilikveMaliyetRaporu : ContentPage
 	{
 		/// <summary>
