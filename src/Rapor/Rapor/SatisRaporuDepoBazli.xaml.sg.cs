@@ -5,6 +5,8 @@ namespace DranoTor.Rapor.Rapor {
     public partial class SatisRaporuDepoBazli : global::Xamarin.Forms.ContentPage {
         
         private sealed partial class ail {
+            internal SatisRaporuDepoBazli root;
+
             
             /// <summary>
             /// Builds the row template as a ViewCell holding a 13-column grid, one bound label per
