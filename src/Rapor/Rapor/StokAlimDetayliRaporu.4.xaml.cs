@@ -1,6 +1,8 @@
 namespace DranoTor.Rapor.Rapor {
     public partial class StokAlimDetayliRaporu : global::Xamarin.Forms.ContentPage {
         private sealed partial class aiu {
+            internal StokAlimDetayliRaporu root;
+
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.Grid _Grid = new global::Xamarin.Forms.Grid();
                 _Grid.ColumnDefinitions.Add(new global::Xamarin.Forms.ColumnDefinition() { Width = new global::Xamarin.Forms.GridLength(2, global::Xamarin.Forms.GridUnitType.Star) });

@@ -1,8 +1,6 @@
 using DranoTor.Enums;
-using DranoTor.Enums.RAPOR;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
-using DranoTor.PopUp;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using System;
