@@ -12,7 +12,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StokDurumu : ContentPage
     {
         private async void KategoriTapped(object sender, EventArgs e)
@@ -165,10 +164,10 @@ namespace DranoTor.Rapor.Rapor
             List<Ayar> ayar = await App.Database.VerileriGetirAsync();
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var url = "http://" + ayar.First().VeriTabaniYolu.DBTdecrypt() + ":" + ayar.First().Port.DBTdecrypt() + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
+            var url = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
             var response = await client.GetStringAsync(url);
             KullaniciModel kullanici = JsonConvert.DeserializeObject<KullaniciModel>(response);
-            var bl = ayar.First().VeriTabaniYolu.DBTdecrypt();
+            var bl = Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu);
 
             if (bl!= "203.0.113.10")
             {
@@ -185,7 +184,7 @@ namespace DranoTor.Rapor.Rapor
             try
             {
                 List<Ayar> ayar = await App.Database.VerileriGetirAsync();
-                var url = "http://" + ayar.First().VeriTabaniYolu.DBTdecrypt() + ":" + ayar.First().Port.DBTdecrypt() + "/api/EkoYeni/RAPORStokDurumu/?&tarih=" + DateTime.Now.ToString("yyyyMMdd") + "&AnaGrupKodu=&AltGrupKodu=&SeciliDepolar=&CinsKodu=&Birim=1&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
+                var url = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/RAPORStokDurumu/?&tarih=" + DateTime.Now.ToString("yyyyMMdd") + "&AnaGrupKodu=&AltGrupKodu=&SeciliDepolar=&CinsKodu=&Birim=1&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var response = await client.GetStringAsync(url);

@@ -1,19 +1,12 @@
 using Acr.UserDialogs;
-using DranoTor.Model;
 using DranoTor.Rapor.Rapor;
-using DranoTor.Resources;
-using DranoTor.ViewModel;
-using Torbenor2022.Model;
-using Torbenor2022.Utility;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
-using static Torbenor2022.Config.ApiHelper;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StokDurumu : ContentPage
     {
         /// <summary>
@@ -43,12 +36,5 @@ namespace DranoTor.Rapor.Rapor
         private static bool isAscendingSatışFiyatı = true;
         private static bool isAscendingParaBirimi = true;
         private static bool isAscendingTümDepolar = true;
-        /// <summary>
-        /// The constructor only loads the XAML; it does not reset the static sort flags.
-        /// </summary>
-        public StokDurumu()
-        {
-            InitializeComponent();
-        }
     }
 }

@@ -1,20 +1,13 @@
-using DataAccess;
-using DranoTor.Classes;
-using DranoTor.HelperClasses;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DranoTor.Rapor.Sorgular;
 using Acr.UserDialogs;
 using Xamarin.Essentials;
 using Plugin.Connectivity;
 using Syncfusion.SfDataGrid.XForms.Renderers;
-using DranoTor.ProjeView.Sipariş_Fatura;
-using DranoTor.Rapor.Rapor.HizBilgileri;
 
 namespace DranoTor.Rapor.Rapor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StokDurumu : ContentPage
     {
         private object LoadDataTemplate()

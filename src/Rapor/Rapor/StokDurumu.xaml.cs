@@ -37,12 +37,6 @@ namespace DranoTor.Rapor.Rapor
             SetHizliErisim(""); //Get Yapmadan Önce Set Edelim
         }
 
-        /// <summary>
-        /// The flag is static, so its state is shared by every StokDurumu page and survives closing
-        /// and reopening the page. It starts false, so the first tap on this header sorts
-        /// descending and the second sorts ascending.
-        /// </summary>
-        static bool isAscendingStokKodu;
 
         async void StokKoduTapped(object sender, EventArgs e)
         {
@@ -64,11 +58,6 @@ namespace DranoTor.Rapor.Rapor
 
 
 
-        /// <summary>
-        /// Same rule as the other headers: the flag is shared by all instances and starts at
-        /// descending.
-        /// </summary>
-        static bool isAscendingStokAdı;
 
         async void StokAdıTapped(object sender, EventArgs e)
         {
@@ -83,7 +72,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingAnaGrupKodu;
 
         async void AnaGrupKoduTapped(object sender, EventArgs e)
         {
@@ -98,7 +86,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingAnaGrupAdı;
 
         async void AnaGrupAdıTapped(object sender, EventArgs e)
         {
@@ -113,7 +100,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingAltGrupKodu;
 
         async void AltGrupKoduTapped(object sender, EventArgs e)
         {
@@ -128,7 +114,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingAltGrupAdı;
 
         async void AltGrupAdıTapped(object sender, EventArgs e)
         {
@@ -144,7 +129,6 @@ namespace DranoTor.Rapor.Rapor
 
 
 
-        static bool isAscendingCinsi;
 
         async void CinsiTapped(object sender, EventArgs e)
         {
@@ -160,7 +144,6 @@ namespace DranoTor.Rapor.Rapor
 
 
 
-        static bool isAscendingKalinlik;
 
         async void KalinlikTapped(object sender, EventArgs e)
         {
@@ -175,7 +158,6 @@ namespace DranoTor.Rapor.Rapor
             isAscendingKalinlik = !isAscendingKalinlik;
 
         }
-        static bool isAscendingEbat;
 
         async void EbatTapped(object sender, EventArgs e)
         {
@@ -191,7 +173,6 @@ namespace DranoTor.Rapor.Rapor
 
 
 
-        static bool isAscendingBoy;
 
         async void BoyTapped(object sender, EventArgs e)
         {
@@ -209,7 +190,6 @@ namespace DranoTor.Rapor.Rapor
 
 
 
-        static bool isAscendingAna_Grup;
 
         async void Ana_GrupTapped(object sender, EventArgs e)
         {
@@ -224,7 +204,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingAlt_Grup;
 
         async void Alt_GrupTapped(object sender, EventArgs e)
         {
@@ -239,7 +218,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingKalite;
 
         async void KaliteTapped(object sender, EventArgs e)
         {
@@ -253,7 +231,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingRenk;
 
         async void RenkTapped(object sender, EventArgs e)
         {
@@ -267,7 +244,6 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
-        static bool isAscendingModel;
 
         async void ModelTapped(object sender, EventArgs e)
         {
