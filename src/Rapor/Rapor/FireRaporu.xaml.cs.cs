@@ -35,7 +35,7 @@ namespace DranoTor.Rapor.Rapor
         {
             return new DataTemplate(() =>
             {
-                var cell = new ViewCell();
+                var cell = new Xamarin.Forms.ViewCell();
                 cell.Appearing += Cell_OnAppearing;
 
                 var grid = new Grid();
