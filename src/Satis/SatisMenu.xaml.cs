@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using DranoTor.Enums;
 using DranoTor.Modull;
-using DranoTor.Sevkiyat;
 using DranoTor.Satis.PlanliSatis;
 using Newtonsoft.Json;
 using Plugin.Connectivity;

@@ -66,7 +66,7 @@ namespace DranoTor.Siparisler
 
         void BtnStok_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new Stoklar("",""));
+            Navigation.PushAsync(new Ortak.Stoklar("",""));
         }
 
         void BtnGetir_Clicked(object sender, EventArgs e)

@@ -8,6 +8,33 @@ namespace DranoTor.Satis.AlinanSiparis
 {
     public partial class SiparisUrunEkleme : ContentPage
     {
+        private Image HizliErisim;
+        private SfButton BtnListele_CariAdi;
+        private Entry EntryCariAdi;
+        private SfButton BtnListele_Plasiyer;
+        private Entry EntryPlasiyer;
+        private SfButton BtnListele_SrmMerkezi;
+        private Entry EntrySrmMerkezi;
+        private SfButton BtnListele_OdemePlani;
+        private Entry EntryOdemePlani;
+        private SfButton Btn_Stok_Sec;
+        private Entry EntryStokAdi;
+        private SfBorder border1;
+        private Entry Entry_kodu;
+        private Entry Entry_Miktar;
+        private Picker PckrBirim;
+        private SfBorder border2;
+        private Entry Entry_Brm_Fiyat;
+        private Picker PckrDepo;
+        private SfBorder border7;
+        private Entry Entry_İskonto;
+        private SfButton Btn_temizle;
+        private SfButton Btn_Ekle;
+        private SfButton BtnSiparis_Tamamla;
+        private SfBorder border3;
+        private ListView Liste_stoklar;
+        private SfBorder border4;
+
         /// <summary>
         /// Builds the page in code; margins are recomputed whenever the page resizes.
         /// </summary>
@@ -291,7 +318,7 @@ namespace DranoTor.Satis.AlinanSiparis
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 },
-                ItemTemplate = new DataTemplate(StokSatiriSablonu)
+                ItemTemplate = LoadDataTemplate()
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
             var listeGrid = new Grid();

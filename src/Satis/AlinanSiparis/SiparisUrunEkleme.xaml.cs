@@ -12,7 +12,6 @@ using DranoTor.Depolar;
 using DranoTor.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DranoTor.Satis.SatisIslemleri;
 using DranoTor.Ortak;
 using DranoTor.QRServis;
 
@@ -24,16 +23,12 @@ namespace DranoTor.Satis.AlinanSiparis
         private StokDetay StokDetay;
         private CariDetay CariDetay;
         private StokPartiBarkod StokPartiBarkod;
-        public static System.Collections.ArrayList stok_bilgileri;
         private List<OdemePlani> OdemePlaniListesi;
         private List<DepoMiktarModel> DepoMiktarModelListesi = new List<DepoMiktarModel>();
         StokBilgisiModel StokBilgisiModel = new StokBilgisiModel();
         List<CustomerPdf> customerDetails = new List<CustomerPdf>();
         public string depo_adi;
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar;
-        public static decimal? toplamvergi;
-        public static decimal? liste_satir_vergi;
         public List<VeriModel> birimDegerleri = new List<VeriModel>();
         public string birim_adi = "";
         public string vergi = "";
@@ -168,7 +163,7 @@ namespace DranoTor.Satis.AlinanSiparis
 
         private async void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Stoklar(EntryStokAdi.Text, ""));
+            await Navigation.PushAsync(new Ortak.Stoklar(EntryStokAdi.Text, ""));
         }
         private void Tutar_toplam()
         {

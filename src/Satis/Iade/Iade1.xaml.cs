@@ -87,12 +87,12 @@ namespace DranoTor.Satis.Iade
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string address = "http://" + liste.First().VeriTabaniYolu.DBTdecrypt() +
-                    ":" + liste.First().Port.DBTdecrypt() +
+                string address = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) +
+                    ":" + Sifrele.DBTdecrypt(liste.First().Port) +
                     "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                 var JsonString = await httpClient.GetStringAsync(address);
                 KullaniciModel Onlinegiris = JsonConvert.DeserializeObject<KullaniciModel>(JsonString);
-                if (liste.First().VeriTabaniYolu.DBTdecrypt() != "203.0.113.10")
+                if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
                 {
                     if (Onlinegiris.OnlineKod != liste.First().OnlineKod)
                     {
@@ -151,8 +151,8 @@ namespace DranoTor.Satis.Iade
                 EntryEvrakSeri.Text = terminal_serisi;
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string address = "http://" + liste.First().VeriTabaniYolu.DBTdecrypt() +
-                    ":" + liste.First().Port.DBTdecrypt() + "/" + "api/EkoYeni/StokHareketleriSonEvrakNo/?tip=" + tip + "&cins=" + cins +
+                string address = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) +
+                    ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/" + "api/EkoYeni/StokHareketleriSonEvrakNo/?tip=" + tip + "&cins=" + cins +
                     "&evrakTip=" + evraktip + "&evraknoSeri=" + terminal_serisi + "&evraknoSira=&user=" + liste1.First().login_kul_adi +
                     "&sifre=" + liste1.First().login_sifre + "";
                 var cls1 = await httpClient.GetStringAsync(address);

@@ -1,11 +1,3 @@
-using DranoTor.Entities.Classes;
-using DranoTor.ErpServiceProxy3_2;
-using DranoTor.Helpers;
-using DranoTor.SharedTools;
-using DranoTor.SharedTools.Constants;
-using DranoTor.SharedTools.Database;
-using DranoTor.SharedTools.Extensions;
-using DranoTor.SharedTools.Service;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.ListView.XForms;
@@ -17,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Satis.Iade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Iade2 : ContentPage
     {
         /// <summary>
@@ -177,6 +168,7 @@ namespace DranoTor.Satis.Iade
                 BackgroundColor = Color.White
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
+            Liste_stoklar.ItemTemplate = StokSatirSablonu();
             var listGrid = new Grid();
             listGrid.Children.Add(Liste_stoklar);
             border6 = CreateListBorder(listGrid);

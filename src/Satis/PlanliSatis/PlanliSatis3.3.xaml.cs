@@ -1,6 +1,3 @@
-using DranoTor.Class;
-using DranoTor.Entity;
-using DranoTor.Repository;
 using Rg.Plugins.Popup.Services;
 using SQLite;
 using Syncfusion.SfDataGrid.XForms;
@@ -12,7 +9,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Xaml.Internals;
-using static DranoTor.Class.MalzemeIslemleri;
 
 namespace DranoTor.Satis.PlanliSatis
 {
@@ -203,14 +199,7 @@ namespace DranoTor.Satis.PlanliSatis
                 BackgroundColor = Color.White
             };
 
-            var satirSablonu = new DataTemplate();
-            var sablonYukleyici = new StokSatiriSablonu
-            {
-                parentValues = new object[] { satirSablonu, Liste_stoklar, listeGrid, border6, anaGrid, ortaYigin, icYigin, kokGrid, kaydirma, this },
-                root = this
-            };
-            ((IDataTemplate)satirSablonu).LoadTemplate = sablonYukleyici.LoadDataTemplate;
-            Liste_stoklar.ItemTemplate = satirSablonu;
+            Liste_stoklar.ItemTemplate = CreateItemTemplate();
 
             listeGrid.Children.Add(Liste_stoklar);
             border6.Content = listeGrid;

@@ -1,10 +1,7 @@
-using DranoTor.Barkod;
 using DranoTor.Enums;
 using DranoTor.Modull;
 using DranoTor.Ortak;
 using DranoTor.QRServis;
-using DranoTor.Servisler.AyarGonderiGetir;
-using DranoTor.Servisler.LogContent;
 using Syncfusion.XForms.ComboBox;
 using System;
 using System.Linq;

@@ -16,8 +16,6 @@ namespace DranoTor.Satis.PlansizSatis {
     using Acr.UserDialogs;
     using Syncfusion.SfListView.XForms;
     using Rg.Plugins.Popup.Extensions;
-    using DranoTor.Satis.PlansizSatis.Popups;
-    using DranoTor.Droid.models;
 
     public partial class PlansizSatis2 : ContentPage {
         private SfButton BtnListele_StokKodu;
@@ -186,8 +184,7 @@ namespace DranoTor.Satis.PlansizSatis {
                 BackgroundColor = Color.White
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
-            var satirSablonu = new StokListesiSablonu { root = this };
-            Liste_stoklar.ItemTemplate = new DataTemplate(satirSablonu.LoadDataTemplate);
+            Liste_stoklar.ItemTemplate = StokListesiSablonu();
             var listeIzgarasi = new Grid();
             listeIzgarasi.Children.Add(Liste_stoklar);
 

@@ -1,28 +1,15 @@
 using System.Collections;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DranoTor.Genel_Sinif;
 using Syncfusion.XForms.Buttons;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using DranoTor.Popuplar;
-using DranoTor.Api.Tablo_Siniflari;
-using DranoTor.Api.Api_Method;
-using DranoTor.Yazici_ayar;
-using DranoTor.Api.Api_Method.Api_Genel_Sinif;
-using DranoTor.Soru_Mesaj;
-using DranoTor.Sayfalar.Stoklar;
-using DranoTor.Api;
-using static DranoTor.Api.Api_Method.Method_sipevraklar;
-using DranoTor.Translate;
-using DranoTor.Sayfalar.Cari;
 using Xamarin.Essentials;
 using Plugin.Connectivity;
 using System.Net.Http;
 
 namespace DranoTor.Satis.PlansizSatis
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlansizSatis2 : ContentPage
     {
         /// <summary>

@@ -23,19 +23,12 @@ namespace DranoTor.Satis.PlansizSatis
         public StokDetay StokDetay = new StokDetay();
         public List<VeriModel> birimDegerleri = new List<VeriModel>();
         public List<Siparis_Model> eklenenler = new List<Siparis_Model>();
-        public static ArrayList stok_bilgileri;
         public string birim_adi = "";
         public string depo_adi;
         public string vergi = "";
-        public static double liste_adet_tutar;
         public double listedeki_satir_sayisi_toplam_tutar;
-        public static decimal? toplamvergi;
-        public static decimal? liste_satir_vergi;
         public string satir_toplami = "";
         public string trh = "";
-        public static string StokKodu;
-        public static string PartiKodu;
-        public static string Barkod;
 
         public PlansizSatis2(string gele_sayfa, string _ParaBirimi)
         {
