@@ -189,16 +189,16 @@ namespace DranoTor.Cari
                     switch (_ParaBirimi)
                     {
                         case ParaBirimi.UPB:
-                            await Navigation.PushAsync(new FaturaDetayDiger(_f, "Diğer Detay => UPB"));
+                            await Navigation.PushAsync(new FaturaDetayCekSenetDiger(_f) { Title = "Diğer Detay => UPB" });
                             break;
                         case ParaBirimi.TL:
-                            await Navigation.PushAsync(new FaturaDetayDiger(_f, "Diğer Detay => TL"));
+                            await Navigation.PushAsync(new FaturaDetayCekSenetDiger(_f) { Title = "Diğer Detay => TL" });
                             break;
                         case ParaBirimi.USD:
-                            await Navigation.PushAsync(new FaturaDetayDiger(_f, "Diğer Detay => USD"));
+                            await Navigation.PushAsync(new FaturaDetayCekSenetDiger(_f) { Title = "Diğer Detay => USD" });
                             break;
                         case ParaBirimi.EUR:
-                            await Navigation.PushAsync(new FaturaDetayDiger(_f, "Diğer Detay => EUR"));
+                            await Navigation.PushAsync(new FaturaDetayCekSenetDiger(_f) { Title = "Diğer Detay => EUR" });
                             break;
                     }
                     break;

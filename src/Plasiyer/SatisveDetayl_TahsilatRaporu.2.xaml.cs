@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Plasiyer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisveDetaylıTahsilatRaporu : ContentPage
     {
         private void OnFilterTextChanged(object sender, TextChangedEventArgs e)

@@ -1,5 +1,4 @@
 using System;
-using Syncfusion.Data.Extensions;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Plasiyer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisveDetaylıTahsilatRaporu : ContentPage
     {
         private Image HizliErisim;
@@ -16,11 +14,6 @@ namespace DranoTor.Plasiyer
         private SfBorder border4;
         private SfBorder border9;
         private ListView listView;
-
-        public SatisveDetaylıTahsilatRaporu()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code: a title view, a search row, then an 11-column header and list
@@ -121,7 +114,7 @@ namespace DranoTor.Plasiyer
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new anl { root = this }.LoadDataTemplate)
             };
 
             border9 = CreateBorder();

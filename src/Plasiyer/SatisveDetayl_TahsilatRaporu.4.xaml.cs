@@ -1,6 +1,3 @@
-using DranoTor.Tanimlar.BaglantiVeVersiyon;
-using DranoTor.Tanimlar.MsSqlSiniflar;
-using DranoTor.Tanimlar.VerilerSayfasi;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Essentials;
@@ -9,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Plasiyer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisveDetaylıTahsilatRaporu : ContentPage
     {
         /// <summary>

@@ -9,6 +9,8 @@ namespace DranoTor.Plasiyer
     {
         private sealed partial class anl
         {
+            internal SatisveDetaylıTahsilatRaporu root;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using DranoTor.MasterPage;
-using DranoTor.Utility;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Linq;
-using DranoTor.GenericTemplates;
 using Rg.Plugins.Popup.Services;
-using DranoTor.WebServisler;
-using DranoTor.Sayfalar;
 using Syncfusion.SfDataGrid.XForms;
 using DranoTor.Modull;
 

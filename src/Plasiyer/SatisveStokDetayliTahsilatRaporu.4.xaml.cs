@@ -1,12 +1,9 @@
-using DranoTor.Siniflar;
-using Syncfusion.XForms.ComboBox;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace DranoTor.Plasiyer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisveStokDetayliTahsilatRaporu : ContentPage
     {
         /// <summary>
@@ -27,13 +24,5 @@ namespace DranoTor.Plasiyer
         private static bool isAscendingSatışNetMiktarı = true;
         private static bool isAscendingSatışNetTutarı = true;
         private static bool isAscendingSatışNetTutarıVergili = true;
-
-        /// <summary>
-        /// Builds the page from its compiled XAML.
-        /// </summary>
-        public SatisveStokDetayliTahsilatRaporu()
-        {
-            InitializeComponent();
-        }
     }
 }

@@ -1,4 +1,3 @@
-using DranoTor.Services;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.SfDataGrid.XForms;
 using System;

@@ -1,25 +1,19 @@
-using DranoTor.Models;
 using Plugin.Connectivity;
 using System;
-using Syncfusion.Compression;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Environment = System.Environment;
 using SQLite;
-using DranoTor.JsonModel;
 using Acr.UserDialogs;
 using Rg.Plugins.Popup.Services;
-using DranoTor.Settings;
 using System.Net.Http;
 
 using static System.Net.WebRequestMethods;
 using System.Net;
-using Syncfusion.Licensing;
 using Xamarin.Essentials;
 
 namespace DranoTor.Plasiyer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SatisveTahsilatRaporu : ContentPage
     {
         #region GLOBAL VARIABLES       

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.Data;
 
 namespace DranoTor.Plasiyer
 {

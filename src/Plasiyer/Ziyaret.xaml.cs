@@ -3,7 +3,6 @@ using DranoTor.Enums;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
 using DranoTor.Ortak;
-using DranoTor.Tanimlar;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using System;
