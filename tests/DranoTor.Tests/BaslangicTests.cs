@@ -27,7 +27,8 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "plasiyer", "1111");
 
             Assert.Same(md, Application.Current.MainPage.Navigation.ModalStack.First());
-            Assert.Equal(new[] { "MOBIL_PLASIYER", "MOBIL_PATRON", "MOBIL_URETIM", "MOBIL_CARI", "MOBIL_FINANS", "MOBIL_STOK", "", "", "" }, Tiles(Eko(md)));
+            var moduller = new[] { "MOBIL_PLASIYER", "MOBIL_PATRON", "MOBIL_URETIM", "MOBIL_CARI", "MOBIL_FINANS", "MOBIL_STOK", "", "", "" };
+            Assert.True(Phone.WaitFor(() => Tiles(Eko(md)).SequenceEqual(moduller)), string.Join(",", Tiles(Eko(md))));
             var ayar = (await App.Database.VerileriGetirAsync()).Single();
             Assert.Equal("127.0.0.1", Sifrele.DBTdecrypt(ayar.VeriTabaniYolu));
             Assert.Equal(f.Server.Port.ToString(), Sifrele.DBTdecrypt(ayar.Port));
@@ -80,18 +81,17 @@ namespace DranoTor.Tests
             var nav = (NavigationPage)md.Detail;
             var eko1 = Carousel(md).Children[1];
             Carousel(md).CurrentPage = eko1;
-            Assert.True(Phone.WaitFor(() => eko1.FindByName<Image>("Name_1").ClassId != ""));
+            Assert.True(Phone.WaitFor(() => Tiles(eko1).Count(k => k != "") == 4 && Tiles(Eko(md)).Count(k => k != "") == 9));
 
             var acilan = new List<string>();
             foreach (var page in new[] { Eko(md), eko1 })
-                for (int i = 1; i <= 9; i++)
+                foreach (var modul in Tiles(page).Where(k => k != "").ToList())
                 {
-                    var tile = page.FindByName<Image>("Name_" + i);
-                    if (tile.ClassId == "")
-                        continue;
+                    Image tile = null;
+                    Assert.True(Phone.WaitFor(() => (tile = Tile(page, modul)) != null));
                     Dokun(tile);
-                    Assert.True(Phone.WaitFor(() => beklenen[tile.ClassId](nav.CurrentPage)), tile.ClassId + " opened " + nav.CurrentPage);
-                    acilan.Add(tile.ClassId);
+                    Assert.True(Phone.WaitFor(() => beklenen[modul](nav.CurrentPage)), modul + " opened " + nav.CurrentPage);
+                    acilan.Add(modul);
                     await nav.PopAsync();
                 }
             Assert.Equal(beklenen.Keys.OrderBy(k => k), acilan.OrderBy(k => k));
@@ -101,10 +101,7 @@ namespace DranoTor.Tests
         public void QuickAccessStarAddsThePageToTheSideMenuAndRemovesIt()
         {
             var md = GirisYap(f, "admin", "1234");
-            Eko(md).SayfaAc("MOBIL_FINANS");
-            var menu = Acilan<Finans.FinansMenu>(md);
-            Dokun(Enumerable.Range(1, 9).Select(i => menu.FindByName<Image>("Name_" + i)).First(t => t.ClassId == "MOBIL_FINANS_Tahsilat"));
-            var tahsilat = Acilan<Finans.Tahsilat>(md);
+            var tahsilat = SayfaAc<Finans.Tahsilat>(md, "MOBIL_FINANS", "MOBIL_FINANS_Tahsilat");
             var star = tahsilat.FindByName<Image>("HizliErisim");
             var list = md.FindByName<ListView>("ListMenu");
             Func<bool> listede = () => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_FINANS_Tahsilat");

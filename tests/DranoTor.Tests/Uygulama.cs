@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -59,6 +60,35 @@ namespace DranoTor.Tests
         public static CarouselPage Carousel(MasterDetail md) => (CarouselPage)((NavigationPage)md.Detail).RootPage;
 
         public static PaketlerMenu.Eko Eko(MasterDetail md) => (PaketlerMenu.Eko)Carousel(md).Children[0];
+
+        /// <summary>The tile (Name_1..) of a menu page that shows the given page key.</summary>
+        public static Image Tile(Page menu, string key) =>
+            Enumerable.Range(1, 20).Select(i => menu.FindByName<Image>("Name_" + i)).FirstOrDefault(t => t != null && t.ClassId == key);
+
+        /// <summary>Opens a page as its menu does: taps the module's tile on Eko/Eko1, then the page's tile in the module menu.</summary>
+        public static T SayfaAc<T>(MasterDetail md, string modul, string sayfa) where T : Page
+        {
+            var nav = (NavigationPage)md.Detail;
+            nav.PopToRootAsync(false).Wait();
+            var carousel = Carousel(md);
+            var ekoSayfasi = carousel.Children.First(p => Tile(p, modul) != null || p == carousel.Children.Last());
+            carousel.CurrentPage = ekoSayfasi;
+            Assert.True(Phone.WaitFor(() => Tile(ekoSayfasi, modul) != null), modul + " has no tile");
+            Dokun(Tile(ekoSayfasi, modul));
+            Assert.True(Phone.WaitFor(() => nav.CurrentPage != carousel));
+            var menu = nav.CurrentPage;
+            var menuler = menu is CarouselPage c ? c.Children.Cast<Page>().ToList() : new List<Page> { menu };
+            Image tile = null;
+            Assert.True(Phone.WaitFor(() => (tile = menuler.Select(m => Tile(m, sayfa)).FirstOrDefault(t => t != null)) != null), sayfa + " has no tile");
+            if (menu is CarouselPage cp)
+                cp.CurrentPage = (ContentPage)menuler.First(m => Tile(m, sayfa) != null);
+            Dokun(tile);
+            return Acilan<T>(md);
+        }
+
+        /// <summary>Taps a row of a Xamarin.Forms ListView.</summary>
+        public static void SatiraDokun(ListView list, object item) =>
+            list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
 
         public static T Acilan<T>(MasterDetail md) where T : Page
         {
