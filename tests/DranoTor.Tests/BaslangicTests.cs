@@ -41,6 +41,17 @@ namespace DranoTor.Tests
         }
 
         [Fact]
+        public void LogoutShowsTheLoginAgain()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var eko1 = Carousel(md).Children[1];
+
+            ((IMenuItemController)eko1.ToolbarItems[0]).Activate();
+
+            Assert.True(Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.Count == 0 && Phone.CurrentPage is MainPage));
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             Phone.Reset();
