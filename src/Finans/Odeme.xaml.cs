@@ -70,7 +70,7 @@ namespace DranoTor.Finans
 		{
 			if (PckrTip.SelectedIndex == 0)
 			{
-				tipi = "0";
+				Tahsilat.tipi = "0";
 			}
 			Navigation.PushAsync(new Kasa());
 		}
