@@ -13,6 +13,10 @@ public sealed class User
     /// <summary>The code of the device session; the app logs out when it differs from the one it stored at login.</summary>
     public string? OnlineKod { get; set; }
     public short? KullaniciTipi { get; set; }
+    /// <summary>The Personel.Kodu of the sales rep this user is, or null.</summary>
+    public string? PersonelKodu { get; set; }
+    /// <summary>The warehouse the user works from (Depo.No).</summary>
+    public int DepoNo { get; set; } = 1;
     public string? Ip { get; set; }
     public string? Port { get; set; }
     public string? DatabaseAdi { get; set; }
