@@ -9,6 +9,7 @@ public static class Api
     public static void MapAll(WebApplication app, Tables t)
     {
         Core.Map(app, t);
+        Ortak.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>

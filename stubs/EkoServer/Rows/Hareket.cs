@@ -40,6 +40,17 @@ public sealed class StokHareket
     public string? SiparisGuid { get; set; }
     public string? SorumlulukMerkezi { get; set; }
     public string? Aciklama { get; set; }
+
+    /// <summary>The app's (Mikro) document type code: 0 depo çıkış fişi, 1 çıkış irsaliyesi, 2 depo transfer fişi, 3 giriş faturası,
+    /// 4 çıkış faturası, 12 depo giriş fişi, 13 giriş irsaliyesi.</summary>
+    public int EvrakTipKodu => Tip switch
+    {
+        HareketTip.Satis or HareketTip.AlisIade => Faturali ? 4 : 1,
+        HareketTip.Alis or HareketTip.SatisIade => Faturali ? 3 : 13,
+        HareketTip.Transfer => 2,
+        HareketTip.Uretim or HareketTip.FasondanGiris or HareketTip.SayimFazla => 12,
+        _ => GirisDepo != null && CikisDepo == null ? 12 : 0,
+    };
 }
 
 /// <summary>A customer movement. Balance (what the customer owes) = sum Borc − sum Alacak, per currency (0 TL, 1 USD, 2 EUR).</summary>
