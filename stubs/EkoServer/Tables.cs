@@ -174,4 +174,9 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Plasiyer: visits, sales reps' premium rates, exchange rates
+    public List<Ziyaret> Ziyaretler { get; set; } = [];
+    public List<PrimOrani> PrimOranlari { get; set; } = [];
+    public List<DovizKuru> DovizKurlari { get; set; } = [];
 }
