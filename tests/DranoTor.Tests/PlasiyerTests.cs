@@ -1,0 +1,311 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using DranoTor.Modull;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xunit;
+using static DranoTor.Tests.Kullanici;
+
+namespace DranoTor.Tests
+{
+    /// <summary>Sales rep (visits, premium and sales/collection reports), finance (payment, collection) and customer (new customer, analysis) jobs.</summary>
+    [Collection("Uygulama")]
+    public class PlasiyerTests
+    {
+        readonly UygulamaFixture f;
+        public PlasiyerTests(UygulamaFixture fixture) => f = fixture;
+
+        /// <summary>A named element of a page, whether its XAML or its code built it.</summary>
+        static T Alan<T>(Page page, string name) where T : class =>
+            (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(page);
+
+        /// <summary>A rep's sales less returns over the server's stock movements.</summary>
+        double NetSatis(string plasiyer) => f.Server.Tables.Read(() => Math.Round(f.Server.Tables.StokHareketleri
+            .Where(h => h.PersonelKodu == plasiyer).Sum(h => h.Tip == "Satis" ? h.Tutar : h.Tip == "SatisIade" ? -h.Tutar : 0), 2));
+
+        static void Bas(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
+
+        static IEnumerable<Element> Hepsi(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Hepsi));
+
+        /// <summary>Taps a list's column header: the tappable cell around the label with that text.</summary>
+        static void Basliga(Page page, string text)
+        {
+            Element e = Hepsi(page).OfType<Label>().First(l => l.Text == text);
+            while (!(e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                e = e.Parent;
+            Dokun((View)e);
+        }
+
+        static List<T> Satirlar<T>(ListView list) => ((IEnumerable)list.ItemsSource ?? new List<T>()).Cast<T>().ToList();
+
+        /// <summary>Fills the phone's customer list as the side menu's "Verileri Güncelle" page does (Cariler reads it).</summary>
+        static void CarileriGuncelle(MasterDetail md, int adet)
+        {
+            var list = md.FindByName<ListView>("ListMenu");
+            Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            var items = ((IEnumerable<Modull.Menu>)list.ItemsSource).ToList();
+            list.NotifyRowTapped(items.FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
+            var sayfa = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            Dokun(Hepsi(sayfa).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "cariguncelle.png"));
+            // the page shows its loading dialog while it deletes and rewrites the list
+            Assert.True(Phone.WaitFor(() => !Acr.UserDialogs.UserDialogs.Instance.IsShowing && App.Database.VerileriGetirCariAsync().Result.Count == adet));
+        }
+
+        /// <summary>Presses the page's customer button and taps the customer's row in Ortak.Cariler.</summary>
+        static void CariSec(MasterDetail md, Page page, string button, string kod)
+        {
+            Bas(page, button);
+            var cariler = Acilan<Ortak.Cariler>(md);
+            var grid = Alan<SfDataGrid>(cariler, "dataGrid");
+            object satir = null;
+            Assert.True(Phone.WaitFor(() => (satir = grid.View?.Records.FirstOrDefault(r => ((CarilerKayit)r).CARIKODU == kod)) != null));
+            grid.TapRow(satir);
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+        }
+
+        /// <summary>Opens a page from its menu once the module's tile has settled on the start page (the first test of a run starts cold).</summary>
+        static T Ac<T>(MasterDetail md, string modul, string sayfa) where T : Page
+        {
+            Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, modul) != null), TimeSpan.FromSeconds(30));
+            return SayfaAc<T>(md, modul, sayfa);
+        }
+
+        [Theory]
+        [InlineData("MOBIL_PLASIYER_Ziyaret", typeof(Plasiyer.Ziyaret))]
+        [InlineData("MOBIL_PLASIYER_IsBaslat", typeof(Plasiyer.IsBaslat))]
+        [InlineData("MOBIL_PLASIYER_IsBitir", typeof(Plasiyer.IsBitir))]
+        public void VisitIsSavedForTheChosenCustomerWithItsAddresses(string sayfa, Type tip)
+        {
+            var md = GirisYap(f, "plasiyer", "1111");
+            CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
+            Phone.SetLocation(40.9869, 29.026);
+            var page = (Page)typeof(PlasiyerTests).GetMethod("Ac", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_PLASIYER", sayfa });
+            int once = f.Server.Tables.Ziyaretler.Count;
+
+            CariSec(md, page, "BtnCari", "120.01.001");
+            var adres = Alan<Picker>(page, "PckrAdres");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCari_Kodu").Text == "120.01.001" && adres.ItemsSource?.Count == 2));
+            Assert.Equal("Caferağa Mah. Moda Cad. No:12 Kadıköy/İstanbul", adres.SelectedItem);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPlasiyer_Enlem").Text == 40.9869.ToString()));
+            Alan<Entry>(page, "EntryYetkili").Text = "Hasan Yıldız";
+            Alan<Editor>(page, "EntryAciklama").Text = "Sipariş görüşmesi";
+            Alan<Picker>(page, "PckrIletisimSekli").SelectedIndex = 1;
+            Bas(page, "BtnKaydet");
+
+            Assert.Equal("Kaydedildi", Phone.WaitForAlert().Message);
+            var z = f.Server.Tables.Ziyaretler.Last();
+            Assert.Equal(once + 1, f.Server.Tables.Ziyaretler.Count);
+            Assert.Equal(("120.01.001", "plasiyer", "Hasan Yıldız", "Telefon", "Sipariş görüşmesi"), (z.CariKodu, z.Kullanici, z.Yetkili, z.IletisimSekli, z.Aciklama));
+        }
+
+        [Fact]
+        public void PremiumReportShowsEachRepsNetSalesAndPremiumSortsAndFilters()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Plasiyer.PrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_PrimRaporu");
+            var list = Alan<ListView>(page, "listView");
+
+            Bas(page, "BtnGetir");
+            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerPrimModel>(list).Count == 2));
+            var p01 = Satirlar<PlasiyerPrimModel>(list).Single(x => x.PlasiyerKodu == "P01");
+            Assert.Equal(("Ahmet Yılmaz", NetSatis("P01")), (p01.PlasiyerAdı, p01.SatışTutarıAna));
+            Assert.Equal(Math.Round(NetSatis("P01") * 0.03, 2), p01.PrimTutarıAna);
+            var p02 = Satirlar<PlasiyerPrimModel>(list).Single(x => x.PlasiyerKodu == "P02");
+            Assert.Equal(Math.Round(NetSatis("P02") * 0.025, 2), p02.PrimTutarıAna);
+            Assert.True(NetSatis("P01") >= 30830 && NetSatis("P02") >= 24620); // the seed's sales less returns
+
+            Basliga(page, "Satış Tutarı Ana");
+            Assert.Equal(Satirlar<PlasiyerPrimModel>(list).OrderBy(x => x.SatışTutarıAna), Satirlar<PlasiyerPrimModel>(list));
+            Assert.NotEqual(Satirlar<PlasiyerPrimModel>(list).Select(x => x.PlasiyerKodu).OrderBy(k => k), Satirlar<PlasiyerPrimModel>(list).Select(x => x.PlasiyerKodu));
+            Alan<SearchBar>(page, "filterText").Text = "ahmet";
+            Assert.Equal(new[] { "P01" }, Satirlar<PlasiyerPrimModel>(list).Select(x => x.PlasiyerKodu));
+        }
+
+        [Fact]
+        public void StockDetailedPremiumReportShowsADayRepAndStockPerRow()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Plasiyer.StokDetaylıPrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_StokDetayliPrimRaporu");
+            var list = Alan<ListView>(page, "listView");
+
+            Bas(page, "BtnGetir");
+            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).Count == 19));
+            var satir = Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).Single(x => x.Tarih == new DateTime(2026, 9, 20) && x.StokKodu == "STK001");
+            Assert.Equal(("P01", "Buğday Unu 1 kg", 1800.0, 54.0, 40.0), (satir.PlasiyerKodu, satir.StokAdı, satir.SatışTutarı, satir.PrimTutarı, satir.StokMiktar));
+
+            Basliga(page, "Stok Miktar");
+            Assert.Equal(-3, Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).First().StokMiktar); // the return of 2026-10-20
+        }
+
+        [Fact]
+        public void SalesAndCollectionReportShowsSalesReturnsCollectionsSortsAndFilters()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Plasiyer.SatisveTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveTahsilatRaporu");
+            var list = Alan<ListView>(page, "listView");
+
+            Bas(page, "BtnGetir");
+            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Count == 2));
+            var p02 = Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P02");
+            Assert.Equal((630.0, 3.0), (p02.SatışIadeTutarı, p02.SatışIadeMiktarı));
+            Assert.Equal((NetSatis("P02"), p02.SatışTutarı - 630), (p02.SatışNetTutarı, p02.SatışNetTutarı));
+            // collections in TL, the USD one (200 on 2026-11-15) at November's rate 42
+            var tahsilat = f.Server.Tables.CariHareketleri.Where(h => h.PersonelKodu == "P02" && (h.Tip == "Tahsilat" || h.Tip == "Cek" || h.Tip == "Senet"));
+            Assert.Equal(tahsilat.Where(h => h.DovizCinsi == 0).Sum(h => h.Alacak) + 200 * 42.0, p02.TahsilatTutar);
+
+            Basliga(page, "Tahsilat Tutar");
+            Assert.Equal(Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).OrderBy(x => x.TahsilatTutar), Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list));
+            Alan<SearchBar>(page, "filterText").Text = "Mehmet";
+            Assert.Equal(new[] { "P02" }, Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Select(x => x.PlasiyerKodu));
+        }
+
+        [Fact]
+        public void SalesAndStockDetailedCollectionReportShowsARowPerRepAndStock()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Plasiyer.SatisveStokDetayliTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveStokDetayliTahsilatRaporu");
+            var list = Alan<ListView>(page, "listView");
+
+            Bas(page, "BtnGetir");
+            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list).Count == 9));
+            var satir = Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P02" && x.StokKodu == "STK007");
+            Assert.Equal((3.0, 630.0), (satir.SatışIadeMiktarı, satir.SatışIadeTutarı));
+            Assert.Equal((satir.SatışMiktarı - 3, satir.SatışTutarı - 630), (satir.SatışNetMiktarı, satir.SatışNetTutarı));
+            Assert.True(satir.SatışMiktarı >= 51 && satir.SatışTutarı >= 11350); // the seed's four sales of it
+
+            Alan<SearchBar>(page, "filterText").Text = "P01";
+            Assert.All(Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list), x => Assert.Equal("P01", x.PlasiyerKodu));
+        }
+
+        [Fact]
+        public void SalesAndDetailedCollectionReportShowsEachRepsFigures()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Plasiyer.SatisveDetaylıTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveDetayliTahsilatRaporu");
+            var list = Alan<ListView>(page, "listView");
+
+            Bas(page, "BtnGetir");
+            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).Count == 2));
+            var p01 = Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P01");
+            var satislar = f.Server.Tables.StokHareketleri.Where(h => h.PersonelKodu == "P01" && h.Tip == "Satis").ToList();
+            Assert.Equal((satislar.Sum(h => h.Miktar), Math.Round(satislar.Sum(h => h.Tutar + h.Kdv), 2)), (p01.SatışMiktarı, p01.SatışTutarıVergili));
+            Assert.Equal(NetSatis("P01"), p01.SatışNetTutarı);
+
+            Basliga(page, "Satış Miktarı");
+            Assert.Equal(Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).OrderBy(x => x.SatışMiktarı), Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list));
+        }
+
+        /// <summary>Payment or collection: customer, cash box and amount; the movement lands in the customer's balance.</summary>
+        void CariHareketKaydet<T>(string sayfa, string kod, double etki) where T : Page
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
+            var page = Ac<T>(md, "MOBIL_FINANS", sayfa);
+            double bakiye = f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod));
+
+            CariSec(md, page, "BtnCari", kod);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCarikodu").Text == kod));
+            Bas(page, "BtnKasa");
+            var kasa = Acilan<Kasalar.Kasa>(md);
+            var liste = Alan<ListView>(kasa, "liste_bilgi");
+            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(liste).Count == 2));
+            SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => k.kas_kod == "K01"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == "Merkez TL Kasa"));
+            Alan<Entry>(page, "EntryTutar").Text = "1500,50";
+            Alan<Editor>(page, "EntryAciklama").Text = "elden";
+            Bas(page, "BtnKaydet");
+
+            Assert.Equal("Eklendi", Phone.WaitForAlert().Message);
+            var h = f.Server.Tables.CariHareketleri.Last();
+            Assert.Equal((kod, "K01", DateTime.Today, "elden"), (h.CariKodu, h.KasaKodu, h.Tarih, h.Aciklama));
+            Assert.Equal(bakiye + etki, f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod)), 2);
+        }
+
+        [Fact]
+        public void PaymentRaisesTheSuppliersBalance() =>
+            CariHareketKaydet<Finans.Odeme>("MOBIL_FINANS_Odeme", "320.01.001", +1500.50);
+
+        [Fact]
+        public void CollectionLowersTheCustomersBalance() =>
+            CariHareketKaydet<Finans.Tahsilat>("MOBIL_FINANS_Tahsilat", "120.01.005", -1500.50);
+
+        [Fact]
+        public void PaymentWithoutACustomerIsRefused()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Finans.Odeme>(md, "MOBIL_FINANS", "MOBIL_FINANS_Odeme");
+            int once = f.Server.Tables.CariHareketleri.Count;
+            Alan<Entry>(page, "EntryTutar").Text = "100";
+
+            Bas(page, "BtnKaydet");
+
+            Assert.Equal("Lütfen Cari Seçin ve  Bilgileri Doldurun!", Phone.WaitForAlert().Message);
+            Assert.Equal(once, f.Server.Tables.CariHareketleri.Count);
+        }
+
+        [Fact]
+        public void NewCustomerIsSavedWithItsRegionGroupRepAndCity()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = Ac<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
+            Picker bolge = Alan<Picker>(page, "PckrBolge"), grup = Alan<Picker>(page, "PckrGrup"), plasiyer = Alan<Picker>(page, "PckrPlasiyer");
+            Assert.True(Phone.WaitFor(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir")));
+
+            Bas(page, "BtnListele_Il");
+            var iller = Acilan<Depolar.Iller>(md);
+            var liste = Alan<ListView>(iller, "Liste_Iller");
+            Assert.True(Phone.WaitFor(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any()));
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir"));
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir"));
+            Alan<Entry>(page, "Entry_kodu").Text = "120.01.099";
+            Alan<Entry>(page, "Entry_adi").Text = "Körfez Gıda";
+            Alan<Entry>(page, "EntryVergiDaireNo").Text = "1234567890";
+            Alan<Entry>(page, "Entry_adres").Text = "Kazımdirik Mah. 372. Sok. No:5";
+            bolge.SelectedItem = "Ege";
+            grup.SelectedItem = "Toptancı";
+            plasiyer.SelectedItem = "Mehmet Demir";
+            Bas(page, "Btn_ileri");
+
+            Assert.Equal("Kaydedildi!", Phone.WaitForAlert().Message);
+            var c = f.Server.Tables.Read(() => f.Server.Tables.Cari("120.01.099"));
+            Assert.Equal(("Körfez Gıda", "B02", "G01", "P02", "35", "1234567890"), (c.Adi, c.BolgeKodu, c.GrupKodu, c.TemsilciKodu, c.IlKodu, c.VergiNo));
+            Assert.Equal("Kazımdirik Mah. 372. Sok. No:5", c.Adresler.Single().Metin);
+        }
+
+        [Fact]
+        public void CustomerAnalysisShowsTheTotalsAndOpensItsDetailPages()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
+            var page = Ac<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
+            var nav = (NavigationPage)md.Detail;
+
+            CariSec(md, page, "BtnListele_CariAdi", "120.01.002");
+            Assert.True(Phone.WaitFor(() => Alan<Label>(page, "Bakiye").Text == "4.705,80"));
+            Assert.Equal("3.000,00", Alan<Label>(page, "Cek").Text);
+            Assert.Equal("5.000,00", Alan<Label>(page, "Diger").Text);
+
+            void Detay<T>(string button, Func<T, int> satirlar) where T : Page
+            {
+                Bas(page, button);
+                var detay = Acilan<T>(md);
+                Assert.True(Phone.WaitFor(() => satirlar(detay) > 0), typeof(T).Name + " has no rows");
+                nav.PopAsync().Wait();
+                Assert.True(Phone.WaitFor(() => nav.CurrentPage == page));
+            }
+            int Kayit(Page p) => Alan<SfDataGrid>(p, "dataGrid").View?.Records.Count ?? 0;
+            Detay<Ortak.FaturaDetay>("Btn_Detay_Bakiye", Kayit);
+            Detay<Ortak.Aylar>("Btn_AyBazli_Bakiye", Kayit);
+            Detay<Ortak.FaturaDetayCekSenet>("Btn_Detay_Cek", Kayit);
+            Detay<Ortak.StokAnaliziMiktarsal>("Btn_Miktarsal", Kayit);
+            Detay<Ortak.StokAnaliziFinansal>("Btn_Finansal", Kayit);
+            Detay<Ortak.CariEkstresi>("Btn_CariEkstre", Kayit);
+        }
+    }
+}
