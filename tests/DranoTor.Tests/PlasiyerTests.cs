@@ -63,9 +63,14 @@ namespace DranoTor.Tests
             Bas(page, button);
             var cariler = Acilan<Ortak.Cariler>(md);
             var grid = Alan<SfDataGrid>(cariler, "dataGrid");
-            object satir = null;
-            Assert.True(Phone.WaitFor(() => (satir = grid.View?.Records.FirstOrDefault(r => ((CarilerKayit)r).CARIKODU == kod)) != null));
-            grid.TapRow(satir);
+            // the page binds its list, then binds it again filtered by the search text: a tap on a row of the first binding is lost
+            for (int deneme = 0; deneme < 5 && ((NavigationPage)md.Detail).CurrentPage == cariler; deneme++)
+            {
+                object satir = null;
+                Assert.True(Phone.WaitFor(() => (satir = grid.View?.Records.FirstOrDefault(r => ((CarilerKayit)r).CARIKODU == kod)) != null));
+                grid.TapRow(satir);
+                Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage != cariler, TimeSpan.FromSeconds(2));
+            }
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
         }
 
@@ -216,7 +221,7 @@ namespace DranoTor.Tests
             var liste = Alan<ListView>(kasa, "liste_bilgi");
             Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(liste).Count == 2));
             SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => k.kas_kod == "K01"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == "Merkez TL Kasa"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == "Merkez TL Kasa"), "EntryKasa: " + Alan<Entry>(page, "EntryKasa").Text + " " + ((NavigationPage)md.Detail).CurrentPage);
             Alan<Entry>(page, "EntryTutar").Text = "1500,50";
             Alan<Editor>(page, "EntryAciklama").Text = "elden";
             Bas(page, "BtnKaydet");
