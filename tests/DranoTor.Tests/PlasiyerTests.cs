@@ -28,6 +28,10 @@ namespace DranoTor.Tests
         double NetSatis(string plasiyer) => f.Server.Tables.Read(() => Math.Round(f.Server.Tables.StokHareketleri
             .Where(h => h.PersonelKodu == plasiyer).Sum(h => h.Tip == "Satis" ? h.Tutar : h.Tip == "SatisIade" ? -h.Tutar : 0), 2));
 
+        /// <summary>Lets the requests of a page that appeared again (its OnAppearing) finish before the test, and maybe the server, ends.</summary>
+        static void Sakinles() =>
+            Phone.WaitFor(() => false, TimeSpan.FromSeconds(1));
+
         static void Bas(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
 
         static IEnumerable<Element> Hepsi(Element e) =>
@@ -58,20 +62,24 @@ namespace DranoTor.Tests
         }
 
         /// <summary>Presses the page's customer button and taps the customer's row in Ortak.Cariler.</summary>
-        static void CariSec(MasterDetail md, Page page, string button, string kod)
+        static void CariSec(MasterDetail md, Page page, string button, string kod, bool ayarTemizler = false)
         {
             Bas(page, button);
             var cariler = Acilan<Ortak.Cariler>(md);
+            // Odeme, Tahsilat and CariAnalizV2 clear the chosen customer in the background as the button opens the list: let that land first
+            if (ayarTemizler)
+                Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First() is var a && a.CariKodu == "" && a.sayfa_adi == ""));
             var grid = Alan<SfDataGrid>(cariler, "dataGrid");
-            // the page binds its list, then binds it again filtered by the search text: a tap on a row of the first binding is lost
-            for (int deneme = 0; deneme < 5 && ((NavigationPage)md.Detail).CurrentPage == cariler; deneme++)
+            // the search box starts with the page's current customer code: the user types the wanted one
+            Assert.True(Phone.WaitFor(() => grid.View?.Records.Count > 0));
+            Alan<SearchBar>(cariler, "filterText").Text = kod;
+            // the page binds its list, then binds it again filtered by the search text: a row of the first binding is no longer shown
+            Assert.True(Phone.WaitFor(() =>
             {
-                object satir = null;
-                Assert.True(Phone.WaitFor(() => (satir = grid.View?.Records.FirstOrDefault(r => ((CarilerKayit)r).CARIKODU == kod)) != null));
-                grid.TapRow(satir);
-                Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage != cariler, TimeSpan.FromSeconds(2));
-            }
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+                try { grid.TapRow(grid.View?.Records.First(r => ((CarilerKayit)r).CARIKODU == kod)); return true; }
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is NullReferenceException) { return false; }
+            }));
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page, TimeSpan.FromSeconds(30)));
         }
 
         /// <summary>Opens a page from its menu once the module's tile has settled on the start page (the first test of a run starts cold).</summary>
@@ -214,7 +222,7 @@ namespace DranoTor.Tests
             var page = Ac<T>(md, "MOBIL_FINANS", sayfa);
             double bakiye = f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod));
 
-            CariSec(md, page, "BtnCari", kod);
+            CariSec(md, page, "BtnCari", kod, true);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCarikodu").Text == kod));
             Bas(page, "BtnKasa");
             var kasa = Acilan<Kasalar.Kasa>(md);
@@ -230,6 +238,7 @@ namespace DranoTor.Tests
             var h = f.Server.Tables.CariHareketleri.Last();
             Assert.Equal((kod, "K01", DateTime.Today, "elden"), (h.CariKodu, h.KasaKodu, h.Tarih, h.Aciklama));
             Assert.Equal(bakiye + etki, f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod)), 2);
+            Sakinles();
         }
 
         [Fact]
@@ -266,7 +275,11 @@ namespace DranoTor.Tests
             var iller = Acilan<Depolar.Iller>(md);
             var liste = Alan<ListView>(iller, "Liste_Iller");
             Assert.True(Phone.WaitFor(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any()));
-            SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir"));
+            Assert.True(Phone.WaitFor(() => // the page may bind its list again meanwhile
+            {
+                try { SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir")); return true; }
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is NullReferenceException) { return false; }
+            }));
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir"));
             Alan<Entry>(page, "Entry_kodu").Text = "120.01.099";
             Alan<Entry>(page, "Entry_adi").Text = "Körfez Gıda";
@@ -291,10 +304,10 @@ namespace DranoTor.Tests
             var page = Ac<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
             var nav = (NavigationPage)md.Detail;
 
-            CariSec(md, page, "BtnListele_CariAdi", "120.01.002");
-            Assert.True(Phone.WaitFor(() => Alan<Label>(page, "Bakiye").Text == "4.705,80"));
-            Assert.Equal("3.000,00", Alan<Label>(page, "Cek").Text);
-            Assert.Equal("5.000,00", Alan<Label>(page, "Diger").Text);
+            CariSec(md, page, "BtnListele_CariAdi", "120.01.002", true);
+            Func<string, string> etiket = ad => Alan<Label>(page, ad).Text;
+            Assert.True(Phone.WaitFor(() => (etiket("Bakiye"), etiket("Cek"), etiket("Diger")) == ("4.705,80", "3.000,00", "5.000,00")),
+                etiket("Bakiye") + " " + etiket("Cek") + " " + etiket("Diger"));
 
             void Detay<T>(string button, Func<T, int> satirlar) where T : Page
             {
@@ -311,6 +324,7 @@ namespace DranoTor.Tests
             Detay<Ortak.StokAnaliziMiktarsal>("Btn_Miktarsal", Kayit);
             Detay<Ortak.StokAnaliziFinansal>("Btn_Finansal", Kayit);
             Detay<Ortak.CariEkstresi>("Btn_CariEkstre", Kayit);
+            Sakinles();
         }
     }
 }
