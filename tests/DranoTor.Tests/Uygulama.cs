@@ -39,7 +39,7 @@ namespace DranoTor.Tests
 
         public static void Dokun(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
 
-        /// <summary>Starts the app and logs in through MainPage; returns MasterDetail once its first page has its tiles.</summary>
+        /// <summary>Starts the app and logs in through MainPage; returns MasterDetail once its first page has its tiles and the side menu its items.</summary>
         public static MasterDetail GirisYap(UygulamaFixture f, string user, string sifre)
         {
             Phone.Reset();
@@ -53,7 +53,9 @@ namespace DranoTor.Tests
             Bas(login, "BtnGiris");
             var md = Phone.WaitForPage<MasterDetail>();
             Assert.NotNull(md);
-            Assert.True(Phone.WaitFor(() => md.FindByName<Label>("EntryKullaniciAdi").Text.StartsWith("Kul.Adı") && Eko(md).FindByName<Image>("Name_1").ClassId != ""));
+            var yan = md.FindByName<ListView>("ListMenu");
+            Assert.True(Phone.WaitFor(() => md.FindByName<Label>("EntryKullaniciAdi").Text.StartsWith("Kul.Adı") && Eko(md).FindByName<Image>("Name_1").ClassId != ""
+                && ((IEnumerable<Modull.Menu>)yan.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
             return md;
         }
 
@@ -71,19 +73,44 @@ namespace DranoTor.Tests
             var nav = (NavigationPage)md.Detail;
             nav.PopToRootAsync(false).Wait();
             var carousel = Carousel(md);
-            var ekoSayfasi = carousel.Children.First(p => Tile(p, modul) != null || p == carousel.Children.Last());
-            carousel.CurrentPage = ekoSayfasi;
-            Assert.True(Phone.WaitFor(() => Tile(ekoSayfasi, modul) != null), modul + " has no tile");
-            Dokun(Tile(ekoSayfasi, modul));
+            Dokun(Yerlesik(carousel, modul));
             Assert.True(Phone.WaitFor(() => nav.CurrentPage != carousel));
-            var menu = nav.CurrentPage;
-            var menuler = menu is CarouselPage c ? c.Children.Cast<Page>().ToList() : new List<Page> { menu };
-            Image tile = null;
-            Assert.True(Phone.WaitFor(() => (tile = menuler.Select(m => Tile(m, sayfa)).FirstOrDefault(t => t != null)) != null), sayfa + " has no tile");
-            if (menu is CarouselPage cp)
-                cp.CurrentPage = (ContentPage)menuler.First(m => Tile(m, sayfa) != null);
-            Dokun(tile);
+            Dokun(Yerlesik(nav.CurrentPage, sayfa));
             return Acilan<T>(md);
+        }
+
+        /// <summary>
+        /// The tile of a module on the carousel's pages, once it has stayed put for a moment: a page
+        /// refills its tiles each time it appears. On a carousel, swipes to the next page while the tile is not there.
+        /// </summary>
+        static Image Yerlesik(Page menu, string modul)
+        {
+            var carousel = menu as CarouselPage;
+            var pages = carousel != null ? carousel.Children.Cast<Page>().ToList() : new List<Page> { menu };
+            var saat = System.Diagnostics.Stopwatch.StartNew();
+            Image tile = null;
+            long goruldu = -1, kaydirildi = 0;
+            while (saat.ElapsedMilliseconds < 15000)
+            {
+                var page = pages.FirstOrDefault(p => Tile(p, modul) != null);
+                if (carousel != null && page == null && saat.ElapsedMilliseconds - kaydirildi > 500)
+                {
+                    carousel.CurrentPage = carousel.Children[(carousel.Children.IndexOf(carousel.CurrentPage) + 1) % carousel.Children.Count];
+                    kaydirildi = saat.ElapsedMilliseconds;
+                }
+                else if (carousel != null && page != null && carousel.CurrentPage != page)
+                    carousel.CurrentPage = (ContentPage)page;
+                var t = page == null ? null : Tile(page, modul);
+                if (t == null || t != tile)
+                    goruldu = -1;
+                else if (goruldu < 0)
+                    goruldu = saat.ElapsedMilliseconds;
+                else if (saat.ElapsedMilliseconds - goruldu > 200)
+                    return t;
+                tile = t;
+                System.Threading.Thread.Sleep(20);
+            }
+            throw new Xunit.Sdk.XunitException(modul + " has no tile");
         }
 
         /// <summary>Taps a row of a Xamarin.Forms ListView.</summary>
