@@ -29,6 +29,7 @@ namespace DranoTor.Patron.Patron
         public PlasiyerSatisveTahsilat()
         {
             InitializeComponent();
+            listView.ItemTemplate = new DataTemplate(new SalesRowTemplate { root = this }.LoadDataTemplate);
 
             BtnGetir.Clicked += BtnGetir_Clicked;
             // An empty key is passed at construction; only the tap handler passes the report's

@@ -29,7 +29,7 @@ namespace DranoTor.Patron.Patron1
 
         private void InitializeComponent()
         {
-            Title = "Satış Fiyatına Göre En Çok Satılan İlk 100 Ürün";
+            Title = "Satış Fiyatına Göre En Az Satılan İlk 100 Ürün";
             BackgroundColor = Color.FromHex("#EEEEEE");
 
             var titleGrid = new Grid { Margin = new Thickness(0), Padding = new Thickness(0) };
@@ -37,7 +37,7 @@ namespace DranoTor.Patron.Patron1
             titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             var titleLabel = new Label
             {
-                Text = "Satış Fiyatına Göre En Çok Satılan İlk 100 Ürün",
+                Text = "Satış Fiyatına Göre En Az Satılan İlk 100 Ürün",
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 TextColor = Color.White,
