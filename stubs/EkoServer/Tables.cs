@@ -174,4 +174,8 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Patron
+    public List<PrimOrani> PrimOranlari { get; set; } = [];
+    public List<DovizKuru> DovizKurlari { get; set; } = [];
 }
