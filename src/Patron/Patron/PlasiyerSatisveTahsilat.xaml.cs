@@ -29,6 +29,7 @@ namespace DranoTor.Patron.Patron
         public PlasiyerSatisveTahsilat()
         {
             InitializeComponent();
+            // The XAML row template binds names the model lacks (_PlasiyerKodu...); SalesRowTemplate binds the model's.
             listView.ItemTemplate = new DataTemplate(new SalesRowTemplate { root = this }.LoadDataTemplate);
 
             BtnGetir.Clicked += BtnGetir_Clicked;
