@@ -175,8 +175,10 @@ public sealed class Tables
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
 
-    // Plasiyer: visits, sales reps' premium rates, exchange rates
-    public List<Ziyaret> Ziyaretler { get; set; } = [];
+    // Patron
     public List<PrimOrani> PrimOranlari { get; set; } = [];
     public List<DovizKuru> DovizKurlari { get; set; } = [];
+
+    // Plasiyer: sales reps' visits
+    public List<Ziyaret> Ziyaretler { get; set; } = [];
 }

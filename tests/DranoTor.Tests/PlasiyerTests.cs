@@ -168,9 +168,9 @@ namespace DranoTor.Tests
             var p02 = Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P02");
             Assert.Equal((630.0, 3.0), (p02.SatışIadeTutarı, p02.SatışIadeMiktarı));
             Assert.Equal((NetSatis("P02"), p02.SatışTutarı - 630), (p02.SatışNetTutarı, p02.SatışNetTutarı));
-            // collections in TL, the USD one (200 on 2026-11-15) at November's rate 42
+            // collections in TL, the USD one (200 on 2026-11-22) at the rate from 2026-11-01, 42.5
             var tahsilat = f.Server.Tables.CariHareketleri.Where(h => h.PersonelKodu == "P02" && (h.Tip == "Tahsilat" || h.Tip == "Cek" || h.Tip == "Senet"));
-            Assert.Equal(tahsilat.Where(h => h.DovizCinsi == 0).Sum(h => h.Alacak) + 200 * 42.0, p02.TahsilatTutar);
+            Assert.Equal(tahsilat.Where(h => h.DovizCinsi == 0).Sum(h => h.Alacak) + 200 * 42.5, p02.TahsilatTutar);
 
             Basliga(page, "Tahsilat Tutar");
             Assert.Equal(Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).OrderBy(x => x.TahsilatTutar), Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list));

@@ -14,18 +14,3 @@ public sealed class Ziyaret
     public string? Yetkili { get; set; }
     public string? Aciklama { get; set; }
 }
-
-/// <summary>A sales rep's premium: Oran percent of the rep's net sales.</summary>
-public sealed class PrimOrani
-{
-    public string PersonelKodu { get; set; } = "";
-    public double Oran { get; set; }
-}
-
-/// <summary>An exchange rate: one unit of DovizCinsi (1 USD, 2 EUR) in TL from Tarih on.</summary>
-public sealed class DovizKuru
-{
-    public DateTime Tarih { get; set; }
-    public byte DovizCinsi { get; set; }
-    public double Kur { get; set; }
-}
