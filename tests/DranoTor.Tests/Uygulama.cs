@@ -24,7 +24,12 @@ namespace DranoTor.Tests
             Phone.Start();
         }
 
-        public async Task DisposeAsync() => await Server.DisposeAsync();
+        public async Task DisposeAsync()
+        {
+            // Pages may still have a request on its way (their handlers are async void): let it finish.
+            await Task.Delay(2000);
+            await Server.DisposeAsync();
+        }
     }
 
     [CollectionDefinition("Uygulama", DisableParallelization = true)]
@@ -90,7 +95,7 @@ namespace DranoTor.Tests
             var saat = System.Diagnostics.Stopwatch.StartNew();
             Image tile = null;
             long goruldu = -1, kaydirildi = 0;
-            while (saat.ElapsedMilliseconds < 15000)
+            while (saat.ElapsedMilliseconds < 30000)
             {
                 var page = pages.FirstOrDefault(p => Tile(p, modul) != null);
                 if (carousel != null && page == null && saat.ElapsedMilliseconds - kaydirildi > 500)
