@@ -228,7 +228,7 @@ namespace DranoTor.Etiket
                     httpClientStok.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     var url3 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/EtiketYazdir?StokKodu=" + item.StokKodu + "&Barkod=" + item.Barkodu + "" +
                          "&Adet=" + item.Miktar.ToString() + "&Sira=" + Sira.ToString() + "&veriTabaniYolu=" + liste.First().VeriTabaniYolu + "&databaseAdi=" + MainPage.veritabaniAdi + "" +
-                         "&user=" + liste.First().KullanicAdi + "&sifre=" + liste.First().Sifre + "";
+                         "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
 
                     var uri3 = new Uri(url3);
                     var response_stok = await httpClientStok.GetStringAsync(uri3);

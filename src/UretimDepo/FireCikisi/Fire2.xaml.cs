@@ -50,6 +50,7 @@ namespace DranoTor.UretimDepo.FireCikisi
         {
             this.StokPartiBarkod = StokPartiBarkod.Stok;
             InitializeComponent();
+            Liste_stoklar.ItemTemplate = StokSatirSablonu();
 
             Temizle();
 

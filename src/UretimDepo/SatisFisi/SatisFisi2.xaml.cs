@@ -44,6 +44,7 @@ namespace DranoTor.UretimDepo.SatisFisi
         public SatisFisi2(string ad)
         {
             InitializeComponent();
+            Liste_stoklar.ItemTemplate = StokSatirSablonu();
             Temizle();
             Liste_stoklar.ItemsSource = null;
             gelen_sayfa_adi = ad;
