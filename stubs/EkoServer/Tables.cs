@@ -174,4 +174,8 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Uretim: stock counts and label print jobs
+    public List<SayimSatiri> Sayimlar { get; set; } = [];
+    public List<EtiketBaski> EtiketBaskilari { get; set; } = [];
 }

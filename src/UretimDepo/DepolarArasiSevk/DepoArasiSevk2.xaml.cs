@@ -188,8 +188,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                     var url =
                         "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port)
                         + "/api/EkoYeni/StokHareketEkle/?&PartiKodu=" + UrlDeger(item.PartiKodu) + "&LotNo=" + UrlDeger(item.LotNo != null && item.LotNo != "" ? item.LotNo : "0") + "&StokKod=" + UrlDeger(item.StokKodu) + "&Miktar="
-                        + UrlDeger(item.Miktar) + "&Birim=" + UrlDeger(item.BirimAdi) + "&EvrakNoSeri=" + UrlDeger(EntryEvrakTip.Text) + "&EvrakNoSira=" + UrlDeger(EntryEvrakNo.Text) + "&GirisDepoNo=" + UrlDeger(depoid)
-                        + "&CikisDepoNo=" + UrlDeger(depoid2) +
+                        + UrlDeger(item.Miktar) + "&Birim=" + UrlDeger(item.BirimAdi) + "&EvrakNoSeri=" + UrlDeger(EntryEvrakTip.Text) + "&EvrakNoSira=" + UrlDeger(EntryEvrakNo.Text) + "&GirisDepoNo=" + UrlDeger(depoid2)
+                        + "&CikisDepoNo=" + UrlDeger(depoid) +
                         "&Tarih=" + UrlDeger(tarihh) + "&BelgeNo=" + UrlDeger(EntryBelge.Text) + "&Evraktip=2&Tip=2&Cins=6&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=" + "" +
                         ""
                         + "&user=" + UrlDeger(liste.First().login_kul_adi) + "&sifre=" + UrlDeger(liste.First().login_sifre);

@@ -81,9 +81,9 @@ public static class Ortak
             return new
             {
                 Data = "",
-                StokBilgisiModel_Depolar = t.Depolar.Select(d => Detay(d.Adi, Tables.Sayi(t.StokMiktar(s.Kodu, d.No)), s.Birim1)).ToList(),
+                StokBilgisiModel_Depolar = t.Depolar.Select(d => Detay(d.Adi, Tables.Sayi(t.StokMiktar(s.Kodu, d.No)), d.No.ToString())).ToList(),
                 StokBilgisiModel_DepolarMiktarli = t.Depolar.Where(d => t.StokMiktar(s.Kodu, d.No) != 0)
-                    .Select(d => Detay(d.Adi, Tables.Sayi(t.StokMiktar(s.Kodu, d.No)), s.Birim1)).ToList(),
+                    .Select(d => Detay(d.Adi, Tables.Sayi(t.StokMiktar(s.Kodu, d.No)), d.No.ToString())).ToList(),
                 StokBilgisiModel_Fiyatlar = s.SatisFiyatlari.Select((f, i) => Detay(i < listeler.Length ? listeler[i] : $"Liste {i + 1}", Tables.Para(f), "TL"))
                     .Append(Detay("Alış", Tables.Para(s.AlisFiyati), "TL")).ToList(),
                 StokBilgisiModel_Partiler = t.Partiler.Where(p => Tables.Same(p.StokKodu, s.Kodu))

@@ -1,0 +1,369 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using DranoTor.Modull;
+using EkoServer.Rows;
+using Xamarin.Forms;
+using Xunit;
+using static DranoTor.Tests.Kullanici;
+
+namespace DranoTor.Tests
+{
+    /// <summary>Warehouse slips, label printing, production, stock counts, stock info and adding a stock.</summary>
+    [Collection("Uygulama")]
+    public class UretimTests
+    {
+        readonly UygulamaFixture f;
+        public UretimTests(UygulamaFixture fixture) => f = fixture;
+
+        const string Nohut = "8691234500057", Un = "8691234500019", Pirinc = "8691234500064";
+
+        /// <summary>A control of a page by its name: from the XAML name scope, or the field of a page built in code.</summary>
+        static T Alan<T>(Page page, string name) where T : class =>
+            page.FindByName<T>(name) ?? (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page);
+
+        static void Tikla(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
+
+        /// <summary>Types into an entry and presses Enter.</summary>
+        static void Gir(Page page, string entry, string text)
+        {
+            var e = Alan<Entry>(page, entry);
+            e.Text = text;
+            ((IEntryController)e).SendCompleted();
+        }
+
+        /// <summary>Whether the page shows its "loading" indicator (its async work is still running).</summary>
+        static bool Yukleniyor => ((Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance).IsLoading;
+
+        static List<object> Satirlar(ListView list) => list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+
+        /// <summary>Presses a "?" button, taps the row of the picker page that opens, and waits to be back on the page.</summary>
+        static void Sec(MasterDetail md, Page page, string button, string liste, Func<object, bool> satir)
+        {
+            var nav = (NavigationPage)md.Detail;
+            Tikla(page, button);
+            Assert.True(Phone.WaitFor(() => nav.CurrentPage != page));
+            var list = nav.CurrentPage.FindByName<ListView>(liste);
+            object row = null;
+            Assert.True(Phone.WaitFor(() => (row = Satirlar(list).FirstOrDefault(satir)) != null), "no such row in " + nav.CurrentPage.GetType().Name);
+            SatiraDokun(list, row);
+            Assert.True(Phone.WaitFor(() => nav.CurrentPage == page));
+        }
+
+        static bool Depo(object row, string adi) => ((SprModell)row).depoAdi == adi;
+
+        /// <summary>Looks a stock up by barcode on a slip page and queues a line of it.</summary>
+        static void SatirEkle(Page page, string barkod, string adi, string miktar)
+        {
+            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Gir(page, "Entry_kodu", barkod);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == adi && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Assert.True(Phone.WaitFor(() => Alan<string>(page, "brim_adi") == "ADET"));
+            int once = Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count;
+            Alan<Entry>(page, "Entry_Miktar").Text = miktar;
+            Tikla(page, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1));
+        }
+
+        /// <summary>Completes a slip once its document number is in and waits for "Kaydedildi"; returns the movements it wrote.</summary>
+        List<StokHareket> Tamamla(MasterDetail md, Page page)
+        {
+            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _)));
+            int sonId = f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Max(h => h.Id));
+            Tikla(page, "Btn_Tamamla");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage != page));
+            return f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Where(h => h.Id > sonId).ToList());
+        }
+
+        /// <summary>The elements of type T on a page (depth first).</summary>
+        static IEnumerable<T> Icinde<T>(Element e) where T : Element =>
+            (e is T t ? new[] { t } : Enumerable.Empty<T>()).Concat(((IElementController)e).LogicalChildren.SelectMany(Icinde<T>));
+
+        /// <summary>Opens a page whose module tile is on the first Eko page, once that page's tiles have settled (the page
+        /// refills them each time it shows again, and SayfaAc would look on the next page while they are empty).</summary>
+        static T EkoAc<T>(MasterDetail md, string modul, string sayfa) where T : Page
+        {
+            ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
+            Carousel(md).CurrentPage = Eko(md);
+            for (int i = 0; i < 2; i++)
+            {
+                System.Threading.Thread.Sleep(300);
+                Assert.True(Phone.WaitFor(() => Tile(Eko(md), modul) != null), modul + " has no tile");
+            }
+            return SayfaAc<T>(md, modul, sayfa);
+        }
+
+        double Miktar(string stok, int depo) => f.Server.Tables.Read(() => f.Server.Tables.StokMiktar(stok, depo));
+
+        [Fact]
+        public void TransferMovesTheStockFromTheSourceToTheTargetWarehouse()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo"));
+            double merkez = Miktar("STK003", 1), ankara = Miktar("STK003", 2);
+
+            SatirEkle(page, Nohut, "Nohut 1 kg", "5");
+            var yazilan = Tamamla(md, page);
+
+            var h = Assert.Single(yazilan);
+            Assert.Equal((HareketTip.Transfer, "STK003", 5.0, (int?)2, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.GirisDepo, h.CikisDepo));
+            Assert.Equal((merkez - 5, ankara + 5), (Miktar("STK003", 1), Miktar("STK003", 2)));
+        }
+
+        [Fact]
+        public void ConsumptionTakesTheStockOutWithItsExpense()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Yemek Gideri");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri"));
+            double merkez = Miktar("STK001", 1), lot = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", 1, partiKodu: "UN2611", lotNo: 2));
+
+            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Gir(page, "Entry_kodu", "8691234500026");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Buğday Unu 1 kg" && !Yukleniyor));
+            Tikla(page, "Btn_PartiKodu");
+            var partiler = Acilan<Ortak.Partiler>(md);
+            var grid = partiler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
+            Assert.True(Phone.WaitFor(() => partiler.FindByName<SearchBar>("filterText").Text == "-")); // the page's "Parti-Lot" text
+            partiler.FindByName<SearchBar>("filterText").Text = "";
+            PartiMiktar parti = null;
+            Assert.True(Phone.WaitFor(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "UN2611")) != null));
+            System.Threading.Thread.Sleep(200); // the search box's filter settles
+            grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "UN2611"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "UN2611-2" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
+            Alan<Entry>(page, "Entry_Miktar").Text = "2";
+            Tikla(page, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
+            var h = Assert.Single(Tamamla(md, page));
+
+            Assert.Equal((HareketTip.Sarf, 20.0, (int?)null, (int?)1, "UN2611", (int?)2), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));
+            Assert.Contains("M03", h.Aciklama);
+            Assert.Equal(merkez - 20, Miktar("STK001", 1));
+            Assert.Equal(lot - 20, f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", 1, partiKodu: "UN2611", lotNo: 2)));
+        }
+
+        [Fact]
+        public void WasteOfAScannedStockIsWrittenOff()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<UretimDepo.FireCikisi.Fire2>(md, "MOBIL_DEPO", "MOBIL_DEPO_FireCikis");
+            Tikla(page, "Btn_Tamamla");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz.");
+
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Kargo Gideri");
+            double merkez = Miktar("STK003", 1);
+            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Phone.Scan(Nohut);
+            var kamera = Icinde<Image>(page).First(i => i.GestureRecognizers.Count > 0);
+            Dokun(kamera);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Alan<Entry>(page, "Entry_Miktar").Text = "3";
+            Tikla(page, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
+            var h = Assert.Single(Tamamla(md, page));
+
+            Assert.Equal((HareketTip.Fire, "STK003", 3.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.CikisDepo));
+            Assert.Equal(merkez - 3, Miktar("STK003", 1));
+        }
+
+        [Fact]
+        public void SalesSlipKeepsItsLinesApartUntilItIsCompleted()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+            SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "4");
+
+            var sarf = EkoAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(sarf, "EntryEvrakNo").Text != null));
+            Assert.Empty(Satirlar(Alan<ListView>(sarf, "Liste_stoklar")));
+
+            page = EkoAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+
+            Assert.True(Phone.WaitFor(() => Satirlar(page.FindByName<ListView>("Liste_stoklar")).Cast<Siparis_Model>().Any(s => s.StokKodu == "STK004" && s.Miktar == "4" && s.BirimAdi == "ADET")));
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
+            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryHedefDepo").Text == "İzmir Şube Depo"));
+            double izmir = Miktar("STK004", 3);
+            var h = Assert.Single(Tamamla(md, page));
+
+            Assert.Equal(("DepoSatis", "STK004", 4.0, (int?)3, (int?)1, 4 * 210.0), (h.Tip, h.StokKodu, h.Miktar, h.GirisDepo, h.CikisDepo, h.Tutar));
+            Assert.Equal(izmir + 4, Miktar("STK004", 3));
+            Assert.True(Phone.WaitFor(() => !App.Database.IslemStoklariniGetir().Result.Any(s => s.EkleyenSayfa == Enums.EkleyenSayfa.SatisFisi)));
+        }
+
+        [Fact]
+        public void LabelsArePrintedByTheServerAndAsAShelfLabelPdf()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<Etiket.StokEkleme>(md, "MOBIL_DEPO", "MOBIL_DEPO_EtiketYazdir");
+            Bas(page, "Btn_temizle");
+            Bas(page, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
+
+            Gir(page, "Entry_barkodu", Un);
+            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg"));
+            Yaz(page, "Entry_Miktar", "2");
+            Bas(page, "Btn_Ekle");
+            var list = page.FindByName<ListView>("Liste_stoklar");
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 1));
+            var etiket = (EtiketModel)Satirlar(list)[0];
+            Assert.Equal(("STK001", Un, 45.0.ToString("N"), 2), (etiket.StokKodu, etiket.Barkodu, etiket.Fiyat, etiket.Miktar));
+
+            Bas(page, "BtnRafEtiket");
+            Assert.True(Phone.WaitFor(() => Phone.SavedFiles.Any(p => Path.GetFileName(p) == "Etiket.pdf")));
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Phone.SavedFiles.Last()), 0, 4));
+
+            int onceki = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Count);
+            Bas(page, "Btn_BarkodYazdir");
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 0));
+            var baski = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Skip(onceki).ToList());
+            Assert.Equal(("STK001", Un, 2, "admin"), (baski.Single().StokKodu, baski.Single().Barkod, baski.Single().Adet, baski.Single().Kullanici));
+        }
+
+        [Fact(Skip = "needs CariAdresleriGetir/ZiyaretEkleme from Plasiyer.cs")]
+        public void ProductionFormSavesAVisit()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = EkoAc<Uretim.UretimeCikisFisi>(md, "MOBIL_URETIM", "MOBIL_URETIM_UretimeCikisFisi");
+            var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
+            int once = f.Server.Tables.Read(() => ziyaretler.Count);
+
+            Yaz(page, "EntryCari_Kodu", "120.01.001");
+            Yaz(page, "EntryCari_Adi", "Yıldız Market");
+            Yaz(page, "EntryYetkili", "Hasan Yıldız");
+            page.FindByName<Editor>("EntryAciklama").Text = "Üretime çıkış görüşmesi";
+            Bas(page, "BtnKaydet");
+
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            Assert.Equal(once + 1, f.Server.Tables.Read(() => ziyaretler.Count));
+        }
+
+        [Fact]
+        public void NewCountAddsItsLinesOnTheServer()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = SayfaAc<Stok.MOBIL_Stok_StokSayim>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayim");
+            Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryDepo").Text == "İzmir Şube Depo"));
+
+            Assert.True(Phone.WaitFor(() => !Yukleniyor));
+            Gir(page, "EntryBarkodu", Nohut);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Alan<Entry>(page, "EntryMiktar").Text = "12";
+            Tikla(page, "Btn_Ekle");
+
+            var list = Alan<ListView>(page, "Liste_Sayimlar");
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 1));
+            var satir = (Sayim)Satirlar(list)[0];
+            Assert.Equal(("STK003", "Nohut 1 kg", 12.0, "ADET"), (satir.Kodu, satir.Adi, satir.Miktar, satir.Birim));
+            var kayit = f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Single(s => s.Guid == satir.guid));
+            Assert.Equal((3, "STK003", 12.0, DateTime.Today), (kayit.DepoNo, kayit.StokKodu, kayit.Miktar, kayit.Tarih));
+            Assert.False(Alan<Entry>(page, "EntryDepo").IsEnabled);
+        }
+
+        [Fact]
+        public void ContinuingACountListsItsLinesAndDeletesOne()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = SayfaAc<Stok.MOBIL_Stok_StokSayimaDevam>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayimaDevam");
+            Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Bas(page, "BtnGetir");
+            var sayimlar = page.FindByName<ListView>("Liste_Sayimlar");
+            Assert.True(Phone.WaitFor(() => Satirlar(sayimlar).Count > 0));
+            var sayim = Satirlar(sayimlar).Cast<SayimaDevam>().First();
+            Assert.Equal(("20.11.2026", "Merkez Depo", "SYM", "1"), (sayim.Tarih, sayim.DepoAdi, sayim.Seri, sayim.EvrakNo));
+
+            SatiraDokun(sayimlar, sayim);
+            var sayimSayfasi = Acilan<Stok.MOBIL_Stok_StokSayim>(md);
+            var list = Alan<ListView>(sayimSayfasi, "Liste_Sayimlar");
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 3));
+            Assert.Equal(new[] { "STK001:118:ADET", "STK003:40:ADET", "STK004:2:KOLI" }, Satirlar(list).Cast<Sayim>().Select(s => $"{s.Kodu}:{s.Miktar}:{s.Birim}"));
+
+            var nohut = Satirlar(list).Cast<Sayim>().Single(s => s.Kodu == "STK003");
+            SatiraDokun(list, nohut);
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 2));
+            Assert.False(f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Any(s => s.Guid == nohut.guid)));
+        }
+
+        [Fact]
+        public void StockInfoShowsWarehousesPricesAndSizes()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = SayfaAc<FiyatGor.FiyatGor>(md, "MOBIL_STOK", "MOBIL_STOK_StokBilgisi");
+            Yaz(page, "EntryBarkod", "8691234500101");
+            Bas(page, "BtnSorgula");
+            var list = page.FindByName<ListView>("Liste");
+            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007" && Satirlar(list).Count == 3));
+
+            var depolar = Satirlar(list).Cast<StokBilgisiModel_Detay>().ToList();
+            var beklenen = f.Server.Tables.Read(() => f.Server.Tables.Depolar.Select(d => d.Adi + "=" + EkoServer.Tables.Sayi(f.Server.Tables.StokMiktar("STK007", d.No))).ToList());
+            Assert.Equal(beklenen, depolar.Select(d => d.Col1 + "=" + d.Col2));
+            Bas(page, "Btn_Fiyatlar");
+            Assert.Contains(Satirlar(list).Cast<StokBilgisiModel_Detay>(), d => d.Col1 == "Perakende" && d.Col2 == "250.00");
+
+            Bas(page, "Btn_Depolar");
+            SatiraDokun(list, Satirlar(list).Cast<StokBilgisiModel_Detay>().First(d => d.Col1 == "Merkez Depo"));
+            var beden = Acilan<FiyatGor.BedenKirilim>(md);
+            var grid = beden.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
+            Assert.True(Phone.WaitFor(() => grid.View.Records.Cast<BedenKirilimModel>().Select(b => b.Bedeni).SequenceEqual(new[] { "L", "M", "S" })));
+            var kirilim = grid.View.Records.Cast<BedenKirilimModel>().Select(b => $"{b.Bedeni}={b.DepoMiktari}");
+            var sunucu = f.Server.Tables.Read(() => new[] { "L", "M", "S" }.Select(b => $"{b}={f.Server.Tables.StokMiktar("STK007", 1, beden: b)}").ToList());
+            Assert.Equal(sunucu, kirilim);
+        }
+
+        [Fact]
+        public void StockDetailListsTheMovementsIntoWarehouses()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = SayfaAc<FiyatGor.FiyatGor>(md, "MOBIL_STOK", "MOBIL_STOK_StokBilgisi");
+            Gir(page, "EntryBarkod", "8691234500101");
+            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007"));
+
+            Dokun(Icinde<Image>(page).First(i => i.Source is FileImageSource s && s.File == "yesil"));
+            var ayrinti = Acilan<FiyatGor.StokAyrintisi>(md);
+            var list = ayrinti.FindByName<ListView>("liste_stokayrintisi");
+            var giris = f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri
+                .Where(h => h.StokKodu == "STK007" && h.GirisDepo != null && h.Tarih >= DateTime.Today.AddYears(-1)).OrderBy(h => h.Tarih).ThenBy(h => h.Id).ToList());
+            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == giris.Count), $"{Satirlar(list).Count} rows, expected {giris.Count}");
+            var satirlar = Satirlar(list).Cast<StokAyrintiClass>().ToList();
+            Assert.Equal(giris.Select(h => (int)Math.Round(h.Miktar)), satirlar.Select(s => s.Miktar));
+            Assert.Contains(satirlar, s => s.EvrakTip == "Depo Transfer Fişi");
+        }
+
+        [Fact]
+        public void AddedStockIsFoundByStockInfo()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var page = SayfaAc<StokEkleme.StokEkle1>(md, "MOBIL_STOK", "MOBIL_STOK_StokEkle");
+            Bas(page, "BtnKaydet");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Bilgileri Eksiksiz Giriniz");
+
+            Yaz(page, "EntryStokAdi", "Mısır Unu 1 kg");
+            Yaz(page, "EntryStokKodu", "STK020");
+            Yaz(page, "EntryBarkodu", "8691234500262");
+            Yaz(page, "EntryFiyat", "52,5");
+            page.FindByName<Picker>("PckrVergi").SelectedIndex = 1; // 8 %
+            Bas(page, "BtnKaydet");
+            Phone.WaitForAlert(a => a.Message == "Stok Eklendi");
+            var stok = f.Server.Tables.Read(() => f.Server.Tables.Stok("STK020"));
+            Assert.Equal(("Mısır Unu 1 kg", "ADET", 52.5, 8), (stok.Adi, stok.Birim1, stok.SatisFiyati(1), stok.KdvOrani));
+
+            var fiyatGor = SayfaAc<FiyatGor.FiyatGor>(md, "MOBIL_STOK", "MOBIL_STOK_StokBilgisi");
+            Gir(fiyatGor, "EntryBarkod", "8691234500262");
+            Assert.True(Phone.WaitFor(() => fiyatGor.FindByName<Entry>("EntryStokKodu").Text == "STK020" && fiyatGor.FindByName<Entry>("EntryStokAd").Text == "Mısır Unu 1 kg"));
+        }
+    }
+}
