@@ -14,6 +14,13 @@ public static class Uretim
     {
         void Get(string name, Func<HttpRequest, User, IResult> answer) =>
             app.MapGet(Api.Route(name), (HttpRequest r) => Api.WithUser(t, r, u => answer(r, u)));
+        // The sales and purchase pages call the next two as well: map them only when no module has yet.
+        bool Var(string name) => ((IEndpointRouteBuilder)app).DataSources.SelectMany(d => d.Endpoints).OfType<RouteEndpoint>()
+            .Any(e => string.Equals(e.RoutePattern.RawText?.TrimEnd('/'), Api.Route(name), StringComparison.OrdinalIgnoreCase));
+        void Paylasilan(string name, Func<HttpRequest, User, IResult> answer)
+        {
+            if (!Var(name)) Get(name, answer);
+        }
 
         // The next document number of a serial and a document type (evrakTip, the app's Mikro code).
         IResult sonEvrakNo(HttpRequest r, User u)
@@ -22,11 +29,11 @@ public static class Uretim
             return Api.Json(t.StokHareketleri.Where(h => Tables.Same(h.EvrakSeri, Q(r, "evraknoSeri")) && EvrakTip(h) == tip)
                 .Select(h => h.EvrakSira).DefaultIfEmpty(0).Max() + 1);
         }
-        Get("StokHareketleriSonEvrakNo", sonEvrakNo);
+        Paylasilan("StokHareketleriSonEvrakNo", sonEvrakNo);
         Get("StokHareketleriSonEvrakNoSarf", sonEvrakNo);
 
         // A stock by code (StokPartiBarkod 0), by code and lot (1) or by barcode (2), as the app's StokDetay; null when none.
-        Get("StokGetirBarkodPartiStokKodunaGore", (r, u) =>
+        Paylasilan("StokGetirBarkodPartiStokKodunaGore", (r, u) =>
         {
             int mod = Int(Q(r, "StokPartiBarkod")) ?? 0;
             var sb = mod != 2 && t.Stok(Q(r, "StokKodu")) is { } st ? (st, null) : t.StokBarkod(Q(r, "Barkod"));
