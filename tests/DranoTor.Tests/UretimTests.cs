@@ -187,7 +187,7 @@ namespace DranoTor.Tests
             SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "4");
 
             var sarf = EkoAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(sarf, "EntryEvrakNo").Text != null));
+            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(sarf, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
             Assert.Empty(Satirlar(Alan<ListView>(sarf, "Liste_stoklar")));
 
             page = EkoAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
@@ -241,6 +241,7 @@ namespace DranoTor.Tests
             var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
             int once = f.Server.Tables.Read(() => ziyaretler.Count);
 
+            Assert.True(Phone.WaitFor(() => page.FindByName<Picker>("PckrAdres").ItemsSource != null));
             Yaz(page, "EntryCari_Kodu", "120.01.001");
             Yaz(page, "EntryCari_Adi", "Yıldız Market");
             Yaz(page, "EntryYetkili", "Hasan Yıldız");
