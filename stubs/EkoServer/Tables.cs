@@ -175,6 +175,10 @@ public sealed class Tables
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
 
+    // Patron
+    public List<PrimOrani> PrimOranlari { get; set; } = [];
+    public List<DovizKuru> DovizKurlari { get; set; } = [];
+
     // Uretim: stock counts and label print jobs
     public List<SayimSatiri> Sayimlar { get; set; } = [];
     public List<EtiketBaski> EtiketBaskilari { get; set; } = [];

@@ -85,27 +85,13 @@ namespace DranoTor.Tests
         static IEnumerable<T> Icinde<T>(Element e) where T : Element =>
             (e is T t ? new[] { t } : Enumerable.Empty<T>()).Concat(((IElementController)e).LogicalChildren.SelectMany(Icinde<T>));
 
-        /// <summary>Opens a page whose module tile is on the first Eko page, once that page's tiles have settled (the page
-        /// refills them each time it shows again, and SayfaAc would look on the next page while they are empty).</summary>
-        static T EkoAc<T>(MasterDetail md, string modul, string sayfa) where T : Page
-        {
-            ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
-            Carousel(md).CurrentPage = Eko(md);
-            for (int i = 0; i < 2; i++)
-            {
-                System.Threading.Thread.Sleep(300);
-                Assert.True(Phone.WaitFor(() => Tile(Eko(md), modul) != null), modul + " has no tile");
-            }
-            return SayfaAc<T>(md, modul, sayfa);
-        }
-
         double Miktar(string stok, int depo) => f.Server.Tables.Read(() => f.Server.Tables.StokMiktar(stok, depo));
 
         [Fact]
         public void TransferMovesTheStockFromTheSourceToTheTargetWarehouse()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
+            var page = SayfaAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo"));
@@ -123,42 +109,42 @@ namespace DranoTor.Tests
         public void ConsumptionTakesTheStockOutWithItsExpense()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            var page = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Yemek Gideri");
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri"));
-            double merkez = Miktar("STK001", 1), lot = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", 1, partiKodu: "UN2611", lotNo: 2));
+            double merkez = Miktar("STK002", 1), lot = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK002", 1, partiKodu: "MRC2609", lotNo: 1));
 
             Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
-            Gir(page, "Entry_kodu", "8691234500026");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Buğday Unu 1 kg" && !Yukleniyor));
+            Gir(page, "Entry_kodu", "8691234500040");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Kırmızı Mercimek 1 kg" && !Yukleniyor));
             Tikla(page, "Btn_PartiKodu");
             var partiler = Acilan<Ortak.Partiler>(md);
             var grid = partiler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             Assert.True(Phone.WaitFor(() => partiler.FindByName<SearchBar>("filterText").Text == "-")); // the page's "Parti-Lot" text
             partiler.FindByName<SearchBar>("filterText").Text = "";
             PartiMiktar parti = null;
-            Assert.True(Phone.WaitFor(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "UN2611")) != null));
+            Assert.True(Phone.WaitFor(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "MRC2609")) != null));
             System.Threading.Thread.Sleep(200); // the search box's filter settles
-            grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "UN2611"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "UN2611-2" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "MRC2609"));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
             Alan<Entry>(page, "Entry_Miktar").Text = "2";
             Tikla(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
             var h = Assert.Single(Tamamla(md, page));
 
-            Assert.Equal((HareketTip.Sarf, 20.0, (int?)null, (int?)1, "UN2611", (int?)2), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));
+            Assert.Equal((HareketTip.Sarf, 24.0, (int?)null, (int?)1, "MRC2609", (int?)1), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));
             Assert.Contains("M03", h.Aciklama);
-            Assert.Equal(merkez - 20, Miktar("STK001", 1));
-            Assert.Equal(lot - 20, f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", 1, partiKodu: "UN2611", lotNo: 2)));
+            Assert.Equal(merkez - 24, Miktar("STK002", 1));
+            Assert.Equal(lot - 24, f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK002", 1, partiKodu: "MRC2609", lotNo: 1)));
         }
 
         [Fact]
         public void WasteOfAScannedStockIsWrittenOff()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<UretimDepo.FireCikisi.Fire2>(md, "MOBIL_DEPO", "MOBIL_DEPO_FireCikis");
+            var page = SayfaAc<UretimDepo.FireCikisi.Fire2>(md, "MOBIL_DEPO", "MOBIL_DEPO_FireCikis");
             Tikla(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz.");
 
@@ -183,14 +169,14 @@ namespace DranoTor.Tests
         public void SalesSlipKeepsItsLinesApartUntilItIsCompleted()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+            var page = SayfaAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
             SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "4");
 
-            var sarf = EkoAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            var sarf = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(sarf, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
             Assert.Empty(Satirlar(Alan<ListView>(sarf, "Liste_stoklar")));
 
-            page = EkoAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+            page = SayfaAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
 
             Assert.True(Phone.WaitFor(() => Satirlar(page.FindByName<ListView>("Liste_stoklar")).Cast<Siparis_Model>().Any(s => s.StokKodu == "STK004" && s.Miktar == "4" && s.BirimAdi == "ADET")));
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
@@ -208,7 +194,7 @@ namespace DranoTor.Tests
         public void LabelsArePrintedByTheServerAndAsAShelfLabelPdf()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<Etiket.StokEkleme>(md, "MOBIL_DEPO", "MOBIL_DEPO_EtiketYazdir");
+            var page = SayfaAc<Etiket.StokEkleme>(md, "MOBIL_DEPO", "MOBIL_DEPO_EtiketYazdir");
             Bas(page, "Btn_temizle");
             Bas(page, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
@@ -237,7 +223,7 @@ namespace DranoTor.Tests
         public void ProductionFormSavesAVisit()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = EkoAc<Uretim.UretimeCikisFisi>(md, "MOBIL_URETIM", "MOBIL_URETIM_UretimeCikisFisi");
+            var page = SayfaAc<Uretim.UretimeCikisFisi>(md, "MOBIL_URETIM", "MOBIL_URETIM_UretimeCikisFisi");
             var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
             int once = f.Server.Tables.Read(() => ziyaretler.Count);
 

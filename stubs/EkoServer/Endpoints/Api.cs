@@ -10,6 +10,7 @@ public static class Api
     {
         Core.Map(app, t);
         Ortak.Map(app, t);
+        Patron.Map(app, t);
         Uretim.Map(app, t);
     }
 
