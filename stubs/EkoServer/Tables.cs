@@ -181,4 +181,7 @@ public sealed class Tables
 
     // Plasiyer: sales reps' visits
     public List<Ziyaret> Ziyaretler { get; set; } = [];
+    // Uretim: stock counts and label print jobs
+    public List<SayimSatiri> Sayimlar { get; set; } = [];
+    public List<EtiketBaski> EtiketBaskilari { get; set; } = [];
 }

@@ -12,6 +12,7 @@ public static class Api
         Ortak.Map(app, t);
         Patron.Map(app, t);
         Plasiyer.Map(app, t);
+        Uretim.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>
