@@ -275,12 +275,10 @@ namespace DranoTor.Ortak
 
         public Cariler(string ad)
         {
+            gelen_arama_degeri = ad;
             InitializeComponent();
             GetVeriler();
             InitSearch();
-            // This assignment comes after GetVeriler starts. It reaches the search bar only
-            // because GetVeriler reads the field after its database await.
-            gelen_arama_degeri = ad;
         }
 
 
@@ -370,9 +368,7 @@ namespace DranoTor.Ortak
                
 
                 // Setting the search text raises TextChanged, so FilterItem runs and replaces the
-                // full list just bound above. The text is read only after the database await, so
-                // it holds the constructor's value only if that await has already returned control
-                // to the caller.
+                // full list just bound above.
                 filterText.Text = gelen_arama_degeri;
                
                 

@@ -116,7 +116,7 @@ namespace DranoTor.SiparisDurumu
                 UserDialogs.Instance.ShowLoading("Sipariş Raporu Getiriliyor...", MaskType.Gradient);
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var restUrl = "http://" + Sifrele.DBTdecrypt(Listem2.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Listem2.First().Port) + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + CariKod + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=" + "Tamamlanan" + "&user=" + Listem2.First().login_kul_adi + "&sifre=" + Listem2.First().login_sifre;
+                var restUrl = "http://" + Sifrele.DBTdecrypt(Listem2.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Listem2.First().Port) + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + CariKod + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=" + "Onaylanan" + "&user=" + Listem2.First().login_kul_adi + "&sifre=" + Listem2.First().login_sifre;
                 var uri = new Uri(restUrl);
                 var response = await client.GetStringAsync(uri);
                 var ProductsListdata = JsonConvert.DeserializeObject<List<SiparisModel>>(response);

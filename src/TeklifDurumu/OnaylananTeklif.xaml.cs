@@ -124,7 +124,7 @@ namespace DranoTor.TeklifDurumu
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 
-                var uri = "http://"+ Sifrele.DBTdecrypt(ayarlarCari.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlarCari.First().Port) + "/api/EkoYeni/TeklifDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + cari + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&TeklifTuru=Tamamlanan&user=" + ayarlarCari.First().login_kul_adi + "&sifre="+ ayarlarCari.First().login_sifre;
+                var uri = "http://"+ Sifrele.DBTdecrypt(ayarlarCari.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlarCari.First().Port) + "/api/EkoYeni/TeklifDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + cari + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&TeklifTuru=Onaylanan&user=" + ayarlarCari.First().login_kul_adi + "&sifre="+ ayarlarCari.First().login_sifre;
 
                 string jsonDegerler = await client.GetStringAsync(uri);
                 var jsonList = JsonConvert.DeserializeObject<List<TeklifModel>>(jsonDegerler);

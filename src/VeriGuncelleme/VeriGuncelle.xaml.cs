@@ -72,7 +72,7 @@ namespace DranoTor.VeriGuncelleme
                     carilerKayit.OdemePlaniOrtGun = item.OdemePlaniOrtGun is null ? "" : item.OdemePlaniOrtGun;
                     carilerKayit.OdemePlaniAdi = item.OdemePlaniAdi is null ? "" : item.OdemePlaniAdi;
                     carilerKayit.OdemePlaniKodu = item.OdemePlaniKodu is null ? "Peşin" : item.OdemePlaniKodu;
-                    carilerKayit.CARISATISFIYATKODU = carilerKayit.CARISATISFIYATKODU;
+                    carilerKayit.CARISATISFIYATKODU = item.CARISATISFIYATKODU;
                     carilerKayit.BolgeAdi = item.BolgeAdi is null ? "" : item.BolgeAdi;
                     carilerKayit.BolgeKodu = item.BolgeKodu is null ? "" : item.BolgeKodu;
                     carilerKayit.TemsilciKodu = item.TemsilciKodu is null ? "" : item.TemsilciKodu;
