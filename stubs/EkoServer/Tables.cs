@@ -174,4 +174,8 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Ortak: favourite stocks per user, and the mails sent when an order or offer is approved
+    public List<SikKullanilanStok> SikKullanilanStoklar { get; set; } = [];
+    public List<Mail> Mailler { get; set; } = [];
 }
