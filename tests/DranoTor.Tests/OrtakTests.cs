@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using DranoTor.Modull;
+using EkoServer.Rows;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+using static DranoTor.Tests.Kullanici;
+
+namespace DranoTor.Tests
+{
+    /// <summary>Order and offer status, data refresh, and the shared pickers opened from the pages that use them.</summary>
+    [Collection("Uygulama")]
+    public class OrtakTests
+    {
+        readonly UygulamaFixture f;
+        public OrtakTests(UygulamaFixture fixture) => f = fixture;
+
+        /// <summary>A control of a page by its name: an x:Name field or one a code-built page keeps.</summary>
+        static T Alan<T>(object page, string name) where T : class =>
+            page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page) as T;
+
+        static void Dugme(object page, string name) => ((IButtonController)Alan<Button>(page, name)).SendClicked();
+
+        static List<T> Satirlar<T>(object itemsSource) => (itemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();
+
+        static Ayar AyarSatiri() => App.Database.VerileriGetirAsync().Result.First();
+
+        static string Evrak(SiparisModel s) => s.EvrakSeri + "-" + s.EvrakSıra;
+        static string Evrak(TeklifModel s) => s.EvrakSeri + "-" + s.EvrakSıra;
+
+        /// <summary>The documents of a state dated in the last year, as the server holds them.</summary>
+        List<string> Beklenen(Func<EkoServer.Tables, List<Siparis>> tablo, string durum) =>
+            f.Server.Tables.Read(() => tablo(f.Server.Tables).Where(s => s.Durum == durum && s.Tarih >= DateTime.Today.AddYears(-1))
+                .OrderBy(s => s.EvrakSeri + "-" + s.EvrakSira).Select(s => s.EvrakSeri + "-" + s.EvrakSira).ToList());
+
+        /// <summary>Taps a row of a status list and returns the popup it opens, once it shows its lines.</summary>
+        static P PopupAc<P, M>(ListView liste, M satir) where P : Rg.Plugins.Popup.Pages.PopupPage
+        {
+            SatiraDokun(liste, satir);
+            var popup = Phone.WaitForPage<P>();
+            Assert.True(Phone.WaitFor(() => Satirlar<M>(Alan<ListView>(popup, "liste_popup").ItemsSource).Count > 0 && Alan<Label>(popup, "LblKalan").Text != "0,00"));
+            return popup;
+        }
+
+        [Fact]
+        public void OrderStatus_ApprovingAWaitingOrderMovesItToTheApprovedList()
+        {
+            var siparis = f.Server.Tables.Read(() => f.Server.Tables.Siparisler.Single(s => s.EvrakSeri == "SA" && s.EvrakSira == 3));
+            try
+            {
+                var md = GirisYap(f, "admin", "1234");
+                var bekleyen = SayfaAc<SiparisDurumu.BekleyenSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Bekleyen");
+                var liste = Alan<ListView>(bekleyen, "liste_stokayrintisi");
+                Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
+                Bas(bekleyen, "BtnGetir");
+                var beklenen = Beklenen(t => t.Siparisler, "Bekleyen");
+                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(beklenen)), string.Join(",", beklenen));
+
+                var popup = PopupAc<SiparisDurumu.PopupBekleyenSiparis, SiparisModel>(liste, Satirlar<SiparisModel>(liste.ItemsSource).Single(s => Evrak(s) == "SA-3"));
+                Assert.Equal(new[] { "Basic Tişört", "Slim Kot Pantolon" }, Satirlar<SiparisModel>(Alan<ListView>(popup, "liste_popup").ItemsSource).Select(s => s.StokAdı));
+                Assert.Equal(string.Format("{0:N}", 30 * 210 + 10 * 650), Alan<Label>(popup, "LblKalan").Text);
+
+                Phone.Answer("Onayla");
+                Bas(popup, "BtnOnayla");
+                Phone.WaitForAlert(a => a.Message == "Onaylandı Mail Gönderildi");
+                Assert.True(Phone.WaitFor(() => !PopupNavigation.Instance.PopupStack.Contains(popup)));
+                Assert.Equal("Onaylanan", f.Server.Tables.Read(() => siparis.Durum));
+                Assert.True(Phone.WaitFor(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Siparis SA-3"))));
+
+                var onaylanan = SayfaAc<SiparisDurumu.OnaylananSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Onaylanan");
+                var liste2 = Alan<ListView>(onaylanan, "liste_stokayrintisi");
+                Bas(onaylanan, "BtnGetir");
+                var onaylananlar = Beklenen(t => t.Siparisler, "Onaylanan");
+                Assert.Contains("SA-3", onaylananlar);
+                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste2.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(onaylananlar)));
+                var popup2 = PopupAc<SiparisDurumu.PopupOnaylananSiparis, SiparisModel>(liste2, Satirlar<SiparisModel>(liste2.ItemsSource).Single(s => Evrak(s) == "SA-3"));
+                Assert.Equal(string.Format("{0:N}", 12800), Alan<Label>(popup2, "LblKalan").Text);
+                Bas(popup2, "BtnKapat");
+
+                var tamamlanan = SayfaAc<SiparisDurumu.TamamlananSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Tamamlanan");
+                var liste3 = Alan<ListView>(tamamlanan, "liste_stokayrintisi");
+                Bas(tamamlanan, "BtnGetir");
+                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste3.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(Beklenen(t => t.Siparisler, "Tamamlanan"))));
+                var popup3 = PopupAc<SiparisDurumu.PopupTamamlananSiparis, SiparisModel>(liste3, Satirlar<SiparisModel>(liste3.ItemsSource).Single(s => Evrak(s) == "SA-1"));
+                Assert.Equal(new[] { 60.0, 30.0 }, Satirlar<SiparisModel>(Alan<ListView>(popup3, "liste_popup").ItemsSource).Select(s => s.TeslimMiktar));
+                Assert.Equal(string.Format("{0:N}", 60 * 45 + 30 * 35), Alan<Label>(popup3, "LblKalan").Text);
+                Bas(popup3, "BtnKapat");
+            }
+            finally
+            {
+                f.Server.Tables.Write(() => { siparis.Durum = "Bekleyen"; return f.Server.Tables.Mailler.RemoveAll(m => m.Evrak == "Siparis SA-3"); });
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync().Wait();
+            }
+        }
+    }
+}
