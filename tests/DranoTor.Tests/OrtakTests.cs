@@ -29,6 +29,13 @@ namespace DranoTor.Tests
 
         static List<T> Satirlar<T>(object itemsSource) => (itemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();
 
+        /// <summary>Waits until the condition has held for a moment (a page that fetches on appearing and on Getir answers twice).</summary>
+        static bool Kararli(Func<bool> kosul)
+        {
+            DateTime? since = null;
+            return Phone.WaitFor(() => kosul() ? (since ??= DateTime.UtcNow) < DateTime.UtcNow.AddMilliseconds(-300) : (since = null) != null);
+        }
+
         static Ayar AyarSatiri() => App.Database.VerileriGetirAsync().Result.First();
 
         static string Evrak(SiparisModel s) => s.EvrakSeri + "-" + s.EvrakSıra;
@@ -48,6 +55,18 @@ namespace DranoTor.Tests
             return popup;
         }
 
+        /// <summary>Opens a status page from its menu, presses Getir, and waits until it lists the documents of its state.</summary>
+        ListView Listele<P, M>(MasterDetail md, string modul, string durum, Func<EkoServer.Tables, List<Siparis>> tablo, Func<M, string> evrak) where P : Page
+        {
+            var sayfa = SayfaAc<P>(md, modul, modul + "_" + durum);
+            var liste = Alan<ListView>(sayfa, "liste_stokayrintisi");
+            Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
+            Bas(sayfa, "BtnGetir");
+            var beklenen = Beklenen(tablo, durum);
+            Assert.True(Kararli(() => Satirlar<M>(liste.ItemsSource).Select(evrak).OrderBy(e => e).SequenceEqual(beklenen)), durum + ": " + string.Join(",", beklenen));
+            return liste;
+        }
+
         [Fact]
         public void OrderStatus_ApprovingAWaitingOrderMovesItToTheApprovedList()
         {
@@ -55,12 +74,7 @@ namespace DranoTor.Tests
             try
             {
                 var md = GirisYap(f, "admin", "1234");
-                var bekleyen = SayfaAc<SiparisDurumu.BekleyenSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Bekleyen");
-                var liste = Alan<ListView>(bekleyen, "liste_stokayrintisi");
-                Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
-                Bas(bekleyen, "BtnGetir");
-                var beklenen = Beklenen(t => t.Siparisler, "Bekleyen");
-                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(beklenen)), string.Join(",", beklenen));
+                var liste = Listele<SiparisDurumu.BekleyenSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Bekleyen", t => t.Siparisler, Evrak);
 
                 var popup = PopupAc<SiparisDurumu.PopupBekleyenSiparis, SiparisModel>(liste, Satirlar<SiparisModel>(liste.ItemsSource).Single(s => Evrak(s) == "SA-3"));
                 Assert.Equal(new[] { "Basic Tişört", "Slim Kot Pantolon" }, Satirlar<SiparisModel>(Alan<ListView>(popup, "liste_popup").ItemsSource).Select(s => s.StokAdı));
@@ -73,20 +87,13 @@ namespace DranoTor.Tests
                 Assert.Equal("Onaylanan", f.Server.Tables.Read(() => siparis.Durum));
                 Assert.True(Phone.WaitFor(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Siparis SA-3"))));
 
-                var onaylanan = SayfaAc<SiparisDurumu.OnaylananSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Onaylanan");
-                var liste2 = Alan<ListView>(onaylanan, "liste_stokayrintisi");
-                Bas(onaylanan, "BtnGetir");
-                var onaylananlar = Beklenen(t => t.Siparisler, "Onaylanan");
-                Assert.Contains("SA-3", onaylananlar);
-                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste2.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(onaylananlar)));
+                var liste2 = Listele<SiparisDurumu.OnaylananSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Onaylanan", t => t.Siparisler, Evrak);
+                Assert.Contains("SA-3", Satirlar<SiparisModel>(liste2.ItemsSource).Select(Evrak));
                 var popup2 = PopupAc<SiparisDurumu.PopupOnaylananSiparis, SiparisModel>(liste2, Satirlar<SiparisModel>(liste2.ItemsSource).Single(s => Evrak(s) == "SA-3"));
                 Assert.Equal(string.Format("{0:N}", 12800), Alan<Label>(popup2, "LblKalan").Text);
                 Bas(popup2, "BtnKapat");
 
-                var tamamlanan = SayfaAc<SiparisDurumu.TamamlananSiparis>(md, "MOBIL_SIPARISDURUMU", "MOBIL_SIPARISDURUMU_Tamamlanan");
-                var liste3 = Alan<ListView>(tamamlanan, "liste_stokayrintisi");
-                Bas(tamamlanan, "BtnGetir");
-                Assert.True(Phone.WaitFor(() => Satirlar<SiparisModel>(liste3.ItemsSource).Select(Evrak).OrderBy(e => e).SequenceEqual(Beklenen(t => t.Siparisler, "Tamamlanan"))));
+                var liste3 = Listele<SiparisDurumu.TamamlananSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Tamamlanan", t => t.Siparisler, Evrak);
                 var popup3 = PopupAc<SiparisDurumu.PopupTamamlananSiparis, SiparisModel>(liste3, Satirlar<SiparisModel>(liste3.ItemsSource).Single(s => Evrak(s) == "SA-1"));
                 Assert.Equal(new[] { 60.0, 30.0 }, Satirlar<SiparisModel>(Alan<ListView>(popup3, "liste_popup").ItemsSource).Select(s => s.TeslimMiktar));
                 Assert.Equal(string.Format("{0:N}", 60 * 45 + 30 * 35), Alan<Label>(popup3, "LblKalan").Text);
@@ -95,6 +102,48 @@ namespace DranoTor.Tests
             finally
             {
                 f.Server.Tables.Write(() => { siparis.Durum = "Bekleyen"; return f.Server.Tables.Mailler.RemoveAll(m => m.Evrak == "Siparis SA-3"); });
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync().Wait();
+            }
+        }
+
+        [Fact]
+        public void OfferStatus_OfflineIsWarnedAndAnApprovedOfferMovesToTheApprovedList()
+        {
+            var teklif = f.Server.Tables.Read(() => f.Server.Tables.Teklifler.Single(s => s.EvrakSeri == "TK" && s.EvrakSira == 3));
+            try
+            {
+                var md = GirisYap(f, "admin", "1234");
+                var liste = Listele<TeklifDurumu.BekleyenTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Bekleyen", t => t.Teklifler, Evrak);
+                // The phone loses its connection while the customer picker is open; back on the page, it warns.
+                Bas(Acilan<TeklifDurumu.BekleyenTeklif>(md), "BtnCari");
+                Acilan<Ortak.Cariler>(md);
+                Phone.IsConnected = false;
+                md.Detail.Navigation.PopAsync().Wait();
+                var uyari = Phone.WaitForAlert(a => a.Page == typeof(TeklifDurumu.BekleyenTeklif).FullName);
+                Assert.Equal("İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", uyari.Message);
+                Phone.IsConnected = true;
+
+                var popup = PopupAc<TeklifDurumu.PopupBekleyenTeklif, TeklifModel>(liste, Satirlar<TeklifModel>(liste.ItemsSource).Single(s => Evrak(s) == "TK-3"));
+                Assert.Equal(new[] { 200.0, 24.0 }, Satirlar<TeklifModel>(Alan<ListView>(popup, "liste_popup").ItemsSource).Select(s => s.PlanlananMiktar));
+                Assert.Equal(string.Format("{0:N}", 200 * 39 + 24 * 190), Alan<Label>(popup, "LblKalan").Text);
+                Phone.Answer("Onayla");
+                Bas(popup, "BtnOnayla");
+                Phone.WaitForAlert(a => a.Message == "Onaylandı Mail Gönderildi");
+                Assert.Equal("Onaylanan", f.Server.Tables.Read(() => teklif.Durum));
+                Assert.True(Phone.WaitFor(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Teklif TK-3"))));
+
+                var onaylanan = Listele<TeklifDurumu.OnaylananTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Onaylanan", t => t.Teklifler, Evrak);
+                Assert.Contains("TK-3", Satirlar<TeklifModel>(onaylanan.ItemsSource).Select(Evrak));
+                var tamamlanan = Listele<TeklifDurumu.TamamlananTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Tamamlanan", t => t.Teklifler, Evrak);
+                var popup3 = PopupAc<TeklifDurumu.PopupTamamlananTeklif, TeklifModel>(tamamlanan, Satirlar<TeklifModel>(tamamlanan.ItemsSource).Single(s => Evrak(s) == "TK-1"));
+                Assert.Equal(string.Format("{0:N}", 10 * 400), Alan<Label>(popup3, "LblKalan").Text);
+                Bas(popup3, "BtnKapat");
+            }
+            finally
+            {
+                Phone.IsConnected = true;
+                f.Server.Tables.Write(() => { teklif.Durum = "Bekleyen"; return f.Server.Tables.Mailler.RemoveAll(m => m.Evrak == "Teklif TK-3"); });
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync().Wait();
             }
