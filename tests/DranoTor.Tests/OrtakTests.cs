@@ -8,6 +8,7 @@ using DranoTor.MasterPage;
 using DranoTor.Modull;
 using EkoServer.Rows;
 using Rg.Plugins.Popup.Services;
+using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xunit;
 using static DranoTor.Tests.Kullanici;
@@ -45,6 +46,43 @@ namespace DranoTor.Tests
         List<string> Beklenen(Func<EkoServer.Tables, List<Siparis>> tablo, string durum) =>
             f.Server.Tables.Read(() => tablo(f.Server.Tables).Where(s => s.Durum == durum && s.Tarih >= DateTime.Today.AddYears(-1))
                 .OrderBy(s => s.EvrakSeri + "-" + s.EvrakSira).Select(s => s.EvrakSeri + "-" + s.EvrakSira).ToList());
+
+        /// <summary>The element and everything inside it.</summary>
+        static IEnumerable<Element> Altlar(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Altlar));
+
+        /// <summary>The image of a page that shows the given file.</summary>
+        static Image Gorsel(Page page, string dosya) => Altlar(page).OfType<Image>().Single(i => (i.Source as FileImageSource)?.File == dosya);
+
+        /// <summary>The rows a picker's list (a ListView or an SfDataGrid) shows.</summary>
+        static List<R> Gosterilen<R>(View liste) => Satirlar<R>(liste is ListView l ? l.ItemsSource : ((SfDataGrid)liste).ItemsSource);
+
+        /// <summary>Presses the opener's button, then in the picker it opens types into the search box, waits until exactly the
+        /// expected rows show, taps the one row, and waits to be back on the opener.</summary>
+        static void Sec<P, R>(MasterDetail md, Page acan, string dugme, string liste, string kutu, string arama, Func<R, string> ad, params string[] beklenen) where P : Page
+        {
+            Dugme(acan, dugme);
+            var picker = Acilan<P>(md);
+            var view = Alan<View>(picker, liste);
+            Assert.True(Phone.WaitFor(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
+            Alan<SearchBar>(picker, kutu).Text = arama;
+            Assert.True(Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen)), typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));
+            var satir = Gosterilen<R>(view).Single();
+            if (view is ListView l)
+                SatiraDokun(l, satir);
+            else
+                ((SfDataGrid)view).TapRow(satir);
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == acan), typeof(P).Name + " did not close");
+        }
+
+        /// <summary>Opens a page from the side menu's list.</summary>
+        static T YanMenudenAc<T>(MasterDetail md, string key) where T : Page
+        {
+            var list = md.FindByName<ListView>("ListMenu");
+            Func<List<Modull.Menu>> items = () => ((IEnumerable<Modull.Menu>)list.ItemsSource)?.ToList() ?? new List<Modull.Menu>();
+            Assert.True(Phone.WaitFor(() => items().Any(m => m.Icon == key)));
+            list.NotifyRowTapped(items().FindIndex(m => m.Icon == key), null);
+            return Acilan<T>(md);
+        }
 
         /// <summary>Taps a row of a status list and returns the popup it opens, once it shows its lines.</summary>
         static P PopupAc<P, M>(ListView liste, M satir) where P : Rg.Plugins.Popup.Pages.PopupPage
@@ -147,6 +185,41 @@ namespace DranoTor.Tests
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync().Wait();
             }
+        }
+    
+
+        [Fact]
+        public void DataRefresh_FillsTheLocalTablesThatTheCustomerAndStockPickersFilter()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
+            var cariler = f.Server.Tables.Read(() => f.Server.Tables.Cariler.ToDictionary(c => c.Kodu, c => c.SatisFiyatListesi));
+            var stoklar = f.Server.Tables.Read(() => f.Server.Tables.Stoklar.ToDictionary(s => s.Kodu, s => s.SatisFiyati(1).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)));
+
+            Dokun(Gorsel(guncelle, "cariguncelle.png"));
+            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirCariAsync().Result.Count == cariler.Count));
+            var yerel = App.Database.VerileriGetirCariAsync().Result;
+            Assert.Equal(cariler.OrderBy(c => c.Key), yerel.Select(c => new KeyValuePair<string, int>(c.CARIKODU, c.CARISATISFIYATKODU)).OrderBy(c => c.Key));
+            Assert.Equal("İstanbul / Ümraniye", yerel.Single(c => c.CARIKODU == "120.01.002").CARIILCE);
+            Dokun(Gorsel(guncelle, "stokguncelle.png"));
+            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar.Count));
+            Assert.Equal(stoklar.OrderBy(s => s.Key), App.Database.VerileriGetirStoklarAsync().Result.Select(s => new KeyValuePair<string, string>(s.StokKodu, s.BirimFiyati)).OrderBy(s => s.Key));
+
+            // The customer picker of a status page lists the local customers and filters them; the pick narrows the page's list.
+            var bekleyen = SayfaAc<TeklifDurumu.BekleyenTeklif>(md, "MOBIL_TEKLIFDURUMU", "MOBIL_TEKLIFDURUMU_Bekleyen");
+            Sec<Ortak.Cariler, CarilerKayit>(md, bekleyen, "BtnCari", "dataGrid", "filterText", "kaya g", c => c.CARIKODU, "120.01.002");
+            Assert.Equal(("120.01.002", 2), (AyarSatiri().CariKodu, AyarSatiri().CARISATISFIYATKODU));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(bekleyen, "EntryCari").Text == "Kaya Gıda Toptan A.Ş."));
+            var teklifler = Alan<ListView>(bekleyen, "liste_stokayrintisi");
+            Assert.True(Kararli(() => Satirlar<TeklifModel>(teklifler.ItemsSource).Select(Evrak).SequenceEqual(new[] { "TK-3" })));
+            Bas(bekleyen, "BtnTemizle");
+            Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
+
+            // The stock picker of the sales order page lists the local stocks and filters them by name.
+            var siparis = SayfaAc<Satis.AlinanSiparis.SiparisUrunEkleme>(md, "MOBIL_SATIS", "MOBIL_SATIS_AlinanSiparis");
+            Sec<Ortak.Stoklar, StokVT>(md, siparis, "Btn_Stok_Sec", "dataGrid", "filterText", "pirinç", s => s.StokKodu, "STK004");
+            Assert.Equal(("STK004", "Baldo Pirinç 2,5 kg", "210.00"), (AyarSatiri().StokKodu, AyarSatiri().StokAdi, AyarSatiri().BirimFiyati));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(siparis, "EntryStokAdi").Text == "Baldo Pirinç 2,5 kg"));
         }
     }
 }
