@@ -72,7 +72,7 @@ namespace DranoTor.Finans
 			{
 				tipi = "0";
 			}
-			Navigation.PushAsync(new Kasa());
+			Navigation.PushAsync(PckrTip.SelectedIndex == 1 ? (Page)new Bankalar() : new Kasa());
 		}
 		private void BtnTemizle_Clicked(object sender, EventArgs e)
 		{
