@@ -37,6 +37,9 @@ namespace DranoTor.Tests
             return Phone.WaitFor(() => kosul() ? (since ??= DateTime.UtcNow) < DateTime.UtcNow.AddMilliseconds(-300) : (since = null) != null);
         }
 
+        /// <summary>No loading indicator is up (the data refresh shows one from the tap until it has stored every row).</summary>
+        static bool Yuklendi() => !((Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance).IsLoading;
+
         static Ayar AyarSatiri() => App.Database.VerileriGetirAsync().Result.First();
 
         static string Evrak(SiparisModel s) => s.EvrakSeri + "-" + s.EvrakSıra;
@@ -63,7 +66,7 @@ namespace DranoTor.Tests
             Dugme(acan, dugme);
             var picker = Acilan<P>(md);
             var view = Alan<View>(picker, liste);
-            Assert.True(Phone.WaitFor(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
+            Assert.True(Kararli(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
             Alan<SearchBar>(picker, kutu).Text = arama;
             Assert.True(Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen)), typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));
             var satir = Gosterilen<R>(view).Single();
@@ -82,6 +85,36 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => items().Any(m => m.Icon == key)));
             list.NotifyRowTapped(items().FindIndex(m => m.Icon == key), null);
             return Acilan<T>(md);
+        }
+
+        /// <summary>Logs in as admin and waits until the first module page has all its tiles (the menus fill them as the rights arrive).</summary>
+        MasterDetail Giris()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            Assert.True(Kararli(() => Enumerable.Range(1, 9).All(i => Eko(md).FindByName<Image>("Name_" + i).ClassId != "")));
+            return md;
+        }
+
+        /// <summary>Logs in as admin, runs the test, then puts the phone's settings row back as it was after the login,
+        /// so the picks made do not reach other tests.</summary>
+        void AyariKoru(Action<MasterDetail> test)
+        {
+            var md = Giris();
+            var once = AyarSatiri();
+            try { test(md); }
+            finally { App.Database.KaydetAsync(once).Wait(); }
+        }
+
+        /// <summary>Fills the phone's customer and stock lists as the side menu's "Verileri Güncelle" page does, where they are empty.</summary>
+        void YerelListeleriDoldur(MasterDetail md)
+        {
+            int cari = f.Server.Tables.Read(() => f.Server.Tables.Cariler.Count), stok = f.Server.Tables.Read(() => f.Server.Tables.Stoklar.Count);
+            if (App.Database.VerileriGetirCariAsync().Result.Count > 0 && App.Database.VerileriGetirStoklarAsync().Result.Count > 0) return;
+            var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
+            Dokun(Gorsel(guncelle, "cariguncelle.png"));
+            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cari));
+            Dokun(Gorsel(guncelle, "stokguncelle.png"));
+            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stok));
         }
 
         /// <summary>Taps a row of a status list and returns the popup it opens, once it shows its lines.</summary>
@@ -111,7 +144,7 @@ namespace DranoTor.Tests
             var siparis = f.Server.Tables.Read(() => f.Server.Tables.Siparisler.Single(s => s.EvrakSeri == "SA" && s.EvrakSira == 3));
             try
             {
-                var md = GirisYap(f, "admin", "1234");
+                var md = Giris();
                 var liste = Listele<SiparisDurumu.BekleyenSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Bekleyen", t => t.Siparisler, Evrak);
 
                 var popup = PopupAc<SiparisDurumu.PopupBekleyenSiparis, SiparisModel>(liste, Satirlar<SiparisModel>(liste.ItemsSource).Single(s => Evrak(s) == "SA-3"));
@@ -151,7 +184,7 @@ namespace DranoTor.Tests
             var teklif = f.Server.Tables.Read(() => f.Server.Tables.Teklifler.Single(s => s.EvrakSeri == "TK" && s.EvrakSira == 3));
             try
             {
-                var md = GirisYap(f, "admin", "1234");
+                var md = Giris();
                 var liste = Listele<TeklifDurumu.BekleyenTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Bekleyen", t => t.Teklifler, Evrak);
                 // The phone loses its connection while the customer picker is open; back on the page, it warns.
                 Bas(Acilan<TeklifDurumu.BekleyenTeklif>(md), "BtnCari");
@@ -189,20 +222,19 @@ namespace DranoTor.Tests
     
 
         [Fact]
-        public void DataRefresh_FillsTheLocalTablesThatTheCustomerAndStockPickersFilter()
+        public void DataRefresh_FillsTheLocalTablesThatTheCustomerAndStockPickersFilter() => AyariKoru(md =>
         {
-            var md = GirisYap(f, "admin", "1234");
             var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             var cariler = f.Server.Tables.Read(() => f.Server.Tables.Cariler.ToDictionary(c => c.Kodu, c => c.SatisFiyatListesi));
             var stoklar = f.Server.Tables.Read(() => f.Server.Tables.Stoklar.ToDictionary(s => s.Kodu, s => s.SatisFiyati(1).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)));
 
             Dokun(Gorsel(guncelle, "cariguncelle.png"));
-            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirCariAsync().Result.Count == cariler.Count));
+            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cariler.Count));
             var yerel = App.Database.VerileriGetirCariAsync().Result;
             Assert.Equal(cariler.OrderBy(c => c.Key), yerel.Select(c => new KeyValuePair<string, int>(c.CARIKODU, c.CARISATISFIYATKODU)).OrderBy(c => c.Key));
             Assert.Equal("İstanbul / Ümraniye", yerel.Single(c => c.CARIKODU == "120.01.002").CARIILCE);
             Dokun(Gorsel(guncelle, "stokguncelle.png"));
-            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar.Count));
+            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar.Count));
             Assert.Equal(stoklar.OrderBy(s => s.Key), App.Database.VerileriGetirStoklarAsync().Result.Select(s => new KeyValuePair<string, string>(s.StokKodu, s.BirimFiyati)).OrderBy(s => s.Key));
 
             // The customer picker of a status page lists the local customers and filters them; the pick narrows the page's list.
@@ -220,6 +252,75 @@ namespace DranoTor.Tests
             Sec<Ortak.Stoklar, StokVT>(md, siparis, "Btn_Stok_Sec", "dataGrid", "filterText", "pirinç", s => s.StokKodu, "STK004");
             Assert.Equal(("STK004", "Baldo Pirinç 2,5 kg", "210.00"), (AyarSatiri().StokKodu, AyarSatiri().StokAdi, AyarSatiri().BirimFiyati));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(siparis, "EntryStokAdi").Text == "Baldo Pirinç 2,5 kg"));
-        }
+        });
+    
+
+        [Fact]
+        public void WarehouseExpenseStockAndLotPickers_FromTheConsumptionAndTransferPages() => AyariKoru(md =>
+        {
+            YerelListeleriDoldur(md);
+            var sarf = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            Sec<Depolar.Depos, SprModell>(md, sarf, "BtnKaynakDepo", "Liste_Depo", "Stok_search", "ankara", d => d.depoAdi, "Ankara Şube Depo");
+            Sec<Depolar.Masraf, SprModell>(md, sarf, "BtnMasraf", "Liste_Masraf", "Stok_search", "yakıt", m => m.MasrafKodu, "M02");
+            Sec<Ortak.Stoklar, StokVT>(md, sarf, "Btn_Stok_Sec", "dataGrid", "filterText", "buğday", s => s.StokKodu, "STK001");
+            Sec<Ortak.Partiler, PartiMiktar>(md, sarf, "Btn_PartiKodu", "dataGrid", "filterText", "2611", p => p.PartiKodu, "UN2611");
+            var miktar = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", null, null, "UN2611", 2));
+            var ayar = AyarSatiri();
+            Assert.Equal((2, "Ankara Şube Depo", "M02", "Yakıt Gideri", "STK001"), (ayar.depoID, ayar.depoAdi, ayar.MasrafKodu, ayar.MasrafAdi, ayar.StokKodu));
+            Assert.Equal(("UN2611", "2", EkoServer.Tables.Sayi(miktar), "ADET"), (ayar.PartiKodu, ayar.LotNo, ayar.Miktar, ayar.Birim));
+
+            var sevk = SayfaAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
+            Sec<Depolar.Depo2, SprModell>(md, sevk, "BtnHedefDepo", "Liste_Depo", "Stok_search", "izmir", d => d.depoAdi, "İzmir Şube Depo");
+            Assert.Equal(((int?)3, "İzmir Şube Depo"), (AyarSatiri().depoID2, AyarSatiri().depoAdi2));
+        });
+
+        [Fact]
+        public void GroupPickers_FromTheBestSellersAndCustomerBalanceReports() => AyariKoru(md =>
+        {
+            var patron = SayfaAc<Patron.Patron1.SatisMiktarinaGoreEnCokSatilan>(md, "MOBIL_PATRON", "MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanIlk100Urun");
+            Sec<Depolar.AnaGrup, SprModell>(md, patron, "BtnAnaGrup", "Liste_AnaGrup", "Stok_search", "teks", g => g.AnaGrupKodu, "AG02");
+            Sec<Depolar.AltGrup, SprModell>(md, patron, "BtnAltGrup", "Liste_AltGrup", "Stok_search", "pantolon", g => g.AltGrupKodu, "ALT04");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(patron, "EntryAnaGrup").Text == "Tekstil" && Alan<Entry>(patron, "EntryAltGrup").Text == "Pantolon ve Şort"));
+            Assert.Equal(("AG02", "ALT04"), (AyarSatiri().AnaGrupKodu, AyarSatiri().AltGrupKodu));
+
+            var rapor = SayfaAc<Rapor.Rapor.CariBakiyeRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CariBakiyeRaporu");
+            Sec<Depolar.CariGrup, CariGrupModel>(md, rapor, "BtnCariGrup", "Liste_CariGrup", "Stok_search", "ted", g => g.GrupKodu, "G03");
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(rapor, "EntryCariGrup").Text == "Tedarikçi"));
+            Assert.Equal("G03", AyarSatiri().CariGrupKodu);
+        });
+
+        [Fact]
+        public void PaymentPlanResponsibilityCentreAndStaffPickers_FromTheSalesOrderPage() => AyariKoru(md =>
+        {
+            var siparis = SayfaAc<Satis.AlinanSiparis.SiparisUrunEkleme>(md, "MOBIL_SATIS", "MOBIL_SATIS_AlinanSiparis");
+            Sec<Depolar.OdmP, Modull.OdemePlani>(md, siparis, "BtnListele_OdemePlani", "Liste_OdmP", "Stok_search", "60", o => o.odp_kodu, "V60");
+            Sec<Depolar.SorM, SprModell>(md, siparis, "BtnListele_SrmMerkezi", "Liste_SorM", "Stok_search", "sat", s => s.som_kod, "SM02");
+            Sec<Depolar.Personeller, SprModell>(md, siparis, "BtnListele_Plasiyer", "Liste_Personeller", "Stok_search", "meh", p => p.cari_per_kod, "P02");
+            var ayar = AyarSatiri();
+            Assert.Equal(("V60", "3", "SM02", "P02"), (ayar.OdemePlaniKodu, ayar.OdemePlaniNo, ayar.SorM_Kodu, ayar.Personel_Kodu));
+            Assert.True(Phone.WaitFor(() => (Alan<Entry>(siparis, "EntryOdemePlani").Text, Alan<Entry>(siparis, "EntrySrmMerkezi").Text, Alan<Entry>(siparis, "EntryPlasiyer").Text) == ("V60", "Satış", "Mehmet")));
+        });
+
+        [Fact]
+        public void CashBoxAndBankPickers_FromTheCollectionPage() => AyariKoru(md =>
+        {
+            YerelListeleriDoldur(md);
+            var tahsilat = SayfaAc<Finans.Tahsilat>(md, "MOBIL_FINANS", "MOBIL_FINANS_Tahsilat");
+            Sec<Ortak.Cariler, CarilerKayit>(md, tahsilat, "BtnCari", "dataGrid", "filterText", "deniz", c => c.CARIKODU, "120.01.004");
+            Bas(tahsilat, "BtnKasa");
+            var kasa = Alan<ListView>(Acilan<Kasalar.Kasa>(md), "liste_bilgi");
+            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(kasa.ItemsSource).Select(k => k.kas_kod).SequenceEqual(new[] { "K01", "K02" })));
+            SatiraDokun(kasa, Satirlar<KasaListe>(kasa.ItemsSource)[1]);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Merkez Döviz Kasa (USD)"));
+            Assert.Equal(("K02", "1"), (AyarSatiri().Kasa_Kodu, AyarSatiri().DovizKur));
+
+            Alan<Picker>(tahsilat, "PckrTip").SelectedIndex = 1;
+            Bas(tahsilat, "BtnKasa");
+            var banka = Alan<ListView>(Acilan<Kasalar.Bankalar>(md), "liste_bilgi");
+            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(banka.ItemsSource).Select(k => k.ban_kod).SequenceEqual(new[] { "BNK01", "BNK02" })));
+            SatiraDokun(banka, Satirlar<KasaListe>(banka.ItemsSource)[0]);
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Ziraat Bankası Kadıköy TL"));
+            Assert.Equal(("BNK01", "0"), (AyarSatiri().Banka_Kodu, AyarSatiri().Banka_DovizKur));
+        });
     }
 }
