@@ -175,6 +175,10 @@ public sealed class Tables
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
 
+    // Patron
+    public List<PrimOrani> PrimOranlari { get; set; } = [];
+    public List<DovizKuru> DovizKurlari { get; set; } = [];
+
     // Ortak: favourite stocks per user, and the mails sent when an order or offer is approved
     public List<SikKullanilanStok> SikKullanilanStoklar { get; set; } = [];
     public List<Mail> Mailler { get; set; } = [];
