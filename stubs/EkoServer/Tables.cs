@@ -179,6 +179,9 @@ public sealed class Tables
     public List<PrimOrani> PrimOranlari { get; set; } = [];
     public List<DovizKuru> DovizKurlari { get; set; } = [];
 
+    // Plasiyer: sales reps' visits
+    public List<Ziyaret> Ziyaretler { get; set; } = [];
+
     // Ortak: favourite stocks per user, and the mails sent when an order or offer is approved
     public List<SikKullanilanStok> SikKullanilanStoklar { get; set; } = [];
     public List<Mail> Mailler { get; set; } = [];
