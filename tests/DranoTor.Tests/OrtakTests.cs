@@ -322,5 +322,20 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Ziraat Bankası Kadıköy TL"));
             Assert.Equal(("BNK01", "0"), (AyarSatiri().Banka_Kodu, AyarSatiri().Banka_DovizKur));
         });
+    
+
+        [Fact]
+        public void CountryCityDistrictAndTaxOfficePickers_FromTheNewCustomerPage() => AyariKoru(md =>
+        {
+            var cari = SayfaAc<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
+            Sec<Depolar.Ulkeler, UlkeListesi>(md, cari, "BtnListele_Ulke", "Liste_Ulkeler", "Stok_search", "alm", u => u.Kodu, "DE");
+            Sec<Depolar.Iller, IlListesi>(md, cari, "BtnListele_Il", "Liste_Iller", "Stok_search", "izm", i => i.Kodu, "35");
+            Sec<Depolar.Ilceler, IlceListesi>(md, cari, "BtnListele_Ilce", "Liste_Ilceler", "Stok_search", "bor", i => i.Kodu, "3501");
+            Sec<Depolar.VergiDaireleri, VergiDairesiListesi>(md, cari, "BtnListele_VergiDairesi", "Liste_VergiDaireleri", "Stok_search", "karşı", v => v.Kodu, "035252");
+            var ayar = AyarSatiri();
+            Assert.Equal(("DE", "35", "3501", "035252"), (ayar.Ulke_Kodu, ayar.Il_Kodu, ayar.Ilce_Kodu, ayar.VergiDairesi_Kodu));
+            Assert.True(Phone.WaitFor(() => (Alan<Entry>(cari, "EntryUlke").Text, Alan<Entry>(cari, "EntryIl").Text, Alan<Entry>(cari, "EntryIlce").Text, Alan<Entry>(cari, "EntryVergiDairesi").Text)
+                == ("Almanya", "İzmir", "Bornova", "Karşıyaka VD")));
+        });
     }
 }
