@@ -184,4 +184,8 @@ public sealed class Tables
     // Uretim: stock counts and label print jobs
     public List<SayimSatiri> Sayimlar { get; set; } = [];
     public List<EtiketBaski> EtiketBaskilari { get; set; } = [];
+
+    // Ortak: favourite stocks per user, and the mails sent when an order or offer is approved
+    public List<SikKullanilanStok> SikKullanilanStoklar { get; set; } = [];
+    public List<Mail> Mailler { get; set; } = [];
 }

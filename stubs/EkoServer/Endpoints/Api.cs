@@ -13,6 +13,7 @@ public static class Api
         Patron.Map(app, t);
         Plasiyer.Map(app, t);
         Uretim.Map(app, t);
+        Durum.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>
