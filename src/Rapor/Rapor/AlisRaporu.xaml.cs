@@ -26,11 +26,11 @@ namespace DranoTor.Rapor.Rapor
             SetHizliErisim("");
         }
 
-        private async void listView_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
+        private async void listView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             if (await DisplayActionSheet("Detaylar", "Kapat", null, "Detay") == "Detay")
             {
-                Cha Cha_Tiklanan = e.ItemData as Cha;
+                Cha Cha_Tiklanan = e.Item as Cha;
                 var s = ChaListesi.Where(x => x.Seri == Cha_Tiklanan.Seri && x.Sira == Cha_Tiklanan.Sira).FirstOrDefault().ChaDetayListesi;
                 await Navigation.PushAsync(new DranoTor.Rapor.Rapor.AlisRaporuDetay(s));
             }

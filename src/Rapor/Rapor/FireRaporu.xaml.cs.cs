@@ -57,19 +57,20 @@ namespace DranoTor.Rapor.Rapor
                 grid.Children.Add(CreateRowLabel("StokAdı", 5, TextAlignment.Start));
                 grid.Children.Add(CreateRowLabel("GirişDepoKodu", 6, TextAlignment.Start));
                 grid.Children.Add(CreateRowLabel("GirişDepoAdı", 7, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("ÇıkışDepoAdı", 8, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("ProjeKodu", 9, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("ProjeAdı", 10, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("SrmMerkeziKodu", 11, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("SrmMerkeziAdı", 12, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("GiderKodu", 13, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("GiderAdı", 14, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("Açıklama", 15, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("ÇıkışDepoKodu", 8, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("ÇıkışDepoAdı", 9, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("ProjeKodu", 10, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("ProjeAdı", 11, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("SrmMerkeziKodu", 12, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("SrmMerkeziAdı", 13, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("GiderKodu", 14, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("GiderAdı", 15, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("Açıklama", 16, TextAlignment.Start));
                 // "{0:C2}" formats the value as currency with two decimals in the current culture.
-                grid.Children.Add(CreateRowLabel("Miktar", 16, TextAlignment.Start, true, "{0:C2}"));
-                grid.Children.Add(CreateRowLabel("Birim", 17, TextAlignment.Start));
-                grid.Children.Add(CreateRowLabel("Tutar", 18, TextAlignment.Start, true, "{0:C2}"));
-                grid.Children.Add(CreateRowLabel("ParaBirimi", 19, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("Miktar", 17, TextAlignment.Start, true, "{0:C2}"));
+                grid.Children.Add(CreateRowLabel("Birim", 18, TextAlignment.Start));
+                grid.Children.Add(CreateRowLabel("Tutar", 19, TextAlignment.Start, true, "{0:C2}"));
+                grid.Children.Add(CreateRowLabel("ParaBirimi", 20, TextAlignment.Start));
 
                 cell.View = grid;
                 return cell;

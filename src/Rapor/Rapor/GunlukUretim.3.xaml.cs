@@ -134,7 +134,7 @@ namespace DranoTor.Rapor.Rapor
             Grid.SetRow(border4, 0);
 
             var headerGrid = new Grid();
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < 25; i++)
             {
                 headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(i == 14 || i == 15 ? 4 : 2, GridUnitType.Star) });
             }

@@ -20,7 +20,7 @@ namespace DranoTor.Rapor.Rapor {
             var grid = new Grid();
             // Star widths split space by ratio; columns 14 and 15 get 4 against 2 elsewhere, so
             // each takes twice a normal column's share.
-            for (int i = 0; i < 20; i++) {
+            for (int i = 0; i < 25; i++) {
                 double width = (i == 14 || i == 15) ? 4 : 2;
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
             }

@@ -14,8 +14,6 @@ namespace DranoTor.Rapor.Rapor
             return new DataTemplate(() =>
             {
                 Grid grid = new Grid();
-                // Twenty-one star widths are defined but only columns 0 to 19 get a label, so the
-                // last column stays empty yet still takes its 2-star share of the row width.
                 double[] widths = { 2, 2, 2, 2, 4, 4, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 };
                 foreach (double width in widths)
                 {
@@ -32,20 +30,21 @@ namespace DranoTor.Rapor.Rapor
                 grid.Children.Add(CreateRowLabel("StokAdı", 5));
                 grid.Children.Add(CreateRowLabel("GirişDepoKodu", 6));
                 grid.Children.Add(CreateRowLabel("GirişDepoAdı", 7));
-                grid.Children.Add(CreateRowLabel("ÇıkışDepoAdı", 8));
-                grid.Children.Add(CreateRowLabel("ProjeKodu", 9));
-                grid.Children.Add(CreateRowLabel("ProjeAdı", 10));
-                grid.Children.Add(CreateRowLabel("SrmMerkeziKodu", 11));
-                grid.Children.Add(CreateRowLabel("SrmMerkeziAdı", 12));
-                grid.Children.Add(CreateRowLabel("GiderKodu", 13));
-                grid.Children.Add(CreateRowLabel("GiderAdı", 14));
-                grid.Children.Add(CreateRowLabel("Açıklama", 15));
+                grid.Children.Add(CreateRowLabel("ÇıkışDepoKodu", 8));
+                grid.Children.Add(CreateRowLabel("ÇıkışDepoAdı", 9));
+                grid.Children.Add(CreateRowLabel("ProjeKodu", 10));
+                grid.Children.Add(CreateRowLabel("ProjeAdı", 11));
+                grid.Children.Add(CreateRowLabel("SrmMerkeziKodu", 12));
+                grid.Children.Add(CreateRowLabel("SrmMerkeziAdı", 13));
+                grid.Children.Add(CreateRowLabel("GiderKodu", 14));
+                grid.Children.Add(CreateRowLabel("GiderAdı", 15));
+                grid.Children.Add(CreateRowLabel("Açıklama", 16));
                 // Miktar is formatted as currency like Tutar, so quantities show with the current
                 // culture's currency symbol and two decimals.
-                grid.Children.Add(CreateRowLabel("Miktar", 16, TextAlignment.Start, true, "{0:C2}"));
-                grid.Children.Add(CreateRowLabel("Birim", 17));
-                grid.Children.Add(CreateRowLabel("Tutar", 18, TextAlignment.Start, true, "{0:C2}"));
-                grid.Children.Add(CreateRowLabel("ParaBirimi", 19));
+                grid.Children.Add(CreateRowLabel("Miktar", 17, TextAlignment.Start, true, "{0:C2}"));
+                grid.Children.Add(CreateRowLabel("Birim", 18));
+                grid.Children.Add(CreateRowLabel("Tutar", 19, TextAlignment.Start, true, "{0:C2}"));
+                grid.Children.Add(CreateRowLabel("ParaBirimi", 20));
 
                 ViewCell cell = new ViewCell();
                 // Every cell built from this template subscribes the same handler, so it runs for

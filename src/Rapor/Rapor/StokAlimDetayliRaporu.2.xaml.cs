@@ -146,6 +146,7 @@ namespace DranoTor.Rapor.Rapor
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
             };
+            listView.ItemTapped += listView_ItemTapped;
             listView.ItemTemplate = new DataTemplate(new aiu { root = this }.LoadDataTemplate);
             border9.Content = listView;
 

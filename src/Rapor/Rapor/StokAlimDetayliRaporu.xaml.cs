@@ -26,12 +26,12 @@ namespace DranoTor.Rapor.Rapor
             SetHizliErisim("");
         
         }
-        async void listView_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
+        async void listView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             var action = await DisplayActionSheet("Detaylar", "Kapat", null, "Detay");
             if (action == "Detay")
             {
-                StokAlimRaporu tappedItem = e.ItemData as StokAlimRaporu;
+                StokAlimRaporu tappedItem = e.Item as StokAlimRaporu;
 
                 await Navigation.PushAsync(new StokAlimDetayliRaporuDetay(tappedItem.Alımlar));
             }
