@@ -174,4 +174,8 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Rapor
+    /// <summary>How much of each stock a warehouse holds at most (the warehouse-position report).</summary>
+    public List<DepoKapasite> DepoKapasiteleri { get; set; } = [];
 }
