@@ -80,6 +80,36 @@ namespace DranoTor.Tests
             }));
         }
 
+        /// <summary>Taps the list's row that matches, as the list shows it then (a page may reload its list while the test looks at it).</summary>
+        static T SatiraBas<T>(ListView list, Func<T, bool> sec) where T : class
+        {
+            T satir = null;
+            Assert.True(Phone.WaitFor(() =>
+            {
+                satir = Satirlar<T>(list).FirstOrDefault(sec);
+                if (satir == null)
+                    return false;
+                try { SatiraDokun(list, satir); return true; }
+                catch (ArgumentNullException) { return false; }
+            }));
+            return satir;
+        }
+
+        /// <summary>Taps the grid's row that matches, once the picker shows it (it reloads its rows while its search box fills).</summary>
+        static T SatiriSec<T>(Syncfusion.SfDataGrid.XForms.SfDataGrid grid, Func<T, bool> sec) where T : class
+        {
+            T satir = null;
+            Assert.True(Phone.WaitFor(() =>
+            {
+                satir = grid.View.Records.OfType<T>().FirstOrDefault(sec);
+                if (satir == null)
+                    return false;
+                try { grid.TapRow(satir); return true; }
+                catch (ArgumentException) { return false; }
+            }));
+            return satir;
+        }
+
         /// <summary>Picks a warehouse through the Depos page that the page's BtnDepo opens.</summary>
         static void DepoSec(MasterDetail md, Page page, int depoNo)
         {
@@ -133,9 +163,7 @@ namespace DranoTor.Tests
             Basla(sayfa, "BtnCari");
             var cariler = Acilan<Ortak.Cariler>(md);
             var grid = cariler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            CarilerKayit cari = null;
-            Assert.True(Phone.WaitFor(() => (cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == "120.01.001")) != null));
-            grid.TapRow(cari);
+            var cari = SatiriSec<CarilerKayit>(grid, c => c.CARIKODU == "120.01.001");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryCari").Text == cari.CARIADI));
             sayfa.FindByName<DatePicker>("PickerTarihilk").Date = Eylul;
             sayfa.FindByName<DatePicker>("PickerTarihSon").Date = DateTime.Today;
@@ -154,9 +182,9 @@ namespace DranoTor.Tests
             var popup = (Rapor.CarilerRaporu.PopupCari)PopupNavigation.Instance.PopupStack.Last();
             var kalemler = Hareketler(h => h.Tip == HareketTip.Satis && h.EvrakSeri == fatura.EvrakSeri && h.EvrakSira == fatura.EvrakSira);
             var popupListe = popup.FindByName<ListView>("liste_popup");
-            Assert.True(Phone.WaitFor(() => Satirlar<VeriModel>(popupListe).Count == kalemler.Count && popup.FindByName<Label>("LblKalan").Text != null));
+            Assert.True(Phone.WaitFor(() => Satirlar<VeriModel>(popupListe).Count == kalemler.Count && popup.FindByName<Label>("LblKalan").Text == kalemler.Sum(h => h.Tutar).ToString("N2", Tr)),
+                popup.FindByName<Label>("LblKalan").Text);
             Assert.Equal(kalemler.Select(h => f.Server.Tables.Stok(h.StokKodu).Adi), Satirlar<VeriModel>(popupListe).Select(s => s.StokAdi));
-            Assert.Equal(kalemler.Sum(h => h.Tutar).ToString("0.00", CultureInfo.InvariantCulture), popup.FindByName<Label>("LblKalan").Text);
             PopupNavigation.PopAsync();
         }
 
@@ -169,9 +197,7 @@ namespace DranoTor.Tests
             Basla(sayfa, "BtnStok");
             var stoklar = Acilan<Ortak.Stoklar>(md);
             var grid = stoklar.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            StokVT stok = null;
-            Assert.True(Phone.WaitFor(() => (stok = grid.View.Records.OfType<StokVT>().FirstOrDefault(s => s.StokKodu == "STK001")) != null));
-            grid.TapRow(stok);
+            var stok = SatiriSec<StokVT>(grid, s => s.StokKodu == "STK001");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryStok").Text == stok.StokAdi));
             sayfa.FindByName<DatePicker>("PickerTarihilk").Date = Eylul;
             sayfa.FindByName<DatePicker>("PickerTarihSon").Date = DateTime.Today;
@@ -227,8 +253,7 @@ namespace DranoTor.Tests
             var satirlar = Satirlar<CariPersonelHareketModel>(liste);
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
 
-            var grup = satirlar[0];
-            SatiraDokun(liste, grup);
+            var grup = SatiraBas<CariPersonelHareketModel>(liste, s => s.AnaGrupKodu == satirlar[0].AnaGrupKodu);
             var detay = Acilan<Rapor.PersonelRaporu.PersonelSatisRaporDetay>(md);
             var stoklar = satislar.Where(h => f.Server.Tables.Stok(h.StokKodu).AnaGrupKodu == grup.AnaGrupKodu).Select(h => f.Server.Tables.Stok(h.StokKodu).Adi).Distinct().OrderBy(a => a);
             var grid = detay.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");

@@ -33,11 +33,11 @@ public static class Rapor
             .Select(h => new { EvrakTip = CariEvrakTip(h), Tarih = h.Tarih.ToString("dd.MM.yyyy"), h.EvrakSira, Tutar = Tables.Para(h.Borc + h.Alacak) })
             .ToList());
 
-        // The stock lines of one invoice (tip 63 sales, 0 purchase), and their total.
+        // The stock lines of one invoice (tip 63 sales, 0 purchase), and their total as the label shows it.
         Get("CarilerRaporuPopup2Yeni", (r, u) => FaturaSatirlari(t, r)
             .Select(h => new { StokAdi = t.Stok(h.StokKodu)?.Adi ?? h.StokKodu, Miktar = Tables.Sayi(h.Miktar), BirimFiyati = Tables.Para(h.BirimFiyat), Tutar = Tables.Para(h.Tutar) })
             .ToList());
-        Get("CarilerRaporuPopupToplam", (r, u) => Tables.Para(FaturaSatirlari(t, r).Sum(h => h.Tutar)));
+        Get("CarilerRaporuPopupToplam", (r, u) => FaturaSatirlari(t, r).Sum(h => h.Tutar).ToString("N2", Tr));
 
         // The customer's TL balance; decimal text as the phone (tr-TR) parses it.
         Get("CariAnalizGetir", (r, u) => new { BakiyeTutari = t.CariBakiye(Q(r, "deger")).ToString("0.00", Tr) });
