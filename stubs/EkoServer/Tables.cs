@@ -175,6 +175,10 @@ public sealed class Tables
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
 
+    // Patron
+    public List<PrimOrani> PrimOranlari { get; set; } = [];
+    public List<DovizKuru> DovizKurlari { get; set; } = [];
+
     // Rapor
     /// <summary>How much of each stock a warehouse holds at most (the warehouse-position report).</summary>
     public List<DepoKapasite> DepoKapasiteleri { get; set; } = [];

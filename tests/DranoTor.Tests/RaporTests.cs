@@ -123,13 +123,6 @@ namespace DranoTor.Tests
         }
 
 
-        /// <summary>Opens a report page from its tile, once the module tiles of the start pages have settled.</summary>
-        static T Ac<T>(MasterDetail md, string sayfa) where T : Page
-        {
-            Assert.True(Phone.WaitFor(() => Tile(Eko(md), "MOBIL_RAPOR") != null));
-            return SayfaAc<T>(md, "MOBIL_RAPOR", sayfa);
-        }
-
         /// <summary>Runs the data update (the side menu's "Verileri Güncelle" page, its customer and stock tiles), which fills the phone's lists that the pickers show.</summary>
         void VeriGuncelle(MasterDetail md)
         {
@@ -152,7 +145,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VeriGuncelle(md);
-            var sayfa = Ac<Rapor.CarilerRaporu.Cariler1>(md, "MOBIL_RAPOR_Cariler");
+            var sayfa = SayfaAc<Rapor.CarilerRaporu.Cariler1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Cariler");
             var liste = sayfa.FindByName<ListView>("liste_stokayrintisi");
 
             Basla(sayfa, "BtnTemizle");
@@ -193,7 +186,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VeriGuncelle(md);
-            var sayfa = Ac<Rapor.StokRaporu.Stoklar1>(md, "MOBIL_RAPOR_Stoklar");
+            var sayfa = SayfaAc<Rapor.StokRaporu.Stoklar1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Stoklar");
             Basla(sayfa, "BtnStok");
             var stoklar = Acilan<Ortak.Stoklar>(md);
             var grid = stoklar.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
@@ -215,7 +208,7 @@ namespace DranoTor.Tests
         public void SiparisRaporuListsTheOrderLinesOfTheDates()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<Siparisler.Siparis1>(md, "MOBIL_RAPOR_Siparisler");
+            var sayfa = SayfaAc<Siparisler.Siparis1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Siparisler");
             Basla(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().CariKodu) && string.IsNullOrEmpty(Ayar().StokKodu)));
             Alan<DatePicker>(sayfa, "PickerTarihilk").Date = Eylul;
@@ -238,7 +231,7 @@ namespace DranoTor.Tests
         public void PersonelSatisShowsLastMonthsSalesByMainGroupWithTheirStocksAndMovements()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<Rapor.PersonelRaporu.PersonelSatisRapor>(md, "MOBIL_RAPOR_PersonelSatis");
+            var sayfa = SayfaAc<Rapor.PersonelRaporu.PersonelSatisRapor>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_PersonelSatis");
             var liste = sayfa.FindByName<ListView>("Liste_Anagruplar");
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
             var satislar = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1));
@@ -248,9 +241,9 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0));
             Basla(sayfa, "Btn_GecenAy");
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
-            Assert.True(Phone.WaitFor(() => Satirlar<CariPersonelHareketModel>(liste).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
-                string.Join(",", Satirlar<CariPersonelHareketModel>(liste).Select(s => s.Miktar)));
-            var satirlar = Satirlar<CariPersonelHareketModel>(liste);
+            List<CariPersonelHareketModel> satirlar = null;
+            Assert.True(Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
+                string.Join(",", satirlar.Select(s => s.Miktar)));
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
 
             var grup = SatiraBas<CariPersonelHareketModel>(liste, s => s.AnaGrupKodu == satirlar[0].AnaGrupKodu);
@@ -272,7 +265,7 @@ namespace DranoTor.Tests
         public void HareketAnalizKupuSumsThisMonthsDebitsAndCreditsPerCustomer()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<Rapor.Alacakverecek>(md, "MOBIL_RAPOR_HareketAnalizKupu");
+            var sayfa = SayfaAc<Rapor.Alacakverecek>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_HareketAnalizKupu");
             var satir = Alan<Picker>(sayfa, "PckrSatır");
             Assert.True(Phone.WaitFor(() => satir.SelectedIndex == 0));
             Basla(sayfa, "BtnTemizle");
@@ -300,7 +293,7 @@ namespace DranoTor.Tests
         public void AlisRaporuListsTheWarehousesPurchaseInvoicesAndTheirLines()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.AlisRaporu>(md, "MOBIL_RAPOR_AlisRaporu");
+            var sayfa = SayfaAc<R.AlisRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_AlisRaporu");
             DepoSec(md, sayfa, 1);
             var faturalar = Hareketler(h => h.Tip == HareketTip.Alis && h.GirisDepo == 1).GroupBy(h => (h.EvrakSeri, h.EvrakSira)).ToList();
             var liste = sayfa.FindByName<ListView>("listView");
@@ -324,7 +317,7 @@ namespace DranoTor.Tests
         public void CariBakiyeRaporuListsTheBalancesOfTheChosenGroup()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.CariBakiyeRaporu>(md, "MOBIL_RAPOR_CariBakiyeRaporu");
+            var sayfa = SayfaAc<R.CariBakiyeRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CariBakiyeRaporu");
             Basla(sayfa, "BtnCariGrup");
             var gruplar = Acilan<Depolar.CariGrup>(md);
             var gliste = gruplar.FindByName<ListView>("Liste_CariGrup");
@@ -343,7 +336,7 @@ namespace DranoTor.Tests
         public void CekRaporuListsTheChequesAndWhereTheyAre()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.CekRaporu>(md, "MOBIL_RAPOR_CekRaporu");
+            var sayfa = SayfaAc<R.CekRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CekRaporu");
             var cekler = f.Server.Tables.Read(() => f.Server.Tables.CariHareketleri.Where(h => h.Tip == HareketTip.Cek).ToList());
 
             var satirlar = Getir<FirmaCekleriModel>(sayfa, sayfa.FindByName<ListView>("listView"), cekler.Count);
@@ -355,7 +348,7 @@ namespace DranoTor.Tests
         public void CiroRaporuSumsLastMonthsSalesPerWarehouse()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.CiroBilgisiDepoBazli>(md, "MOBIL_RAPOR_CiroBilgisiDepoBazli");
+            var sayfa = SayfaAc<R.CiroBilgisiDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CiroBilgisiDepoBazli");
             Basla(sayfa, "Btn_GecenAy");
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBaslama").Date == ayBasi));
@@ -372,7 +365,7 @@ namespace DranoTor.Tests
         public void DepoPozisyonuComparesEachWarehousesStockWithItsCapacity()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.DepoPozisyonu>(md, "MOBIL_RAPOR_DepoPozisyonu");
+            var sayfa = SayfaAc<R.DepoPozisyonu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_DepoPozisyonu");
             var kapasiteler = f.Server.Tables.Read(() => f.Server.Tables.DepoKapasiteleri.ToList());
 
             var satirlar = Getir<GunlukDepoPozisyonuModel>(sayfa, sayfa.FindByName<ListView>("listView"), kapasiteler.Count);
@@ -389,7 +382,7 @@ namespace DranoTor.Tests
         public void SatisRaporuDepoBazliListsOctobersSalesPerStockForTheWarehouse()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.SatisRaporuDepoBazli>(md, "MOBIL_RAPOR_SatisRaporuDepoBazli");
+            var sayfa = SayfaAc<R.SatisRaporuDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatisRaporuDepoBazli");
             DepoSec(md, sayfa, 1);
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
@@ -405,7 +398,7 @@ namespace DranoTor.Tests
         public void KarlilikRaporuSetsOctobersSalesAgainstTheStocksCost()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.SatilanMalinKarlilikveMaliyetRaporu>(md, "MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu");
+            var sayfa = SayfaAc<R.SatilanMalinKarlilikveMaliyetRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu");
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
             Basla(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => Ayar().depoID == null));
@@ -433,7 +426,7 @@ namespace DranoTor.Tests
             try
             {
                 var md = GirisYap(f, "admin", "1234");
-                var sayfa = Ac<R.StokAlimDetayliRaporu>(md, "MOBIL_RAPOR_StokAlimDetayliRaporu");
+                var sayfa = SayfaAc<R.StokAlimDetayliRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_StokAlimDetayliRaporu");
                 var liste = Alan<ListView>(sayfa, "listView");
                 var bugun = Hareketler(h => h.Tip == HareketTip.Alis && h.Tarih.Date == DateTime.Today).GroupBy(h => h.StokKodu).ToList();
 
@@ -460,7 +453,7 @@ namespace DranoTor.Tests
         public void StokDurumuShowsWhatIsLeftOfEachStockPerWarehouse()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.StokDurumu>(md, "MOBIL_RAPOR_StokDurumu");
+            var sayfa = SayfaAc<R.StokDurumu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_StokDurumu");
             var t = f.Server.Tables;
             var stoklar = t.Read(() => t.Stoklar.Select(s => (s.Kodu, Tum: t.StokMiktar(s.Kodu), Depo1: t.StokMiktar(s.Kodu, 1), Depo3: t.StokMiktar(s.Kodu, 3))).ToList());
 
@@ -476,7 +469,7 @@ namespace DranoTor.Tests
         public void GunlukUretimListsProductionAndConsumptionInItsTwentyFiveColumns()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.GunlukUretim>(md, "MOBIL_RAPOR_GunlukUretim");
+            var sayfa = SayfaAc<R.GunlukUretim>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_GunlukUretim");
             var liste = Alan<ListView>(sayfa, "listView");
             var uretim = Hareketler(h => h.Tip == HareketTip.Uretim || h.Tip == HareketTip.UretimeCikis);
 
@@ -494,7 +487,7 @@ namespace DranoTor.Tests
         public void SarfRaporuListsConsumptionUnderItsHeaders()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.SarfRaporu>(md, "MOBIL_RAPOR_SarfRaporu");
+            var sayfa = SayfaAc<R.SarfRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SarfRaporu");
             SarfFireDenetle(sayfa, HareketTip.Sarf);
         }
 
@@ -502,7 +495,7 @@ namespace DranoTor.Tests
         public void FireRaporuListsWasteUnderItsHeaders()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.FireRaporu>(md, "MOBIL_RAPOR_FireRaporu");
+            var sayfa = SayfaAc<R.FireRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_FireRaporu");
             SarfFireDenetle(sayfa, HareketTip.Fire);
         }
 
@@ -525,7 +518,7 @@ namespace DranoTor.Tests
         public void PartiFoyFollowsEachLotWithItsRunningQuantity()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<R.PartiFoy>(md, "MOBIL_RAPOR_PartiFoy");
+            var sayfa = SayfaAc<R.PartiFoy>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_PartiFoy");
             var hareketler = Hareketler(h => h.PartiKodu != null);
 
             var satirlar = Getir<PartiFoyModel>(sayfa, Alan<ListView>(sayfa, "listView"), hareketler.Count);
