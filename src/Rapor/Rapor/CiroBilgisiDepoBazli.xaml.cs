@@ -120,7 +120,7 @@ namespace DranoTor.Rapor.Rapor
         #region hızlı erişim
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
         {
-            SetHizliErisim(SAYFALAR.MOBIL_PATRON_StokMaliyetRaporu.ToString());
+            SetHizliErisim(SAYFALAR.MOBIL_RAPOR_CiroBilgisiDepoBazli.ToString());
 
         }
 

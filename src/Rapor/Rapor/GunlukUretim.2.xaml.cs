@@ -125,7 +125,7 @@ namespace DranoTor.Rapor.Rapor
         #region Hızlı Erişim
         async private void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
         {
-            SetHizliErisim(SAYFALAR.ERP_RAPOR_URETIM_GunlukUretim.ToString());
+            SetHizliErisim(SAYFALAR.MOBIL_RAPOR_GunlukUretim.ToString());
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {

@@ -90,7 +90,7 @@ namespace DranoTor.Rapor.Rapor
 
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
         {
-            SetHizliErisim(SAYFALAR.MOBIL_PATRON_StokMaliyetRaporu.ToString());
+            SetHizliErisim(SAYFALAR.MOBIL_RAPOR_SarfRaporu.ToString());
         }
 
         public async void SetHizliErisim(string _SAYFALAR)

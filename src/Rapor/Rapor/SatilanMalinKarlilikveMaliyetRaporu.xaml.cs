@@ -165,7 +165,7 @@ namespace DranoTor.Rapor.Rapor
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
         {
             // Passes the page key so the icon reflects this page's bookmark state after the tap.
-            this.SetHizliErisim(SAYFALAR.MOBIL_PATRON_StokMaliyetRaporu.ToString());
+            this.SetHizliErisim(SAYFALAR.MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu.ToString());
         }
 
         public async void SetHizliErisim(string _SAYFALAR)
