@@ -179,6 +179,9 @@ public sealed class Tables
     public List<PrimOrani> PrimOranlari { get; set; } = [];
     public List<DovizKuru> DovizKurlari { get; set; } = [];
 
+    // Plasiyer: sales reps' visits
+    public List<Ziyaret> Ziyaretler { get; set; } = [];
+
     // Rapor
     /// <summary>How much of each stock a warehouse holds at most (the warehouse-position report).</summary>
     public List<DepoKapasite> DepoKapasiteleri { get; set; } = [];

@@ -11,6 +11,7 @@ public static class Api
         Core.Map(app, t);
         Ortak.Map(app, t);
         Patron.Map(app, t);
+        Plasiyer.Map(app, t);
         Rapor.Map(app, t);
     }
 
