@@ -188,4 +188,8 @@ public sealed class Tables
     // Ortak: favourite stocks per user, and the mails sent when an order or offer is approved
     public List<SikKullanilanStok> SikKullanilanStoklar { get; set; } = [];
     public List<Mail> Mailler { get; set; } = [];
+
+    // Rapor
+    /// <summary>How much of each stock a warehouse holds at most (the warehouse-position report).</summary>
+    public List<DepoKapasite> DepoKapasiteleri { get; set; } = [];
 }

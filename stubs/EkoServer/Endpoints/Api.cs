@@ -14,6 +14,7 @@ public static class Api
         Plasiyer.Map(app, t);
         Uretim.Map(app, t);
         Durum.Map(app, t);
+        Rapor.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>
