@@ -66,6 +66,7 @@ namespace DranoTor.Tests
             Dugme(acan, dugme);
             var picker = Acilan<P>(md);
             var view = Alan<View>(picker, liste);
+            Alan<SearchBar>(picker, kutu).Text = "";
             Assert.True(Kararli(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
             Alan<SearchBar>(picker, kutu).Text = arama;
             Assert.True(Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen)), typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));
