@@ -36,7 +36,8 @@ namespace DranoTor.Satis.AlinanSiparis
         public string trh = "";
         public SiparisUrunEkleme()
         {
-            SatisCariBilgi.fatura_tip = "a";
+            SatisCariBilgi.fatura_tip = "v";
+            trh = DateTime.Now.ToString("yyyy-MM-dd");
             InitializeComponent();
             Entry_kodu.Focus();
             stok_bilgileri.Clear();
@@ -307,6 +308,7 @@ namespace DranoTor.Satis.AlinanSiparis
                                                         model.Birim = "3";
                                                     }
                                                     model.Miktar = Entry_Miktar.Text;
+                                                    model.Barkod = StokDetay.Barkodu;
                                                     model.KullaniciAdi = listeler.First().CariAdi;
                                                     model.Tutar = liste_adet_tutar;
                                                     model.listedeki_satir_sayisi_toplam_tutar = satir_toplami;

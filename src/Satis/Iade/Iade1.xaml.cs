@@ -226,6 +226,7 @@ namespace DranoTor.Satis.Iade
             sayfa1_bilgileri.BelgeNo = EntryBelge.Text;
             sayfa1_bilgileri.OdemePlani = EntryOP.Text;
             sayfa1_bilgileri.Tarih = tarihh;
+            sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(sayfa1_bilgileri);
 
             if (EntryCariKodu.Text == "")

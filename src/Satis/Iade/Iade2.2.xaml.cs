@@ -26,7 +26,8 @@ namespace DranoTor.Satis.Iade
         }
         private void Vergi_Top()
         {
-            liste_satir_vergi = decimal.Parse(Entry_Brm_Fiyat.Text) * decimal.Parse(vergi.ToString()) / 100;
+            vergi = vergi == "1" ? "0" : vergi == "2" ? "1" : vergi == "3" ? "8" : vergi == "4" ? "18" : "26";
+            liste_satir_vergi = decimal.Parse(Entry_Brm_Fiyat.Text) * (decimal)birim_miktar * decimal.Parse(vergi.ToString()) / 100;
             toplamvergi = toplamvergi + liste_satir_vergi;
         }
 
@@ -92,6 +93,7 @@ namespace DranoTor.Satis.Iade
 
                 var content = await client.GetStringAsync(url);
                 List<VeriModel> posts = JsonConvert.DeserializeObject<List<VeriModel>>(content);
+                birimDegerleri.Clear();
                 if (posts != null)
                 {
                     foreach (var item in posts)
@@ -113,7 +115,7 @@ namespace DranoTor.Satis.Iade
                     }
                     PckrBirim.SelectedIndex = 0;
                 }
-                vergi = _ayarT.First().Vergi.ToString();
+                vergi = StokDetay.PerakendeVergi.ToString();
                 Entry_Miktar.Text = "";
                 Liste_stoklar.ItemsSource = stok_bilgileri;
                 stok_ad = (_ayarT.FirstOrDefault().StokAdi ?? "").ToString();

@@ -197,6 +197,7 @@ namespace DranoTor.Satis.Iade {
                             }
                         }
                     }
+                    Gelen_Stok_Degerleri();
                 }
                 BirimiSec();
             }

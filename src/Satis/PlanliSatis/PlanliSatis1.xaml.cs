@@ -225,7 +225,7 @@ namespace DranoTor.Satis.PlanliSatis
 
             try
             {
-                GetirAsync(ayarlar.First().CariKodu, ayarlar.First().DepoNo, trh1, trh2, EntrySiraNo.Text);
+                GetirAsync(ayarlar.First().CariKodu, ayarlar.First().depoID?.ToString(), trh1, trh2, EntrySiraNo.Text);
             }
             catch (Exception eq)
             {

@@ -228,6 +228,7 @@ namespace DranoTor.Satis.PlanliSatis
                 irsaliyemi = true;
             }
 
+            sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(ekle);
             #endregion
             if (EntryDepo.Text == "")

@@ -132,6 +132,7 @@ namespace DranoTor.Satis.PlanliSatis
                     var stoklar = await client.GetStringAsync(requestURI);
 
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(stoklar);
+                    vergi = StokDetay.PerakendeVergi == 1 ? "0" : StokDetay.PerakendeVergi == 2 ? "1" : StokDetay.PerakendeVergi == 3 ? "8" : StokDetay.PerakendeVergi == 4 ? "18" : "26";
 
                     var dbveri = await App.Database.IDileGetirAsync(liste.First().ID);
 
@@ -180,6 +181,7 @@ namespace DranoTor.Satis.PlanliSatis
                     EntryStokKodu.Text = (liste.First().StokKodu);
                     EntryParti.Text = ((liste.First().PartiKodu != null && liste.First().PartiKodu != "" ? liste.First().PartiKodu : "") + "-" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : ""));
                     Entry_Miktar.Text = (liste.First().Miktar);
+                    Stok_Listesi();
                 }
             }
 
@@ -250,6 +252,7 @@ namespace DranoTor.Satis.PlanliSatis
                 t.Tutar = double.Parse(Entry_Brm_Fiyat.Text) * (t.tamamlananmiktar);
                 t.planlananmiktar = t.planlananmiktar;
                 t.kalanmiktar = t.planlananmiktar - t.tamamlananmiktar;
+                Vergi_Top();
 
                 Liste_stoklar.ItemsSource = null;
                 Liste_stoklar.ItemsSource = stokList.ToList();
@@ -286,7 +289,7 @@ namespace DranoTor.Satis.PlanliSatis
         }
         void Vergi_Top()
         {
-            liste_satir_vergi = decimal.Parse(Entry_Brm_Fiyat.Text) * decimal.Parse(vergi.ToString()) / 100;
+            liste_satir_vergi = decimal.Parse(Entry_Brm_Fiyat.Text) * decimal.Parse(Entry_Miktar.Text.Trim()) * decimal.Parse(vergi.ToString()) / 100;
 
             toplamvergi = toplamvergi + liste_satir_vergi;
         }

@@ -298,6 +298,8 @@ namespace DranoTor.Satis.PlansizSatis
 			sprModell.OdemePlani = EntryOP.Text;
 			sprModell.BelgeNo = EntryBelge.Text;
 			sprModell.Tarih = tarihh;
+			sprModell.SorumluMerkezi = liste.First().SorM_Kodu;
+			PlansizSatis1.sayfa_bilgileri.Clear();
 			PlansizSatis1.sayfa_bilgileri.Add(sprModell);
 
 			if (EntryCariKodu.Text == "")

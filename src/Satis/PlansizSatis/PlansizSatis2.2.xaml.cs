@@ -68,6 +68,8 @@ namespace DranoTor.Satis.PlansizSatis
             sipModels.BirimFiyati = Entry_Brm_Fiyat.Text;
             sipModels.Miktar = Entry_Miktar.Text;
             sipModels.listedeki_satir_sayisi_toplam_tutar = satir_toplami;
+            sipModels.Tutar = listedeki_satir_sayisi_toplam_tutar;
+            sipModels.VergiOrani = vergi;
             // The line goes into both lists. Removal relies on both lists holding the same items
             // in the same order.
             stok_bilgileri.Add(sipModels);
@@ -110,9 +112,7 @@ namespace DranoTor.Satis.PlansizSatis
 
                 double Brmfiyat = double.Parse(Entry_Brm_Fiyat.Text == null ? "0" : Entry_Brm_Fiyat.Text);
                 double Vergi = double.Parse(vergi.ToString());
-                // Tax is taken on the unit price only, not on price × quantity: a 50.00 unit price
-                // at 18 gives 9.00 for the whole line.
-                double VergiSonuc = (Brmfiyat * Vergi) / 100;
+                double VergiSonuc = (liste_adet_tutar * Vergi) / 100;
 
                 liste_satir_vergi = decimal.Parse(VergiSonuc.ToString());
                 // toplamvergi only ever grows. Removing a line does not subtract its tax.

@@ -263,6 +263,7 @@ namespace DranoTor.Satis.PlansizSatis
                         + "&sifre=" + liste.First().login_sifre;
                     string var = await client.GetStringAsync(url);
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(var);
+                    vergi = StokDetay.PerakendeVergi.ToString();
 
 
                     var veri1 = await App.Database.IDileGetirAsync(liste.First().ID);

@@ -153,7 +153,7 @@ namespace DranoTor.Satis.PlansizSatis
 
                         int? cariyirmidort = Convert.ToInt32(content.ToString().Replace('"', ' '));
 
-                        var url1 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/?CariKod=" + liste.First().CariKodu + "&Tarih=" + data.Tarih + "&Evraktip=" + evraktip + "&Meblag=" + Meblag.ToString().Replace('.', ',') + "&DovizKur=1&Aciklama=&EvrakNoSeri=" + data.EvrakSeri + "&EvrakNoSira=" + cariyirmidort + "&CariCinsi=6&CariTip=0&BelgeTarihi=" + data.Tarih + "&ChaDCins=0&ChaKarsiDCinsi=0&Cha_Vergi1=" + cha_vergi1 + "&Cha_Vergi2=" + cha_vergi2 + "&Cha_Vergi3=" + cha_vergi3 + "&Cha_Vergi4=" + cha_vergi4 + "&NormalIade=0&HareketGuid=&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                        var url1 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/?CariKod=" + data.CariKod + "&Tarih=" + data.Tarih + "&Evraktip=" + evraktip + "&Meblag=" + Meblag.ToString().Replace('.', ',') + "&DovizKur=1&Aciklama=&EvrakNoSeri=" + data.EvrakSeri + "&EvrakNoSira=" + cariyirmidort + "&CariCinsi=6&CariTip=0&BelgeTarihi=" + data.Tarih + "&ChaDCins=0&ChaKarsiDCinsi=0&Cha_Vergi1=" + cha_vergi1 + "&Cha_Vergi2=" + cha_vergi2 + "&Cha_Vergi3=" + cha_vergi3 + "&Cha_Vergi4=" + cha_vergi4 + "&NormalIade=0&HareketGuid=&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                         fat_uuid = await client3.GetStringAsync(url1);
                         break;
                     }
@@ -192,7 +192,7 @@ namespace DranoTor.Satis.PlansizSatis
                                   "EvrakNoSira=" + sonevrakserino + "&" +
                                   "Cins=0&" +
                                   "Tip=1&" +
-                                  "CariKodu=" + liste.First().CariKodu + "&" +
+                                  "CariKodu=" + data.CariKod + "&" +
                                   "BelgeNo=" + data.BelgeNo + "&" +
                                   "OdemeOP=" + data.OdemePlani + "&" +
                                   "DepoNo=" + depo_id + "&" +
