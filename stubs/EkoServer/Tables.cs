@@ -174,4 +174,7 @@ public sealed class Tables
         using var stream = File.OpenRead(path);
         return JsonSerializer.Deserialize<Tables>(stream, options) ?? throw new InvalidDataException($"{path}: no tables");
     }
+
+    // Satis
+    public List<EIrsaliye> EIrsaliyeler { get; set; } = [];
 }
