@@ -26,7 +26,7 @@ namespace DranoTor.Satis.PlanliSatis
                     EntryStokAdi.Text = ayar.First().StokAdi;
                     gelenStokKodu = ayar.First().StokKodu;
 
-                    gelenBirimFiyat = ayar.First().BirimFiyati;
+                    gelenBirimFiyat = ayar.First().BirimFiyati ?? "";
 
                     Entry_Miktar.Text = "0";
                     Entry_Miktar.Text = "";

@@ -244,20 +244,14 @@ public static class Satis
 
     static string? Bos(string s) => s.Length == 0 ? null : s;
 
-    /// <summary>A number as the app sends it: decimal comma (1.250,50 or 37,5) or decimal point (1250.50, and 1.250.50 from a
-    /// comma-to-point swap); the last separator is the decimal one when it is followed by one or two digits.</summary>
+    /// <summary>A number as the app sends it: the last comma or point is the decimal separator, the others group thousands
+    /// (1.250,50 and 37,5 from the phone's format, 1250.50 and 1.250.50 from a comma-to-point swap).</summary>
     public static double Sayi(string s)
     {
-        s = s.Trim().Trim('"');
-        if (s.Length == 0) return 0;
+        s = s.Trim().Trim('"', ' ');
         int last = Math.Max(s.LastIndexOf(','), s.LastIndexOf('.'));
-        string tam = s, kesir = "";
-        if (last >= 0 && s.Length - last - 1 is > 0 and <= 2 || last >= 0 && s[last] == ',')
-        {
-            tam = s[..last];
-            kesir = s[(last + 1)..];
-        }
-        tam = tam.Replace(".", "").Replace(",", "");
-        return double.TryParse(tam + (kesir.Length > 0 ? "." + kesir : ""), NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0;
+        string tam = last < 0 ? s : s[..last], kesir = last < 0 ? "" : s[(last + 1)..];
+        string metin = tam.Replace(".", "").Replace(",", "") + (kesir.Length > 0 ? "." + kesir : "");
+        return double.TryParse(metin, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0;
     }
 }

@@ -1,0 +1,309 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using DranoTor.Modull;
+using DranoTor.Satis.AlinanSiparis;
+using DranoTor.Satis.Iade;
+using DranoTor.Satis.PlanliSatis;
+using DranoTor.Satis.PlansizSatis;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xunit;
+using static DranoTor.Tests.Kullanici;
+
+namespace DranoTor.Tests
+{
+    /// <summary>The sales jobs of SatisMenu: planned sale, unplanned sale, sales return, customer order.</summary>
+    [Collection("Uygulama")]
+    public class SatisTests
+    {
+        readonly UygulamaFixture f;
+        public SatisTests(UygulamaFixture fixture) => f = fixture;
+
+        /// <summary>Fills the offline customer list as the user does: the side menu's data refresh page, its customer tile.</summary>
+        static void CarileriGuncelle(MasterDetail md)
+        {
+            var nav = (NavigationPage)md.Detail;
+            nav.PopToRootAsync(false).Wait();
+            var menu = md.FindByName<ListView>("ListMenu");
+            Assert.True(Phone.WaitFor(() => (menu.ItemsSource as IEnumerable<Modull.Menu>)?.Any(m => m.Icon == "MOBIL_VERIGUNCELLE") == true));
+            menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
+            var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            Dokun(Gorseller(guncelle.Content).First(i => ((FileImageSource)i.Source).File == "cariguncelle.png"));
+            var yukleniyor = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
+            Assert.True(Phone.WaitFor(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Cariler Güncelleniyor...") && !yukleniyor.IsLoading
+                && App.Database.VerileriGetirCariAsync().Result.Count == 8));
+        }
+
+        static IEnumerable<Image> Gorseller(View v) =>
+            v is Image i ? new[] { i }
+            : v is ILayoutController l ? l.Children.OfType<View>().SelectMany(Gorseller)
+            : v is ContentView c && c.Content != null ? Gorseller(c.Content)
+            : v is ScrollView s && s.Content != null ? Gorseller(s.Content)
+            : Enumerable.Empty<Image>();
+
+        /// <summary>Presses a "?" button and taps the customer with the given code in the Cariler picker.</summary>
+        static void CariSec(MasterDetail md, Page page, string button, string kodu)
+        {
+            Bas(page, button);
+            var grid = Acilan<Ortak.Cariler>(md).FindByName<SfDataGrid>("dataGrid");
+            Assert.True(Phone.WaitFor(() => grid.View.Records.Count > 0));
+            ((Ortak.Cariler)((NavigationPage)md.Detail).CurrentPage).FindByName<SearchBar>("filterText").Text = kodu;
+            CarilerKayit cari = null;
+            Assert.True(Phone.WaitFor(() => (cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu)) != null));
+            grid.TapRow(cari);
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+        }
+
+        /// <summary>Presses a "?" button and taps the row of the picker's list that matches.</summary>
+        static void ListedenSec<TSayfa, TSatir>(MasterDetail md, Page page, string button, string liste, System.Func<TSatir, bool> satir) where TSayfa : Page where TSatir : class
+        {
+            Bas(page, button);
+            var list = Acilan<TSayfa>(md).FindByName<ListView>(liste);
+            Assert.True(Phone.WaitFor(() =>
+            {
+                var row = (list.ItemsSource as IEnumerable)?.OfType<TSatir>().FirstOrDefault(satir);
+                if (row == null)
+                    return false;
+                try { SatiraDokun(list, row); return true; }
+                catch (System.ArgumentOutOfRangeException) { return false; }
+            }));
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+        }
+
+        /// <summary>A named control: from the XAML name scope, or for a page built in code, its field.</summary>
+        static T Eleman<T>(Page page, string ad) where T : class =>
+            page.FindByName<T>(ad) ?? page.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(page) as T;
+
+        static void Yaz(Page page, string entry, string text) => Eleman<Entry>(page, entry).Text = text;
+
+        static void Bas(Page page, string button) => ((IButtonController)Eleman<Button>(page, button)).SendClicked();
+
+        /// <summary>Waits for the page's state; on a timeout the message shows what the page shows.</summary>
+        static void Bekle(System.Func<bool> kosul, System.Func<string> durum) => Assert.True(Phone.WaitFor(kosul), durum());
+
+        /// <summary>Does <paramref name="ac"/>, which opens a stock-line page, and waits until that page has loaded its form
+        /// ("Veriler Getiriliyor..." shown and hidden): typing before that loses the text to the page's own load.</summary>
+        static void Yuklenince(System.Action ac)
+        {
+            var d = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
+            int Sayi() => d.Records.Count(r => r.Kind == "Loading" && r.Message == "Veriler Getiriliyor...");
+            int once = Sayi();
+            ac();
+            Assert.True(Phone.WaitFor(() => Sayi() > once && !d.IsLoading));
+        }
+
+        /// <summary>Lets the pages finish the loads they started (their handlers are async void and must not outlive the server).</summary>
+        static void Sakinles() => System.Threading.Thread.Sleep(1000);
+
+        static void Okut(Page page, string entry, string barkod)
+        {
+            Yaz(page, entry, barkod);
+            ((IEntryController)Eleman<Entry>(page, entry)).SendCompleted();
+        }
+
+        static string Metin(Page page, string entry) => Eleman<Entry>(page, entry).Text;
+
+        /// <summary>An amount as the pages show it ({0:N} in the phone's culture).</summary>
+        static string N(decimal tutar) => string.Format("{0:N}", tutar);
+
+        [Fact]
+        public void PlanliSatisDeliversPartOfAnOpenOrderOnADispatchNote()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md);
+            var p1 = SayfaAc<PlanliSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlanliSatis");
+            CariSec(md, p1, "BtnCari", "120.01.003");
+            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
+            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCari") == "Ege Tekstil San. ve Tic. Ltd."));
+
+            Bas(p1, "BtnListele");
+            var siparisler = p1.FindByName<ListView>("Liste_Cariler");
+            Assert.True(Phone.WaitFor(() => siparisler.ItemsSource?.Cast<SprModell>().Count() == 1));
+            var siparis = siparisler.ItemsSource.Cast<SprModell>().Single();
+            Assert.Equal(("SA", 3, "10.12.2026"), (siparis.EvrakSeri, siparis.EvrakSira, siparis.Tarih));
+            SatiraDokun(siparisler, siparis);
+
+            var p2 = Acilan<PlanliSatis2>(md);
+            Assert.True(Phone.WaitFor(() => int.TryParse(Metin(p2, "EntryNo"), out _) && Metin(p2, "EntryCariKodu") == "120.01.003"));
+            int evrakNo = int.Parse(Metin(p2, "EntryNo"));
+            Yuklenince(() => Bas(p2, "Btnileri"));
+
+            var p3 = Acilan<PlanliSatis3>(md);
+            var satirlar = Eleman<ListView>(p3, "Liste_stoklar");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Stoklar>().Count() == 2));
+            Okut(p3, "EntryBarkodu", "8691234500101");
+            Bekle(() => Metin(p3, "EntryStokKodu") == "STK007" && Metin(p3, "Entry_Brm_Fiyat") == N(210.00m),
+                () => $"{Metin(p3, "EntryStokKodu")} {Metin(p3, "Entry_Brm_Fiyat")} " + string.Join(" / ", Phone.Alerts));
+            Yaz(p3, "Entry_Miktar", "5");
+            Bas(p3, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource.Cast<Stoklar>().Any(s => s.kod == "STK007" && s.tamamlananmiktar == 5 && s.kalanmiktar == 25)));
+            Bas(p3, "Btn_Tamamla");
+
+            var p4 = Acilan<PlanliSatis4>(md);
+            Assert.Equal(N(1050.00m), Metin(p4, "Entry_Ara_Toplam"));
+            Assert.Equal(N(84.00m), Metin(p4, "Entry_KDV"));
+            Bas(p4, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+
+            Sakinles();
+            var t = f.Server.Tables;
+            lock (t.Gate)
+            {
+                var hareket = t.StokHareketleri.Single(h => h.EvrakSira == evrakNo && h.StokKodu == "STK007" && h.Tip == "Satis");
+                Assert.Equal((5d, 1, "120.01.003", false), (hareket.Miktar, hareket.CikisDepo.Value, hareket.CariKodu, hareket.Faturali));
+                Assert.Contains(t.EIrsaliyeler, e => e.EvrakTip == 1 && e.EvrakSira == evrakNo);
+                var sa3 = t.Siparisler.Single(s => s.EvrakSeri == "SA" && s.EvrakSira == 3);
+                Assert.Equal(25, sa3.Satirlar.Single(l => l.StokKodu == "STK007").Kalan);
+            }
+        }
+
+        [Fact]
+        public void PlansizSatisInvoiceRaisesTheCustomersBalanceAndLowersTheStock()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md);
+            var t = f.Server.Tables;
+            double bakiye, stok;
+            lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.004"), t.StokMiktar("STK001", 1));
+
+            var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
+            CariSec(md, p1, "BtnListele", "120.01.004");
+            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
+            p1.FindByName<Picker>("PckrPlansizsatis").SelectedIndex = 1;
+            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCariKodu") == "120.01.004" && Metin(p1, "EntryDepo") == "Merkez Depo"
+                && App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
+            Yuklenince(() => Bas(p1, "Btnileri"));
+
+            var p2 = Acilan<PlansizSatis2>(md);
+            Okut(p2, "EntryBarkodu", "8691234500019");
+            var birimler = Eleman<Picker>(p2, "PckrBirim");
+            Bekle(() => Metin(p2, "EntryStokKodu") == "STK001" && Metin(p2, "Entry_Brm_Fiyat") == N(45.00m),
+                () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birimler.Items)} {birimler.SelectedIndex} "
+                    + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
+            Yaz(p2, "Entry_Miktar", "3");
+            Bas(p2, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Eleman<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Bas(p2, "Btn_Tamamla");
+
+            var p3 = Acilan<PlansizSatis3>(md);
+            Assert.Equal(N(135.00m), Metin(p3, "Entry_Ara_Toplam"));
+            Assert.Equal(N(1.35m), Metin(p3, "Entry_KDV"));
+            Bas(p3, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Sakinles();
+
+            lock (t.Gate)
+            {
+                Assert.Equal(bakiye + 136.35, t.CariBakiye("120.01.004"), 2);
+                Assert.Equal(stok - 3, t.StokMiktar("STK001", 1));
+                var fatura = t.CariHareketleri.Last();
+                Assert.Equal(("SatisFaturasi", "120.01.004"), (fatura.Tip, fatura.CariKodu));
+            }
+        }
+
+        [Fact]
+        public void PlansizSatisWithoutACustomerIsRefused()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            Assert.True(Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, "MOBIL_SATIS") != null)));
+            var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
+            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCariKodu") == ""));
+
+            Bas(p1, "Btnileri");
+
+            Assert.Equal("Cari Bilgisi Boş Geçilemez!", Phone.WaitForAlert(a => a.Message == "Cari Bilgisi Boş Geçilemez!").Message);
+            Assert.Same(p1, ((NavigationPage)md.Detail).CurrentPage);
+            Sakinles();
+        }
+
+        [Fact]
+        public void IadeInvoiceTakesTheGoodsBackAndLowersTheCustomersBalance()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md);
+            var t = f.Server.Tables;
+            double bakiye, stok;
+            lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.001"), t.StokMiktar("STK002", 1));
+
+            var p1 = SayfaAc<Iade1>(md, "MOBIL_SATIS", "MOBIL_SATIS_Iade");
+            CariSec(md, p1, "BtnListele", "120.01.001");
+            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
+            p1.FindByName<Picker>("PckrPlansizsatis").SelectedIndex = 1;
+            Bekle(() => Metin(p1, "EntryCariKodu") == "120.01.001" && Metin(p1, "EntryDepo") == "Merkez Depo"
+                && App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false",
+                () => $"{Metin(p1, "EntryCariKodu")} {Metin(p1, "EntryDepo")} {App.Database.VerileriGetirAsync().Result.First().Irsaliyemi}");
+            Yuklenince(() => Bas(p1, "Btnileri"));
+
+            var p2 = Acilan<Iade2>(md);
+            Okut(p2, "EntryBarkodu", "8691234500033");
+            var birim = Eleman<Picker>(p2, "PckrBirim");
+            Bekle(() => Metin(p2, "EntryStokKodu") == "STK002" && birim.Items.SequenceEqual(new[] { "ADET", "KOLI" }) && Metin(p2, "Entry_Brm_Fiyat") == "85,00",
+                () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birim.Items)} {birim.SelectedIndex} "
+                    + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
+            Yaz(p2, "Entry_Miktar", "2");
+            Bas(p2, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Eleman<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Bas(p2, "Btn_Tamamla");
+
+            var p3 = Acilan<Iade3>(md);
+            Assert.Equal(N(170.00m), Metin(p3, "Entry_Ara_Toplam"));
+            Assert.Equal(N(1.70m), Metin(p3, "Entry_KDV"));
+            Bas(p3, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Sakinles();
+
+            lock (t.Gate)
+            {
+                Assert.Equal(bakiye - 171.70, t.CariBakiye("120.01.001"), 2);
+                Assert.Equal(stok + 2, t.StokMiktar("STK002", 1));
+                Assert.Equal("SatisIadeFaturasi", t.CariHareketleri.Last().Tip);
+            }
+        }
+
+        [Fact]
+        public void AlinanSiparisSavesTheCustomersOrder()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            CarileriGuncelle(md);
+            var p = SayfaAc<SiparisUrunEkleme>(md, "MOBIL_SATIS", "MOBIL_SATIS_AlinanSiparis");
+            CariSec(md, p, "BtnListele_CariAdi", "120.01.005");
+            ListedenSec<Depolar.Personeller, SprModell>(md, p, "BtnListele_Plasiyer", "Liste_Personeller", x => x.cari_per_kod == "P01");
+            ListedenSec<Depolar.SorM, SprModell>(md, p, "BtnListele_SrmMerkezi", "Liste_SorM", x => x.som_kod == "SM02");
+            ListedenSec<Depolar.OdmP, OdemePlani>(md, p, "BtnListele_OdemePlani", "Liste_OdmP", x => x.odp_no == "2");
+            Assert.True(Phone.WaitFor(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
+                && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani"))));
+
+            Okut(p, "Entry_kodu", "8691234500057");
+            Assert.True(Phone.WaitFor(() => Metin(p, "EntryStokAdi") == "Nohut 1 kg" && Metin(p, "Entry_Brm_Fiyat") == N(70.00m)));
+            Yaz(p, "Entry_Miktar", "4");
+            Bas(p, "Btn_Ekle");
+            Bekle(() => SiparisUrunEkleme.stok_bilgileri.Count == 1, () => $"{Metin(p, "Entry_Miktar")} {Metin(p, "Entry_Brm_Fiyat")} {App.Database.VerileriGetirAsync().Result.First().StokKodu} "
+                + string.Join(" / ", Phone.Alerts));
+            Bas(p, "BtnSiparis_Tamamla");
+
+            var onay = Acilan<SiparisSonOnay>(md);
+            Assert.Equal(N(280.00m), Metin(onay, "Entry_Ara_Toplam"));
+            Assert.Equal(N(282.80m), Metin(onay, "Entry_Genel_Toplam"));
+            Bas(onay, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Sakinles();
+
+            var t = f.Server.Tables;
+            lock (t.Gate)
+            {
+                var siparis = t.Siparisler.Last();
+                Assert.Equal(("Alinan", "120.01.005", "P01", 2, "Bekleyen"), (siparis.Tip, siparis.CariKodu, siparis.PersonelKodu, siparis.OdemePlaniNo, siparis.Durum));
+                var satir = siparis.Satirlar.Single();
+                Assert.Equal(("STK003", 4d, 70d), (satir.StokKodu, satir.Miktar, satir.BirimFiyat));
+            }
+        }
+    }
+}
