@@ -52,9 +52,14 @@ namespace DranoTor.Tests
             var grid = Acilan<Ortak.Cariler>(md).FindByName<SfDataGrid>("dataGrid");
             Assert.True(Phone.WaitFor(() => grid.View.Records.Count > 0));
             ((Ortak.Cariler)((NavigationPage)md.Detail).CurrentPage).FindByName<SearchBar>("filterText").Text = kodu;
-            CarilerKayit cari = null;
-            Assert.True(Phone.WaitFor(() => (cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu)) != null));
-            grid.TapRow(cari);
+            Assert.True(Phone.WaitFor(() =>
+            {
+                var cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu);
+                if (cari == null)
+                    return false;
+                try { grid.TapRow(cari); return true; }
+                catch (System.ArgumentException) { return false; }
+            }));
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
         }
 
@@ -83,7 +88,8 @@ namespace DranoTor.Tests
         static void Bas(Page page, string button) => ((IButtonController)Eleman<Button>(page, button)).SendClicked();
 
         /// <summary>Waits for the page's state; on a timeout the message shows what the page shows.</summary>
-        static void Bekle(System.Func<bool> kosul, System.Func<string> durum) => Assert.True(Phone.WaitFor(kosul), durum());
+        static void Bekle(System.Func<bool> kosul, System.Func<string> durum) =>
+            Assert.True(Phone.WaitFor(() => { try { return kosul(); } catch (System.Exception) { return false; } }), durum());
 
         /// <summary>Does <paramref name="ac"/>, which opens a stock-line page, and waits until that page has loaded its form
         /// ("Veriler Getiriliyor..." shown and hidden): typing before that loses the text to the page's own load.</summary>
@@ -98,6 +104,19 @@ namespace DranoTor.Tests
 
         /// <summary>Lets the pages finish the loads they started (their handlers are async void and must not outlive the server).</summary>
         static void Sakinles() => System.Threading.Thread.Sleep(1000);
+
+        /// <summary>The header of an unplanned sale or a return, step by step as the user fills it: customer, warehouse, invoice.</summary>
+        static void FaturaBasligi(MasterDetail md, Page p1, string cari)
+        {
+            string Durum() => $"{Metin(p1, "EntryCariKodu")} {Metin(p1, "EntryDepo")} {App.Database.VerileriGetirAsync().Result.First().Irsaliyemi} " + string.Join(" / ", Phone.Alerts);
+            CariSec(md, p1, "BtnListele", cari);
+            Bekle(() => Metin(p1, "EntryCariKodu") == cari, Durum);
+            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
+            Bekle(() => Metin(p1, "EntryCariKodu") == cari && Metin(p1, "EntryDepo") == "Merkez Depo", Durum);
+            p1.FindByName<Picker>("PckrPlansizsatis").SelectedIndex = 1;
+            Bekle(() => Metin(p1, "EntryCariKodu") == cari && Metin(p1, "EntryDepo") == "Merkez Depo"
+                && App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false", Durum);
+        }
 
         static void Okut(Page page, string entry, string barkod)
         {
@@ -172,11 +191,7 @@ namespace DranoTor.Tests
             lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.004"), t.StokMiktar("STK001", 1));
 
             var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
-            CariSec(md, p1, "BtnListele", "120.01.004");
-            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
-            p1.FindByName<Picker>("PckrPlansizsatis").SelectedIndex = 1;
-            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCariKodu") == "120.01.004" && Metin(p1, "EntryDepo") == "Merkez Depo"
-                && App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
+            FaturaBasligi(md, p1, "120.01.004");
             Yuklenince(() => Bas(p1, "Btnileri"));
 
             var p2 = Acilan<PlansizSatis2>(md);
@@ -232,12 +247,7 @@ namespace DranoTor.Tests
             lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.001"), t.StokMiktar("STK002", 1));
 
             var p1 = SayfaAc<Iade1>(md, "MOBIL_SATIS", "MOBIL_SATIS_Iade");
-            CariSec(md, p1, "BtnListele", "120.01.001");
-            ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
-            p1.FindByName<Picker>("PckrPlansizsatis").SelectedIndex = 1;
-            Bekle(() => Metin(p1, "EntryCariKodu") == "120.01.001" && Metin(p1, "EntryDepo") == "Merkez Depo"
-                && App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false",
-                () => $"{Metin(p1, "EntryCariKodu")} {Metin(p1, "EntryDepo")} {App.Database.VerileriGetirAsync().Result.First().Irsaliyemi}");
+            FaturaBasligi(md, p1, "120.01.001");
             Yuklenince(() => Bas(p1, "Btnileri"));
 
             var p2 = Acilan<Iade2>(md);
