@@ -192,4 +192,6 @@ public sealed class Tables
     // Rapor
     /// <summary>How much of each stock a warehouse holds at most (the warehouse-position report).</summary>
     public List<DepoKapasite> DepoKapasiteleri { get; set; } = [];
+    // Satis
+    public List<EIrsaliye> EIrsaliyeler { get; set; } = [];
 }

@@ -13,7 +13,7 @@ namespace DranoTor.Tests
 {
     /// <summary>The start: login, the module tiles, the module menus and the side menu's quick access.</summary>
     [Collection("Uygulama")]
-    public class BaslangicTests
+    public class BaslangicTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public BaslangicTests(UygulamaFixture fixture) => f = fixture;

@@ -17,7 +17,7 @@ namespace DranoTor.Tests
 {
     /// <summary>Order and offer status, data refresh, and the shared pickers opened from the pages that use them.</summary>
     [Collection("Uygulama")]
-    public class OrtakTests
+    public class OrtakTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public OrtakTests(UygulamaFixture fixture) => f = fixture;
@@ -66,7 +66,10 @@ namespace DranoTor.Tests
             Dugme(acan, dugme);
             var picker = Acilan<P>(md);
             var view = Alan<View>(picker, liste);
-            Alan<SearchBar>(picker, kutu).Text = "";
+            // Some pickers put the opener's text into their search box once they have loaded: clear it, as a user would.
+            var aramaKutusu = Alan<SearchBar>(picker, kutu);
+            Phone.WaitFor(() => Gosterilen<R>(view).Count > beklenen.Length || !string.IsNullOrEmpty(aramaKutusu.Text));
+            aramaKutusu.Text = "";
             Assert.True(Kararli(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
             Alan<SearchBar>(picker, kutu).Text = arama;
             Assert.True(Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen)), typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));

@@ -17,7 +17,7 @@ namespace DranoTor.Tests
 {
     /// <summary>The boss reports of the Patron menus: each opened from its tile, fetched with Getir, checked against the server's movements.</summary>
     [Collection("Uygulama")]
-    public class PatronTests
+    public class PatronTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public PatronTests(UygulamaFixture fixture) => f = fixture;

@@ -15,7 +15,7 @@ namespace DranoTor.Tests
 {
     /// <summary>Sales rep (visits, premium and sales/collection reports), finance (payment, collection) and customer (new customer, analysis) jobs.</summary>
     [Collection("Uygulama")]
-    public class PlasiyerTests
+    public class PlasiyerTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public PlasiyerTests(UygulamaFixture fixture) => f = fixture;

@@ -18,7 +18,7 @@ namespace DranoTor.Tests
 {
     /// <summary>The report jobs of RaporMenu, RaporMenu1 and RaporMenu2, each opened from its tile and run on the seeded movements.</summary>
     [Collection("Uygulama")]
-    public class RaporTests
+    public class RaporTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public RaporTests(UygulamaFixture fixture) => f = fixture;

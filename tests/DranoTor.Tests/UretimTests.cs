@@ -16,7 +16,7 @@ namespace DranoTor.Tests
 {
     /// <summary>Warehouse slips, label printing, production, stock counts, stock info and adding a stock.</summary>
     [Collection("Uygulama")]
-    public class UretimTests
+    public class UretimTests : IClassFixture<UygulamaFixture>
     {
         readonly UygulamaFixture f;
         public UretimTests(UygulamaFixture fixture) => f = fixture;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace DranoTor.Tests
 {
-    /// <summary>One EkoServer and one headless phone for every test that runs the app.</summary>
+    /// <summary>An EkoServer with fresh seed data for each test class, and the headless phone.</summary>
     public sealed class UygulamaFixture : IAsyncLifetime
     {
         public Server Server { get; private set; }
@@ -33,7 +33,7 @@ namespace DranoTor.Tests
     }
 
     [CollectionDefinition("Uygulama", DisableParallelization = true)]
-    public class UygulamaCollection : ICollectionFixture<UygulamaFixture> { }
+    public class UygulamaCollection { }
 
     /// <summary>What a user does on the screen: typing, pressing, tapping.</summary>
     public static class Kullanici

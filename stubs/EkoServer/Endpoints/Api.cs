@@ -12,9 +12,10 @@ public static class Api
         Ortak.Map(app, t);
         Patron.Map(app, t);
         Plasiyer.Map(app, t);
-        Uretim.Map(app, t);
         Durum.Map(app, t);
         Rapor.Map(app, t);
+        Satis.Map(app, t);
+        Uretim.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>

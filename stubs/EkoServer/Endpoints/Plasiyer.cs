@@ -81,26 +81,7 @@ public static class Plasiyer
         Get("PLASIYERPlasiyerSatisveDetayliTahsilatRaporu", (r, u) => Api.Json(Satislar(t)
             .GroupBy(h => h.PersonelKodu!).OrderBy(g => g.Key).Select(g => Rakamlar(t, g.Key, g)).ToList()));
 
-        // ---- finance: payment (Evraktip 64) and collection (Evraktip 1) ----
-        Get("CariHesapHareketleriKayit", (r, u) =>
-        {
-            if (t.Cari(Q(r, "CariKod")) is not { } cari) return Results.BadRequest("Cari bulunamadı");
-            string? tip = Q(r, "Evraktip") switch { "64" => HareketTip.Odeme, "1" => HareketTip.Tahsilat, _ => null };
-            if (tip == null) return Results.BadRequest("Evrak tipi bilinmiyor");
-            if (!double.TryParse(Q(r, "Meblag"), NumberStyles.Number, new CultureInfo("tr-TR"), out var meblag) || meblag <= 0)
-                return Results.BadRequest("Meblağ hatalı");
-            string seri = Q(r, "EvrakNoSeri"), kasa = Q(r, "KasaKodu");
-            var h = new CariHareket
-            {
-                Id = t.NextCariHareketId(), Tarih = Tables.Tarih(Q(r, "Tarih")) ?? DateTime.Today, EvrakSeri = seri,
-                EvrakSira = t.SonrakiEvrakSira(seri, tip), Tip = tip, CariKodu = cari.Kodu,
-                Borc = tip == HareketTip.Odeme ? meblag : 0, Alacak = tip == HareketTip.Tahsilat ? meblag : 0,
-                DovizCinsi = byte.TryParse(Q(r, "ChaDCins"), out var dc) ? dc : (byte)0, KasaKodu = kasa.Length > 0 ? kasa : null,
-                PersonelKodu = cari.TemsilciKodu, Vade = Tables.Tarih(Q(r, "BelgeTarihi")), Aciklama = Q(r, "Aciklama"),
-            };
-            t.CariHareketleri.Add(h);
-            return Api.Json(h.Id.ToString(Inv));
-        });
+        // ---- finance: payments and collections go through CariHesapHareketleriKayit in Satis.cs ----
 
         // ---- new customer ----
         Get("CariBolgeler", (r, u) => Api.Json(t.Bolgeler.Select(b => new { BolgeKodu = b.Kodu, BolgeAdi = b.Adi }).ToList()));
