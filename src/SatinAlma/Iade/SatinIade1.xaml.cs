@@ -211,6 +211,7 @@ public partial class SatinIade1 : ContentPage
             sayfa_bilgisi.OdemePlani = EntryOP.Text ?? "";
             sayfa_bilgisi.BelgeNo = EntryBelge.Text;
             sayfa_bilgisi.Tarih = tarihh;
+            sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(sayfa_bilgisi);
 
             if (EntryCariKodu.Text == "")

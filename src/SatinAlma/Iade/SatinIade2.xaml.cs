@@ -186,6 +186,7 @@ namespace DranoTor.SatinAlma.Iade
                             PckrBirim.Items.Add(StokDetay.BIRIM_3_AD);
                         }
                     }
+                    Gelen_Stok_Degerleri();
 
                 }
                 BirimiSec();

@@ -306,7 +306,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();
             try
             {
-                GetirAsync(Ayarlar.First().CariKodu, Ayarlar.First().DepoNo, trh1, trh2, EntrySiraNo.Text);
+                GetirAsync(Ayarlar.First().CariKodu, Ayarlar.First().depoID + "", trh1, trh2, EntrySiraNo.Text);
             }
             catch (Exception hata)
             {

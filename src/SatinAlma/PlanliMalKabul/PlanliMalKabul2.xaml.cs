@@ -169,7 +169,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             ekle.CariKod = EntryCariKodu.Text ?? "";
             ekle.CariUnvan = EntryCariAdi.Text ?? "";
             ekle.Personel = EntryPersonel.Text ?? "";
-            ekle.SorumluMerkezi = EntryPersonel.Text ?? "";
+            ekle.SorumluMerkezi = EntrySorM.Text ?? "";
             ekle.DepoAdi = EntryDepo.Text ?? "";
             if (PckrPlansizsatis.SelectedIndex == 0)
             {
@@ -180,6 +180,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                 irsaliyemi = true;
             }
 
+            sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(ekle);
             if (EntryDepo.Text == "")
             {

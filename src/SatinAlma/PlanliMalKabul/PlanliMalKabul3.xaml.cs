@@ -64,6 +64,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             Btn_Ekle.Clicked += Btn_Ekle_Clicked;
 
             Btn_Tamamla.Clicked += Btn_Tamamla_Clicked;
+
+            Secilen_Stoklar();
         }
 
         private async void BtnListele_Parti_Clicked(object sender, EventArgs e)
@@ -141,8 +143,6 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             EntryBarkodu.Focus();
 
             Gelen_Veriler();
-
-            Secilen_Stoklar();
         }
 
         private async void Gelen_Veriler()
@@ -207,6 +207,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                     EntryParti.Text = ((liste.First().PartiKodu != null && liste.First().PartiKodu != "") ? liste.First().PartiKodu : "") + "-" + ((liste.First().LotNo != null && liste.First().LotNo != "") ? liste.First().LotNo : "");
                     Entry_Miktar.Text = liste.First().Miktar;
 
+                    Stok_Listesi();
                 }
             }
             catch

@@ -278,6 +278,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             bilgiler.EvrakSira = int.Parse(EntryNo.Text);
             bilgiler.BelgeNo = EntryBelge.Text;
             bilgiler.Tarih = tarihh;
+            sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(bilgiler);
             await App.Database.KaydetAsync(ayarlar.First());
 

@@ -47,6 +47,8 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     LotNo = ayarlar.First().LotNo != null && ayarlar.First().LotNo != "" ? ayarlar.First().LotNo : "0",
                     Barkod = ayarlar.First().Barkodu,
                     BirimFiyati = Entry_Brm_Fiyat.Text,
+                    Tutar = liste_adet_tutar,
+                    VergiOrani = vergi,
                     CariKod = ayarlar.First().CariKodu,
                     CariAdi = ayarlar.First().CariAdi,
                     KayitTarihi = System.DateTime.Now.ToString("dd/MM/yyyy"),

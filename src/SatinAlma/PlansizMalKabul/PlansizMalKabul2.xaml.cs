@@ -250,6 +250,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     string url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") == true ? liste.First().LotNo : "0") + "&Barkod=" + liste.First().Barkodu + "&StokPartiBarkod=" + i + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
                     var content = await myHttpClient.GetStringAsync(url);
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
+                    vergi = StokDetay.PerakendeVergi.ToString();
 
                     Ayar ayar = await App.Database.IDileGetirAsync(liste.First().ID);
                     switch (StokPartiBarkod)

@@ -247,7 +247,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
         private void Hesaplama_Plansiz()
         {
             decimal? toplam = 0;
-            foreach (Siparis_Model urun in PlansizMalKabul2.stok_bilgileri)
+            foreach (Siparis_Model urun in _veriler)
             {
                 var urunAdi = urun.StokAdi;
                 var tutar = Decimal.Parse(urun.listedeki_satir_sayisi_toplam_tutar ?? "0");

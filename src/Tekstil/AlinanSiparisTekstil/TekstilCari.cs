@@ -64,7 +64,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
         }
     }
 
-    protected override void OnAppearing()
+    protected override async void OnAppearing()
     {
         base.OnAppearing();
 
@@ -74,10 +74,10 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
         {
             // Runs on every return from a lookup page, so choices made there show up here; a
             // failure leaves the fields as they were.
-            EntrySrm.Text = Depolar.SorM.SorM_adi ?? ""; EntryPlasiyer.Text = Depolar.Personeller.personel_adi ?? "";
+            var ayar = (await App.Database.VerileriGetirAsync()).First();
+            EntrySrm.Text = ayar.SorM_Adi ?? ""; EntryPlasiyer.Text = ayar.Personel_Adi ?? "";
 
-            // plasiyer_kodu takes the salesperson's name here, not a separate code.
-            plasiyer_kodu = Depolar.Personeller.personel_adi ?? "";
+            plasiyer_kodu = ayar.Personel_Kodu ?? "";
 
         }
         catch (Exception)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DranoTor.Modull;
@@ -36,6 +37,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
             Btn_Stok_Sec.Clicked += Btn_Stok_Sec_Clicked;
             BtnSiparis_Tamamla.Clicked += BtnSiparis_Tamamla_Clicked;
             Temizle();
+            Tarih();
         }
 
         protected override void OnAppearing()
@@ -83,19 +85,20 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
                 // quantity or price throws here, and the handler does not catch it.
                 Tutar_toplam();
                 Vergi_Top();
+                var ayar = (await App.Database.VerileriGetirAsync()).First();
                 Siparis_Model m = new Siparis_Model();
                 m.StokAdi = TekstilUrunEkle.stok_ad;
                 m.StokKodu = Entry_kodu.Text;
                 m.BirimFiyati = Entry_Brm_Fiyat.Text;
                 m.VergiOrani = vergi;
                 m.DepoNumarasi = "1";
-                m.MusteriKod = Cariler.cari_kodu ?? "";
+                m.MusteriKod = ayar.CariKodu ?? "";
                 m.BirimAdi = "1";
                 m.KayitTarihi = trh;
                 m.Tarih = trh;
                 m.Birim = gelen_birim_degeri;
                 m.Miktar = Entry_Miktar.Text;
-                m.KullaniciAdi = Cariler.cari_adi ?? "";
+                m.KullaniciAdi = ayar.CariAdi ?? "";
                 m.Tutar = liste_adet_tutar;
                 m.listedeki_satir_sayisi_toplam_tutar = satir_toplami;
                 stok_bilgileri.Add(m);

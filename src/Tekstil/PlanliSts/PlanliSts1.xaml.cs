@@ -245,11 +245,12 @@ namespace DranoTor.Tekstil.PlanliSts
         {
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            EntryCari.Text = (Cariler.cari_adi ?? "").ToString();
-            EntryDepo.Text = (Depos.depo_adi ?? "").ToString();
+            var ayar = (await App.Database.VerileriGetirAsync()).First();
+            EntryCari.Text = (ayar.CariAdi ?? "").ToString();
+            EntryDepo.Text = (ayar.depoAdi ?? "").ToString();
         }
 
 

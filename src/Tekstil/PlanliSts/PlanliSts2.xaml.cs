@@ -57,8 +57,8 @@ namespace DranoTor.Tekstil.PlanliSts
                 EntryCariKodu.Text = PlanliSts1.secilen_cari_kod == null ? "" : PlanliSts1.secilen_cari_kod;
                 EntryCariAdi.Text = PlanliSts1.secilen_cari == null ? "" : PlanliSts1.secilen_cari;
                 EntryDepo.Text = ((PlanliSts1.depoo == null || PlanliSts1.depoo == "")) ? "Merkez Depo" : PlanliSts1.depoo;
-                EntrySorM.Text = (Depolar.SorM.SorM_adi == null || Depolar.SorM.SorM_adi == "") ? "" : Depolar.SorM.SorM_adi;
-                EntryPersonel.Text = (Depolar.Personeller.personel_adi == null || Depolar.Personeller.personel_adi == "") ? "" : Depolar.Personeller.personel_adi;
+                EntrySorM.Text = users.First().SorM_Adi ?? "";
+                EntryPersonel.Text = users.First().Personel_Adi ?? "";
                 EntryOP.Text = "0";
             }
             catch (Exception yarrak)
@@ -130,7 +130,12 @@ namespace DranoTor.Tekstil.PlanliSts
             if (PckrPlansizsatis.SelectedIndex == 0)
             { irsaliyemi = true; }
             else { irsaliyemi = false; }
-            sayfa_bilgileri.Add(ekle);
+            var ayar = await App.Database.IDileGetirAsync(users.First().ID);
+            ayar.Irsaliyemi = irsaliyemi ? "true" : "false";
+            ayar.CariKodu = ekle.CariKod;
+            await App.Database.KaydetAsync(ayar);
+            Satis.PlanliSatis.PlanliSatis2.sayfa_bilgileri.Clear();
+            Satis.PlanliSatis.PlanliSatis2.sayfa_bilgileri.Add(ekle);
             if (EntryDepo.Text == "")
             {
                 await DisplayAlert("UYARI", "Lütfen Depo Seçiniz!", "TAMAM");

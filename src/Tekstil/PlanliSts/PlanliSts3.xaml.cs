@@ -109,6 +109,7 @@ namespace DranoTor.Tekstil.PlanliSts
         }
         async void Btn_Tamamla_Clicked(object sender, EventArgs e)
         {
+            PlanliSatis3.toplamvergi = toplamvergi;
             await Navigation.PushAsync(new PlanliSatis4(stokList));
         }
         async void Btn_Ekle_Clicked(object sender, EventArgs e)
