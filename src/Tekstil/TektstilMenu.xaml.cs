@@ -86,7 +86,7 @@ namespace DranoTor.Tekstil
                 sayfalar = (SAYFALAR)Enum.Parse(typeof(SAYFALAR), ClassId);
             }
             catch (Exception) { }
-            verilen_siparis = sayfalar == SAYFALAR.MOBIL_TEKSTIL_VerilenSiparis ? "Verilen" : "";
+            verilen_siparis = "";
 
             switch (sayfalar)
             {
@@ -110,6 +110,10 @@ namespace DranoTor.Tekstil
         private void TapGestureRecognizer_Tapped_Name_1(object sender, EventArgs e)
         {
             SayfaAc(Name_1.ClassId);
+
+            // This is set on every tap of the first tile, whichever section it holds and even when
+            // it is empty.
+            verilen_siparis = "Verilen";
         }
 
         private void TapGestureRecognizer_Tapped_Name_2(object sender, EventArgs e)
