@@ -98,7 +98,6 @@ namespace DranoTor.Tekstil.PlanliSts
                     }
 
                     Liste_Cariler.ItemsSource = null;
-                    eklenen.Clear();
                     HttpClient client3 = new HttpClient();
                     client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     var siparisler_ = await client3.GetStringAsync(@"http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/AlinanSiparisListesiSayisi/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "" + "");                  
@@ -200,6 +199,7 @@ namespace DranoTor.Tekstil.PlanliSts
                         }
                         yenisira += 10;
 
+                        eklenen.Clear();
                         foreach (var x in tiks1)
                         {
                             SprModell a2 = new SprModell();

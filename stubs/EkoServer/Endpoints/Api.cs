@@ -10,6 +10,7 @@ public static class Api
     {
         Core.Map(app, t);
         Ortak.Map(app, t);
+        SatinAlma.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>

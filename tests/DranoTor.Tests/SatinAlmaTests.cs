@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using DranoTor.Host;
+using DranoTor.MasterPage;
+using DranoTor.Modull;
+using EkoServer.Rows;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xunit;
+using static DranoTor.Tests.Kullanici;
+
+namespace DranoTor.Tests
+{
+    /// <summary>The purchasing jobs (planned and unplanned goods receipt, purchase return, purchase order) and the textile jobs
+    /// (textile order, textile planned sale), each from its menu tile to the document it saves.</summary>
+    [Collection("Uygulama")]
+    public class SatinAlmaTests
+    {
+        const string SatisGerek = "needs the sales endpoints: ";
+        readonly UygulamaFixture f;
+        public SatinAlmaTests(UygulamaFixture fixture) => f = fixture;
+
+        static IEnumerable<Element> Ogeler(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Ogeler));
+
+        static string Ozellik(object o, string ad) => o?.GetType().GetProperty(ad)?.GetValue(o)?.ToString();
+
+        /// <summary>SayfaAc, once the module's tile is on one of the carousel's pages (Eko1 fills its tiles when it appears).</summary>
+        static T Ac<T>(MasterDetail md, string modul, string sayfa) where T : Page
+        {
+            ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
+            Carousel(md).CurrentPage = Carousel(md).Children[1];
+            Assert.True(Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, modul) != null)), modul + " has no tile");
+            return SayfaAc<T>(md, modul, sayfa);
+        }
+
+        /// <summary>The data refresh page (side menu): fetches the customers and the stocks into the phone's tables.</summary>
+        void VerileriGuncelle(MasterDetail md)
+        {
+            ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
+            var menu = md.FindByName<ListView>("ListMenu");
+            Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            int Sira() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE");
+            Assert.True(Phone.WaitFor(() =>
+            {
+                int i = Sira();
+                Thread.Sleep(200);
+                if (i < 0 || i != Sira()) return false;
+                try { menu.NotifyRowTapped(i, null); return true; } catch (ArgumentOutOfRangeException) { return false; }
+            }));
+            var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            Image Resim(string dosya) => Ogeler(guncelle).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == dosya);
+            Dokun(Resim("cariguncelle.png"));
+            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirCariAsync().Result.Count == f.Server.Tables.Cariler.Count));
+            Dokun(Resim("stokguncelle.png"));
+            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirStoklarAsync().Result.Count == f.Server.Tables.Stoklar.Count));
+            Thread.Sleep(300);
+        }
+
+        /// <summary>Presses a picker button, taps the grid row (Ortak.Cariler, Ortak.Stoklar) the test wants and waits to be back on the page.</summary>
+        static void GridSec<TSayfa>(MasterDetail md, Page sayfa, string buton, Func<object, bool> hedef) where TSayfa : Page
+        {
+            Bas(sayfa, buton);
+            var grid = Acilan<TSayfa>(md).FindByName<SfDataGrid>("dataGrid");
+            Assert.True(Phone.WaitFor(() =>
+            {
+                var satir = grid.View.Records.FirstOrDefault(hedef);
+                Thread.Sleep(200);
+                if (satir == null || !grid.View.Records.Contains(satir)) return false;
+                try { grid.TapRow(satir); return true; } catch (ArgumentException) { return false; }
+            }));
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
+        }
+
+        /// <summary>Presses a picker button, taps the list row (warehouses, staff, ...) the test wants and waits to be back on the page.</summary>
+        static void ListeSec<TSayfa>(MasterDetail md, Page sayfa, string buton, string liste, Func<object, bool> hedef) where TSayfa : Page
+        {
+            Bas(sayfa, buton);
+            var list = Acilan<TSayfa>(md).FindByName<ListView>(liste);
+            object satir = null;
+            Assert.True(Phone.WaitFor(() => (satir = list.ItemsSource?.Cast<object>().FirstOrDefault(hedef)) != null));
+            SatiraDokun(list, satir);
+            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
+        }
+
+        static void Cari(MasterDetail md, Page sayfa, string buton, string kodu) =>
+            GridSec<Ortak.Cariler>(md, sayfa, buton, o => Ozellik(o, "CARIKODU") == kodu);
+
+        static void MerkezDepo(MasterDetail md, Page sayfa) =>
+            ListeSec<Depolar.Depos>(md, sayfa, "BtnDepo", "Liste_Depo", o => Ozellik(o, "depoAdi") == "Merkez Depo");
+
+        static void Barkod(Page sayfa, string barkod)
+        {
+            var entry = Bul<Entry>(sayfa, "EntryBarkodu");
+            entry.Text = barkod;
+            ((IEntryController)entry).SendCompleted();
+        }
+
+        /// <summary>A named control, also of the pages that build their controls in code (a field, not in the name scope).</summary>
+        static T Bul<T>(Page sayfa, string ad) where T : class =>
+            sayfa.FindByName<T>(ad) ?? (T)sayfa.GetType().GetField(ad, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.GetValue(sayfa);
+
+        static void Bas(Page sayfa, string buton) => ((IButtonController)Bul<Button>(sayfa, buton)).SendClicked();
+
+        static void Yaz(Page sayfa, string entry, string metin) => Bul<Entry>(sayfa, entry).Text = metin;
+
+        static string Metin(Page sayfa, string entry) => Bul<Entry>(sayfa, entry).Text;
+
+        /// <summary>An amount as the pages show it (the phone's culture).</summary>
+        static string N(double v) => string.Format("{0:N}", (decimal)v);
+
+        /// <summary>The rows of a list once they stay the same for a moment (the pages list again on every keystroke).</summary>
+        static List<T> Satirlar<T>(ListView list, Func<List<T>, bool> kosul)
+        {
+            List<T> Oku() { try { return list.ItemsSource?.Cast<T>().ToList(); } catch (InvalidOperationException) { return null; } }
+            List<T> son = null;
+            Assert.True(Phone.WaitFor(() => { var a = Oku(); Thread.Sleep(200); son = Oku(); return a != null && son != null && a.SequenceEqual(son) && kosul(son); }));
+            return son;
+        }
+
+        /// <summary>Waits for the page to reach a state; on a timeout says what the named entries hold and which alerts came.</summary>
+        static void Bekle(Page sayfa, Func<bool> kosul, params string[] entries) =>
+            Assert.True(Phone.WaitFor(kosul), string.Join("; ", entries.Select(e => e + "=" + Metin(sayfa, e))) + " | " + string.Join(" / ", Phone.Alerts) + " | " + string.Join(" / ", Phone.Errors));
+
+        Siparis SiparisBul(string seri, int sira) => f.Server.Tables.Siparisler.Single(s => s.EvrakSeri == seri && s.EvrakSira == sira);
+
+        List<StokHareket> Yeniler(int once) => f.Server.Tables.StokHareketleri.Where(h => h.Id > once).ToList();
+
+        int SonHareket() => f.Server.Tables.StokHareketleri.Max(h => h.Id);
+
+        [Fact(Skip = SatisGerek + "SiparisListesiGetir_Yeni, StokHareketleriSonEvrakNo, StokHareketleriYapilirmi, SK_StokListesi, StokGetirBarkodPartiStokKodunaGore, EIrsaliyeDetayEkle, StokHareketKaydet, EvrakAciklamaEvrakNo")]
+        public void PlanliMalKabulReceivesPartOfAGivenOrder()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            VerileriGuncelle(md);
+            var sayfa1 = Ac<SatinAlma.PlanliMalKabul.PlanliMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlanliMalKabul");
+            Thread.Sleep(500);
+            Yaz(sayfa1, "EntryCari", "");
+            Cari(md, sayfa1, "BtnCari", "320.01.002");
+            MerkezDepo(md, sayfa1);
+            Bas(sayfa1, "BtnListele");
+            var siparisler = Bul<ListView>(sayfa1, "Liste_Cariler");
+            var sv2 = Satirlar<SprModell>(siparisler, l => l.Count == 1).Single();
+            Assert.Equal(("320.01.002", 2), (sv2.CariKod, sv2.EvrakSira));
+            SatiraDokun(siparisler, sv2);
+
+            var sayfa2 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul2>(md);
+            Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "320.01.002"));
+            Bas(sayfa2, "Btnileri");
+            var sayfa3 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul3>(md);
+            var satirlar = Bul<ListView>(sayfa3, "Liste_stoklar");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2));
+            Yaz(sayfa3, "EntryStokKodu", "");
+            GridSec<Ortak.Stoklar>(md, sayfa3, "BtnListele_StokKodu", o => Ozellik(o, "StokKodu") == "STK008");
+            Bekle(sayfa3, () => Metin(sayfa3, "EntryStokKodu") == "STK008" && Metin(sayfa3, "Entry_Brm_Fiyat") == N(250), "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
+            Yaz(sayfa3, "Entry_Miktar", "15");
+            Bas(sayfa3, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.tamamlananmiktar == 15 && s.kalanmiktar == 5)));
+            Bas(sayfa3, "Btn_Tamamla");
+
+            var sayfa4 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul4>(md);
+            Assert.Equal(N(3750), Metin(sayfa4, "Entry_Ara_Toplam"));
+            int once = SonHareket();
+            Bas(sayfa4, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            var h = Assert.Single(Yeniler(once));
+            Assert.Equal((HareketTip.Alis, "STK008", 15.0, 3750.0, "320.01.002", (int?)1, false), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo, h.Faturali));
+            Assert.Equal(new[] { 15.0, 0.0 }, SiparisBul("SV", 2).Satirlar.Select(l => l.TeslimMiktar));
+        }
+
+        [Fact(Skip = SatisGerek + "StokHareketleriSonEvrakNo, StokGetirBarkodPartiStokKodunaGore, CariHesapSonEvrakNo, EIrsaliyeDetayEkle, StokHareketKaydet, EvrakAciklamaEvrakNo")]
+        public void PlansizMalKabulBringsGoodsIn()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            VerileriGuncelle(md);
+            var sayfa1 = Ac<SatinAlma.PlansizMalKabul.PlansizMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlansizMalKabul");
+            Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
+            Thread.Sleep(300);
+            Yaz(sayfa1, "EntryCariKodu", "");
+            Cari(md, sayfa1, "BtnListele", "320.01.001");
+            MerkezDepo(md, sayfa1);
+            Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && Metin(sayfa1, "EntryDepo") == "Merkez Depo"
+                && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryDepo", "EntryNo");
+            double stokOnce = f.Server.Tables.StokMiktar("STK001", 1);
+            Bas(sayfa1, "Btnileri");
+
+            var sayfa2 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul2>(md);
+            Thread.Sleep(300);
+            Barkod(sayfa2, "8691234500019");
+            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45), "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
+            Yaz(sayfa2, "Entry_Miktar", "100");
+            Bas(sayfa2, "Btn_Ekle");
+            var satir = Satirlar<Siparis_Model>(Bul<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1).Single();
+            Assert.Equal(4500, satir.Tutar);
+            Bas(sayfa2, "Btn_Tamamla");
+
+            var sayfa3 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul3>(md);
+            Assert.Equal(N(4500), Metin(sayfa3, "Entry_Ara_Toplam"));
+            int once = SonHareket();
+            Bas(sayfa3, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            var h = Assert.Single(Yeniler(once));
+            Assert.Equal((HareketTip.Alis, "STK001", 100.0, 4500.0, "320.01.001", (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo));
+            Assert.Equal(stokOnce + 100, f.Server.Tables.StokMiktar("STK001", 1));
+        }
+
+        [Fact(Skip = SatisGerek + "StokHareketleriSonEvrakNo, StokGetirBarkodPartiStokKodunaGore, StokListesiBirimTipdnz, BirimFiyatidnz, ToptanVergi, CariHesapSonEvrakNo, CariHesapHareketleriKayit, StokHareketKaydet, EvrakAciklamaEvrakNo")]
+        public void SatinIadeInvoiceSendsGoodsBackAndRaisesTheSuppliersBalance()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            VerileriGuncelle(md);
+            var sayfa1 = Ac<SatinAlma.Iade.SatinIade1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_Iade");
+            Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
+            Thread.Sleep(300);
+            Yaz(sayfa1, "EntryCariKodu", "");
+            Cari(md, sayfa1, "BtnListele", "320.01.001");
+            MerkezDepo(md, sayfa1);
+            Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryNo");
+            Thread.Sleep(300);
+            Bul<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
+            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
+            double stokOnce = f.Server.Tables.StokMiktar("STK001", 1), bakiyeOnce = f.Server.Tables.CariBakiye("320.01.001");
+            Bas(sayfa1, "Btnileri");
+
+            var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);
+            Thread.Sleep(300);
+            Barkod(sayfa2, "8691234500019");
+            var birim = Bul<Picker>(sayfa2, "PckrBirim");
+            Bekle(sayfa2, () => birim.Items.Count == 2 && birim.SelectedIndex == 0 && Metin(sayfa2, "Entry_Brm_Fiyat") == "45,00", "EntryStokKodu", "Entry_Brm_Fiyat");
+            Thread.Sleep(300);
+            Yaz(sayfa2, "Entry_Miktar", "10");
+            Bas(sayfa2, "Btn_Ekle");
+            Satirlar<Siparis_Model>(Bul<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
+            Bas(sayfa2, "Btn_Tamamla");
+
+            var sayfa3 = Acilan<SatinAlma.Iade.SatinIade3>(md);
+            Assert.Equal(N(450), Metin(sayfa3, "Entry_Ara_Toplam"));
+            int once = SonHareket();
+            Bas(sayfa3, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            var h = Assert.Single(Yeniler(once));
+            Assert.Equal((HareketTip.AlisIade, "STK001", 10.0, 450.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CikisDepo));
+            Assert.Equal(stokOnce - 10, f.Server.Tables.StokMiktar("STK001", 1));
+            Assert.Equal(bakiyeOnce + 454.5, f.Server.Tables.CariBakiye("320.01.001"), 2);
+        }
+
+        [Fact(Skip = SatisGerek + "StokGetirBarkodPartiStokKodunaGore, sonEvrakNo, UrunListEkle")]
+        public void VerilenSiparisIsSavedAsAnOrderToTheSupplier()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            VerileriGuncelle(md);
+            var sayfa = Ac<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
+            Thread.Sleep(500);
+            Yaz(sayfa, "EntryCariAdi", "");
+            Cari(md, sayfa, "BtnListele_CariAdi", "320.01.001");
+            ListeSec<Depolar.Personeller>(md, sayfa, "BtnListele_Plasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P03");
+            ListeSec<Depolar.SorM>(md, sayfa, "BtnListele_SrmMerkezi", "Liste_SorM", o => Ozellik(o, "som_kod") == "SM01");
+            ListeSec<Depolar.OdmP>(md, sayfa, "BtnListele_OdemePlani", "Liste_OdmP", o => Ozellik(o, "odp_no") == "2");
+            Yaz(sayfa, "EntryStokAdi", "");
+            GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003");
+            var birim = Bul<Picker>(sayfa, "PckrBirim");
+            Bekle(sayfa, () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0", "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
+            Thread.Sleep(500);
+            Yaz(sayfa, "Entry_Miktar", "25");
+            Bas(sayfa, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Bul<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Bas(sayfa, "BtnSiparis_Tamamla");
+
+            var onay = Acilan<SatinAlma.VerilenSiparis.SiparisSonOnay>(md);
+            int sayi = f.Server.Tables.Siparisler.Count;
+            Bas(onay, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
+            var s = f.Server.Tables.Siparisler.Skip(sayi).Single();
+            Assert.Equal(("Verilen", "320.01.001", "Bekleyen", 2), (s.Tip, s.CariKodu, s.Durum, s.OdemePlaniNo));
+            var l = Assert.Single(s.Satirlar);
+            Assert.Equal(("STK003", 25.0), (l.StokKodu, l.Miktar));
+        }
+
+        [Fact]
+        public void VerilenSiparisWithNothingChosenShowsItsWarning()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var sayfa = Ac<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
+
+            Bas(sayfa, "BtnSiparis_Tamamla");
+
+            Assert.Equal("Tüm Alanları Giriniz!", Phone.WaitForAlert(a => a.Title == "UYARI").Message);
+            Assert.Same(sayfa, ((NavigationPage)md.Detail).CurrentPage);
+        }
+
+        [Fact(Skip = SatisGerek + "sonEvrakNo, UrunListEkle")]
+        public void TekstilSiparisIsSavedWithTheRetailStockPicked()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            VerileriGuncelle(md);
+            var cari = Ac<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
+            Yaz(cari, "Entry_kodu", "");
+            Cari(md, cari, "BtnSec", "120.01.003");
+            ListeSec<Depolar.Personeller>(md, cari, "BtnPlasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P02");
+            Bekle(cari, () => Metin(cari, "EntryPlasiyer") == f.Server.Tables.Personel("P02").Adi, "EntryPlasiyer", "EntrySrm");
+            Bas(cari, "Btn_ileri");
+
+            var urun = Acilan<Tekstil.AlinanSiparisTekstil.TekstilUrunEkle>(md);
+            ListeSec<Tekstil.Stoktekstil.PerakendeStoklar>(md, urun, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokKodu") == "STK007");
+            Bekle(urun, () => Metin(urun, "Entry_kodu") == "STK007" && Metin(urun, "Entry_Brm_Fiyat") == N(250), "Entry_kodu", "Entry_Brm_Fiyat");
+            Yaz(urun, "Entry_Miktar", "4");
+            Bas(urun, "Btn_Ekle");
+            Assert.True(Phone.WaitFor(() => Bul<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Bas(urun, "BtnSiparis_Tamamla");
+
+            var onay = Acilan<Tekstil.AlinanSiparisTekstil.TekstilOnay>(md);
+            Assert.Equal(N(1000), Metin(onay, "Entry_Ara_Toplam"));
+            int sayi = f.Server.Tables.Siparisler.Count;
+            Bas(onay, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
+            var s = f.Server.Tables.Siparisler.Skip(sayi).Single();
+            Assert.Equal(("Alinan", "DBTW", "120.01.003", "P02"), (s.Tip, s.EvrakSeri, s.CariKodu, s.PersonelKodu));
+            var l = Assert.Single(s.Satirlar);
+            Assert.Equal(("STK007", 4.0, 250.0), (l.StokKodu, l.Miktar, l.BirimFiyat));
+        }
+
+        [Fact(Skip = SatisGerek + "StokHareketleriSonEvrakNo, StokHareketleriYapilirmi, EIrsaliyeDetayEkle, StokHareketKaydet, EvrakAciklamaEvrakNo")]
+        public void TekstilPlanliSatisDeliversAColourAndSizeOfAReceivedOrder()
+        {
+            var md = GirisYap(f, "admin", "1234");
+            var sayfa1 = Ac<Tekstil.PlanliSts.PlanliSts1>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_PlanliSatis");
+            Thread.Sleep(500);
+            Yaz(sayfa1, "EntryDepo", "");
+            Yaz(sayfa1, "EntryCari", "Ege");
+            var siparisler = Bul<ListView>(sayfa1, "Liste_Cariler");
+            var satirlar1 = Satirlar<SprModell>(siparisler, l => l.Count > 0 && l.All(x => x.CariKod == "120.01.003"));
+            var sa3 = satirlar1.Single(x => x.EvrakSeri == "SA" && x.EvrakSira == 3);
+            SatiraDokun(siparisler, sa3);
+
+            var sayfa2 = Acilan<Tekstil.PlanliSts.PlanliSts2>(md);
+            Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "120.01.003"));
+            Bas(sayfa2, "Btnileri");
+            var sayfa3 = Acilan<Tekstil.PlanliSts.PlanliSts3>(md);
+            var satirlar = Bul<ListView>(sayfa3, "Liste_stoklar");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Bul<Picker>(sayfa3, "PickerBeden").Items.Count > 0));
+            ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == "STK009");
+            Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == "STK009" && Metin(sayfa3, "Entry_Brm_Fiyat") == "750"));
+            Thread.Sleep(500);
+            Yaz(sayfa3, "Entry_Miktar", "4");
+            Bas(sayfa3, "Btn_Ekle");
+            Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == "STK009" && s.tamamlananmiktar == 4 && s.kalanmiktar == 6), "Entry_Miktar");
+            Assert.Equal(("Mavi", "32"), ((string)Bul<Picker>(sayfa3, "PickerRenk").SelectedItem, (string)Bul<Picker>(sayfa3, "PickerBeden").SelectedItem));
+            Bas(sayfa3, "Btn_Tamamla");
+
+            var sayfa4 = Acilan<Satis.PlanliSatis.PlanliSatis4>(md);
+            Assert.Equal(N(3000), Metin(sayfa4, "Entry_Ara_Toplam"));
+            int once = SonHareket();
+            Bas(sayfa4, "BtnOnay");
+            Phone.WaitForAlert(a => a.Message == "Kaydedildi");
+            var h = Assert.Single(Yeniler(once));
+            Assert.Equal((HareketTip.Satis, "STK009", 4.0, 3000.0, "120.01.003", false), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.Faturali));
+            Assert.Equal(new[] { 0.0, 4.0 }, SiparisBul("SA", 3).Satirlar.Select(l => l.TeslimMiktar));
+        }
+    }
+}
