@@ -86,6 +86,7 @@ namespace DranoTor.Tekstil
                 sayfalar = (SAYFALAR)Enum.Parse(typeof(SAYFALAR), ClassId);
             }
             catch (Exception) { }
+            verilen_siparis = "";
 
             switch (sayfalar)
             {

@@ -150,7 +150,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                         client_cari.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                         var cari_son_evrak_url = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/CariHesapSonEvrakNo/?evrakTip=0&evraknoSeri=" + items.EvrakSeri + "&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre;
                         int cari_evrak_sira = Convert.ToInt32((await client_cari.GetStringAsync(cari_son_evrak_url)).ToString().Replace('"', ' '));
-                        var url = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/?CariKod=" + a.First().CariKodu + "&Tarih=" + items.Tarih.ToString() + "&Evraktip=" + evraktip + "&Meblag=" + Meblag.ToString().Replace('.', ',') + "&DovizKur=1&Aciklama=&EvrakNoSeri=" + items.EvrakSeri + "&EvrakNoSira=" + cari_evrak_sira.ToString() + "&CariCinsi=6&CariTip=1&BelgeTarihi=" + DateTime.Now.ToShortDateString() + "&BelgeTarihi=" + items.Tarih + "&ChaDCins=0&ChaKarsiDCinsi=0&Cha_Vergi1=" + cha_vergi1.ToString() + "&Cha_Vergi2=" + cha_vergi2.ToString() + "&Cha_Vergi3=" + cha_vergi3.ToString() + "&Cha_Vergi4=" + cha_vergi4.ToString() + "&NormalIade=0&HareketGuid=&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre;
+                        var url = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/?CariKod=" + items.CariKod + "&Tarih=" + items.Tarih.ToString() + "&Evraktip=" + evraktip + "&Meblag=" + Meblag.ToString().Replace('.', ',') + "&DovizKur=1&Aciklama=&EvrakNoSeri=" + items.EvrakSeri + "&EvrakNoSira=" + cari_evrak_sira.ToString() + "&CariCinsi=6&CariTip=1&BelgeTarihi=" + DateTime.Now.ToShortDateString() + "&BelgeTarihi=" + items.Tarih + "&ChaDCins=0&ChaKarsiDCinsi=0&Cha_Vergi1=" + cha_vergi1.ToString() + "&Cha_Vergi2=" + cha_vergi2.ToString() + "&Cha_Vergi3=" + cha_vergi3.ToString() + "&Cha_Vergi4=" + cha_vergi4.ToString() + "&NormalIade=0&HareketGuid=&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre;
                         fat_uuid = await client3.GetStringAsync(url);
 
                         break;
@@ -190,7 +190,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     foreach (var yolcart in _veriler)
                     {
                         string bsdp = "";
-                        url = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/StokHareketKaydet/?DBCno=0&Tarih=" + items.Tarih.ToString() + "&DBCno=0&StokKod=" + yolcart.StokKodu + "&PartiKodu=" + yolcart.PartiKodu + "&LotNo=" + (((yolcart.LotNo != null) && (yolcart.LotNo != "")) ? yolcart.LotNo : "0") + "&Evraktip=" + evrak_tiip + "&Miktar=" + yolcart.Miktar.ToString() + "&NormalIade=0&EvrakNoSeri=" + items.EvrakSeri + "&EvrakNoSira=" + sonevrakserino + "&Cins=0&Tip=0&CariKodu=" + a.First().CariKodu + "&BelgeNo=" + items.BelgeNo + "&OdemeOP=0&DepoNo=" + depoidd + "&SrmMerkezi=" + items.SorumluMerkezi + "&GirisDepoId=" + depoidd + "&CikisDepoId=" + depoidd + "&Tutar=" + yolcart.Tutar.ToString() + "&siparistipi=plansiz&HareketGuid=" + bsdp + "&sth_evraknoSira=" + evraktip + "&fat_uuid="+ fat_uuid + "&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre ;
+                        url = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/StokHareketKaydet/?DBCno=0&Tarih=" + items.Tarih.ToString() + "&DBCno=0&StokKod=" + yolcart.StokKodu + "&PartiKodu=" + yolcart.PartiKodu + "&LotNo=" + (((yolcart.LotNo != null) && (yolcart.LotNo != "")) ? yolcart.LotNo : "0") + "&Evraktip=" + evrak_tiip + "&Miktar=" + yolcart.Miktar.ToString() + "&NormalIade=0&EvrakNoSeri=" + items.EvrakSeri + "&EvrakNoSira=" + sonevrakserino + "&Cins=0&Tip=0&CariKodu=" + items.CariKod + "&BelgeNo=" + items.BelgeNo + "&OdemeOP=0&DepoNo=" + depoidd + "&SrmMerkezi=" + items.SorumluMerkezi + "&GirisDepoId=" + depoidd + "&CikisDepoId=" + depoidd + "&Tutar=" + yolcart.Tutar.ToString() + "&siparistipi=plansiz&HareketGuid=" + bsdp + "&sth_evraknoSira=" + evraktip + "&fat_uuid="+ fat_uuid + "&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre ;
                         HttpClient client7_ = new HttpClient();
                         client7_.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                         var link_ = url;
@@ -247,7 +247,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
         private void Hesaplama_Plansiz()
         {
             decimal? toplam = 0;
-            foreach (Siparis_Model urun in PlansizMalKabul2.stok_bilgileri)
+            foreach (Siparis_Model urun in _veriler)
             {
                 var urunAdi = urun.StokAdi;
                 var tutar = Decimal.Parse(urun.listedeki_satir_sayisi_toplam_tutar ?? "0");

@@ -16,6 +16,7 @@ public static class Api
         Rapor.Map(app, t);
         Satis.Map(app, t);
         Uretim.Map(app, t);
+        SatinAlma.Map(app, t);
     }
 
     /// <summary>The route of an endpoint: /api/{controller}/{name}. Routing ignores case and a trailing slash.</summary>
