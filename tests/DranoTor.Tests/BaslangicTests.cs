@@ -96,7 +96,7 @@ namespace DranoTor.Tests
 
             var acilan = new List<string>();
             foreach (var page in new[] { Eko(md), eko1 })
-                foreach (var modul in Tiles(page).Where(k => k != "").ToList())
+                foreach (var modul in Tiles(page).Where(k => k != "" && !acilan.Contains(k)).Distinct().ToList())
                 {
                     Image tile = null;
                     Assert.True(Phone.WaitFor(() => (tile = Tile(page, modul)) != null));

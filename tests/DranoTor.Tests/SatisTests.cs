@@ -109,6 +109,9 @@ namespace DranoTor.Tests
         static void FaturaBasligi(MasterDetail md, Page p1, string cari)
         {
             string Durum() => $"{Metin(p1, "EntryCariKodu")} {Metin(p1, "EntryDepo")} {App.Database.VerileriGetirAsync().Result.First().Irsaliyemi} " + string.Join(" / ", Phone.Alerts);
+            // The page loads its header twice as it opens; a user picks once it shows the document number.
+            Bekle(() => !string.IsNullOrEmpty(Metin(p1, "EntryNo")), Durum);
+            Sakinles();
             CariSec(md, p1, "BtnListele", cari);
             Bekle(() => Metin(p1, "EntryCariKodu") == cari, Durum);
             ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
