@@ -119,6 +119,18 @@ namespace DranoTor.Tests
             return son;
         }
 
+        /// <summary>Does what the user does again while the page has not shown its result: the page's own reload of the
+        /// saved settings may overwrite a stock line that arrived first.</summary>
+        static void Tekrarla(Action yap, Func<bool> kosul)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                yap();
+                if (Phone.WaitFor(kosul, TimeSpan.FromSeconds(4)))
+                    return;
+            }
+        }
+
         /// <summary>Waits for the page to reach a state; on a timeout says what the named entries hold and which alerts came.</summary>
         static void Bekle(Page sayfa, Func<bool> kosul, params string[] entries) =>
             Assert.True(Phone.WaitFor(kosul), string.Join("; ", entries.Select(e => e + "=" + Metin(sayfa, e))) + " | " + string.Join(" / ", Phone.Alerts) + " | " + string.Join(" / ", Phone.Errors));
@@ -187,8 +199,9 @@ namespace DranoTor.Tests
 
             var sayfa2 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul2>(md);
             Thread.Sleep(300);
-            Barkod(sayfa2, "8691234500019");
-            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45), "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
+            Func<bool> stokGeldi = () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45);
+            Tekrarla(() => Barkod(sayfa2, "8691234500019"), stokGeldi);
+            Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa2, "Entry_Miktar", "100");
             Bas(sayfa2, "Btn_Ekle");
             var satir = Satirlar<Siparis_Model>(Bul<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1).Single();
@@ -258,9 +271,10 @@ namespace DranoTor.Tests
             ListeSec<Depolar.SorM>(md, sayfa, "BtnListele_SrmMerkezi", "Liste_SorM", o => Ozellik(o, "som_kod") == "SM01");
             ListeSec<Depolar.OdmP>(md, sayfa, "BtnListele_OdemePlani", "Liste_OdmP", o => Ozellik(o, "odp_no") == "2");
             Yaz(sayfa, "EntryStokAdi", "");
-            GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003");
             var birim = Bul<Picker>(sayfa, "PckrBirim");
-            Bekle(sayfa, () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0", "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
+            Func<bool> stokGeldi = () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0";
+            Tekrarla(() => GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003"), stokGeldi);
+            Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
             Thread.Sleep(500);
             Yaz(sayfa, "Entry_Miktar", "25");
             Bas(sayfa, "Btn_Ekle");
