@@ -133,7 +133,7 @@ namespace DranoTor.Patron.Patron1
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new ListItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new ListItemTemplate { CellAppearing = Cell_OnAppearing }.LoadDataTemplate)
             };
             border9.Content = listView;
             tableGrid.Children.Add(border9);

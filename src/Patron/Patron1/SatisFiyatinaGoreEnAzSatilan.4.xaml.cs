@@ -5,9 +5,11 @@ namespace DranoTor.Patron.Patron1
     public partial class SatisFiyatinaGoreEnAzSatilan : ContentPage
     {
 
-        private sealed partial class ListItemTemplate
+        /// <summary>Row template of the "ilk 100" price lists (7 columns); SatisFiyatinaGoreEnCokSatilan uses it too.</summary>
+        internal sealed partial class ListItemTemplate
         {
-            internal SatisFiyatinaGoreEnAzSatilan root;
+            internal System.EventHandler CellAppearing;
+            internal object[] parentValues;
 
             /// <summary>
             /// Builds one row cell for the list: seven labels laid out in a single grid row, one
@@ -109,7 +111,7 @@ namespace DranoTor.Patron.Patron1
 				    };
 				    // Each created cell raises the page's Cell_OnAppearing handler when it comes
 				    // into view.
-				    cell.Appearing += root.Cell_OnAppearing;
+				    cell.Appearing += CellAppearing;
 				    return cell;
             }
         }

@@ -237,14 +237,14 @@ namespace DranoTor.Patron.Patron1
                 HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
             };
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new ListItemTemplate
+            var itemTemplateLoader = new SatisFiyatinaGoreEnAzSatilan.ListItemTemplate
             {
                 parentValues = new object[]
                 {
                     itemTemplate, listView, border9, tableGrid, tableScroll, tableHost,
                     contentStack, mainStack, innerScroll, rootGrid, rootScroll, this
                 },
-                root = this
+                CellAppearing = Cell_OnAppearing
             };
             ((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
             listView.ItemTemplate = itemTemplate;
