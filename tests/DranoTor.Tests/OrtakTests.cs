@@ -22,12 +22,6 @@ namespace DranoTor.Tests
         readonly UygulamaFixture f;
         public OrtakTests(UygulamaFixture fixture) => f = fixture;
 
-        /// <summary>A control of a page by its name: an x:Name field or one a code-built page keeps.</summary>
-        static T Alan<T>(object page, string name) where T : class =>
-            page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page) as T;
-
-        static void Dugme(object page, string name) => ((IButtonController)Alan<Button>(page, name)).SendClicked();
-
         static List<T> Satirlar<T>(object itemsSource) => (itemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();
 
         /// <summary>Waits until the condition has held for a moment (a page that fetches on appearing and on Getir answers twice).</summary>
@@ -63,7 +57,7 @@ namespace DranoTor.Tests
         /// expected rows show, taps the one row, and waits to be back on the opener.</summary>
         static void Sec<P, R>(MasterDetail md, Page acan, string dugme, string liste, string kutu, string arama, Func<R, string> ad, params string[] beklenen) where P : Page
         {
-            Dugme(acan, dugme);
+            Bas(acan, dugme);
             var picker = Acilan<P>(md);
             var view = Alan<View>(picker, liste);
             // Some pickers put the opener's text into their search box once they have loaded: clear it, as a user would.

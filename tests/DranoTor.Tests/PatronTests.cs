@@ -24,20 +24,12 @@ namespace DranoTor.Tests
 
         const string Modul = "MOBIL_PATRON";
 
-        /// <summary>Opens a Patron report from its tile once the module tiles, which Eko re-fills each time it appears, have settled.</summary>
-        static T Ac<T>(MasterDetail md, string key) where T : Page
-        {
-            Assert.True(Phone.WaitFor(() => Enumerable.Range(0, 20).All(_ => { System.Threading.Thread.Sleep(10); return Tile(Eko(md), Modul) != null; })));
-            return SayfaAc<T>(md, Modul, key);
-        }
+        /// <summary>Opens a Patron report from its tile.</summary>
+        static T Ac<T>(MasterDetail md, string key) where T : Page => SayfaAc<T>(md, Modul, key);
 
         static Page Ac(MasterDetail md, Type sayfa, string key) =>
             (Page)typeof(PatronTests).GetMethod(nameof(Ac), BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(MasterDetail), typeof(string) })
                 .MakeGenericMethod(sayfa).Invoke(null, new object[] { md, key });
-
-        /// <summary>A control of a page by its x:Name (XAML pages) or field name (pages laid out in code).</summary>
-        static T Alan<T>(Page page, string name) =>
-            (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 
         static List<T> Satirlar<T>(Page page) =>
             (Alan<ListView>(page, "listView").ItemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();

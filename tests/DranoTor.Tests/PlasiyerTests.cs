@@ -20,10 +20,6 @@ namespace DranoTor.Tests
         readonly UygulamaFixture f;
         public PlasiyerTests(UygulamaFixture fixture) => f = fixture;
 
-        /// <summary>A named element of a page, whether its XAML or its code built it.</summary>
-        static T Alan<T>(Page page, string name) where T : class =>
-            (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(page);
-
         /// <summary>A rep's sales less returns over the server's stock movements.</summary>
         double NetSatis(string plasiyer) => f.Server.Tables.Read(() => Math.Round(f.Server.Tables.StokHareketleri
             .Where(h => h.PersonelKodu == plasiyer).Sum(h => h.Tip == "Satis" ? h.Tutar : h.Tip == "SatisIade" ? -h.Tutar : 0), 2));
@@ -31,8 +27,6 @@ namespace DranoTor.Tests
         /// <summary>Lets the requests of a page that appeared again (its OnAppearing) finish before the test, and maybe the server, ends.</summary>
         static void Sakinles() =>
             Phone.WaitFor(() => false, TimeSpan.FromSeconds(1));
-
-        static void Bas(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
 
         static IEnumerable<Element> Hepsi(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Hepsi));
@@ -82,13 +76,6 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page, TimeSpan.FromSeconds(30)));
         }
 
-        /// <summary>Opens a page from its menu once the module's tile has settled on the start page (the first test of a run starts cold).</summary>
-        static T Ac<T>(MasterDetail md, string modul, string sayfa) where T : Page
-        {
-            Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, modul) != null), TimeSpan.FromSeconds(30));
-            return SayfaAc<T>(md, modul, sayfa);
-        }
-
         [Theory]
         [InlineData("MOBIL_PLASIYER_Ziyaret", typeof(Plasiyer.Ziyaret))]
         [InlineData("MOBIL_PLASIYER_IsBaslat", typeof(Plasiyer.IsBaslat))]
@@ -98,7 +85,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "plasiyer", "1111");
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
             Phone.SetLocation(40.9869, 29.026);
-            var page = (Page)typeof(PlasiyerTests).GetMethod("Ac", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_PLASIYER", sayfa });
+            var page = (Page)typeof(Kullanici).GetMethod(nameof(SayfaAc)).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_PLASIYER", sayfa });
             int once = f.Server.Tables.Ziyaretler.Count;
 
             CariSec(md, page, "BtnCari", "120.01.001");
@@ -121,7 +108,7 @@ namespace DranoTor.Tests
         public void PremiumReportShowsEachRepsNetSalesAndPremiumSortsAndFilters()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Plasiyer.PrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_PrimRaporu");
+            var page = SayfaAc<Plasiyer.PrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_PrimRaporu");
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
@@ -144,7 +131,7 @@ namespace DranoTor.Tests
         public void StockDetailedPremiumReportShowsADayRepAndStockPerRow()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Plasiyer.StokDetaylıPrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_StokDetayliPrimRaporu");
+            var page = SayfaAc<Plasiyer.StokDetaylıPrimRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_StokDetayliPrimRaporu");
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
@@ -160,7 +147,7 @@ namespace DranoTor.Tests
         public void SalesAndCollectionReportShowsSalesReturnsCollectionsSortsAndFilters()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Plasiyer.SatisveTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveTahsilatRaporu");
+            var page = SayfaAc<Plasiyer.SatisveTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveTahsilatRaporu");
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
@@ -182,7 +169,7 @@ namespace DranoTor.Tests
         public void SalesAndStockDetailedCollectionReportShowsARowPerRepAndStock()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Plasiyer.SatisveStokDetayliTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveStokDetayliTahsilatRaporu");
+            var page = SayfaAc<Plasiyer.SatisveStokDetayliTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveStokDetayliTahsilatRaporu");
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
@@ -200,7 +187,7 @@ namespace DranoTor.Tests
         public void SalesAndDetailedCollectionReportShowsEachRepsFigures()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Plasiyer.SatisveDetaylıTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveDetayliTahsilatRaporu");
+            var page = SayfaAc<Plasiyer.SatisveDetaylıTahsilatRaporu>(md, "MOBIL_PLASIYER", "MOBIL_PLASIYER_SatisveDetayliTahsilatRaporu");
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
@@ -219,7 +206,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
-            var page = Ac<T>(md, "MOBIL_FINANS", sayfa);
+            var page = SayfaAc<T>(md, "MOBIL_FINANS", sayfa);
             double bakiye = f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod));
 
             CariSec(md, page, "BtnCari", kod, true);
@@ -253,7 +240,7 @@ namespace DranoTor.Tests
         public void PaymentWithoutACustomerIsRefused()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Finans.Odeme>(md, "MOBIL_FINANS", "MOBIL_FINANS_Odeme");
+            var page = SayfaAc<Finans.Odeme>(md, "MOBIL_FINANS", "MOBIL_FINANS_Odeme");
             int once = f.Server.Tables.CariHareketleri.Count;
             Alan<Entry>(page, "EntryTutar").Text = "100";
 
@@ -267,7 +254,7 @@ namespace DranoTor.Tests
         public void NewCustomerIsSavedWithItsRegionGroupRepAndCity()
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = Ac<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
+            var page = SayfaAc<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
             Picker bolge = Alan<Picker>(page, "PckrBolge"), grup = Alan<Picker>(page, "PckrGrup"), plasiyer = Alan<Picker>(page, "PckrPlasiyer");
             Assert.True(Phone.WaitFor(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir")));
 
@@ -301,7 +288,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
-            var page = Ac<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
+            var page = SayfaAc<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
             var nav = (NavigationPage)md.Detail;
 
             CariSec(md, page, "BtnListele_CariAdi", "120.01.002", true);

@@ -26,12 +26,6 @@ namespace DranoTor.Tests
         static readonly CultureInfo Tr = CultureInfo.GetCultureInfo("tr-TR");
         static readonly DateTime Eylul = new DateTime(2026, 9, 1);
 
-        /// <summary>A control of the page: by its x:Name, or the field a code-built page keeps it in.</summary>
-        static T Alan<T>(Page page, string ad) where T : class =>
-            page.FindByName<T>(ad) ?? page.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page) as T;
-
-        static void Basla(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
-
         static List<T> Satirlar<T>(ListView list) => (list.ItemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();
 
         /// <summary>The texts of a row as the list's row template shows it, column by column.</summary>
@@ -56,7 +50,7 @@ namespace DranoTor.Tests
         /// <summary>Presses Getir and waits until the list shows <paramref name="n"/> rows.</summary>
         static List<T> Getir<T>(Page page, ListView list, int n, string button = "BtnGetir")
         {
-            Basla(page, button);
+            Bas(page, button);
             Assert.True(Phone.WaitFor(() => Satirlar<T>(list).Count == n), $"{Satirlar<T>(list).Count} rows, expected {n}");
             return Satirlar<T>(list);
         }
@@ -113,7 +107,7 @@ namespace DranoTor.Tests
         /// <summary>Picks a warehouse through the Depos page that the page's BtnDepo opens.</summary>
         static void DepoSec(MasterDetail md, Page page, int depoNo)
         {
-            Basla(page, "BtnDepo");
+            Bas(page, "BtnDepo");
             var depos = Acilan<Depolar.Depos>(md);
             var liste = depos.FindByName<ListView>("Liste_Depo");
             SprModell depo = null;
@@ -148,12 +142,12 @@ namespace DranoTor.Tests
             var sayfa = SayfaAc<Rapor.CarilerRaporu.Cariler1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Cariler");
             var liste = sayfa.FindByName<ListView>("liste_stokayrintisi");
 
-            Basla(sayfa, "BtnTemizle");
+            Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().CariKodu)));
-            Basla(sayfa, "BtnGetir");
+            Bas(sayfa, "BtnGetir");
             Assert.Equal("Lütfen Cari Seçiniz!", Phone.WaitForAlert(a => a.Title == "UYARI").Message);
 
-            Basla(sayfa, "BtnCari");
+            Bas(sayfa, "BtnCari");
             var cariler = Acilan<Ortak.Cariler>(md);
             var grid = cariler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             var cari = SatiriSec<CarilerKayit>(grid, c => c.CARIKODU == "120.01.001");
@@ -187,7 +181,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             VeriGuncelle(md);
             var sayfa = SayfaAc<Rapor.StokRaporu.Stoklar1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Stoklar");
-            Basla(sayfa, "BtnStok");
+            Bas(sayfa, "BtnStok");
             var stoklar = Acilan<Ortak.Stoklar>(md);
             var grid = stoklar.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             var stok = SatiriSec<StokVT>(grid, s => s.StokKodu == "STK001");
@@ -209,7 +203,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<Siparisler.Siparis1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Siparisler");
-            Basla(sayfa, "BtnTemizle");
+            Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().CariKodu) && string.IsNullOrEmpty(Ayar().StokKodu)));
             Alan<DatePicker>(sayfa, "PickerTarihilk").Date = Eylul;
             Alan<DatePicker>(sayfa, "PickerTarihSon").Date = DateTime.Today;
@@ -239,7 +233,7 @@ namespace DranoTor.Tests
             var gruplar = satislar.GroupBy(h => f.Server.Tables.Stok(h.StokKodu).AnaGrupKodu).ToList();
 
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0));
-            Basla(sayfa, "Btn_GecenAy");
+            Bas(sayfa, "Btn_GecenAy");
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
             List<CariPersonelHareketModel> satirlar = null;
             Assert.True(Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
@@ -254,7 +248,7 @@ namespace DranoTor.Tests
             Assert.Equal(stoklar, grid.View.Records.Cast<CariPersonelHareketModel>().Select(s => s.Stok).OrderBy(a => a));
             ((NavigationPage)md.Detail).PopAsync().Wait();
 
-            Basla(sayfa, "Btn_Hareketler");
+            Bas(sayfa, "Btn_Hareketler");
             var hareketler = Acilan<Rapor.PersonelRaporu.PersonelSatisRaporDetayHareket>(md);
             var grid2 = hareketler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             Assert.True(Phone.WaitFor(() => grid2.View.Records.Count == satislar.Count));
@@ -268,11 +262,11 @@ namespace DranoTor.Tests
             var sayfa = SayfaAc<Rapor.Alacakverecek>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_HareketAnalizKupu");
             var satir = Alan<Picker>(sayfa, "PckrSatır");
             Assert.True(Phone.WaitFor(() => satir.SelectedIndex == 0));
-            Basla(sayfa, "BtnTemizle");
+            Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().SorM_Kodu)));
             System.Threading.Thread.Sleep(300);
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-            Basla(sayfa, "Btn_BuAy");
+            Bas(sayfa, "Btn_BuAy");
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBaslama").Date == ayBasi && Alan<DatePicker>(sayfa, "PickerBitis").Date == ayBasi.AddMonths(1).AddDays(-1)));
             satir.SelectedItem = "Cari";
             var hareketler = f.Server.Tables.Read(() => f.Server.Tables.CariHareketleri.Where(h => h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1)).ToList());
@@ -318,7 +312,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.CariBakiyeRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CariBakiyeRaporu");
-            Basla(sayfa, "BtnCariGrup");
+            Bas(sayfa, "BtnCariGrup");
             var gruplar = Acilan<Depolar.CariGrup>(md);
             var gliste = gruplar.FindByName<ListView>("Liste_CariGrup");
             CariGrupModel grup = null;
@@ -349,7 +343,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.CiroBilgisiDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CiroBilgisiDepoBazli");
-            Basla(sayfa, "Btn_GecenAy");
+            Bas(sayfa, "Btn_GecenAy");
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBaslama").Date == ayBasi));
             var depolar = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1))
@@ -400,7 +394,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.SatilanMalinKarlilikveMaliyetRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu");
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
-            Basla(sayfa, "BtnTemizle");
+            Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => Ayar().depoID == null));
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
             var ekim = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026);

@@ -26,15 +26,6 @@ namespace DranoTor.Tests
 
         static string Ozellik(object o, string ad) => o?.GetType().GetProperty(ad)?.GetValue(o)?.ToString();
 
-        /// <summary>SayfaAc, once the module's tile is on one of the carousel's pages (Eko1 fills its tiles when it appears).</summary>
-        static T Ac<T>(MasterDetail md, string modul, string sayfa) where T : Page
-        {
-            ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
-            Carousel(md).CurrentPage = Carousel(md).Children[1];
-            Assert.True(Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, modul) != null)), modul + " has no tile");
-            return SayfaAc<T>(md, modul, sayfa);
-        }
-
         /// <summary>The data refresh page (side menu): fetches the customers and the stocks into the phone's tables.</summary>
         void VerileriGuncelle(MasterDetail md)
         {
@@ -92,20 +83,12 @@ namespace DranoTor.Tests
 
         static void Barkod(Page sayfa, string barkod)
         {
-            var entry = Bul<Entry>(sayfa, "EntryBarkodu");
+            var entry = Alan<Entry>(sayfa, "EntryBarkodu");
             entry.Text = barkod;
             ((IEntryController)entry).SendCompleted();
         }
 
-        /// <summary>A named control, also of the pages that build their controls in code (a field, not in the name scope).</summary>
-        static T Bul<T>(Page sayfa, string ad) where T : class =>
-            sayfa.FindByName<T>(ad) ?? (T)sayfa.GetType().GetField(ad, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.GetValue(sayfa);
-
-        static void Bas(Page sayfa, string buton) => ((IButtonController)Bul<Button>(sayfa, buton)).SendClicked();
-
-        static void Yaz(Page sayfa, string entry, string metin) => Bul<Entry>(sayfa, entry).Text = metin;
-
-        static string Metin(Page sayfa, string entry) => Bul<Entry>(sayfa, entry).Text;
+        static string Metin(Page sayfa, string entry) => Alan<Entry>(sayfa, entry).Text;
 
         /// <summary>An amount as the pages show it (the phone's culture).</summary>
         static string N(double v) => string.Format("{0:N}", (decimal)v);
@@ -146,13 +129,13 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var sayfa1 = Ac<SatinAlma.PlanliMalKabul.PlanliMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlanliMalKabul");
+            var sayfa1 = SayfaAc<SatinAlma.PlanliMalKabul.PlanliMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlanliMalKabul");
             Thread.Sleep(500);
             Yaz(sayfa1, "EntryCari", "");
             Cari(md, sayfa1, "BtnCari", "320.01.002");
             MerkezDepo(md, sayfa1);
             Bas(sayfa1, "BtnListele");
-            var siparisler = Bul<ListView>(sayfa1, "Liste_Cariler");
+            var siparisler = Alan<ListView>(sayfa1, "Liste_Cariler");
             var sv2 = Satirlar<SprModell>(siparisler, l => l.Count == 1).Single();
             Assert.Equal(("320.01.002", 2), (sv2.CariKod, sv2.EvrakSira));
             SatiraDokun(siparisler, sv2);
@@ -161,7 +144,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "320.01.002"));
             Bas(sayfa2, "Btnileri");
             var sayfa3 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul3>(md);
-            var satirlar = Bul<ListView>(sayfa3, "Liste_stoklar");
+            var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
             Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2));
             Yaz(sayfa3, "EntryStokKodu", "");
             GridSec<Ortak.Stoklar>(md, sayfa3, "BtnListele_StokKodu", o => Ozellik(o, "StokKodu") == "STK008");
@@ -186,7 +169,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var sayfa1 = Ac<SatinAlma.PlansizMalKabul.PlansizMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlansizMalKabul");
+            var sayfa1 = SayfaAc<SatinAlma.PlansizMalKabul.PlansizMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlansizMalKabul");
             Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
             Thread.Sleep(300);
             Yaz(sayfa1, "EntryCariKodu", "");
@@ -204,7 +187,7 @@ namespace DranoTor.Tests
             Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa2, "Entry_Miktar", "100");
             Bas(sayfa2, "Btn_Ekle");
-            var satir = Satirlar<Siparis_Model>(Bul<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1).Single();
+            var satir = Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1).Single();
             Assert.Equal(4500, satir.Tutar);
             Bas(sayfa2, "Btn_Tamamla");
 
@@ -223,7 +206,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var sayfa1 = Ac<SatinAlma.Iade.SatinIade1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_Iade");
+            var sayfa1 = SayfaAc<SatinAlma.Iade.SatinIade1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_Iade");
             Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
             Thread.Sleep(300);
             Yaz(sayfa1, "EntryCariKodu", "");
@@ -231,7 +214,7 @@ namespace DranoTor.Tests
             MerkezDepo(md, sayfa1);
             Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryNo");
             Thread.Sleep(300);
-            Bul<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
+            Alan<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
             Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1), bakiyeOnce = f.Server.Tables.CariBakiye("320.01.001");
             Bas(sayfa1, "Btnileri");
@@ -239,12 +222,12 @@ namespace DranoTor.Tests
             var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);
             Thread.Sleep(300);
             Barkod(sayfa2, "8691234500019");
-            var birim = Bul<Picker>(sayfa2, "PckrBirim");
+            var birim = Alan<Picker>(sayfa2, "PckrBirim");
             Bekle(sayfa2, () => birim.Items.Count == 2 && birim.SelectedIndex == 0 && Metin(sayfa2, "Entry_Brm_Fiyat") == "45,00", "EntryStokKodu", "Entry_Brm_Fiyat");
             Thread.Sleep(300);
             Yaz(sayfa2, "Entry_Miktar", "10");
             Bas(sayfa2, "Btn_Ekle");
-            Satirlar<Siparis_Model>(Bul<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
+            Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
             Bas(sayfa2, "Btn_Tamamla");
 
             var sayfa3 = Acilan<SatinAlma.Iade.SatinIade3>(md);
@@ -263,7 +246,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var sayfa = Ac<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
+            var sayfa = SayfaAc<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
             Thread.Sleep(500);
             Yaz(sayfa, "EntryCariAdi", "");
             Cari(md, sayfa, "BtnListele_CariAdi", "320.01.001");
@@ -271,14 +254,14 @@ namespace DranoTor.Tests
             ListeSec<Depolar.SorM>(md, sayfa, "BtnListele_SrmMerkezi", "Liste_SorM", o => Ozellik(o, "som_kod") == "SM01");
             ListeSec<Depolar.OdmP>(md, sayfa, "BtnListele_OdemePlani", "Liste_OdmP", o => Ozellik(o, "odp_no") == "2");
             Yaz(sayfa, "EntryStokAdi", "");
-            var birim = Bul<Picker>(sayfa, "PckrBirim");
+            var birim = Alan<Picker>(sayfa, "PckrBirim");
             Func<bool> stokGeldi = () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0";
             Tekrarla(() => GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003"), stokGeldi);
             Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
             Thread.Sleep(500);
             Yaz(sayfa, "Entry_Miktar", "25");
             Bas(sayfa, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Bul<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Assert.True(Phone.WaitFor(() => Alan<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
             Bas(sayfa, "BtnSiparis_Tamamla");
 
             var onay = Acilan<SatinAlma.VerilenSiparis.SiparisSonOnay>(md);
@@ -295,7 +278,7 @@ namespace DranoTor.Tests
         public void VerilenSiparisWithNothingChosenShowsItsWarning()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa = Ac<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
+            var sayfa = SayfaAc<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
 
             Bas(sayfa, "BtnSiparis_Tamamla");
 
@@ -308,7 +291,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var cari = Ac<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
+            var cari = SayfaAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
             Yaz(cari, "Entry_kodu", "");
             Cari(md, cari, "BtnSec", "120.01.003");
             ListeSec<Depolar.Personeller>(md, cari, "BtnPlasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P02");
@@ -320,7 +303,7 @@ namespace DranoTor.Tests
             Bekle(urun, () => Metin(urun, "Entry_kodu") == "STK007" && Metin(urun, "Entry_Brm_Fiyat") == N(250), "Entry_kodu", "Entry_Brm_Fiyat");
             Yaz(urun, "Entry_Miktar", "4");
             Bas(urun, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Bul<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Assert.True(Phone.WaitFor(() => Alan<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
             Bas(urun, "BtnSiparis_Tamamla");
 
             var onay = Acilan<Tekstil.AlinanSiparisTekstil.TekstilOnay>(md);
@@ -338,11 +321,11 @@ namespace DranoTor.Tests
         public void TekstilPlanliSatisDeliversAColourAndSizeOfAReceivedOrder()
         {
             var md = GirisYap(f, "admin", "1234");
-            var sayfa1 = Ac<Tekstil.PlanliSts.PlanliSts1>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_PlanliSatis");
+            var sayfa1 = SayfaAc<Tekstil.PlanliSts.PlanliSts1>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_PlanliSatis");
             Thread.Sleep(500);
             Yaz(sayfa1, "EntryDepo", "");
             Yaz(sayfa1, "EntryCari", "Ege");
-            var siparisler = Bul<ListView>(sayfa1, "Liste_Cariler");
+            var siparisler = Alan<ListView>(sayfa1, "Liste_Cariler");
             var satirlar1 = Satirlar<SprModell>(siparisler, l => l.Count > 0 && l.All(x => x.CariKod == "120.01.003"));
             var sa3 = satirlar1.Single(x => x.EvrakSeri == "SA" && x.EvrakSira == 3);
             SatiraDokun(siparisler, sa3);
@@ -351,15 +334,15 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "120.01.003"));
             Bas(sayfa2, "Btnileri");
             var sayfa3 = Acilan<Tekstil.PlanliSts.PlanliSts3>(md);
-            var satirlar = Bul<ListView>(sayfa3, "Liste_stoklar");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Bul<Picker>(sayfa3, "PickerBeden").Items.Count > 0));
+            var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
+            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Alan<Picker>(sayfa3, "PickerBeden").Items.Count > 0));
             ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == "STK009");
             Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == "STK009" && Metin(sayfa3, "Entry_Brm_Fiyat") == "750"));
             Thread.Sleep(500);
             Yaz(sayfa3, "Entry_Miktar", "4");
             Bas(sayfa3, "Btn_Ekle");
             Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == "STK009" && s.tamamlananmiktar == 4 && s.kalanmiktar == 6), "Entry_Miktar");
-            Assert.Equal(("Mavi", "32"), ((string)Bul<Picker>(sayfa3, "PickerRenk").SelectedItem, (string)Bul<Picker>(sayfa3, "PickerBeden").SelectedItem));
+            Assert.Equal(("Mavi", "32"), ((string)Alan<Picker>(sayfa3, "PickerRenk").SelectedItem, (string)Alan<Picker>(sayfa3, "PickerBeden").SelectedItem));
             Bas(sayfa3, "Btn_Tamamla");
 
             var sayfa4 = Acilan<Satis.PlanliSatis.PlanliSatis4>(md);

@@ -79,14 +79,6 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
         }
 
-        /// <summary>A named control: from the XAML name scope, or for a page built in code, its field.</summary>
-        static T Eleman<T>(Page page, string ad) where T : class =>
-            page.FindByName<T>(ad) ?? page.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(page) as T;
-
-        static void Yaz(Page page, string entry, string text) => Eleman<Entry>(page, entry).Text = text;
-
-        static void Bas(Page page, string button) => ((IButtonController)Eleman<Button>(page, button)).SendClicked();
-
         /// <summary>Waits for the page's state; on a timeout the message shows what the page shows.</summary>
         static void Bekle(System.Func<bool> kosul, System.Func<string> durum) =>
             Assert.True(Phone.WaitFor(() => { try { return kosul(); } catch (System.Exception) { return false; } }), durum());
@@ -124,10 +116,10 @@ namespace DranoTor.Tests
         static void Okut(Page page, string entry, string barkod)
         {
             Yaz(page, entry, barkod);
-            ((IEntryController)Eleman<Entry>(page, entry)).SendCompleted();
+            ((IEntryController)Alan<Entry>(page, entry)).SendCompleted();
         }
 
-        static string Metin(Page page, string entry) => Eleman<Entry>(page, entry).Text;
+        static string Metin(Page page, string entry) => Alan<Entry>(page, entry).Text;
 
         /// <summary>An amount as the pages show it ({0:N} in the phone's culture).</summary>
         static string N(decimal tutar) => string.Format("{0:N}", tutar);
@@ -155,7 +147,7 @@ namespace DranoTor.Tests
             Yuklenince(() => Bas(p2, "Btnileri"));
 
             var p3 = Acilan<PlanliSatis3>(md);
-            var satirlar = Eleman<ListView>(p3, "Liste_stoklar");
+            var satirlar = Alan<ListView>(p3, "Liste_stoklar");
             Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Stoklar>().Count() == 2));
             Okut(p3, "EntryBarkodu", "8691234500101");
             Bekle(() => Metin(p3, "EntryStokKodu") == "STK007" && Metin(p3, "Entry_Brm_Fiyat") == N(210.00m),
@@ -199,13 +191,13 @@ namespace DranoTor.Tests
 
             var p2 = Acilan<PlansizSatis2>(md);
             Okut(p2, "EntryBarkodu", "8691234500019");
-            var birimler = Eleman<Picker>(p2, "PckrBirim");
+            var birimler = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK001" && Metin(p2, "Entry_Brm_Fiyat") == N(45.00m),
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birimler.Items)} {birimler.SelectedIndex} "
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
             Yaz(p2, "Entry_Miktar", "3");
             Bas(p2, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Eleman<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Assert.True(Phone.WaitFor(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
             Bas(p2, "Btn_Tamamla");
 
             var p3 = Acilan<PlansizSatis3>(md);
@@ -255,13 +247,13 @@ namespace DranoTor.Tests
 
             var p2 = Acilan<Iade2>(md);
             Okut(p2, "EntryBarkodu", "8691234500033");
-            var birim = Eleman<Picker>(p2, "PckrBirim");
+            var birim = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK002" && birim.Items.SequenceEqual(new[] { "ADET", "KOLI" }) && Metin(p2, "Entry_Brm_Fiyat") == "85,00",
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birim.Items)} {birim.SelectedIndex} "
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
             Yaz(p2, "Entry_Miktar", "2");
             Bas(p2, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Eleman<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Assert.True(Phone.WaitFor(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
             Bas(p2, "Btn_Tamamla");
 
             var p3 = Acilan<Iade3>(md);

@@ -23,12 +23,6 @@ namespace DranoTor.Tests
 
         const string Nohut = "8691234500057", Un = "8691234500019", Pirinc = "8691234500064";
 
-        /// <summary>A control of a page by its name: from the XAML name scope, or the field of a page built in code.</summary>
-        static T Alan<T>(Page page, string name) where T : class =>
-            page.FindByName<T>(name) ?? (T)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page);
-
-        static void Tikla(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
-
         /// <summary>Types into an entry and presses Enter.</summary>
         static void Gir(Page page, string entry, string text)
         {
@@ -46,7 +40,7 @@ namespace DranoTor.Tests
         static void Sec(MasterDetail md, Page page, string button, string liste, Func<object, bool> satir)
         {
             var nav = (NavigationPage)md.Detail;
-            Tikla(page, button);
+            Bas(page, button);
             Assert.True(Phone.WaitFor(() => nav.CurrentPage != page));
             var list = nav.CurrentPage.FindByName<ListView>(liste);
             object row = null;
@@ -66,7 +60,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<string>(page, "brim_adi") == "ADET"));
             int once = Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count;
             Alan<Entry>(page, "Entry_Miktar").Text = miktar;
-            Tikla(page, "Btn_Ekle");
+            Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1));
         }
 
@@ -75,7 +69,7 @@ namespace DranoTor.Tests
         {
             Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _)));
             int sonId = f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Max(h => h.Id));
-            Tikla(page, "Btn_Tamamla");
+            Bas(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage != page));
             return f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Where(h => h.Id > sonId).ToList());
@@ -118,7 +112,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
             Gir(page, "Entry_kodu", "8691234500040");
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Kırmızı Mercimek 1 kg" && !Yukleniyor));
-            Tikla(page, "Btn_PartiKodu");
+            Bas(page, "Btn_PartiKodu");
             var partiler = Acilan<Ortak.Partiler>(md);
             var grid = partiler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             Assert.True(Phone.WaitFor(() => partiler.FindByName<SearchBar>("filterText").Text == "-")); // the page's "Parti-Lot" text
@@ -130,7 +124,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
             Alan<Entry>(page, "Entry_Miktar").Text = "2";
-            Tikla(page, "Btn_Ekle");
+            Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
             var h = Assert.Single(Tamamla(md, page));
 
@@ -145,7 +139,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<UretimDepo.FireCikisi.Fire2>(md, "MOBIL_DEPO", "MOBIL_DEPO_FireCikis");
-            Tikla(page, "Btn_Tamamla");
+            Bas(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz.");
 
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
@@ -157,7 +151,7 @@ namespace DranoTor.Tests
             Dokun(kamera);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Entry>(page, "Entry_Miktar").Text = "3";
-            Tikla(page, "Btn_Ekle");
+            Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
             var h = Assert.Single(Tamamla(md, page));
 
@@ -250,7 +244,7 @@ namespace DranoTor.Tests
             Gir(page, "EntryBarkodu", Nohut);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Entry>(page, "EntryMiktar").Text = "12";
-            Tikla(page, "Btn_Ekle");
+            Bas(page, "Btn_Ekle");
 
             var list = Alan<ListView>(page, "Liste_Sayimlar");
             Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 1));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using DranoTor.Host;
 using DranoTor.MasterPage;
@@ -38,9 +39,13 @@ namespace DranoTor.Tests
     /// <summary>What a user does on the screen: typing, pressing, tapping.</summary>
     public static class Kullanici
     {
-        public static void Yaz(Page page, string entry, string text) => page.FindByName<Entry>(entry).Text = text;
+        /// <summary>A control of a page: by its x:Name (XAML pages) or by its field name (pages laid out in code).</summary>
+        public static T Alan<T>(Page page, string ad) where T : class =>
+            page.FindByName<T>(ad) ?? page.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(page) as T;
 
-        public static void Bas(Page page, string button) => ((IButtonController)page.FindByName<Button>(button)).SendClicked();
+        public static void Yaz(Page page, string entry, string text) => Alan<Entry>(page, entry).Text = text;
+
+        public static void Bas(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
 
         public static void Dokun(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
 
