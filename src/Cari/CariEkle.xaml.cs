@@ -167,7 +167,7 @@ namespace DranoTor.Cari
             PckrBolge.SelectedIndex = -1;
             PckrGrup.SelectedIndex = -1;
             PckrPlasiyer.SelectedIndex = -1;
-
+            bolge_kodu = grup_kodu = plasiyer_kodu = "";
         }
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)

@@ -24,6 +24,8 @@ namespace DranoTor.Finans
 		public static string sayfa_adi = "Tahsilat";
 		public static string tipi = "";
 		string sipGuid = "";
+		protected string evraktip = "64";
+		protected SAYFALAR hizliErisimSayfasi = SAYFALAR.MOBIL_FINANS_Odeme;
 		public Odeme(string pkt)
 		{
 			InitializeComponent();
@@ -41,7 +43,7 @@ namespace DranoTor.Finans
 		}
 		private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
 		{
-			SetHizliErisim(SAYFALAR.MOBIL_FINANS_Odeme.ToString());
+			SetHizliErisim(hizliErisimSayfasi.ToString());
 		}
 
 
@@ -84,7 +86,7 @@ namespace DranoTor.Finans
 		{
 			List<Ayar> tm = await App.Database.VerileriGetirAsync();
 			var kur = tm.First().DovizKur;
-			var kasakodu = tm.First().Kasa_Kodu;
+			var kasakodu = PckrTip.SelectedIndex == 1 ? tm.First().Banka_Kodu : tm.First().Kasa_Kodu;
 			var cari_adi = tm.First().CariAdi;
 			var cari_kodu = tm.First().CariKodu;
 
@@ -104,7 +106,7 @@ namespace DranoTor.Finans
 					httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
 
-					var url = "http://" + Sifrele.DBTdecrypt(tm.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(tm.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/" + "?CariKod=" + cari_kodu + "&Tarih=" + tarih_ilk + "&Evraktip=64&CariCinsi=0&Meblag=" + EntryTutar.Text + "&Aciklama=" + Uri.EscapeDataString(EntryAciklama.Text ?? "") + "&BelgeTarihi=" + tarih_son + "&DovizKur=" + 1 + "&EvrakNoSeri=DBTW&CariTip=0&KasaKodu=" + kasakodu + "&ChaDCins=" + PckrDoviz.SelectedIndex + "&ChaKarsiDCinsi=0&HareketGuid=" + sipGuid + "&NormalIade=0" + "&user=" + tm.First().login_kul_adi + "&sifre=" + tm.First().login_sifre;
+					var url = "http://" + Sifrele.DBTdecrypt(tm.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(tm.First().Port) + "/api/EkoYeni/CariHesapHareketleriKayit/" + "?CariKod=" + cari_kodu + "&Tarih=" + tarih_ilk + "&Evraktip=" + evraktip + "&CariCinsi=0&Meblag=" + EntryTutar.Text + "&Aciklama=" + Uri.EscapeDataString(EntryAciklama.Text ?? "") + "&BelgeTarihi=" + tarih_son + "&DovizKur=" + 1 + "&EvrakNoSeri=DBTW&CariTip=0&KasaKodu=" + kasakodu + "&ChaDCins=" + PckrDoviz.SelectedIndex + "&ChaKarsiDCinsi=0&HareketGuid=" + sipGuid + "&NormalIade=0" + "&user=" + tm.First().login_kul_adi + "&sifre=" + tm.First().login_sifre;
 
 					sipGuid = await httpClient.GetStringAsync(url);
 

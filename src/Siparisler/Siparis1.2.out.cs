@@ -273,13 +273,4 @@ namespace DranoTor.Siparisler
 
         public SeciliEvrak Result { get; private set; }
     }
-
-    public class SeciliEvrak
-    {
-        public string EvrakTipi { get; set; }
-        public string EvrakSeri { get; set; }
-        public string EvrakSira { get; set; }
-        public string CariKodu { get; set; }
-        public string StokKodu { get; set; }
-    }
 }

@@ -49,4 +49,13 @@ namespace DranoTor.Siparisler
             }
         }
     }
+
+    public class SeciliEvrak
+    {
+        public string EvrakTipi { get; set; }
+        public string EvrakSeri { get; set; }
+        public string EvrakSira { get; set; }
+        public string CariKodu { get; set; }
+        public string StokKodu { get; set; }
+    }
 }

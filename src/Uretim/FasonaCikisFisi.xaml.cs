@@ -200,10 +200,10 @@ namespace DranoTor.Uretim
                         "carikodu=" + EntryCari_Kodu.Text
                     + "&baslamaTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes)).ToString("yyyyMMddHHmmss") +
                     "&bitisTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes)).ToString("yyyyMMddHHmmss") +
-                    "&EntryAciklama=" + EntryAciklama.Text +
+                    "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) +
                     "&GorusmeKonusu=" + GorusmeKonusu +
                     "&IletisimSekli=" + IletisimSekli +
-                    "&Yetkili=" + yetkili +
+                    "&Yetkili=" + Uri.EscapeDataString(yetkili) +
                      "&user=" + ayarlistesi.First().login_kul_adi +
                     "&sifre=" + ayarlistesi.First().login_sifre
                     );

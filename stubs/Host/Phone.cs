@@ -130,10 +130,9 @@ namespace DranoTor.Host
         }
 
         /// <summary>
-        /// The app's own device services (the app's ISave for PDFs, IQrScanningService for the
-        /// camera), which a phone project would register. The app does not build into this host
-        /// yet, so they are not registered here; once it does, register headless ones here with
-        /// <see cref="Register{TService}"/>, e.g. <c>Register&lt;ISave&gt;(new HeadlessSave())</c>.
+        /// The app's own device services, which a phone project would register: ISave saves the
+        /// app's PDFs under the local data folder, IQrScanningService returns the codes held up
+        /// with <see cref="Scan"/>.
         /// </summary>
         static void RegisterDeviceServices()
         {

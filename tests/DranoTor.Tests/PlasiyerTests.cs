@@ -201,8 +201,8 @@ namespace DranoTor.Tests
             Assert.Equal(Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).OrderBy(x => x.SatışMiktarı), Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list));
         }
 
-        /// <summary>Payment or collection: customer, cash box and amount; the movement lands in the customer's balance.</summary>
-        void CariHareketKaydet<T>(string sayfa, string kod, double etki) where T : Page
+        /// <summary>Payment or collection: customer, type (0 cash, 1 credit card), cash box or bank and amount; the movement lands in the customer's balance.</summary>
+        void CariHareketKaydet<T>(string sayfa, string kod, double etki, int tip, string hesap, string hesapAdi) where T : Page
         {
             var md = GirisYap(f, "admin", "1234");
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
@@ -211,30 +211,32 @@ namespace DranoTor.Tests
 
             CariSec(md, page, "BtnCari", kod, true);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCarikodu").Text == kod));
+            Alan<Picker>(page, "PckrTip").SelectedIndex = tip;
             Bas(page, "BtnKasa");
-            var kasa = Acilan<Kasalar.Kasa>(md);
-            var liste = Alan<ListView>(kasa, "liste_bilgi");
+            var nav = (NavigationPage)md.Detail;
+            Assert.True(Phone.WaitFor(() => nav.CurrentPage != page));
+            var liste = Alan<ListView>(nav.CurrentPage, "liste_bilgi");
             Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(liste).Count == 2));
-            SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => k.kas_kod == "K01"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == "Merkez TL Kasa"), "EntryKasa: " + Alan<Entry>(page, "EntryKasa").Text + " " + ((NavigationPage)md.Detail).CurrentPage);
+            SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => (k.kas_kod ?? k.ban_kod) == hesap));
+            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == hesapAdi), "EntryKasa: " + Alan<Entry>(page, "EntryKasa").Text + " " + nav.CurrentPage);
             Alan<Entry>(page, "EntryTutar").Text = "1500,50";
             Alan<Editor>(page, "EntryAciklama").Text = "elden";
             Bas(page, "BtnKaydet");
 
             Assert.Equal("Eklendi", Phone.WaitForAlert().Message);
             var h = f.Server.Tables.CariHareketleri.Last();
-            Assert.Equal((kod, "K01", DateTime.Today, "elden"), (h.CariKodu, h.KasaKodu, h.Tarih, h.Aciklama));
+            Assert.Equal((kod, hesap, DateTime.Today, "elden"), (h.CariKodu, h.KasaKodu, h.Tarih, h.Aciklama));
             Assert.Equal(bakiye + etki, f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod)), 2);
             Sakinles();
         }
 
         [Fact]
         public void PaymentRaisesTheSuppliersBalance() =>
-            CariHareketKaydet<Finans.Odeme>("MOBIL_FINANS_Odeme", "320.01.001", +1500.50);
+            CariHareketKaydet<Finans.Odeme>("MOBIL_FINANS_Odeme", "320.01.001", +1500.50, 0, "K01", "Merkez TL Kasa");
 
         [Fact]
-        public void CollectionLowersTheCustomersBalance() =>
-            CariHareketKaydet<Finans.Tahsilat>("MOBIL_FINANS_Tahsilat", "120.01.005", -1500.50);
+        public void CollectionByCreditCardLowersTheCustomersBalance() =>
+            CariHareketKaydet<Finans.Tahsilat>("MOBIL_FINANS_Tahsilat", "120.01.005", -1500.50, 1, "BNK01", "Ziraat Bankası Kadıköy TL");
 
         [Fact]
         public void PaymentWithoutACustomerIsRefused()
@@ -281,6 +283,14 @@ namespace DranoTor.Tests
             var c = f.Server.Tables.Read(() => f.Server.Tables.Cari("120.01.099"));
             Assert.Equal(("Körfez Gıda", "B02", "G01", "P02", "35", "1234567890"), (c.Adi, c.BolgeKodu, c.GrupKodu, c.TemsilciKodu, c.IlKodu, c.VergiNo));
             Assert.Equal("Kazımdirik Mah. 372. Sok. No:5", c.Adresler.Single().Metin);
+
+            // the next customer, with the pickers left empty, takes none of those codes
+            Alan<Entry>(page, "Entry_kodu").Text = "120.01.100";
+            Alan<Entry>(page, "Entry_adi").Text = "Liman Gıda";
+            Bas(page, "Btn_ileri");
+            Assert.True(Phone.WaitFor(() => Phone.Alerts.Count(a => a.Message == "Kaydedildi!") == 2));
+            c = f.Server.Tables.Read(() => f.Server.Tables.Cari("120.01.100"));
+            Assert.Equal(("Liman Gıda", null, null, null), (c.Adi, c.BolgeKodu, c.GrupKodu, c.TemsilciKodu));
         }
 
         [Fact]

@@ -396,6 +396,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
             Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => Ayar().depoID == null));
+            DepoSec(md, sayfa, 1);
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
             var ekim = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026);
             var iadeli = ekim.Where(h => h.Tip == HareketTip.SatisIade).Select(h => h.StokKodu).ToList();

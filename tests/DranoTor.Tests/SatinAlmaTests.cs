@@ -259,12 +259,14 @@ namespace DranoTor.Tests
             Tekrarla(() => GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003"), stokGeldi);
             Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
             Thread.Sleep(500);
+            double fiyat = double.Parse(Metin(sayfa, "Entry_Brm_Fiyat"));
             Yaz(sayfa, "Entry_Miktar", "25");
             Bas(sayfa, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Alan<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
             Bas(sayfa, "BtnSiparis_Tamamla");
 
             var onay = Acilan<SatinAlma.VerilenSiparis.SiparisSonOnay>(md);
+            Assert.Equal(N(25 * fiyat / 100), Metin(onay, "Entry_KDV")); // the line's amount at STK003's 1%
             int sayi = f.Server.Tables.Siparisler.Count;
             Bas(onay, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
@@ -291,30 +293,34 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
-            var cari = SayfaAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
-            Yaz(cari, "Entry_kodu", "");
-            Cari(md, cari, "BtnSec", "120.01.003");
-            ListeSec<Depolar.Personeller>(md, cari, "BtnPlasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P02");
-            Bekle(cari, () => Metin(cari, "EntryPlasiyer") == f.Server.Tables.Personel("P02").Adi, "EntryPlasiyer", "EntrySrm");
-            Bas(cari, "Btn_ileri");
+            SayfaAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
+            for (int siparis = 1; siparis <= 2; siparis++) // the saved order opens the next one, whose VAT starts from 0
+            {
+                var cari = Acilan<Tekstil.AlinanSiparisTekstil.TekstilCari>(md);
+                Yaz(cari, "Entry_kodu", "");
+                Cari(md, cari, "BtnSec", "120.01.003");
+                ListeSec<Depolar.Personeller>(md, cari, "BtnPlasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P02");
+                Bekle(cari, () => Metin(cari, "EntryPlasiyer") == f.Server.Tables.Personel("P02").Adi, "EntryPlasiyer", "EntrySrm");
+                Bas(cari, "Btn_ileri");
 
-            var urun = Acilan<Tekstil.AlinanSiparisTekstil.TekstilUrunEkle>(md);
-            ListeSec<Tekstil.Stoktekstil.PerakendeStoklar>(md, urun, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokKodu") == "STK007");
-            Bekle(urun, () => Metin(urun, "Entry_kodu") == "STK007" && Metin(urun, "Entry_Brm_Fiyat") == N(250), "Entry_kodu", "Entry_Brm_Fiyat");
-            Yaz(urun, "Entry_Miktar", "4");
-            Bas(urun, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Alan<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
-            Bas(urun, "BtnSiparis_Tamamla");
+                var urun = Acilan<Tekstil.AlinanSiparisTekstil.TekstilUrunEkle>(md);
+                ListeSec<Tekstil.Stoktekstil.PerakendeStoklar>(md, urun, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokKodu") == "STK007");
+                Bekle(urun, () => Metin(urun, "Entry_kodu") == "STK007" && Metin(urun, "Entry_Brm_Fiyat") == N(250), "Entry_kodu", "Entry_Brm_Fiyat");
+                Yaz(urun, "Entry_Miktar", "4");
+                Bas(urun, "Btn_Ekle");
+                Assert.True(Phone.WaitFor(() => Alan<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+                Bas(urun, "BtnSiparis_Tamamla");
 
-            var onay = Acilan<Tekstil.AlinanSiparisTekstil.TekstilOnay>(md);
-            Assert.Equal(N(1000), Metin(onay, "Entry_Ara_Toplam"));
-            int sayi = f.Server.Tables.Siparisler.Count;
-            Bas(onay, "BtnOnay");
-            Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
-            var s = f.Server.Tables.Siparisler.Skip(sayi).Single();
-            Assert.Equal(("Alinan", "DBTW", "120.01.003", "P02"), (s.Tip, s.EvrakSeri, s.CariKodu, s.PersonelKodu));
-            var l = Assert.Single(s.Satirlar);
-            Assert.Equal(("STK007", 4.0, 250.0), (l.StokKodu, l.Miktar, l.BirimFiyat));
+                var onay = Acilan<Tekstil.AlinanSiparisTekstil.TekstilOnay>(md);
+                Assert.Equal((N(1000), N(80)), (Metin(onay, "Entry_Ara_Toplam"), Metin(onay, "Entry_KDV")));
+                int sayi = f.Server.Tables.Siparisler.Count;
+                Bas(onay, "BtnOnay");
+                Assert.True(Phone.WaitFor(() => Phone.Alerts.Count(a => a.Message == "Siparişiniz Eklendi") == siparis));
+                var s = f.Server.Tables.Siparisler.Skip(sayi).Single();
+                Assert.Equal(("Alinan", "DBTW", "120.01.003", "P02"), (s.Tip, s.EvrakSeri, s.CariKodu, s.PersonelKodu));
+                var l = Assert.Single(s.Satirlar);
+                Assert.Equal(("STK007", 4.0, 250.0), (l.StokKodu, l.Miktar, l.BirimFiyat));
+            }
         }
 
         [Fact]
@@ -336,23 +342,36 @@ namespace DranoTor.Tests
             var sayfa3 = Acilan<Tekstil.PlanliSts.PlanliSts3>(md);
             var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
             Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Alan<Picker>(sayfa3, "PickerBeden").Items.Count > 0));
-            ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == "STK009");
-            Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == "STK009" && Metin(sayfa3, "Entry_Brm_Fiyat") == "750"));
-            Thread.Sleep(500);
-            Yaz(sayfa3, "Entry_Miktar", "4");
-            Bas(sayfa3, "Btn_Ekle");
-            Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == "STK009" && s.tamamlananmiktar == 4 && s.kalanmiktar == 6), "Entry_Miktar");
-            Assert.Equal(("Mavi", "32"), ((string)Alan<Picker>(sayfa3, "PickerRenk").SelectedItem, (string)Alan<Picker>(sayfa3, "PickerBeden").SelectedItem));
+            // each delivery lands on the line of the stock picked
+            foreach (var (kod, ad, fiyat, miktar, kalan, renk, beden) in new[] { ("STK007", "Basic", "250", 5, 25, "Beyaz", "M"), ("STK009", "Slim", "750", 3, 7, "Mavi", "32") })
+            {
+                // the picker opens filtered by the stock picked before it: the user searches for the next one
+                Bas(sayfa3, "Btn_Stok_Sec");
+                var secici = Acilan<Depolar.SevkStok_Renk>(md);
+                var liste = Alan<ListView>(secici, "Listeye_gelen_Stok");
+                object satir = null;
+                Assert.True(Phone.WaitFor(() => liste.ItemsSource?.Cast<object>().Any() == true));
+                Alan<SearchBar>(secici, "Stok_search").Text = ad;
+                Assert.True(Phone.WaitFor(() => (satir = liste.ItemsSource?.Cast<object>().FirstOrDefault(o => Ozellik(o, "StokBarkod") == kod)) != null));
+                SatiraDokun(liste, satir);
+                Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa3));
+                Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == kod && Metin(sayfa3, "Entry_Brm_Fiyat") == fiyat));
+                Thread.Sleep(500);
+                Yaz(sayfa3, "Entry_Miktar", miktar.ToString());
+                Bas(sayfa3, "Btn_Ekle");
+                Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == kod && s.tamamlananmiktar == miktar && s.kalanmiktar == kalan), "Entry_Miktar");
+                Assert.Equal((renk, beden), ((string)Alan<Picker>(sayfa3, "PickerRenk").SelectedItem, (string)Alan<Picker>(sayfa3, "PickerBeden").SelectedItem));
+            }
             Bas(sayfa3, "Btn_Tamamla");
 
             var sayfa4 = Acilan<Satis.PlanliSatis.PlanliSatis4>(md);
-            Assert.Equal(N(3000), Metin(sayfa4, "Entry_Ara_Toplam"));
+            Assert.Equal(N(3500), Metin(sayfa4, "Entry_Ara_Toplam"));
             int once = SonHareket();
             Bas(sayfa4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
-            var h = Assert.Single(Yeniler(once));
-            Assert.Equal((HareketTip.Satis, "STK009", 4.0, 3000.0, "120.01.003", false), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.Faturali));
-            Assert.Equal(new[] { 0.0, 4.0 }, SiparisBul("SA", 3).Satirlar.Select(l => l.TeslimMiktar));
+            Assert.Equal(new[] { (HareketTip.Satis, "STK007", 5.0, 1250.0, "120.01.003", false), (HareketTip.Satis, "STK009", 3.0, 2250.0, "120.01.003", false) },
+                Yeniler(once).Select(h => (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.Faturali)));
+            Assert.Equal(new[] { 5.0, 3.0 }, SiparisBul("SA", 3).Satirlar.Select(l => l.TeslimMiktar));
         }
     }
 }

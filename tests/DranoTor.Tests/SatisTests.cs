@@ -285,17 +285,20 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
                 && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani"))));
 
-            Okut(p, "Entry_kodu", "8691234500057");
-            Assert.True(Phone.WaitFor(() => Metin(p, "EntryStokAdi") == "Nohut 1 kg" && Metin(p, "Entry_Brm_Fiyat") == N(70.00m)));
-            Yaz(p, "Entry_Miktar", "4");
-            Bas(p, "Btn_Ekle");
-            Bekle(() => SiparisUrunEkleme.stok_bilgileri.Count == 1, () => $"{Metin(p, "Entry_Miktar")} {Metin(p, "Entry_Brm_Fiyat")} {App.Database.VerileriGetirAsync().Result.First().StokKodu} "
-                + string.Join(" / ", Phone.Alerts));
+            // a 1% line, then an 8% one: each line's VAT is taken on its own amount
+            foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("8691234500057", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
+            {
+                Okut(p, "Entry_kodu", barkod);
+                Assert.True(Phone.WaitFor(() => Metin(p, "EntryStokAdi") == adi && Metin(p, "Entry_Brm_Fiyat") == N(fiyat)));
+                Yaz(p, "Entry_Miktar", miktar);
+                Bas(p, "Btn_Ekle");
+                Bekle(() => SiparisUrunEkleme.stok_bilgileri.Count == satir, () => $"{Metin(p, "Entry_Miktar")} {Metin(p, "Entry_Brm_Fiyat")} {App.Database.VerileriGetirAsync().Result.First().StokKodu} "
+                    + string.Join(" / ", Phone.Alerts));
+            }
             Bas(p, "BtnSiparis_Tamamla");
 
             var onay = Acilan<SiparisSonOnay>(md);
-            Assert.Equal(N(280.00m), Metin(onay, "Entry_Ara_Toplam"));
-            Assert.Equal(N(282.80m), Metin(onay, "Entry_Genel_Toplam"));
+            Assert.Equal((N(700.00m), N(36.40m), N(736.40m)), (Metin(onay, "Entry_Ara_Toplam"), Metin(onay, "Entry_KDV"), Metin(onay, "Entry_Genel_Toplam")));
             Bas(onay, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
@@ -306,8 +309,7 @@ namespace DranoTor.Tests
             {
                 var siparis = t.Siparisler.Last();
                 Assert.Equal(("Alinan", "120.01.005", "P01", 2, "Bekleyen"), (siparis.Tip, siparis.CariKodu, siparis.PersonelKodu, siparis.OdemePlaniNo, siparis.Durum));
-                var satir = siparis.Satirlar.Single();
-                Assert.Equal(("STK003", 4d, 70d), (satir.StokKodu, satir.Miktar, satir.BirimFiyat));
+                Assert.Equal(new[] { ("STK003", 4d, 70d), ("STK005", 12d, 35d) }, siparis.Satirlar.Select(s => (s.StokKodu, s.Miktar, s.BirimFiyat)));
             }
         }
     }

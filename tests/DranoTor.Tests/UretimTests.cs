@@ -213,11 +213,13 @@ namespace DranoTor.Tests
             Assert.Equal(("STK001", Un, 2, "admin"), (baski.Single().StokKodu, baski.Single().Barkod, baski.Single().Adet, baski.Single().Kullanici));
         }
 
-        [Fact]
-        public void ProductionFormSavesAVisit()
+        [Theory]
+        [InlineData("MOBIL_URETIM_UretimeCikisFisi", typeof(Uretim.UretimeCikisFisi), "Üretime çıkış görüşmesi")]
+        [InlineData("MOBIL_URETIM_FasonaCikisFisi", typeof(Uretim.FasonaCikisFisi), "Fason #9: 120 pantolon dikim & ütü")]
+        public void ProductionFormSavesAVisit(string sayfa, Type tip, string aciklama)
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = SayfaAc<Uretim.UretimeCikisFisi>(md, "MOBIL_URETIM", "MOBIL_URETIM_UretimeCikisFisi");
+            var page = (Page)typeof(Kullanici).GetMethod(nameof(SayfaAc)).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_URETIM", sayfa });
             var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
             int once = f.Server.Tables.Read(() => ziyaretler.Count);
 
@@ -225,11 +227,12 @@ namespace DranoTor.Tests
             Yaz(page, "EntryCari_Kodu", "120.01.001");
             Yaz(page, "EntryCari_Adi", "Yıldız Market");
             Yaz(page, "EntryYetkili", "Hasan Yıldız");
-            page.FindByName<Editor>("EntryAciklama").Text = "Üretime çıkış görüşmesi";
+            page.FindByName<Editor>("EntryAciklama").Text = aciklama;
             Bas(page, "BtnKaydet");
 
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.Equal(once + 1, f.Server.Tables.Read(() => ziyaretler.Count));
+            Assert.Equal(aciklama, f.Server.Tables.Read(() => f.Server.Tables.Ziyaretler.Last().Aciklama));
         }
 
         [Fact]

@@ -38,6 +38,21 @@ namespace DranoTor.Patron.Patron1
 		  private static bool isAscendingToplamSatışMiktarı = true;
 		  private static bool isAscendingToplamSatışDeğeri = true;
 
+        /// <summary>
+        /// One report row. Every field is a display string, including the numeric ones.
+        /// </summary>
+        public class JSON_SystemPatron_SatisMiktarinaGoreEnCokSatilan
+        {
+            public string StokKodu { get; set; }
+            public string StokAdı { get; set; }
+            public string AnaGrupAdı { get; set; }
+            public string AltGrupAdı { get; set; }
+            public string SatışFiyatı { get; set; }
+            public string ToplamSatışMiktarı { get; set; }
+            public string ToplamSatışDeğeri { get; set; }
+
+        }
+
 		  #endregion
 
 	 }

@@ -134,20 +134,6 @@ namespace DranoTor.Patron.Patron1
         /// fetches meet here only if a second fetch starts before the first completes.
         /// </summary>
         public List<JSON_SystemPatron_SatisMiktarinaGoreEnCokSatilan> satisMiktarinaGoreEnCokSatilans { get; set; } = new List<JSON_SystemPatron_SatisMiktarinaGoreEnCokSatilan>();
-        /// <summary>
-        /// One report row. Every field is a display string, including the numeric ones.
-        /// </summary>
-        public class JSON_SystemPatron_SatisMiktarinaGoreEnCokSatilan
-        {
-            public string StokKodu { get; set; }
-            public string StokAdı { get; set; }
-            public string AnaGrupAdı { get; set; }
-            public string AltGrupAdı { get; set; }
-            public string SatışFiyatı { get; set; }
-            public string ToplamSatışMiktarı { get; set; }
-            public string ToplamSatışDeğeri { get; set; }
-
-        }
         #endregion
 
         #region Post Methodları

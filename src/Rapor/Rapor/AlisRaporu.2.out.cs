@@ -58,12 +58,6 @@ namespace DranoTor.Rapor.Rapor
         /// </summary>
         GridSortIconDisplayMode model = GridSortIconDisplayMode.OnHover;
 
-        public class MyItem
-        {
-            public string Note { get; set; }
-            public string Baslik { get; set; }
-            public string Note2 { get; set; }
-        }
 
 
         public Command LoadMoreCommand { get; set; }

@@ -19,5 +19,12 @@ namespace DranoTor.Rapor.Rapor
         private static bool isAscendingKur = true;
         private static bool isAscendingTarih = true;
         private static bool isAscendingVadeTarihi = true;
+
+        public class MyItem
+        {
+            public string Note { get; set; }
+            public string Baslik { get; set; }
+            public string Note2 { get; set; }
+        }
     }
 }

@@ -25,6 +25,7 @@ namespace DranoTor.Rapor.Rapor
         {
             InitializeComponent();
             this.BtnGetir.Clicked += BtnGetir_Clicked;
+            this.BtnDepo.Clicked += BtnDepo_Clicked;
             this.BtnTemizle.Clicked += BtnTemizle_Clicked;
             // The first check runs from the constructor, before the user taps anything.
             this.SetHizliErisim("");
@@ -46,6 +47,11 @@ namespace DranoTor.Rapor.Rapor
             ayar.depoID = null;
             ayar.depoAdi = "";
             await App.Database.KaydetAsync(ayar);
+        }
+
+        private void BtnDepo_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Depolar.Depos());
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
         private void Vergi_Top()
         {
             vergi = vergi == "1" ? "0" : vergi == "2" ? "1" : vergi == "3" ? "8" : vergi == "4" ? "18" : "26";
-            var total1 = double.Parse(Entry_Brm_Fiyat.Text == null ? "0" : Entry_Brm_Fiyat.Text);
+            var total1 = liste_adet_tutar;
             var total2 = double.Parse(vergi.ToString());
             double total = (total1 * total2 / 100);
             liste_satir_vergi = decimal.Parse(total.ToString());

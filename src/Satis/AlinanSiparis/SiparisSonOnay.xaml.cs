@@ -203,7 +203,7 @@ namespace DranoTor.Satis.AlinanSiparis
                 r = ara + iskontooran;
                 a = a + stoktutar; // kdv siz tutar
                 var dd = i;
-                var stokiskontolu_tutar = a - r; // iskontolu toplam tutar
+                var stokiskontolu_tutar = stoktutar - iskontooran; // satırın iskontolu tutarı
                 var stokvergi = Convert.ToInt32(qq.VergiOrani);
                 var stokvergitutar = stokiskontolu_tutar * stokvergi;
                 var stokvergioarn = stokvergitutar / oran; // stok kdv

@@ -101,6 +101,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
                     satir = satir + 1;
                 }
                 urunListesi.Clear();
+                TekstilUrunEkle.toplamvergi = 0;
 
                 await DisplayAlert("UYARI", "Siparişiniz Eklendi", "OK");
 

@@ -68,9 +68,9 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
         private async void Btn_Cari_secim_Clicked(object sender, EventArgs e)
         {
             Liste_stoklar.ItemsSource = null;
-            // Choosing a customer discards every line entered so far, and the tax total is left as
-            // it was.
+            // Choosing a customer discards every line entered so far, and their tax total.
             stok_bilgileri.Clear();
+            toplamvergi = 0;
             await Navigation.PushAsync(new Cariler(Entry_kodu.Text));
         }
         private async void Btn_Ekle_Clicked(object sender, EventArgs e)
@@ -149,7 +149,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
 
         private void Vergi_Top()
         {
-            liste_satir_vergi = ((decimal.Parse(Entry_Brm_Fiyat.Text)) * (decimal.Parse(vergi.ToString())) / 100);
+            liste_satir_vergi = ((decimal.Parse(liste_adet_tutar.ToString())) * (decimal.Parse(vergi.ToString())) / 100);
             toplamvergi = toplamvergi + liste_satir_vergi;
         }
         private void Tutar_toplam()

@@ -124,6 +124,7 @@ namespace DranoTor.Tekstil.PlanliSts
                 await DisplayAlert("UYARI", "Miktar giriniz.", "TAMAM");
                 return;
             }
+            barkodd = stokList.FirstOrDefault(x => x.kod == p_stokKodu)?.Barkod;
             try
             {
                 HttpClient WebServisBilgileriClient13 = new HttpClient();
@@ -274,7 +275,6 @@ namespace DranoTor.Tekstil.PlanliSts
 
                 foreach (Stoklar datarow in stokList)
                 {
-                    barkodd = datarow.Barkod;
                     string stokrenkBeden = datarow.BedenNumarasi + "-" + datarow.Beden;
                 }
                 Liste_stoklar.ItemsSource = stokList.OrderBy(x => x.kod).ToList();

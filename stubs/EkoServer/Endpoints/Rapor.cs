@@ -9,7 +9,7 @@ namespace EkoServer.Endpoints;
 public static class Rapor
 {
     /// <summary>Numbers as the phone (tr-TR) writes and parses them: decimal comma, dot between thousands.</summary>
-    static readonly NumberFormatInfo Tr = new() { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
+    internal static readonly NumberFormatInfo Tr = new() { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
     static readonly string[] DovizAdi = ["TL", "USD", "EUR"];
 
     public static void Map(WebApplication app, Tables t)

@@ -114,7 +114,7 @@ public static class Satis
         {
             var s = t.Stok(Q(r, "code"));
             var b = s?.Birimler.FirstOrDefault(x => Tables.Same(x.Adi, Q(r, "birim")));
-            return Api.Json(s == null ? "0" : (s.SatisFiyati(1) * (b?.Katsayi ?? 1)).ToString("0.00", CultureInfo.GetCultureInfo("tr-TR")));
+            return Api.Json(s == null ? "0" : (s.SatisFiyati(1) * (b?.Katsayi ?? 1)).ToString("0.00", Rapor.Tr));
         });
         Get("ToptanVergi", (r, u) => Api.Json(t.Stok(Q(r, "stokKodu")) is { } s ? VergiKodu(s.KdvOrani).ToString() : "0"));
 
