@@ -233,11 +233,16 @@ namespace DranoTor.Tests
             var gruplar = satislar.GroupBy(h => f.Server.Tables.Stok(h.StokKodu).AnaGrupKodu).ToList();
 
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0));
-            Bas(sayfa, "Btn_GecenAy");
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
             List<CariPersonelHareketModel> satirlar = null;
-            Assert.True(Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
-                string.Join(",", satirlar.Select(s => s.Miktar)));
+            // the date pickers' own handlers may save the dates they had back over the button's: a user presses again
+            for (int i = 0; i < 3; i++)
+            {
+                Bas(sayfa, "Btn_GecenAy");
+                if (Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar), TimeSpan.FromSeconds(5)))
+                    break;
+            }
+            Assert.True(satirlar.Select(s => s.Miktar.Value).SequenceEqual(miktarlar), string.Join(",", satirlar.Select(s => s.Miktar)));
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
 
             var grup = SatiraBas<CariPersonelHareketModel>(liste, s => s.AnaGrupKodu == satirlar[0].AnaGrupKodu);

@@ -192,6 +192,7 @@ namespace DranoTor.Tests
             Bas(page, "Btn_temizle");
             Bas(page, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
+            System.Threading.Thread.Sleep(500); // the page's own load of the saved stock, which fills the same entry, settles
 
             Gir(page, "Entry_barkodu", Un);
             Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg"));
