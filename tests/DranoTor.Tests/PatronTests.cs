@@ -27,9 +27,7 @@ namespace DranoTor.Tests
         /// <summary>Opens a Patron report from its tile.</summary>
         static T Ac<T>(MasterDetail md, string key) where T : Page => SayfaAc<T>(md, Modul, key);
 
-        static Page Ac(MasterDetail md, Type sayfa, string key) =>
-            (Page)typeof(PatronTests).GetMethod(nameof(Ac), BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(MasterDetail), typeof(string) })
-                .MakeGenericMethod(sayfa).Invoke(null, new object[] { md, key });
+        static Page Ac(MasterDetail md, Type sayfa, string key) => SayfaAc(md, Modul, key, sayfa);
 
         static List<T> Satirlar<T>(Page page) =>
             (Alan<ListView>(page, "listView").ItemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();

@@ -85,7 +85,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "plasiyer", "1111");
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
             Phone.SetLocation(40.9869, 29.026);
-            var page = (Page)typeof(Kullanici).GetMethod(nameof(SayfaAc)).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_PLASIYER", sayfa });
+            var page = SayfaAc(md, "MOBIL_PLASIYER", sayfa, tip);
             int once = f.Server.Tables.Ziyaretler.Count;
 
             CariSec(md, page, "BtnCari", "120.01.001");

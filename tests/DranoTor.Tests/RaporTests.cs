@@ -236,12 +236,7 @@ namespace DranoTor.Tests
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
             List<CariPersonelHareketModel> satirlar = null;
             // the date pickers' own handlers may save the dates they had back over the button's: a user presses again
-            for (int i = 0; i < 3; i++)
-            {
-                Bas(sayfa, "Btn_GecenAy");
-                if (Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar), TimeSpan.FromSeconds(5)))
-                    break;
-            }
+            Tekrarla(() => Bas(sayfa, "Btn_GecenAy"), () => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar));
             Assert.True(satirlar.Select(s => s.Miktar.Value).SequenceEqual(miktarlar), string.Join(",", satirlar.Select(s => s.Miktar)));
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
 

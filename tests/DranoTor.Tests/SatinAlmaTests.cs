@@ -64,11 +64,18 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
         }
 
-        /// <summary>Presses a picker button, taps the list row (warehouses, staff, ...) the test wants and waits to be back on the page.</summary>
-        static void ListeSec<TSayfa>(MasterDetail md, Page sayfa, string buton, string liste, Func<object, bool> hedef) where TSayfa : Page
+        /// <summary>Presses a picker button, taps the list row (warehouses, staff, ...) the test wants and waits to be back on the page;
+        /// with a search box, types into it once the list has loaded.</summary>
+        static void ListeSec<TSayfa>(MasterDetail md, Page sayfa, string buton, string liste, Func<object, bool> hedef, string kutu = null, string aranan = null) where TSayfa : Page
         {
             Bas(sayfa, buton);
-            var list = Acilan<TSayfa>(md).FindByName<ListView>(liste);
+            var secici = Acilan<TSayfa>(md);
+            var list = secici.FindByName<ListView>(liste);
+            if (kutu != null)
+            {
+                Assert.True(Phone.WaitFor(() => list.ItemsSource?.Cast<object>().Any() == true));
+                secici.FindByName<SearchBar>(kutu).Text = aranan;
+            }
             object satir = null;
             Assert.True(Phone.WaitFor(() => (satir = list.ItemsSource?.Cast<object>().FirstOrDefault(hedef)) != null));
             SatiraDokun(list, satir);
@@ -100,18 +107,6 @@ namespace DranoTor.Tests
             List<T> son = null;
             Assert.True(Phone.WaitFor(() => { var a = Oku(); Thread.Sleep(200); son = Oku(); return a != null && son != null && a.SequenceEqual(son) && kosul(son); }));
             return son;
-        }
-
-        /// <summary>Does what the user does again while the page has not shown its result: the page's own reload of the
-        /// saved settings may overwrite a stock line that arrived first.</summary>
-        static void Tekrarla(Action yap, Func<bool> kosul)
-        {
-            for (int i = 0; i < 3; i++)
-            {
-                yap();
-                if (Phone.WaitFor(kosul, TimeSpan.FromSeconds(4)))
-                    return;
-            }
         }
 
         /// <summary>Waits for the page to reach a state; on a timeout says what the named entries hold and which alerts came.</summary>
@@ -346,15 +341,7 @@ namespace DranoTor.Tests
             foreach (var (kod, ad, fiyat, miktar, kalan, renk, beden) in new[] { ("STK007", "Basic", "250", 5, 25, "Beyaz", "M"), ("STK009", "Slim", "750", 3, 7, "Mavi", "32") })
             {
                 // the picker opens filtered by the stock picked before it: the user searches for the next one
-                Bas(sayfa3, "Btn_Stok_Sec");
-                var secici = Acilan<Depolar.SevkStok_Renk>(md);
-                var liste = Alan<ListView>(secici, "Listeye_gelen_Stok");
-                object satir = null;
-                Assert.True(Phone.WaitFor(() => liste.ItemsSource?.Cast<object>().Any() == true));
-                Alan<SearchBar>(secici, "Stok_search").Text = ad;
-                Assert.True(Phone.WaitFor(() => (satir = liste.ItemsSource?.Cast<object>().FirstOrDefault(o => Ozellik(o, "StokBarkod") == kod)) != null));
-                SatiraDokun(liste, satir);
-                Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa3));
+                ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == kod, "Stok_search", ad);
                 Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == kod && Metin(sayfa3, "Entry_Brm_Fiyat") == fiyat));
                 Thread.Sleep(500);
                 Yaz(sayfa3, "Entry_Miktar", miktar.ToString());

@@ -220,7 +220,7 @@ namespace DranoTor.Tests
         public void ProductionFormSavesAVisit(string sayfa, Type tip, string aciklama)
         {
             var md = GirisYap(f, "admin", "1234");
-            var page = (Page)typeof(Kullanici).GetMethod(nameof(SayfaAc)).MakeGenericMethod(tip).Invoke(null, new object[] { md, "MOBIL_URETIM", sayfa });
+            var page = SayfaAc(md, "MOBIL_URETIM", sayfa, tip);
             var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
             int once = f.Server.Tables.Read(() => ziyaretler.Count);
 

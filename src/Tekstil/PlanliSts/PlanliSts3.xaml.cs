@@ -273,10 +273,6 @@ namespace DranoTor.Tekstil.PlanliSts
                 }
                 Liste_stoklar.ItemsSource = null;
 
-                foreach (Stoklar datarow in stokList)
-                {
-                    string stokrenkBeden = datarow.BedenNumarasi + "-" + datarow.Beden;
-                }
                 Liste_stoklar.ItemsSource = stokList.OrderBy(x => x.kod).ToList();
 
 
