@@ -160,12 +160,15 @@ namespace DranoTor.Host
         /// navigation pushes, flyout detail, carousel/tab pages, popups) is platform-enabled, gets
         /// Appearing/Disappearing, and is recorded in <see cref="ShownPages"/>. Calls the app's OnStart.
         /// A later call with another Application replaces the first (the popup stack is emptied).
+        /// The calling thread acts for the main thread from now on: what the app started there goes
+        /// on on the main thread, which runs while this thread waits in <see cref="WaitFor"/>.
         /// </summary>
         public static void Show(Application app)
         {
             if (app == null)
                 throw new ArgumentNullException(nameof(app));
             Start();
+            SynchronizationContext.SetSynchronizationContext(MainThread.Context);
             if (Screen.Attach(app))
             {
                 try
@@ -241,12 +244,14 @@ namespace DranoTor.Host
         }
 
         /// <summary>
-        /// Between tests: forgets the shown pages, alerts, errors, opened addresses, queued answers and
+        /// Between tests: lets the app finish what it started (<see cref="WaitForIdle"/>), then forgets
+        /// the shown pages, alerts, errors, opened addresses, queued answers and
         /// the Acr.UserDialogs records, and puts the device back to its defaults (connected, no known
         /// location, portrait, empty SecureStorage and Preferences). The app and its pages stay.
         /// </summary>
         public static void Reset()
         {
+            WaitForIdle();
             lock (Gate)
             {
                 Shown.Clear();
@@ -304,19 +309,29 @@ namespace DranoTor.Host
             }
         }
 
-        /// <summary>Waits (polling) until the condition holds; false if it did not within the timeout (default 10 s).</summary>
+        /// <summary>
+        /// Waits until the condition holds; false if it did not within the timeout (default 10 s).
+        /// Meanwhile the main thread runs what the app queued for it; the condition is checked between two pieces of it.
+        /// </summary>
         public static bool WaitFor(Func<bool> condition, TimeSpan? timeout = null)
         {
             var deadline = DateTime.UtcNow + (timeout ?? TimeSpan.FromSeconds(10));
             while (true)
             {
+                MainThread.Context.RunQueued();
                 if (condition())
                     return true;
                 if (DateTime.UtcNow >= deadline)
                     return false;
-                Thread.Sleep(10);
+                MainThread.Context.WaitForWork(10);
             }
         }
+
+        /// <summary>
+        /// Waits until the app has nothing left to do, as a user waits for the screen to settle: the
+        /// main thread's queue is empty and every handler it started has finished; false if not within the timeout.
+        /// </summary>
+        public static bool WaitForIdle(TimeSpan? timeout = null) => WaitFor(() => MainThread.Context.Idle, timeout);
 
         /// <summary>Waits until a page of type T is on screen and returns it (the topmost such); throws TimeoutException.</summary>
         public static T WaitForPage<T>(TimeSpan? timeout = null) where T : Page

@@ -27,6 +27,7 @@ namespace DranoTor.Host
         static bool _again;
         static int _updater;
         static Timer _walker;
+        static int _walkQueued;
 
         public static Application App
         {
@@ -52,7 +53,12 @@ namespace DranoTor.Host
                 // The previous app's screen is gone; its pages get no Disappearing.
                 _visible = new List<Page>();
                 if (_walker == null)
-                    _walker = new Timer(_ => Walk(), null, WalkMilliseconds, WalkMilliseconds);
+                    _walker = new Timer(_ =>
+                    {
+                        // The walk runs on the main thread, as the app's navigation does; one at a time in its queue.
+                        if (Interlocked.Exchange(ref _walkQueued, 1) == 0)
+                            MainThread.Context.Post(__ => { _walkQueued = 0; Walk(); }, null);
+                    }, null, WalkMilliseconds, WalkMilliseconds);
             }
             if (previous != null)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using DranoTor.Host;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
@@ -22,14 +21,14 @@ namespace DranoTor.Tests
             Enumerable.Range(1, 9).Select(i => page.FindByName<Image>("Name_" + i).ClassId).ToArray();
 
         [Fact]
-        public async Task LoginLandsOnMasterDetailWithTheUsersModules()
+        public void LoginLandsOnMasterDetailWithTheUsersModules()
         {
             var md = GirisYap(f, "plasiyer", "1111");
 
             Assert.Same(md, Application.Current.MainPage.Navigation.ModalStack.First());
             var moduller = new[] { "MOBIL_PLASIYER", "MOBIL_PATRON", "MOBIL_URETIM", "MOBIL_CARI", "MOBIL_FINANS", "MOBIL_STOK", "", "", "" };
             Assert.True(Phone.WaitFor(() => Tiles(Eko(md)).SequenceEqual(moduller)), string.Join(",", Tiles(Eko(md))));
-            var ayar = (await App.Database.VerileriGetirAsync()).Single();
+            var ayar = App.Database.VerileriGetirAsync().Result.Single();
             Assert.Equal("127.0.0.1", Sifrele.DBTdecrypt(ayar.VeriTabaniYolu));
             Assert.Equal(f.Server.Port.ToString(), Sifrele.DBTdecrypt(ayar.Port));
             Assert.Equal("plasiyer", ayar.login_kul_adi);
@@ -70,7 +69,7 @@ namespace DranoTor.Tests
         }
 
         [Fact]
-        public async Task EachModuleTileOpensItsMenu()
+        public void EachModuleTileOpensItsMenu()
         {
             var md = GirisYap(f, "admin", "1234");
             var beklenen = new Dictionary<string, Func<Page, bool>>
@@ -103,7 +102,7 @@ namespace DranoTor.Tests
                     Dokun(tile);
                     Assert.True(Phone.WaitFor(() => beklenen[modul](nav.CurrentPage)), modul + " opened " + nav.CurrentPage);
                     acilan.Add(modul);
-                    await nav.PopAsync();
+                    nav.PopAsync().Wait();
                 }
             Assert.Equal(beklenen.Keys.OrderBy(k => k), acilan.OrderBy(k => k));
         }

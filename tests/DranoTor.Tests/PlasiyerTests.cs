@@ -93,7 +93,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCari_Kodu").Text == "120.01.001" && adres.ItemsSource?.Count == 2));
             Assert.Equal("Caferağa Mah. Moda Cad. No:12 Kadıköy/İstanbul", adres.SelectedItem);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPlasiyer_Enlem").Text == 40.9869.ToString()));
-            Alan<Entry>(page, "EntryYetkili").Text = "Hasan Yıldız";
+            Yaz(page, "EntryYetkili", "Hasan Yıldız");
             Alan<Editor>(page, "EntryAciklama").Text = "Sipariş görüşmesi";
             Alan<Picker>(page, "PckrIletisimSekli").SelectedIndex = 1;
             Bas(page, "BtnKaydet");
@@ -219,7 +219,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(liste).Count == 2));
             SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => (k.kas_kod ?? k.ban_kod) == hesap));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == hesapAdi), "EntryKasa: " + Alan<Entry>(page, "EntryKasa").Text + " " + nav.CurrentPage);
-            Alan<Entry>(page, "EntryTutar").Text = "1500,50";
+            Yaz(page, "EntryTutar", "1500,50");
             Alan<Editor>(page, "EntryAciklama").Text = "elden";
             Bas(page, "BtnKaydet");
 
@@ -244,7 +244,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Finans.Odeme>(md, "MOBIL_FINANS", "MOBIL_FINANS_Odeme");
             int once = f.Server.Tables.CariHareketleri.Count;
-            Alan<Entry>(page, "EntryTutar").Text = "100";
+            Yaz(page, "EntryTutar", "100");
 
             Bas(page, "BtnKaydet");
 
@@ -270,10 +270,10 @@ namespace DranoTor.Tests
                 catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is NullReferenceException) { return false; }
             }));
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir"));
-            Alan<Entry>(page, "Entry_kodu").Text = "120.01.099";
-            Alan<Entry>(page, "Entry_adi").Text = "Körfez Gıda";
-            Alan<Entry>(page, "EntryVergiDaireNo").Text = "1234567890";
-            Alan<Entry>(page, "Entry_adres").Text = "Kazımdirik Mah. 372. Sok. No:5";
+            Yaz(page, "Entry_kodu", "120.01.099");
+            Yaz(page, "Entry_adi", "Körfez Gıda");
+            Yaz(page, "EntryVergiDaireNo", "1234567890");
+            Yaz(page, "Entry_adres", "Kazımdirik Mah. 372. Sok. No:5");
             bolge.SelectedItem = "Ege";
             grup.SelectedItem = "Toptancı";
             plasiyer.SelectedItem = "Mehmet Demir";
@@ -285,8 +285,8 @@ namespace DranoTor.Tests
             Assert.Equal("Kazımdirik Mah. 372. Sok. No:5", c.Adresler.Single().Metin);
 
             // the next customer, with the pickers left empty, takes none of those codes
-            Alan<Entry>(page, "Entry_kodu").Text = "120.01.100";
-            Alan<Entry>(page, "Entry_adi").Text = "Liman Gıda";
+            Yaz(page, "Entry_kodu", "120.01.100");
+            Yaz(page, "Entry_adi", "Liman Gıda");
             Bas(page, "Btn_ileri");
             Assert.True(Phone.WaitFor(() => Phone.Alerts.Count(a => a.Message == "Kaydedildi!") == 2));
             c = f.Server.Tables.Read(() => f.Server.Tables.Cari("120.01.100"));

@@ -59,7 +59,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == adi && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Assert.True(Phone.WaitFor(() => Alan<string>(page, "brim_adi") == "ADET"));
             int once = Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count;
-            Alan<Entry>(page, "Entry_Miktar").Text = miktar;
+            Yaz(page, "Entry_Miktar", miktar);
             Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1));
         }
@@ -123,7 +123,7 @@ namespace DranoTor.Tests
             grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "MRC2609"));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
-            Alan<Entry>(page, "Entry_Miktar").Text = "2";
+            Yaz(page, "Entry_Miktar", "2");
             Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
             var h = Assert.Single(Tamamla(md, page));
@@ -150,7 +150,7 @@ namespace DranoTor.Tests
             var kamera = Icinde<Image>(page).First(i => i.GestureRecognizers.Count > 0);
             Dokun(kamera);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
-            Alan<Entry>(page, "Entry_Miktar").Text = "3";
+            Yaz(page, "Entry_Miktar", "3");
             Bas(page, "Btn_Ekle");
             Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
             var h = Assert.Single(Tamamla(md, page));
@@ -247,7 +247,7 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => !Yukleniyor));
             Gir(page, "EntryBarkodu", Nohut);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
-            Alan<Entry>(page, "EntryMiktar").Text = "12";
+            Yaz(page, "EntryMiktar", "12");
             Bas(page, "Btn_Ekle");
 
             var list = Alan<ListView>(page, "Liste_Sayimlar");

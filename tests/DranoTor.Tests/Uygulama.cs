@@ -28,7 +28,7 @@ namespace DranoTor.Tests
         public async Task DisposeAsync()
         {
             // Pages may still have a request on its way (their handlers are async void): let it finish.
-            await Task.Delay(2000);
+            Phone.WaitForIdle();
             await Server.DisposeAsync();
         }
     }
@@ -43,11 +43,26 @@ namespace DranoTor.Tests
         public static T Alan<T>(Page page, string ad) where T : class =>
             page.FindByName<T>(ad) ?? page.GetType().GetField(ad, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(page) as T;
 
-        public static void Yaz(Page page, string entry, string text) => Alan<Entry>(page, entry).Text = text;
+        /// <summary>The user acts once the screen has settled: the app has finished what it started.</summary>
+        public static void Sakin() => Assert.True(Phone.WaitForIdle(), "the app is still busy");
 
-        public static void Bas(Page page, string button) => ((IButtonController)Alan<Button>(page, button)).SendClicked();
+        public static void Yaz(Page page, string entry, string text)
+        {
+            Sakin();
+            Alan<Entry>(page, entry).Text = text;
+        }
 
-        public static void Dokun(View view) => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+        public static void Bas(Page page, string button)
+        {
+            Sakin();
+            ((IButtonController)Alan<Button>(page, button)).SendClicked();
+        }
+
+        public static void Dokun(View view)
+        {
+            Sakin();
+            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+        }
 
         /// <summary>Starts the app and logs in through MainPage; returns MasterDetail once its first page has its tiles and the side menu its items.</summary>
         public static MasterDetail GirisYap(UygulamaFixture f, string user, string sifre)
@@ -90,35 +105,22 @@ namespace DranoTor.Tests
         }
 
         /// <summary>
-        /// The tile of a module on the carousel's pages, once it has stayed put for a moment: a page
-        /// refills its tiles each time it appears. On a carousel, swipes to the next page while the tile is not there.
+        /// The tile of a module on the carousel's pages, once the page has settled: a page refills its
+        /// tiles each time it appears. On a carousel, swipes to the page that holds the tile, trying each page.
         /// </summary>
         static Image Yerlesik(Page menu, string modul)
         {
             var carousel = menu as CarouselPage;
             var pages = carousel != null ? carousel.Children.Cast<Page>().ToList() : new List<Page> { menu };
-            var saat = System.Diagnostics.Stopwatch.StartNew();
-            Image tile = null;
-            long goruldu = -1, kaydirildi = 0;
-            while (saat.ElapsedMilliseconds < 30000)
+            for (int i = 0; i <= 2 * pages.Count; i++)
             {
+                Sakin();
                 var page = pages.FirstOrDefault(p => Tile(p, modul) != null);
-                if (carousel != null && page == null && saat.ElapsedMilliseconds - kaydirildi > 500)
-                {
-                    carousel.CurrentPage = carousel.Children[(carousel.Children.IndexOf(carousel.CurrentPage) + 1) % carousel.Children.Count];
-                    kaydirildi = saat.ElapsedMilliseconds;
-                }
-                else if (carousel != null && page != null && carousel.CurrentPage != page)
-                    carousel.CurrentPage = (ContentPage)page;
-                var t = page == null ? null : Tile(page, modul);
-                if (t == null || t != tile)
-                    goruldu = -1;
-                else if (goruldu < 0)
-                    goruldu = saat.ElapsedMilliseconds;
-                else if (saat.ElapsedMilliseconds - goruldu > 200)
-                    return t;
-                tile = t;
-                System.Threading.Thread.Sleep(20);
+                if (page != null && (carousel == null || carousel.CurrentPage == page))
+                    return Tile(page, modul);
+                if (carousel == null)
+                    break;
+                carousel.CurrentPage = (ContentPage)(page ?? carousel.Children[(carousel.Children.IndexOf(carousel.CurrentPage) + 1) % carousel.Children.Count]);
             }
             throw new Xunit.Sdk.XunitException(modul + " has no tile");
         }
@@ -140,7 +142,7 @@ namespace DranoTor.Tests
             }
         }
 
-        /// <summary>Taps a row of a Xamarin.Forms ListView.</summary>
+        /// <summary>Taps a row of a Xamarin.Forms ListView, at once: the row is one of the list as it is now.</summary>
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
 
@@ -148,6 +150,7 @@ namespace DranoTor.Tests
         {
             var nav = (NavigationPage)md.Detail;
             Assert.True(Phone.WaitFor(() => nav.CurrentPage is T), "expected " + typeof(T).Name + ", shown " + nav.CurrentPage.GetType().Name);
+            Sakin();
             return (T)nav.CurrentPage;
         }
     }
