@@ -24,10 +24,6 @@ namespace DranoTor.Tests
         double NetSatis(string plasiyer) => f.Server.Tables.Read(() => Math.Round(f.Server.Tables.StokHareketleri
             .Where(h => h.PersonelKodu == plasiyer).Sum(h => h.Tip == "Satis" ? h.Tutar : h.Tip == "SatisIade" ? -h.Tutar : 0), 2));
 
-        /// <summary>Lets the requests of a page that appeared again (its OnAppearing) finish before the test, and maybe the server, ends.</summary>
-        static void Sakinles() =>
-            Phone.WaitFor(() => false, TimeSpan.FromSeconds(1));
-
         static IEnumerable<Element> Hepsi(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Hepsi));
 
@@ -56,23 +52,17 @@ namespace DranoTor.Tests
         }
 
         /// <summary>Presses the page's customer button and taps the customer's row in Ortak.Cariler.</summary>
-        static void CariSec(MasterDetail md, Page page, string button, string kod, bool ayarTemizler = false)
+        static void CariSec(MasterDetail md, Page page, string button, string kod)
         {
             Bas(page, button);
             var cariler = Acilan<Ortak.Cariler>(md);
-            // Odeme, Tahsilat and CariAnalizV2 clear the chosen customer in the background as the button opens the list: let that land first
-            if (ayarTemizler)
-                Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First() is var a && a.CariKodu == "" && a.sayfa_adi == ""));
             var grid = Alan<SfDataGrid>(cariler, "dataGrid");
             // the search box starts with the page's current customer code: the user types the wanted one
             Assert.True(Phone.WaitFor(() => grid.View?.Records.Count > 0));
             Alan<SearchBar>(cariler, "filterText").Text = kod;
-            // the page binds its list, then binds it again filtered by the search text: a row of the first binding is no longer shown
-            Assert.True(Phone.WaitFor(() =>
-            {
-                try { grid.TapRow(grid.View?.Records.First(r => ((CarilerKayit)r).CARIKODU == kod)); return true; }
-                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is NullReferenceException) { return false; }
-            }));
+            // the page binds its list, then binds it again filtered by the search text
+            Sakin();
+            grid.TapRow(grid.View.Records.First(r => ((CarilerKayit)r).CARIKODU == kod));
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page, TimeSpan.FromSeconds(30)));
         }
 
@@ -209,7 +199,7 @@ namespace DranoTor.Tests
             var page = SayfaAc<T>(md, "MOBIL_FINANS", sayfa);
             double bakiye = f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod));
 
-            CariSec(md, page, "BtnCari", kod, true);
+            CariSec(md, page, "BtnCari", kod);
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCarikodu").Text == kod));
             Alan<Picker>(page, "PckrTip").SelectedIndex = tip;
             Bas(page, "BtnKasa");
@@ -227,7 +217,6 @@ namespace DranoTor.Tests
             var h = f.Server.Tables.CariHareketleri.Last();
             Assert.Equal((kod, hesap, DateTime.Today, "elden"), (h.CariKodu, h.KasaKodu, h.Tarih, h.Aciklama));
             Assert.Equal(bakiye + etki, f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod)), 2);
-            Sakinles();
         }
 
         [Fact]
@@ -264,11 +253,7 @@ namespace DranoTor.Tests
             var iller = Acilan<Depolar.Iller>(md);
             var liste = Alan<ListView>(iller, "Liste_Iller");
             Assert.True(Phone.WaitFor(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any()));
-            Assert.True(Phone.WaitFor(() => // the page may bind its list again meanwhile
-            {
-                try { SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir")); return true; }
-                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is NullReferenceException) { return false; }
-            }));
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir"));
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir"));
             Yaz(page, "Entry_kodu", "120.01.099");
             Yaz(page, "Entry_adi", "Körfez Gıda");
@@ -301,7 +286,7 @@ namespace DranoTor.Tests
             var page = SayfaAc<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
             var nav = (NavigationPage)md.Detail;
 
-            CariSec(md, page, "BtnListele_CariAdi", "120.01.002", true);
+            CariSec(md, page, "BtnListele_CariAdi", "120.01.002");
             Func<string, string> etiket = ad => Alan<Label>(page, ad).Text;
             Assert.True(Phone.WaitFor(() => (etiket("Bakiye"), etiket("Cek"), etiket("Diger")) == ("4.705,80", "3.000,00", "5.000,00")),
                 etiket("Bakiye") + " " + etiket("Cek") + " " + etiket("Diger"));
@@ -321,7 +306,6 @@ namespace DranoTor.Tests
             Detay<Ortak.StokAnaliziMiktarsal>("Btn_Miktarsal", Kayit);
             Detay<Ortak.StokAnaliziFinansal>("Btn_Finansal", Kayit);
             Detay<Ortak.CariEkstresi>("Btn_CariEkstre", Kayit);
-            Sakinles();
         }
     }
 }

@@ -64,28 +64,17 @@ namespace DranoTor.Tests
         /// <summary>Picks two dates once the page has set its own (OnAppearing may run again on return from a picker).</summary>
         static void Tarihler(Page page, DateTime baslama, DateTime bitis)
         {
-            DatePicker bas = Alan<DatePicker>(page, "PickerBaslama"), bit = Alan<DatePicker>(page, "PickerBitis");
-            Assert.True(Phone.WaitFor(() =>
-            {
-                bas.Date = baslama;
-                bit.Date = bitis;
-                System.Threading.Thread.Sleep(300);
-                return bas.Date == baslama && bit.Date == bitis;
-            }));
+            Sakin();
+            Alan<DatePicker>(page, "PickerBaslama").Date = baslama;
+            Alan<DatePicker>(page, "PickerBitis").Date = bitis;
         }
 
-        /// <summary>Taps the list's row that matches, as the list shows it then (a page may reload its list while the test looks at it).</summary>
+        /// <summary>Taps the list's row that matches, once the list shows it.</summary>
         static T SatiraBas<T>(ListView list, Func<T, bool> sec) where T : class
         {
             T satir = null;
-            Assert.True(Phone.WaitFor(() =>
-            {
-                satir = Satirlar<T>(list).FirstOrDefault(sec);
-                if (satir == null)
-                    return false;
-                try { SatiraDokun(list, satir); return true; }
-                catch (ArgumentNullException) { return false; }
-            }));
+            Assert.True(Phone.WaitFor(() => (satir = Satirlar<T>(list).FirstOrDefault(sec)) != null), "no such row");
+            SatiraDokun(list, satir);
             return satir;
         }
 
@@ -93,14 +82,8 @@ namespace DranoTor.Tests
         static T SatiriSec<T>(Syncfusion.SfDataGrid.XForms.SfDataGrid grid, Func<T, bool> sec) where T : class
         {
             T satir = null;
-            Assert.True(Phone.WaitFor(() =>
-            {
-                satir = grid.View.Records.OfType<T>().FirstOrDefault(sec);
-                if (satir == null)
-                    return false;
-                try { grid.TapRow(satir); return true; }
-                catch (ArgumentException) { return false; }
-            }));
+            Assert.True(Phone.WaitFor(() => (satir = grid.View.Records.OfType<T>().FirstOrDefault(sec)) != null), "no such row");
+            grid.TapRow(satir);
             return satir;
         }
 
@@ -235,9 +218,9 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0));
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
             List<CariPersonelHareketModel> satirlar = null;
-            // the date pickers' own handlers may save the dates they had back over the button's: a user presses again
-            Tekrarla(() => Bas(sayfa, "Btn_GecenAy"), () => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar));
-            Assert.True(satirlar.Select(s => s.Miktar.Value).SequenceEqual(miktarlar), string.Join(",", satirlar.Select(s => s.Miktar)));
+            Bas(sayfa, "Btn_GecenAy");
+            Assert.True(Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
+                "last month's groups: " + string.Join(",", satirlar.Select(s => s.Miktar)));
             Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
 
             var grup = SatiraBas<CariPersonelHareketModel>(liste, s => s.AnaGrupKodu == satirlar[0].AnaGrupKodu);
@@ -264,7 +247,6 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => satir.SelectedIndex == 0));
             Bas(sayfa, "BtnTemizle");
             Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().SorM_Kodu)));
-            System.Threading.Thread.Sleep(300);
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             Bas(sayfa, "Btn_BuAy");
             Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBaslama").Date == ayBasi && Alan<DatePicker>(sayfa, "PickerBitis").Date == ayBasi.AddMonths(1).AddDays(-1)));

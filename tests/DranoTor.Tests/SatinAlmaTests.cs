@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using DranoTor.Host;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
@@ -32,21 +31,14 @@ namespace DranoTor.Tests
             ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
             var menu = md.FindByName<ListView>("ListMenu");
             Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
-            int Sira() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE");
-            Assert.True(Phone.WaitFor(() =>
-            {
-                int i = Sira();
-                Thread.Sleep(200);
-                if (i < 0 || i != Sira()) return false;
-                try { menu.NotifyRowTapped(i, null); return true; } catch (ArgumentOutOfRangeException) { return false; }
-            }));
+            Sakin();
+            menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
             var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
             Image Resim(string dosya) => Ogeler(guncelle).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == dosya);
             Dokun(Resim("cariguncelle.png"));
             Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirCariAsync().Result.Count == f.Server.Tables.Cariler.Count));
             Dokun(Resim("stokguncelle.png"));
             Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirStoklarAsync().Result.Count == f.Server.Tables.Stoklar.Count));
-            Thread.Sleep(300);
         }
 
         /// <summary>Presses a picker button, taps the grid row (Ortak.Cariler, Ortak.Stoklar) the test wants and waits to be back on the page.</summary>
@@ -54,13 +46,9 @@ namespace DranoTor.Tests
         {
             Bas(sayfa, buton);
             var grid = Acilan<TSayfa>(md).FindByName<SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() =>
-            {
-                var satir = grid.View.Records.FirstOrDefault(hedef);
-                Thread.Sleep(200);
-                if (satir == null || !grid.View.Records.Contains(satir)) return false;
-                try { grid.TapRow(satir); return true; } catch (ArgumentException) { return false; }
-            }));
+            object satir = null;
+            Assert.True(Phone.WaitFor(() => (satir = grid.View.Records.FirstOrDefault(hedef)) != null), "no such row in " + typeof(TSayfa).Name);
+            grid.TapRow(satir);
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
         }
 
@@ -90,9 +78,8 @@ namespace DranoTor.Tests
 
         static void Barkod(Page sayfa, string barkod)
         {
-            var entry = Alan<Entry>(sayfa, "EntryBarkodu");
-            entry.Text = barkod;
-            ((IEntryController)entry).SendCompleted();
+            Yaz(sayfa, "EntryBarkodu", barkod);
+            ((IEntryController)Alan<Entry>(sayfa, "EntryBarkodu")).SendCompleted();
         }
 
         static string Metin(Page sayfa, string entry) => Alan<Entry>(sayfa, entry).Text;
@@ -100,12 +87,12 @@ namespace DranoTor.Tests
         /// <summary>An amount as the pages show it (the phone's culture).</summary>
         static string N(double v) => string.Format("{0:N}", (decimal)v);
 
-        /// <summary>The rows of a list once they stay the same for a moment (the pages list again on every keystroke).</summary>
+        /// <summary>The rows of a list once the page has settled (the pages list again on every keystroke).</summary>
         static List<T> Satirlar<T>(ListView list, Func<List<T>, bool> kosul)
         {
-            List<T> Oku() { try { return list.ItemsSource?.Cast<T>().ToList(); } catch (InvalidOperationException) { return null; } }
+            Sakin();
             List<T> son = null;
-            Assert.True(Phone.WaitFor(() => { var a = Oku(); Thread.Sleep(200); son = Oku(); return a != null && son != null && a.SequenceEqual(son) && kosul(son); }));
+            Assert.True(Phone.WaitFor(() => (son = list.ItemsSource?.Cast<T>().ToList()) != null && kosul(son)), "the list shows " + son?.Count + " rows");
             return son;
         }
 
@@ -125,7 +112,6 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
             var sayfa1 = SayfaAc<SatinAlma.PlanliMalKabul.PlanliMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlanliMalKabul");
-            Thread.Sleep(500);
             Yaz(sayfa1, "EntryCari", "");
             Cari(md, sayfa1, "BtnCari", "320.01.002");
             MerkezDepo(md, sayfa1);
@@ -166,7 +152,6 @@ namespace DranoTor.Tests
             VerileriGuncelle(md);
             var sayfa1 = SayfaAc<SatinAlma.PlansizMalKabul.PlansizMalKabul1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_PlansizMalKabul");
             Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
-            Thread.Sleep(300);
             Yaz(sayfa1, "EntryCariKodu", "");
             Cari(md, sayfa1, "BtnListele", "320.01.001");
             MerkezDepo(md, sayfa1);
@@ -176,9 +161,8 @@ namespace DranoTor.Tests
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul2>(md);
-            Thread.Sleep(300);
             Func<bool> stokGeldi = () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45);
-            Tekrarla(() => Barkod(sayfa2, "8691234500019"), stokGeldi);
+            Barkod(sayfa2, "8691234500019");
             Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa2, "Entry_Miktar", "100");
             Bas(sayfa2, "Btn_Ekle");
@@ -203,23 +187,19 @@ namespace DranoTor.Tests
             VerileriGuncelle(md);
             var sayfa1 = SayfaAc<SatinAlma.Iade.SatinIade1>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_Iade");
             Bekle(sayfa1, () => !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryNo");
-            Thread.Sleep(300);
             Yaz(sayfa1, "EntryCariKodu", "");
             Cari(md, sayfa1, "BtnListele", "320.01.001");
             MerkezDepo(md, sayfa1);
             Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryNo");
-            Thread.Sleep(300);
             Alan<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
             Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1), bakiyeOnce = f.Server.Tables.CariBakiye("320.01.001");
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);
-            Thread.Sleep(300);
             Barkod(sayfa2, "8691234500019");
             var birim = Alan<Picker>(sayfa2, "PckrBirim");
             Bekle(sayfa2, () => birim.Items.Count == 2 && birim.SelectedIndex == 0 && Metin(sayfa2, "Entry_Brm_Fiyat") == "45,00", "EntryStokKodu", "Entry_Brm_Fiyat");
-            Thread.Sleep(300);
             Yaz(sayfa2, "Entry_Miktar", "10");
             Bas(sayfa2, "Btn_Ekle");
             Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
@@ -242,7 +222,6 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
             var sayfa = SayfaAc<SatinAlma.VerilenSiparis.SiparisUrunEkleme>(md, "MOBIL_SATINALMA", "MOBIL_SATINALMA_VerilenSiparis");
-            Thread.Sleep(500);
             Yaz(sayfa, "EntryCariAdi", "");
             Cari(md, sayfa, "BtnListele_CariAdi", "320.01.001");
             ListeSec<Depolar.Personeller>(md, sayfa, "BtnListele_Plasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P03");
@@ -251,9 +230,8 @@ namespace DranoTor.Tests
             Yaz(sayfa, "EntryStokAdi", "");
             var birim = Alan<Picker>(sayfa, "PckrBirim");
             Func<bool> stokGeldi = () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0";
-            Tekrarla(() => GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003"), stokGeldi);
+            GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003");
             Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
-            Thread.Sleep(500);
             double fiyat = double.Parse(Metin(sayfa, "Entry_Brm_Fiyat"));
             Yaz(sayfa, "Entry_Miktar", "25");
             Bas(sayfa, "Btn_Ekle");
@@ -323,7 +301,6 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa1 = SayfaAc<Tekstil.PlanliSts.PlanliSts1>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_PlanliSatis");
-            Thread.Sleep(500);
             Yaz(sayfa1, "EntryDepo", "");
             Yaz(sayfa1, "EntryCari", "Ege");
             var siparisler = Alan<ListView>(sayfa1, "Liste_Cariler");
@@ -343,7 +320,6 @@ namespace DranoTor.Tests
                 // the picker opens filtered by the stock picked before it: the user searches for the next one
                 ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == kod, "Stok_search", ad);
                 Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == kod && Metin(sayfa3, "Entry_Brm_Fiyat") == fiyat));
-                Thread.Sleep(500);
                 Yaz(sayfa3, "Entry_Miktar", miktar.ToString());
                 Bas(sayfa3, "Btn_Ekle");
                 Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == kod && s.tamamlananmiktar == miktar && s.kalanmiktar == kalan), "Entry_Miktar");

@@ -52,14 +52,9 @@ namespace DranoTor.Tests
             var grid = Acilan<Ortak.Cariler>(md).FindByName<SfDataGrid>("dataGrid");
             Assert.True(Phone.WaitFor(() => grid.View.Records.Count > 0));
             ((Ortak.Cariler)((NavigationPage)md.Detail).CurrentPage).FindByName<SearchBar>("filterText").Text = kodu;
-            Assert.True(Phone.WaitFor(() =>
-            {
-                var cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu);
-                if (cari == null)
-                    return false;
-                try { grid.TapRow(cari); return true; }
-                catch (System.ArgumentException) { return false; }
-            }));
+            CarilerKayit cari = null;
+            Assert.True(Phone.WaitFor(() => (cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu)) != null), kodu + " is not listed");
+            grid.TapRow(cari);
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
         }
 
@@ -68,14 +63,9 @@ namespace DranoTor.Tests
         {
             Bas(page, button);
             var list = Acilan<TSayfa>(md).FindByName<ListView>(liste);
-            Assert.True(Phone.WaitFor(() =>
-            {
-                var row = (list.ItemsSource as IEnumerable)?.OfType<TSatir>().FirstOrDefault(satir);
-                if (row == null)
-                    return false;
-                try { SatiraDokun(list, row); return true; }
-                catch (System.ArgumentOutOfRangeException) { return false; }
-            }));
+            TSatir row = null;
+            Assert.True(Phone.WaitFor(() => (row = (list.ItemsSource as IEnumerable)?.OfType<TSatir>().FirstOrDefault(satir)) != null), "no such row in " + liste);
+            SatiraDokun(list, row);
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
         }
 
@@ -83,27 +73,11 @@ namespace DranoTor.Tests
         static void Bekle(System.Func<bool> kosul, System.Func<string> durum) =>
             Assert.True(Phone.WaitFor(() => { try { return kosul(); } catch (System.Exception) { return false; } }), durum());
 
-        /// <summary>Does <paramref name="ac"/>, which opens a stock-line page, and waits until that page has loaded its form
-        /// ("Veriler Getiriliyor..." shown and hidden): typing before that loses the text to the page's own load.</summary>
-        static void Yuklenince(System.Action ac)
-        {
-            var d = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
-            int Sayi() => d.Records.Count(r => r.Kind == "Loading" && r.Message == "Veriler Getiriliyor...");
-            int once = Sayi();
-            ac();
-            Assert.True(Phone.WaitFor(() => Sayi() > once && !d.IsLoading));
-        }
-
-        /// <summary>Lets the pages finish the loads they started (their handlers are async void and must not outlive the server).</summary>
-        static void Sakinles() => System.Threading.Thread.Sleep(1000);
-
         /// <summary>The header of an unplanned sale or a return, step by step as the user fills it: customer, warehouse, invoice.</summary>
         static void FaturaBasligi(MasterDetail md, Page p1, string cari)
         {
             string Durum() => $"{Metin(p1, "EntryCariKodu")} {Metin(p1, "EntryDepo")} {App.Database.VerileriGetirAsync().Result.First().Irsaliyemi} " + string.Join(" / ", Phone.Alerts);
-            // The page loads its header twice as it opens; a user picks once it shows the document number.
             Bekle(() => !string.IsNullOrEmpty(Metin(p1, "EntryNo")), Durum);
-            Sakinles();
             CariSec(md, p1, "BtnListele", cari);
             Bekle(() => Metin(p1, "EntryCariKodu") == cari, Durum);
             ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
@@ -144,7 +118,7 @@ namespace DranoTor.Tests
             var p2 = Acilan<PlanliSatis2>(md);
             Assert.True(Phone.WaitFor(() => int.TryParse(Metin(p2, "EntryNo"), out _) && Metin(p2, "EntryCariKodu") == "120.01.003"));
             int evrakNo = int.Parse(Metin(p2, "EntryNo"));
-            Yuklenince(() => Bas(p2, "Btnileri"));
+            Bas(p2, "Btnileri");
 
             var p3 = Acilan<PlanliSatis3>(md);
             var satirlar = Alan<ListView>(p3, "Liste_stoklar");
@@ -164,7 +138,6 @@ namespace DranoTor.Tests
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
 
-            Sakinles();
             var t = f.Server.Tables;
             lock (t.Gate)
             {
@@ -187,7 +160,7 @@ namespace DranoTor.Tests
 
             var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
             FaturaBasligi(md, p1, "120.01.004");
-            Yuklenince(() => Bas(p1, "Btnileri"));
+            Bas(p1, "Btnileri");
 
             var p2 = Acilan<PlansizSatis2>(md);
             Okut(p2, "EntryBarkodu", "8691234500019");
@@ -206,7 +179,6 @@ namespace DranoTor.Tests
             Bas(p3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
-            Sakinles();
 
             lock (t.Gate)
             {
@@ -229,7 +201,6 @@ namespace DranoTor.Tests
 
             Assert.Equal("Cari Bilgisi Boş Geçilemez!", Phone.WaitForAlert(a => a.Message == "Cari Bilgisi Boş Geçilemez!").Message);
             Assert.Same(p1, ((NavigationPage)md.Detail).CurrentPage);
-            Sakinles();
         }
 
         [Fact]
@@ -243,7 +214,7 @@ namespace DranoTor.Tests
 
             var p1 = SayfaAc<Iade1>(md, "MOBIL_SATIS", "MOBIL_SATIS_Iade");
             FaturaBasligi(md, p1, "120.01.001");
-            Yuklenince(() => Bas(p1, "Btnileri"));
+            Bas(p1, "Btnileri");
 
             var p2 = Acilan<Iade2>(md);
             Okut(p2, "EntryBarkodu", "8691234500033");
@@ -262,7 +233,6 @@ namespace DranoTor.Tests
             Bas(p3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
-            Sakinles();
 
             lock (t.Gate)
             {
@@ -302,7 +272,6 @@ namespace DranoTor.Tests
             Bas(onay, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
-            Sakinles();
 
             var t = f.Server.Tables;
             lock (t.Gate)

@@ -26,9 +26,8 @@ namespace DranoTor.Tests
         /// <summary>Types into an entry and presses Enter.</summary>
         static void Gir(Page page, string entry, string text)
         {
-            var e = Alan<Entry>(page, entry);
-            e.Text = text;
-            ((IEntryController)e).SendCompleted();
+            Yaz(page, entry, text);
+            ((IEntryController)Alan<Entry>(page, entry)).SendCompleted();
         }
 
         /// <summary>Whether the page shows its "loading" indicator (its async work is still running).</summary>
@@ -119,7 +118,7 @@ namespace DranoTor.Tests
             partiler.FindByName<SearchBar>("filterText").Text = "";
             PartiMiktar parti = null;
             Assert.True(Phone.WaitFor(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "MRC2609")) != null));
-            System.Threading.Thread.Sleep(200); // the search box's filter settles
+            Sakin(); // the search box's filter settles
             grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "MRC2609"));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
@@ -192,7 +191,6 @@ namespace DranoTor.Tests
             Bas(page, "Btn_temizle");
             Bas(page, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
-            System.Threading.Thread.Sleep(500); // the page's own load of the saved stock, which fills the same entry, settles
 
             Gir(page, "Entry_barkodu", Un);
             Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg"));

@@ -130,18 +130,6 @@ namespace DranoTor.Tests
             (Page)typeof(Kullanici).GetMethods().Single(m => m.Name == nameof(SayfaAc) && m.IsGenericMethodDefinition)
                 .MakeGenericMethod(tip).Invoke(null, new object[] { md, modul, sayfa });
 
-        /// <summary>Does what the user does again while the page has not shown its result: a page's own handlers may
-        /// save the settings they read back over what the user's action saved.</summary>
-        public static void Tekrarla(Action yap, Func<bool> kosul)
-        {
-            for (int i = 0; i < 3; i++)
-            {
-                yap();
-                if (Phone.WaitFor(kosul, TimeSpan.FromSeconds(4)))
-                    return;
-            }
-        }
-
         /// <summary>Taps a row of a Xamarin.Forms ListView, at once: the row is one of the list as it is now.</summary>
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
