@@ -151,6 +151,7 @@ namespace DranoTor.Tests
 
             var sayfa4 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul4>(md);
             Assert.Equal(N(3750), Metin(sayfa4, "Entry_Ara_Toplam"));
+            Assert.Equal((N(300), N(4050)), (Metin(sayfa4, "Entry_KDV"), Metin(sayfa4, "Entry_Genel_Toplam"))); // STK008's 8%
             int once = SonHareket();
             Bas(sayfa4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
@@ -188,6 +189,7 @@ namespace DranoTor.Tests
 
             var sayfa3 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul3>(md);
             Assert.Equal(N(4500), Metin(sayfa3, "Entry_Ara_Toplam"));
+            Assert.Equal((N(45), N(4545)), (Metin(sayfa3, "Entry_KDV"), Metin(sayfa3, "Entry_Genel_Toplam"))); // STK001's 1% of the line
             int once = SonHareket();
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
@@ -227,6 +229,7 @@ namespace DranoTor.Tests
 
             var sayfa3 = Acilan<SatinAlma.Iade.SatinIade3>(md);
             Assert.Equal(N(450), Metin(sayfa3, "Entry_Ara_Toplam"));
+            Assert.Equal((N(4.5), N(454.5)), (Metin(sayfa3, "Entry_KDV"), Metin(sayfa3, "Entry_Genel_Toplam"))); // STK001's 1%, as the balance gets
             int once = SonHareket();
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
@@ -353,6 +356,7 @@ namespace DranoTor.Tests
 
             var sayfa4 = Acilan<Satis.PlanliSatis.PlanliSatis4>(md);
             Assert.Equal(N(3500), Metin(sayfa4, "Entry_Ara_Toplam"));
+            Assert.Equal((N(280), N(3780)), (Metin(sayfa4, "Entry_KDV"), Metin(sayfa4, "Entry_Genel_Toplam"))); // both stocks' 8%
             int once = SonHareket();
             Bas(sayfa4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");

@@ -32,7 +32,7 @@ namespace DranoTor.SatinAlma.Iade
         }
         private void Vergi_Top()
         {
-            liste_satir_vergi = (Decimal.Parse(Entry_Brm_Fiyat.Text) * (Decimal.Parse(vergi.ToString())) / 100);
+            liste_satir_vergi = (Decimal.Parse(Entry_Brm_Fiyat.Text) * (decimal)birim_miktar * (Decimal.Parse(vergi.ToString())) / 100);
             toplamvergi = toplamvergi + liste_satir_vergi;
         }
 
@@ -115,7 +115,7 @@ namespace DranoTor.SatinAlma.Iade
                     PckrBirim.SelectedIndex = 0;
                 }
 
-                vergi = varmi1.First().Vergi.ToString();
+                vergi = StokDetay.PerakendeVergi == 1 ? "0" : StokDetay.PerakendeVergi == 2 ? "1" : StokDetay.PerakendeVergi == 3 ? "8" : StokDetay.PerakendeVergi == 4 ? "18" : "26";
 
                 Entry_Miktar.Text = "";
                 Liste_stoklar.ItemsSource = stok_bilgileri;

@@ -122,6 +122,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
 
             stokListeden.planlananmiktar = stokListeden.planlananmiktar;
             stokListeden.kalanmiktar = stokListeden.planlananmiktar - stokListeden.tamamlananmiktar;
+            liste_satir_vergi = decimal.Parse(Entry_Brm_Fiyat.Text) * decimal.Parse(Entry_Miktar.Text.Trim()) * decimal.Parse(vergi) / 100;
+            toplamvergi = toplamvergi + liste_satir_vergi;
 
             Liste_stoklar.ItemsSource = null;
             Liste_stoklar.ItemsSource = stokList.ToList();
@@ -178,6 +180,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                     var content = await http.GetStringAsync(url);
 
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
+                    vergi = StokDetay.PerakendeVergi == 1 ? "0" : StokDetay.PerakendeVergi == 2 ? "1" : StokDetay.PerakendeVergi == 3 ? "8" : StokDetay.PerakendeVergi == 4 ? "18" : "26";
 
                     Ayar bilgiler = await App.Database.IDileGetirAsync(liste.First().ID);
 

@@ -114,9 +114,8 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             vergi = vergi == "1" ? "0" : vergi == "2" ? "1" : vergi == "3" ? "8" : vergi == "4" ? "18" : "26";
             double birim_fiyat = double.Parse(((Entry_Brm_Fiyat.Text ?? "0")));
             double vergi_miktari = double.Parse(vergi.ToString());
-            // Tax is worked on the unit price alone, not on the line total: a price of 50 at 18
-            // gives 50 * 18 / 100 = 9.
-            double vergi_toplam = (birim_fiyat * vergi_miktari) / 100;
+            // Tax is worked on the line total: 2 at a price of 50 at 18 gives 2 * 50 * 18 / 100 = 18.
+            double vergi_toplam = (birim_fiyat * double.Parse(Entry_Miktar.Text) * vergi_miktari) / 100;
             liste_satir_vergi = decimal.Parse((vergi_toplam).ToString());
             // Adds into a running total; nothing in this method resets toplamvergi.
             toplamvergi = toplamvergi + liste_satir_vergi;

@@ -46,6 +46,7 @@ namespace DranoTor.Tekstil.PlanliSts
             Liste_stoklar.ItemsSource = null;
 
             stok_bilgileri.Clear();
+            toplamvergi = 0;
 
             Secilen_Stoklar();
 
@@ -170,6 +171,10 @@ namespace DranoTor.Tekstil.PlanliSts
                 }
                 else
                 {
+                    string URI4 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/ToptanVergi/?stokKodu=" + stokk.kod + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
+                    vergi = (await WebServisBilgileriClient2.GetStringAsync(URI4)).Replace('\"', ' ').Trim();
+                    vergi = vergi == "1" ? "0" : vergi == "2" ? "1" : vergi == "3" ? "8" : vergi == "4" ? "18" : "26";
+                    Vergi_Top();
                     stokk.birimfiyat = Double.Parse(Entry_Brm_Fiyat.Text.Trim());
                     stokk.tamamlananmiktar = stokk.tamamlananmiktar + Double.Parse(Entry_Miktar.Text.Trim());
                     stokk.Tutar = Double.Parse(Entry_Brm_Fiyat.Text) * stokk.tamamlananmiktar;
@@ -207,7 +212,7 @@ namespace DranoTor.Tekstil.PlanliSts
         }
         private void Vergi_Top()
         {
-            liste_satir_vergi = Decimal.Parse(Entry_Brm_Fiyat.Text) * Decimal.Parse(vergi.ToString()) / 100;
+            liste_satir_vergi = Decimal.Parse(Entry_Brm_Fiyat.Text) * Decimal.Parse(Entry_Miktar.Text.Trim()) * Decimal.Parse(vergi.ToString()) / 100;
             toplamvergi += liste_satir_vergi;
         }
         private void Tutar_toplam()
