@@ -202,21 +202,21 @@ namespace DranoTor.Tests
             Barkod(sayfa2, "8691234500019");
             var birim = Alan<Picker>(sayfa2, "PckrBirim");
             Bekle(sayfa2, () => birim.Items.Count == 2 && birim.SelectedIndex == 0 && Metin(sayfa2, "Entry_Brm_Fiyat") == "45,00", "EntryStokKodu", "Entry_Brm_Fiyat");
-            Yaz(sayfa2, "Entry_Miktar", "10");
+            Yaz(sayfa2, "Entry_Miktar", "12");
             Bas(sayfa2, "Btn_Ekle");
             Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
             Bas(sayfa2, "Btn_Tamamla");
 
             var sayfa3 = Acilan<SatinAlma.Iade.SatinIade3>(md);
-            Assert.Equal(N(450), Metin(sayfa3, "Entry_Ara_Toplam"));
-            Assert.Equal((N(4.5), N(454.5)), (Metin(sayfa3, "Entry_KDV"), Metin(sayfa3, "Entry_Genel_Toplam"))); // STK001's 1%, as the balance gets
+            Assert.Equal(N(540), Metin(sayfa3, "Entry_Ara_Toplam"));
+            Assert.Equal((N(5.4), N(545.4)), (Metin(sayfa3, "Entry_KDV"), Metin(sayfa3, "Entry_Genel_Toplam"))); // STK001's 1%, as the balance gets
             int once = SonHareket();
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             var h = Assert.Single(Yeniler(once));
-            Assert.Equal((HareketTip.AlisIade, "STK001", 10.0, 450.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CikisDepo));
-            Assert.Equal(stokOnce - 10, f.Server.Tables.StokMiktar("STK001", 1));
-            Assert.Equal(bakiyeOnce + 454.5, f.Server.Tables.CariBakiye("320.01.001"), 2);
+            Assert.Equal((HareketTip.AlisIade, "STK001", 12.0, 540.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CikisDepo));
+            Assert.Equal(stokOnce - 12, f.Server.Tables.StokMiktar("STK001", 1));
+            Assert.Equal(bakiyeOnce + 545.4, f.Server.Tables.CariBakiye("320.01.001"), 2);
         }
 
         [Fact]
