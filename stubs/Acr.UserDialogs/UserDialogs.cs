@@ -77,7 +77,7 @@ namespace Acr.UserDialogs
 
     /// <summary>
     /// Headless dialogs: nothing is drawn, everything is recorded. Alerts complete at once
-    /// (as if OK was tapped). Thread-safe: the app's handlers run on thread-pool threads.
+    /// (as if OK was tapped). Thread-safe: the app calls it on the phone's main thread, a test reads it from its own.
     /// </summary>
     public class RecordingUserDialogs : IUserDialogs
     {

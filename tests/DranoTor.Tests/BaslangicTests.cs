@@ -36,7 +36,7 @@ namespace DranoTor.Tests
 
             var eko1 = Carousel(md).Children[1];
             Carousel(md).CurrentPage = eko1;
-            Assert.True(Phone.WaitFor(() => eko1.FindByName<Image>("Name_1").ClassId == ""));
+            Olmali(() => eko1.FindByName<Image>("Name_1").ClassId == "");
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace DranoTor.Tests
 
             ((IMenuItemController)eko1.ToolbarItems[0]).Activate();
 
-            Assert.True(Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.Count == 0 && Phone.CurrentPage is MainPage));
+            Olmali(() => Application.Current.MainPage.Navigation.ModalStack.Count == 0 && Phone.CurrentPage is MainPage);
         }
 
         [Fact]
@@ -91,14 +91,14 @@ namespace DranoTor.Tests
             var nav = (NavigationPage)md.Detail;
             var eko1 = Carousel(md).Children[1];
             Carousel(md).CurrentPage = eko1;
-            Assert.True(Phone.WaitFor(() => Tiles(eko1).Count(k => k != "") == 4 && Tiles(Eko(md)).Count(k => k != "") == 9));
+            Olmali(() => Tiles(eko1).Count(k => k != "") == 4 && Tiles(Eko(md)).Count(k => k != "") == 9);
 
             var acilan = new List<string>();
             foreach (var page in new[] { Eko(md), eko1 })
                 foreach (var modul in Tiles(page).Where(k => k != "" && !acilan.Contains(k)).Distinct().ToList())
                 {
                     Image tile = null;
-                    Assert.True(Phone.WaitFor(() => (tile = Tile(page, modul)) != null));
+                    Olmali(() => (tile = Tile(page, modul)) != null);
                     Dokun(tile);
                     Assert.True(Phone.WaitFor(() => beklenen[modul](nav.CurrentPage)), modul + " opened " + nav.CurrentPage);
                     acilan.Add(modul);
@@ -117,11 +117,11 @@ namespace DranoTor.Tests
             Func<bool> listede = () => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_FINANS_Tahsilat");
 
             Dokun(star);
-            Assert.True(Phone.WaitFor(() => star.ClassId == "DOLU" && listede()));
+            Olmali(() => star.ClassId == "DOLU" && listede());
             Assert.Contains("MOBIL_FINANS_Tahsilat", f.Server.Tables.Users.Single(u => u.User_name == "admin").HizliErisimListesi);
 
             Dokun(star);
-            Assert.True(Phone.WaitFor(() => star.ClassId == "BOS" && !listede()));
+            Olmali(() => star.ClassId == "BOS" && !listede());
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var list = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_FINANS_Odeme")));
+            Olmali(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_FINANS_Odeme"));
             var items = ((IEnumerable<Modull.Menu>)list.ItemsSource).ToList();
 
             list.NotifyRowTapped(items.FindIndex(m => m.Icon == "MOBIL_FINANS_Odeme"), null);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using DranoTor.Host;
 using DranoTor.MasterPage;
 using DranoTor.Modull;
@@ -24,11 +25,11 @@ namespace DranoTor.Tests
 
         static List<T> Satirlar<T>(object itemsSource) => (itemsSource as IEnumerable)?.Cast<T>().ToList() ?? new List<T>();
 
-        /// <summary>Waits until the condition has held for a moment (a page that fetches on appearing and on Getir answers twice).</summary>
-        static bool Kararli(Func<bool> kosul)
+        /// <summary>Waits until the page has settled and the condition holds (a page that fetches on appearing and on Getir answers twice).</summary>
+        static void Kararli(Func<bool> kosul, Func<string> durum = null, [CallerArgumentExpression(nameof(kosul))] string ne = null)
         {
-            DateTime? since = null;
-            return Phone.WaitFor(() => kosul() ? (since ??= DateTime.UtcNow) < DateTime.UtcNow.AddMilliseconds(-300) : (since = null) != null);
+            Sakin();
+            Assert.True(Phone.WaitFor(kosul), "waited for " + ne + " " + durum?.Invoke());
         }
 
         /// <summary>No loading indicator is up (the data refresh shows one from the tap until it has stored every row).</summary>
@@ -62,11 +63,10 @@ namespace DranoTor.Tests
             var view = Alan<View>(picker, liste);
             // Some pickers put the opener's text into their search box once they have loaded: clear it, as a user would.
             var aramaKutusu = Alan<SearchBar>(picker, kutu);
-            Phone.WaitFor(() => Gosterilen<R>(view).Count > beklenen.Length || !string.IsNullOrEmpty(aramaKutusu.Text));
             aramaKutusu.Text = "";
-            Assert.True(Kararli(() => Gosterilen<R>(view).Count > beklenen.Length), typeof(P).Name + " lists too little");
+            Kararli(() => Gosterilen<R>(view).Count > beklenen.Length, () => typeof(P).Name + " lists too little");
             Alan<SearchBar>(picker, kutu).Text = arama;
-            Assert.True(Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen)), typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));
+            Kararli(() => Gosterilen<R>(view).Select(ad).SequenceEqual(beklenen), () => typeof(P).Name + " " + arama + ": " + string.Join(",", Gosterilen<R>(view).Select(ad)));
             var satir = Gosterilen<R>(view).Single();
             if (view is ListView l)
                 SatiraDokun(l, satir);
@@ -80,7 +80,7 @@ namespace DranoTor.Tests
         {
             var list = md.FindByName<ListView>("ListMenu");
             Func<List<Modull.Menu>> items = () => ((IEnumerable<Modull.Menu>)list.ItemsSource)?.ToList() ?? new List<Modull.Menu>();
-            Assert.True(Phone.WaitFor(() => items().Any(m => m.Icon == key)));
+            Olmali(() => items().Any(m => m.Icon == key));
             list.NotifyRowTapped(items().FindIndex(m => m.Icon == key), null);
             return Acilan<T>(md);
         }
@@ -89,7 +89,7 @@ namespace DranoTor.Tests
         MasterDetail Giris()
         {
             var md = GirisYap(f, "admin", "1234");
-            Assert.True(Kararli(() => Enumerable.Range(1, 9).All(i => Eko(md).FindByName<Image>("Name_" + i).ClassId != "")));
+            Kararli(() => Enumerable.Range(1, 9).All(i => Eko(md).FindByName<Image>("Name_" + i).ClassId != ""));
             return md;
         }
 
@@ -110,9 +110,9 @@ namespace DranoTor.Tests
             if (App.Database.VerileriGetirCariAsync().Result.Count > 0 && App.Database.VerileriGetirStoklarAsync().Result.Count > 0) return;
             var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             Dokun(Gorsel(guncelle, "cariguncelle.png"));
-            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cari));
+            Olmali(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cari);
             Dokun(Gorsel(guncelle, "stokguncelle.png"));
-            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stok));
+            Olmali(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stok);
         }
 
         /// <summary>Taps a row of a status list and returns the popup it opens, once it shows its lines.</summary>
@@ -120,7 +120,7 @@ namespace DranoTor.Tests
         {
             SatiraDokun(liste, satir);
             var popup = Phone.WaitForPage<P>();
-            Assert.True(Phone.WaitFor(() => Satirlar<M>(Alan<ListView>(popup, "liste_popup").ItemsSource).Count > 0 && Alan<Label>(popup, "LblKalan").Text != "0,00"));
+            Olmali(() => Satirlar<M>(Alan<ListView>(popup, "liste_popup").ItemsSource).Count > 0 && Alan<Label>(popup, "LblKalan").Text != "0,00");
             return popup;
         }
 
@@ -129,10 +129,10 @@ namespace DranoTor.Tests
         {
             var sayfa = SayfaAc<P>(md, modul, modul + "_" + durum);
             var liste = Alan<ListView>(sayfa, "liste_stokayrintisi");
-            Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
+            Olmali(() => AyarSatiri().CariKodu == "");
             Bas(sayfa, "BtnGetir");
             var beklenen = Beklenen(tablo, durum);
-            Assert.True(Kararli(() => Satirlar<M>(liste.ItemsSource).Select(evrak).OrderBy(e => e).SequenceEqual(beklenen)), durum + ": " + string.Join(",", beklenen));
+            Kararli(() => Satirlar<M>(liste.ItemsSource).Select(evrak).OrderBy(e => e).SequenceEqual(beklenen), () => durum + ": " + string.Join(",", beklenen));
             return liste;
         }
 
@@ -152,9 +152,9 @@ namespace DranoTor.Tests
                 Phone.Answer("Onayla");
                 Bas(popup, "BtnOnayla");
                 Phone.WaitForAlert(a => a.Message == "Onaylandı Mail Gönderildi");
-                Assert.True(Phone.WaitFor(() => !PopupNavigation.Instance.PopupStack.Contains(popup)));
+                Olmali(() => !PopupNavigation.Instance.PopupStack.Contains(popup));
                 Assert.Equal("Onaylanan", f.Server.Tables.Read(() => siparis.Durum));
-                Assert.True(Phone.WaitFor(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Siparis SA-3"))));
+                Olmali(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Siparis SA-3")));
 
                 var liste2 = Listele<SiparisDurumu.OnaylananSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Onaylanan", t => t.Siparisler, Evrak);
                 Assert.Contains("SA-3", Satirlar<SiparisModel>(liste2.ItemsSource).Select(Evrak));
@@ -200,7 +200,7 @@ namespace DranoTor.Tests
                 Bas(popup, "BtnOnayla");
                 Phone.WaitForAlert(a => a.Message == "Onaylandı Mail Gönderildi");
                 Assert.Equal("Onaylanan", f.Server.Tables.Read(() => teklif.Durum));
-                Assert.True(Phone.WaitFor(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Teklif TK-3"))));
+                Olmali(() => f.Server.Tables.Read(() => f.Server.Tables.Mailler.Any(m => m.Evrak == "Teklif TK-3")));
 
                 var onaylanan = Listele<TeklifDurumu.OnaylananTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Onaylanan", t => t.Teklifler, Evrak);
                 Assert.Contains("TK-3", Satirlar<TeklifModel>(onaylanan.ItemsSource).Select(Evrak));
@@ -227,29 +227,29 @@ namespace DranoTor.Tests
             var stoklar = f.Server.Tables.Read(() => f.Server.Tables.Stoklar.ToDictionary(s => s.Kodu, s => s.SatisFiyati(1).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)));
 
             Dokun(Gorsel(guncelle, "cariguncelle.png"));
-            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cariler.Count));
+            Olmali(() => Yuklendi() && App.Database.VerileriGetirCariAsync().Result.Count == cariler.Count);
             var yerel = App.Database.VerileriGetirCariAsync().Result;
             Assert.Equal(cariler.OrderBy(c => c.Key), yerel.Select(c => new KeyValuePair<string, int>(c.CARIKODU, c.CARISATISFIYATKODU)).OrderBy(c => c.Key));
             Assert.Equal("İstanbul / Ümraniye", yerel.Single(c => c.CARIKODU == "120.01.002").CARIILCE);
             Dokun(Gorsel(guncelle, "stokguncelle.png"));
-            Assert.True(Phone.WaitFor(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar.Count));
+            Olmali(() => Yuklendi() && App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar.Count);
             Assert.Equal(stoklar.OrderBy(s => s.Key), App.Database.VerileriGetirStoklarAsync().Result.Select(s => new KeyValuePair<string, string>(s.StokKodu, s.BirimFiyati)).OrderBy(s => s.Key));
 
             // The customer picker of a status page lists the local customers and filters them; the pick narrows the page's list.
             var bekleyen = SayfaAc<TeklifDurumu.BekleyenTeklif>(md, "MOBIL_TEKLIFDURUMU", "MOBIL_TEKLIFDURUMU_Bekleyen");
             Sec<Ortak.Cariler, CarilerKayit>(md, bekleyen, "BtnCari", "dataGrid", "filterText", "kaya g", c => c.CARIKODU, "120.01.002");
             Assert.Equal(("120.01.002", 2), (AyarSatiri().CariKodu, AyarSatiri().CARISATISFIYATKODU));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(bekleyen, "EntryCari").Text == "Kaya Gıda Toptan A.Ş."));
+            Olmali(() => Alan<Entry>(bekleyen, "EntryCari").Text == "Kaya Gıda Toptan A.Ş.");
             var teklifler = Alan<ListView>(bekleyen, "liste_stokayrintisi");
-            Assert.True(Kararli(() => Satirlar<TeklifModel>(teklifler.ItemsSource).Select(Evrak).SequenceEqual(new[] { "TK-3" })));
+            Kararli(() => Satirlar<TeklifModel>(teklifler.ItemsSource).Select(Evrak).SequenceEqual(new[] { "TK-3" }));
             Bas(bekleyen, "BtnTemizle");
-            Assert.True(Phone.WaitFor(() => AyarSatiri().CariKodu == ""));
+            Olmali(() => AyarSatiri().CariKodu == "");
 
             // The stock picker of the sales order page lists the local stocks and filters them by name.
             var siparis = SayfaAc<Satis.AlinanSiparis.SiparisUrunEkleme>(md, "MOBIL_SATIS", "MOBIL_SATIS_AlinanSiparis");
             Sec<Ortak.Stoklar, StokVT>(md, siparis, "Btn_Stok_Sec", "dataGrid", "filterText", "pirinç", s => s.StokKodu, "STK004");
             Assert.Equal(("STK004", "Baldo Pirinç 2,5 kg", "210.00"), (AyarSatiri().StokKodu, AyarSatiri().StokAdi, AyarSatiri().BirimFiyati));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(siparis, "EntryStokAdi").Text == "Baldo Pirinç 2,5 kg"));
+            Olmali(() => Alan<Entry>(siparis, "EntryStokAdi").Text == "Baldo Pirinç 2,5 kg");
         });
     
 
@@ -278,12 +278,12 @@ namespace DranoTor.Tests
             var patron = SayfaAc<Patron.Patron1.SatisMiktarinaGoreEnCokSatilan>(md, "MOBIL_PATRON", "MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanIlk100Urun");
             Sec<Depolar.AnaGrup, SprModell>(md, patron, "BtnAnaGrup", "Liste_AnaGrup", "Stok_search", "teks", g => g.AnaGrupKodu, "AG02");
             Sec<Depolar.AltGrup, SprModell>(md, patron, "BtnAltGrup", "Liste_AltGrup", "Stok_search", "pantolon", g => g.AltGrupKodu, "ALT04");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(patron, "EntryAnaGrup").Text == "Tekstil" && Alan<Entry>(patron, "EntryAltGrup").Text == "Pantolon ve Şort"));
+            Olmali(() => Alan<Entry>(patron, "EntryAnaGrup").Text == "Tekstil" && Alan<Entry>(patron, "EntryAltGrup").Text == "Pantolon ve Şort");
             Assert.Equal(("AG02", "ALT04"), (AyarSatiri().AnaGrupKodu, AyarSatiri().AltGrupKodu));
 
             var rapor = SayfaAc<Rapor.Rapor.CariBakiyeRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CariBakiyeRaporu");
             Sec<Depolar.CariGrup, CariGrupModel>(md, rapor, "BtnCariGrup", "Liste_CariGrup", "Stok_search", "ted", g => g.GrupKodu, "G03");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(rapor, "EntryCariGrup").Text == "Tedarikçi"));
+            Olmali(() => Alan<Entry>(rapor, "EntryCariGrup").Text == "Tedarikçi");
             Assert.Equal("G03", AyarSatiri().CariGrupKodu);
         });
 
@@ -296,7 +296,7 @@ namespace DranoTor.Tests
             Sec<Depolar.Personeller, SprModell>(md, siparis, "BtnListele_Plasiyer", "Liste_Personeller", "Stok_search", "meh", p => p.cari_per_kod, "P02");
             var ayar = AyarSatiri();
             Assert.Equal(("V60", "3", "SM02", "P02"), (ayar.OdemePlaniKodu, ayar.OdemePlaniNo, ayar.SorM_Kodu, ayar.Personel_Kodu));
-            Assert.True(Phone.WaitFor(() => (Alan<Entry>(siparis, "EntryOdemePlani").Text, Alan<Entry>(siparis, "EntrySrmMerkezi").Text, Alan<Entry>(siparis, "EntryPlasiyer").Text) == ("V60", "Satış", "Mehmet")));
+            Olmali(() => (Alan<Entry>(siparis, "EntryOdemePlani").Text, Alan<Entry>(siparis, "EntrySrmMerkezi").Text, Alan<Entry>(siparis, "EntryPlasiyer").Text) == ("V60", "Satış", "Mehmet"));
         });
 
         [Fact]
@@ -307,17 +307,17 @@ namespace DranoTor.Tests
             Sec<Ortak.Cariler, CarilerKayit>(md, tahsilat, "BtnCari", "dataGrid", "filterText", "deniz", c => c.CARIKODU, "120.01.004");
             Bas(tahsilat, "BtnKasa");
             var kasa = Alan<ListView>(Acilan<Kasalar.Kasa>(md), "liste_bilgi");
-            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(kasa.ItemsSource).Select(k => k.kas_kod).SequenceEqual(new[] { "K01", "K02" })));
+            Olmali(() => Satirlar<KasaListe>(kasa.ItemsSource).Select(k => k.kas_kod).SequenceEqual(new[] { "K01", "K02" }));
             SatiraDokun(kasa, Satirlar<KasaListe>(kasa.ItemsSource)[1]);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Merkez Döviz Kasa (USD)"));
+            Olmali(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Merkez Döviz Kasa (USD)");
             Assert.Equal(("K02", "1"), (AyarSatiri().Kasa_Kodu, AyarSatiri().DovizKur));
 
             Alan<Picker>(tahsilat, "PckrTip").SelectedIndex = 1;
             Bas(tahsilat, "BtnKasa");
             var banka = Alan<ListView>(Acilan<Kasalar.Bankalar>(md), "liste_bilgi");
-            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(banka.ItemsSource).Select(k => k.ban_kod).SequenceEqual(new[] { "BNK01", "BNK02" })));
+            Olmali(() => Satirlar<KasaListe>(banka.ItemsSource).Select(k => k.ban_kod).SequenceEqual(new[] { "BNK01", "BNK02" }));
             SatiraDokun(banka, Satirlar<KasaListe>(banka.ItemsSource)[0]);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Ziraat Bankası Kadıköy TL"));
+            Olmali(() => Alan<Entry>(tahsilat, "EntryKasa").Text == "Ziraat Bankası Kadıköy TL");
             Assert.Equal(("BNK01", "0"), (AyarSatiri().Banka_Kodu, AyarSatiri().Banka_DovizKur));
         });
     
@@ -332,8 +332,8 @@ namespace DranoTor.Tests
             Sec<Depolar.VergiDaireleri, VergiDairesiListesi>(md, cari, "BtnListele_VergiDairesi", "Liste_VergiDaireleri", "Stok_search", "karşı", v => v.Kodu, "035252");
             var ayar = AyarSatiri();
             Assert.Equal(("DE", "35", "3501", "035252"), (ayar.Ulke_Kodu, ayar.Il_Kodu, ayar.Ilce_Kodu, ayar.VergiDairesi_Kodu));
-            Assert.True(Phone.WaitFor(() => (Alan<Entry>(cari, "EntryUlke").Text, Alan<Entry>(cari, "EntryIl").Text, Alan<Entry>(cari, "EntryIlce").Text, Alan<Entry>(cari, "EntryVergiDairesi").Text)
-                == ("Almanya", "İzmir", "Bornova", "Karşıyaka VD")));
+            Olmali(() => (Alan<Entry>(cari, "EntryUlke").Text, Alan<Entry>(cari, "EntryIl").Text, Alan<Entry>(cari, "EntryIlce").Text, Alan<Entry>(cari, "EntryVergiDairesi").Text)
+                == ("Almanya", "İzmir", "Bornova", "Karşıyaka VD"));
         });
     }
 }

@@ -119,7 +119,7 @@ namespace DranoTor.Tests
             Assert.Contains("Basic Tişört", Hucreler(page, tisort));
 
             Alan<SearchBar>(page, "filterText").Text = "Mehmet";
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(page).All(r => r.PlasiyerKodu == "P02")));
+            Olmali(() => Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(page).All(r => r.PlasiyerKodu == "P02"));
         }
 
         [Fact]
@@ -140,10 +140,10 @@ namespace DranoTor.Tests
             var star = Alan<Image>(page, "HizliErisim");
             var hizli = f.Server.Tables.Users.Single(u => u.User_name == "admin").HizliErisimListesi;
             Dokun(star);
-            Assert.True(Phone.WaitFor(() => star.ClassId == "DOLU"));
+            Olmali(() => star.ClassId == "DOLU");
             Assert.Contains("MOBIL_PATRON_PlasiyerSatisveDetayliTahsilatRaporu", hizli);
             Dokun(star);
-            Assert.True(Phone.WaitFor(() => star.ClassId == "BOS"));
+            Olmali(() => star.ClassId == "BOS");
         }
 
         [Fact]
@@ -194,10 +194,10 @@ namespace DranoTor.Tests
             ((IButtonController)Alan<Button>(page, "BtnAnaGrup")).SendClicked();
             var grup = Acilan<Depolar.AnaGrup>(md);
             var liste = grup.FindByName<ListView>("Liste_AnaGrup");
-            Assert.True(Phone.WaitFor(() => liste.ItemsSource != null));
+            Olmali(() => liste.ItemsSource != null);
             SatiraDokun(liste, liste.ItemsSource.Cast<SprModell>().Single(g => g.AnaGrupAdi == "Tekstil"));
             Acilan<Page>(md);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryAnaGrup").Text == "Tekstil"));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryAnaGrup").Text == "Tekstil");
             Alan<DatePicker>(page, "PickerBaslama").Date = new DateTime(2026, 9, 1);
 
             var rows = Getir<StokSatisMiktarDeger>(page);
@@ -210,7 +210,7 @@ namespace DranoTor.Tests
             Assert.Equal(7, Hucreler(page, rows[0]).Count);
 
             ((IButtonController)Alan<Button>(page, "Btn_Temizle")).SendClicked();
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryAnaGrup").Text == ""));
+            Olmali(() => Alan<Entry>(page, "EntryAnaGrup").Text == "");
         }
 
         [Fact]

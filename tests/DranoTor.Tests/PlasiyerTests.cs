@@ -42,13 +42,13 @@ namespace DranoTor.Tests
         static void CarileriGuncelle(MasterDetail md, int adet)
         {
             var list = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            Olmali(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
             var items = ((IEnumerable<Modull.Menu>)list.ItemsSource).ToList();
             list.NotifyRowTapped(items.FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
             var sayfa = Acilan<VeriGuncelleme.VeriGuncelle>(md);
             Dokun(Hepsi(sayfa).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "cariguncelle.png"));
             // the page shows its loading dialog while it deletes and rewrites the list
-            Assert.True(Phone.WaitFor(() => !Acr.UserDialogs.UserDialogs.Instance.IsShowing && App.Database.VerileriGetirCariAsync().Result.Count == adet));
+            Olmali(() => !Acr.UserDialogs.UserDialogs.Instance.IsShowing && App.Database.VerileriGetirCariAsync().Result.Count == adet);
         }
 
         /// <summary>Presses the page's customer button and taps the customer's row in Ortak.Cariler.</summary>
@@ -58,12 +58,12 @@ namespace DranoTor.Tests
             var cariler = Acilan<Ortak.Cariler>(md);
             var grid = Alan<SfDataGrid>(cariler, "dataGrid");
             // the search box starts with the page's current customer code: the user types the wanted one
-            Assert.True(Phone.WaitFor(() => grid.View?.Records.Count > 0));
+            Olmali(() => grid.View?.Records.Count > 0);
             Alan<SearchBar>(cariler, "filterText").Text = kod;
             // the page binds its list, then binds it again filtered by the search text
             Sakin();
             grid.TapRow(grid.View.Records.First(r => ((CarilerKayit)r).CARIKODU == kod));
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page, TimeSpan.FromSeconds(30)));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page, TimeSpan.FromSeconds(30));
         }
 
         [Theory]
@@ -80,9 +80,9 @@ namespace DranoTor.Tests
 
             CariSec(md, page, "BtnCari", "120.01.001");
             var adres = Alan<Picker>(page, "PckrAdres");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCari_Kodu").Text == "120.01.001" && adres.ItemsSource?.Count == 2));
+            Olmali(() => Alan<Entry>(page, "EntryCari_Kodu").Text == "120.01.001" && adres.ItemsSource?.Count == 2);
             Assert.Equal("Caferağa Mah. Moda Cad. No:12 Kadıköy/İstanbul", adres.SelectedItem);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPlasiyer_Enlem").Text == 40.9869.ToString()));
+            Olmali(() => Alan<Entry>(page, "EntryPlasiyer_Enlem").Text == 40.9869.ToString());
             Yaz(page, "EntryYetkili", "Hasan Yıldız");
             Alan<Editor>(page, "EntryAciklama").Text = "Sipariş görüşmesi";
             Alan<Picker>(page, "PckrIletisimSekli").SelectedIndex = 1;
@@ -102,7 +102,7 @@ namespace DranoTor.Tests
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerPrimModel>(list).Count == 2));
+            Olmali(() => Satirlar<PlasiyerPrimModel>(list).Count == 2);
             var p01 = Satirlar<PlasiyerPrimModel>(list).Single(x => x.PlasiyerKodu == "P01");
             Assert.Equal(("Ahmet Yılmaz", NetSatis("P01")), (p01.PlasiyerAdı, p01.SatışTutarıAna));
             Assert.Equal(Math.Round(NetSatis("P01") * 0.03, 2), p01.PrimTutarıAna);
@@ -125,7 +125,7 @@ namespace DranoTor.Tests
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).Count == 19));
+            Olmali(() => Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).Count == 19);
             var satir = Satirlar<PlasiyerPrimRaporuStokDetayliModel>(list).Single(x => x.Tarih == new DateTime(2026, 9, 20) && x.StokKodu == "STK001");
             Assert.Equal(("P01", "Buğday Unu 1 kg", 1800.0, 54.0, 40.0), (satir.PlasiyerKodu, satir.StokAdı, satir.SatışTutarı, satir.PrimTutarı, satir.StokMiktar));
 
@@ -141,7 +141,7 @@ namespace DranoTor.Tests
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Count == 2));
+            Olmali(() => Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Count == 2);
             var p02 = Satirlar<PlasiyerSatisveTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P02");
             Assert.Equal((630.0, 3.0), (p02.SatışIadeTutarı, p02.SatışIadeMiktarı));
             Assert.Equal((NetSatis("P02"), p02.SatışTutarı - 630), (p02.SatışNetTutarı, p02.SatışNetTutarı));
@@ -163,7 +163,7 @@ namespace DranoTor.Tests
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list).Count == 9));
+            Olmali(() => Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list).Count == 9);
             var satir = Satirlar<PlasiyerSatisveStokDetayliTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P02" && x.StokKodu == "STK007");
             Assert.Equal((3.0, 630.0), (satir.SatışIadeMiktarı, satir.SatışIadeTutarı));
             Assert.Equal((satir.SatışMiktarı - 3, satir.SatışTutarı - 630), (satir.SatışNetMiktarı, satir.SatışNetTutarı));
@@ -181,7 +181,7 @@ namespace DranoTor.Tests
             var list = Alan<ListView>(page, "listView");
 
             Bas(page, "BtnGetir");
-            Assert.True(Phone.WaitFor(() => Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).Count == 2));
+            Olmali(() => Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).Count == 2);
             var p01 = Satirlar<PlasiyerSatisveDetayliTahsilatRaporuModel>(list).Single(x => x.PlasiyerKodu == "P01");
             var satislar = f.Server.Tables.StokHareketleri.Where(h => h.PersonelKodu == "P01" && h.Tip == "Satis").ToList();
             Assert.Equal((satislar.Sum(h => h.Miktar), Math.Round(satislar.Sum(h => h.Tutar + h.Kdv), 2)), (p01.SatışMiktarı, p01.SatışTutarıVergili));
@@ -200,13 +200,13 @@ namespace DranoTor.Tests
             double bakiye = f.Server.Tables.Read(() => f.Server.Tables.CariBakiye(kod));
 
             CariSec(md, page, "BtnCari", kod);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryCarikodu").Text == kod));
+            Olmali(() => Alan<Entry>(page, "EntryCarikodu").Text == kod);
             Alan<Picker>(page, "PckrTip").SelectedIndex = tip;
             Bas(page, "BtnKasa");
             var nav = (NavigationPage)md.Detail;
-            Assert.True(Phone.WaitFor(() => nav.CurrentPage != page));
+            Olmali(() => nav.CurrentPage != page);
             var liste = Alan<ListView>(nav.CurrentPage, "liste_bilgi");
-            Assert.True(Phone.WaitFor(() => Satirlar<KasaListe>(liste).Count == 2));
+            Olmali(() => Satirlar<KasaListe>(liste).Count == 2);
             SatiraDokun(liste, Satirlar<KasaListe>(liste).Single(k => (k.kas_kod ?? k.ban_kod) == hesap));
             Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKasa").Text == hesapAdi), "EntryKasa: " + Alan<Entry>(page, "EntryKasa").Text + " " + nav.CurrentPage);
             Yaz(page, "EntryTutar", "1500,50");
@@ -247,14 +247,14 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
             Picker bolge = Alan<Picker>(page, "PckrBolge"), grup = Alan<Picker>(page, "PckrGrup"), plasiyer = Alan<Picker>(page, "PckrPlasiyer");
-            Assert.True(Phone.WaitFor(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir")));
+            Olmali(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir"));
 
             Bas(page, "BtnListele_Il");
             var iller = Acilan<Depolar.Iller>(md);
             var liste = Alan<ListView>(iller, "Liste_Iller");
-            Assert.True(Phone.WaitFor(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any()));
+            Olmali(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any());
             SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir"));
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir"));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir");
             Yaz(page, "Entry_kodu", "120.01.099");
             Yaz(page, "Entry_adi", "Körfez Gıda");
             Yaz(page, "EntryVergiDaireNo", "1234567890");
@@ -273,7 +273,7 @@ namespace DranoTor.Tests
             Yaz(page, "Entry_kodu", "120.01.100");
             Yaz(page, "Entry_adi", "Liman Gıda");
             Bas(page, "Btn_ileri");
-            Assert.True(Phone.WaitFor(() => Phone.Alerts.Count(a => a.Message == "Kaydedildi!") == 2));
+            Olmali(() => Phone.Alerts.Count(a => a.Message == "Kaydedildi!") == 2);
             c = f.Server.Tables.Read(() => f.Server.Tables.Cari("120.01.100"));
             Assert.Equal(("Liman Gıda", null, null, null), (c.Adi, c.BolgeKodu, c.GrupKodu, c.TemsilciKodu));
         }
@@ -297,7 +297,7 @@ namespace DranoTor.Tests
                 var detay = Acilan<T>(md);
                 Assert.True(Phone.WaitFor(() => satirlar(detay) > 0), typeof(T).Name + " has no rows");
                 nav.PopAsync().Wait();
-                Assert.True(Phone.WaitFor(() => nav.CurrentPage == page));
+                Olmali(() => nav.CurrentPage == page);
             }
             int Kayit(Page p) => Alan<SfDataGrid>(p, "dataGrid").View?.Records.Count ?? 0;
             Detay<Ortak.FaturaDetay>("Btn_Detay_Bakiye", Kayit);

@@ -94,9 +94,9 @@ namespace DranoTor.Tests
             var depos = Acilan<Depolar.Depos>(md);
             var liste = depos.FindByName<ListView>("Liste_Depo");
             SprModell depo = null;
-            Assert.True(Phone.WaitFor(() => (depo = Satirlar<SprModell>(liste).FirstOrDefault(d => d.depoID == depoNo)) != null));
+            Olmali(() => (depo = Satirlar<SprModell>(liste).FirstOrDefault(d => d.depoID == depoNo)) != null);
             SatiraDokun(liste, depo);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryDepo").Text == depo.depoAdi));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryDepo").Text == depo.depoAdi);
         }
 
 
@@ -104,15 +104,15 @@ namespace DranoTor.Tests
         void VeriGuncelle(MasterDetail md)
         {
             var menu = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => Satirlar<Modull.Menu>(menu).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            Olmali(() => Satirlar<Modull.Menu>(menu).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
             menu.NotifyRowTapped(Satirlar<Modull.Menu>(menu).FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
             var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
             foreach (var resim in new[] { "cariguncelle.png", "stokguncelle.png" })
                 Dokun(Gorunumler(guncelle).OfType<Image>().Single(i => (i.Source as FileImageSource)?.File == resim));
             var dialogs = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
             int cariler = f.Server.Tables.Read(() => f.Server.Tables.Cariler.Count), stoklar = f.Server.Tables.Read(() => f.Server.Tables.Stoklar.Count);
-            Assert.True(Phone.WaitFor(() => !dialogs.IsLoading && App.Database.VerileriGetirCariAsync().Result.Count == cariler
-                && App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar, TimeSpan.FromSeconds(20)));
+            Olmali(() => !dialogs.IsLoading && App.Database.VerileriGetirCariAsync().Result.Count == cariler
+                && App.Database.VerileriGetirStoklarAsync().Result.Count == stoklar, TimeSpan.FromSeconds(20));
         }
 
         static IEnumerable<Element> Gorunumler(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Gorunumler));
@@ -126,7 +126,7 @@ namespace DranoTor.Tests
             var liste = sayfa.FindByName<ListView>("liste_stokayrintisi");
 
             Bas(sayfa, "BtnTemizle");
-            Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().CariKodu)));
+            Olmali(() => string.IsNullOrEmpty(Ayar().CariKodu));
             Bas(sayfa, "BtnGetir");
             Assert.Equal("Lütfen Cari Seçiniz!", Phone.WaitForAlert(a => a.Title == "UYARI").Message);
 
@@ -134,7 +134,7 @@ namespace DranoTor.Tests
             var cariler = Acilan<Ortak.Cariler>(md);
             var grid = cariler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             var cari = SatiriSec<CarilerKayit>(grid, c => c.CARIKODU == "120.01.001");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryCari").Text == cari.CARIADI));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryCari").Text == cari.CARIADI);
             sayfa.FindByName<DatePicker>("PickerTarihilk").Date = Eylul;
             sayfa.FindByName<DatePicker>("PickerTarihSon").Date = DateTime.Today;
 
@@ -148,7 +148,7 @@ namespace DranoTor.Tests
 
             var fatura = beklenen[0];
             SatiraDokun(liste, satirlar[0]);
-            Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is Rapor.CarilerRaporu.PopupCari));
+            Olmali(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is Rapor.CarilerRaporu.PopupCari);
             var popup = (Rapor.CarilerRaporu.PopupCari)PopupNavigation.Instance.PopupStack.Last();
             var kalemler = Hareketler(h => h.Tip == HareketTip.Satis && h.EvrakSeri == fatura.EvrakSeri && h.EvrakSira == fatura.EvrakSira);
             var popupListe = popup.FindByName<ListView>("liste_popup");
@@ -168,7 +168,7 @@ namespace DranoTor.Tests
             var stoklar = Acilan<Ortak.Stoklar>(md);
             var grid = stoklar.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
             var stok = SatiriSec<StokVT>(grid, s => s.StokKodu == "STK001");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryStok").Text == stok.StokAdi));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryStok").Text == stok.StokAdi);
             sayfa.FindByName<DatePicker>("PickerTarihilk").Date = Eylul;
             sayfa.FindByName<DatePicker>("PickerTarihSon").Date = DateTime.Today;
 
@@ -187,7 +187,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<Siparisler.Siparis1>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_Siparisler");
             Bas(sayfa, "BtnTemizle");
-            Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().CariKodu) && string.IsNullOrEmpty(Ayar().StokKodu)));
+            Olmali(() => string.IsNullOrEmpty(Ayar().CariKodu) && string.IsNullOrEmpty(Ayar().StokKodu));
             Alan<DatePicker>(sayfa, "PickerTarihilk").Date = Eylul;
             Alan<DatePicker>(sayfa, "PickerTarihSon").Date = DateTime.Today;
 
@@ -215,26 +215,26 @@ namespace DranoTor.Tests
             double Net(StokHareket h) => h.Tip == HareketTip.SatisIade ? -h.Miktar : h.Miktar;
             var gruplar = satislar.GroupBy(h => f.Server.Tables.Stok(h.StokKodu).AnaGrupKodu).ToList();
 
-            Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0));
+            Olmali(() => sayfa.FindByName<DatePicker>("PickerBitis").Format == "dd/MM/yyyy" && Satirlar<CariPersonelHareketModel>(liste).Count > 0);
             var miktarlar = gruplar.Select(g => g.Sum(Net)).OrderByDescending(m => m).ToList();
             List<CariPersonelHareketModel> satirlar = null;
             Bas(sayfa, "Btn_GecenAy");
             Assert.True(Phone.WaitFor(() => (satirlar = Satirlar<CariPersonelHareketModel>(liste)).Select(s => s.Miktar.Value).SequenceEqual(miktarlar)),
                 "last month's groups: " + string.Join(",", satirlar.Select(s => s.Miktar)));
-            Assert.True(Phone.WaitFor(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr)));
+            Olmali(() => sayfa.FindByName<Label>("Toplam_Miktar").Text == satislar.Sum(Net).ToString("N", Tr));
 
             var grup = SatiraBas<CariPersonelHareketModel>(liste, s => s.AnaGrupKodu == satirlar[0].AnaGrupKodu);
             var detay = Acilan<Rapor.PersonelRaporu.PersonelSatisRaporDetay>(md);
             var stoklar = satislar.Where(h => f.Server.Tables.Stok(h.StokKodu).AnaGrupKodu == grup.AnaGrupKodu).Select(h => f.Server.Tables.Stok(h.StokKodu).Adi).Distinct().OrderBy(a => a);
             var grid = detay.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() => grid.View.Records.Count == stoklar.Count()));
+            Olmali(() => grid.View.Records.Count == stoklar.Count());
             Assert.Equal(stoklar, grid.View.Records.Cast<CariPersonelHareketModel>().Select(s => s.Stok).OrderBy(a => a));
             ((NavigationPage)md.Detail).PopAsync().Wait();
 
             Bas(sayfa, "Btn_Hareketler");
             var hareketler = Acilan<Rapor.PersonelRaporu.PersonelSatisRaporDetayHareket>(md);
             var grid2 = hareketler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() => grid2.View.Records.Count == satislar.Count));
+            Olmali(() => grid2.View.Records.Count == satislar.Count);
             Assert.Equal(satislar.Select(h => f.Server.Tables.Cari(h.CariKodu).Adi).OrderBy(a => a), grid2.View.Records.Cast<CariPersonelHareketModel>().Select(s => s.Cari).OrderBy(a => a));
         }
 
@@ -244,12 +244,12 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<Rapor.Alacakverecek>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_HareketAnalizKupu");
             var satir = Alan<Picker>(sayfa, "PckrSatır");
-            Assert.True(Phone.WaitFor(() => satir.SelectedIndex == 0));
+            Olmali(() => satir.SelectedIndex == 0);
             Bas(sayfa, "BtnTemizle");
-            Assert.True(Phone.WaitFor(() => string.IsNullOrEmpty(Ayar().SorM_Kodu)));
+            Olmali(() => string.IsNullOrEmpty(Ayar().SorM_Kodu));
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             Bas(sayfa, "Btn_BuAy");
-            Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBaslama").Date == ayBasi && Alan<DatePicker>(sayfa, "PickerBitis").Date == ayBasi.AddMonths(1).AddDays(-1)));
+            Olmali(() => Alan<DatePicker>(sayfa, "PickerBaslama").Date == ayBasi && Alan<DatePicker>(sayfa, "PickerBitis").Date == ayBasi.AddMonths(1).AddDays(-1));
             satir.SelectedItem = "Cari";
             var hareketler = f.Server.Tables.Read(() => f.Server.Tables.CariHareketleri.Where(h => h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1)).ToList());
             var cariler = hareketler.GroupBy(h => f.Server.Tables.Cari(h.CariKodu).Adi).ToList();
@@ -285,7 +285,7 @@ namespace DranoTor.Tests
             SatiraDokun(liste, cha);
             var detay = Acilan<R.AlisRaporuDetay>(md);
             var kalemler = detay.FindByName<ListView>("liste_donem_hareket");
-            Assert.True(Phone.WaitFor(() => Satirlar<ChaDetay>(kalemler).Count == ilk.Count()));
+            Olmali(() => Satirlar<ChaDetay>(kalemler).Count == ilk.Count());
             Assert.Equal(ilk.Select(h => f.Server.Tables.Stok(h.StokKodu).Adi), Satirlar<ChaDetay>(kalemler).Select(k => k.Aciklama));
         }
 
@@ -298,9 +298,9 @@ namespace DranoTor.Tests
             var gruplar = Acilan<Depolar.CariGrup>(md);
             var gliste = gruplar.FindByName<ListView>("Liste_CariGrup");
             CariGrupModel grup = null;
-            Assert.True(Phone.WaitFor(() => (grup = Satirlar<CariGrupModel>(gliste).FirstOrDefault(g => g.GrupKodu == "G01")) != null));
+            Olmali(() => (grup = Satirlar<CariGrupModel>(gliste).FirstOrDefault(g => g.GrupKodu == "G01")) != null);
             SatiraDokun(gliste, grup);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryCariGrup").Text == grup.GrupAdi));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa && sayfa.FindByName<Entry>("EntryCariGrup").Text == grup.GrupAdi);
 
             var cariler = f.Server.Tables.Read(() => f.Server.Tables.Cariler.Where(c => c.GrupKodu == "G01").Select(c => (c.Kodu, Bakiye: f.Server.Tables.CariBakiye(c.Kodu))).ToList());
             var satirlar = Getir<CarilerModel>(sayfa, sayfa.FindByName<ListView>("listView"), cariler.Count);
@@ -327,7 +327,7 @@ namespace DranoTor.Tests
             var sayfa = SayfaAc<R.CiroBilgisiDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_CiroBilgisiDepoBazli");
             Bas(sayfa, "Btn_GecenAy");
             var ayBasi = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
-            Assert.True(Phone.WaitFor(() => sayfa.FindByName<DatePicker>("PickerBaslama").Date == ayBasi));
+            Olmali(() => sayfa.FindByName<DatePicker>("PickerBaslama").Date == ayBasi);
             var depolar = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1))
                 .GroupBy(h => h.Tip == HareketTip.SatisIade ? h.GirisDepo : h.CikisDepo)
                 .ToDictionary(g => g.Key, g => g.Sum(h => h.Tip == HareketTip.SatisIade ? -h.Tutar : h.Tutar));
@@ -360,7 +360,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.SatisRaporuDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatisRaporuDepoBazli");
             DepoSec(md, sayfa, 1);
-            Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
+            Olmali(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today);
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
             var stoklar = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026)
                 .GroupBy(h => h.StokKodu).ToDictionary(g => g.Key, g => g.Sum(h => h.Tip == HareketTip.SatisIade ? -h.Miktar : h.Miktar));
@@ -375,9 +375,9 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.SatilanMalinKarlilikveMaliyetRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu");
-            Assert.True(Phone.WaitFor(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today));
+            Olmali(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today);
             Bas(sayfa, "BtnTemizle");
-            Assert.True(Phone.WaitFor(() => Ayar().depoID == null));
+            Olmali(() => Ayar().depoID == null);
             DepoSec(md, sayfa, 1);
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
             var ekim = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026);
@@ -416,7 +416,7 @@ namespace DranoTor.Tests
                 SatiraDokun(liste, satir);
                 var detay = Acilan<R.StokAlimDetayliRaporuDetay>(md);
                 var alimlar = detay.FindByName<ListView>("liste_donem_hareket");
-                Assert.True(Phone.WaitFor(() => Satirlar<StokAlimRaporuDetay>(alimlar).Count == 1));
+                Olmali(() => Satirlar<StokAlimRaporuDetay>(alimlar).Count == 1);
                 Assert.Equal(t.Cari("320.01.002").Adi, Satirlar<StokAlimRaporuDetay>(alimlar)[0].CariAdı);
                 Assert.Equal(2375, Satirlar<StokAlimRaporuDetay>(alimlar)[0].Tutar);
             }

@@ -30,15 +30,15 @@ namespace DranoTor.Tests
         {
             ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
             var menu = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            Olmali(() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
             Sakin();
             menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
             var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
             Image Resim(string dosya) => Ogeler(guncelle).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == dosya);
             Dokun(Resim("cariguncelle.png"));
-            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirCariAsync().Result.Count == f.Server.Tables.Cariler.Count));
+            Olmali(() => App.Database.VerileriGetirCariAsync().Result.Count == f.Server.Tables.Cariler.Count);
             Dokun(Resim("stokguncelle.png"));
-            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirStoklarAsync().Result.Count == f.Server.Tables.Stoklar.Count));
+            Olmali(() => App.Database.VerileriGetirStoklarAsync().Result.Count == f.Server.Tables.Stoklar.Count);
         }
 
         /// <summary>Presses a picker button, taps the grid row (Ortak.Cariler, Ortak.Stoklar) the test wants and waits to be back on the page.</summary>
@@ -49,7 +49,7 @@ namespace DranoTor.Tests
             object satir = null;
             Assert.True(Phone.WaitFor(() => (satir = grid.View.Records.FirstOrDefault(hedef)) != null), "no such row in " + typeof(TSayfa).Name);
             grid.TapRow(satir);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa);
         }
 
         /// <summary>Presses a picker button, taps the list row (warehouses, staff, ...) the test wants and waits to be back on the page;
@@ -61,13 +61,13 @@ namespace DranoTor.Tests
             var list = secici.FindByName<ListView>(liste);
             if (kutu != null)
             {
-                Assert.True(Phone.WaitFor(() => list.ItemsSource?.Cast<object>().Any() == true));
+                Olmali(() => list.ItemsSource?.Cast<object>().Any() == true);
                 secici.FindByName<SearchBar>(kutu).Text = aranan;
             }
             object satir = null;
-            Assert.True(Phone.WaitFor(() => (satir = list.ItemsSource?.Cast<object>().FirstOrDefault(hedef)) != null));
+            Olmali(() => (satir = list.ItemsSource?.Cast<object>().FirstOrDefault(hedef)) != null);
             SatiraDokun(list, satir);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == sayfa));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa);
         }
 
         static void Cari(MasterDetail md, Page sayfa, string buton, string kodu) =>
@@ -122,17 +122,17 @@ namespace DranoTor.Tests
             SatiraDokun(siparisler, sv2);
 
             var sayfa2 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul2>(md);
-            Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "320.01.002"));
+            Olmali(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "320.01.002");
             Bas(sayfa2, "Btnileri");
             var sayfa3 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul3>(md);
             var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2));
+            Olmali(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2);
             Yaz(sayfa3, "EntryStokKodu", "");
             GridSec<Ortak.Stoklar>(md, sayfa3, "BtnListele_StokKodu", o => Ozellik(o, "StokKodu") == "STK008");
             Bekle(sayfa3, () => Metin(sayfa3, "EntryStokKodu") == "STK008" && Metin(sayfa3, "Entry_Brm_Fiyat") == N(250), "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa3, "Entry_Miktar", "15");
             Bas(sayfa3, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.tamamlananmiktar == 15 && s.kalanmiktar == 5)));
+            Olmali(() => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.tamamlananmiktar == 15 && s.kalanmiktar == 5));
             Bas(sayfa3, "Btn_Tamamla");
 
             var sayfa4 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul4>(md);
@@ -194,7 +194,7 @@ namespace DranoTor.Tests
             MerkezDepo(md, sayfa1);
             Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryNo");
             Alan<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
-            Assert.True(Phone.WaitFor(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false"));
+            Olmali(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false");
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1), bakiyeOnce = f.Server.Tables.CariBakiye("320.01.001");
             Bas(sayfa1, "Btnileri");
 
@@ -238,7 +238,7 @@ namespace DranoTor.Tests
             double fiyat = double.Parse(Metin(sayfa, "Entry_Brm_Fiyat"));
             Yaz(sayfa, "Entry_Miktar", "25");
             Bas(sayfa, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Alan<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Olmali(() => Alan<ListView>(sayfa, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
             Bas(sayfa, "BtnSiparis_Tamamla");
 
             var onay = Acilan<SatinAlma.VerilenSiparis.SiparisSonOnay>(md);
@@ -284,14 +284,14 @@ namespace DranoTor.Tests
                 Bekle(urun, () => Metin(urun, "Entry_kodu") == "STK007" && Metin(urun, "Entry_Brm_Fiyat") == N(250), "Entry_kodu", "Entry_Brm_Fiyat");
                 Yaz(urun, "Entry_Miktar", "4");
                 Bas(urun, "Btn_Ekle");
-                Assert.True(Phone.WaitFor(() => Alan<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+                Olmali(() => Alan<ListView>(urun, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
                 Bas(urun, "BtnSiparis_Tamamla");
 
                 var onay = Acilan<Tekstil.AlinanSiparisTekstil.TekstilOnay>(md);
                 Assert.Equal((N(1000), N(80)), (Metin(onay, "Entry_Ara_Toplam"), Metin(onay, "Entry_KDV")));
                 int sayi = f.Server.Tables.Siparisler.Count;
                 Bas(onay, "BtnOnay");
-                Assert.True(Phone.WaitFor(() => Phone.Alerts.Count(a => a.Message == "Siparişiniz Eklendi") == siparis));
+                Olmali(() => Phone.Alerts.Count(a => a.Message == "Siparişiniz Eklendi") == siparis);
                 var s = f.Server.Tables.Siparisler.Skip(sayi).Single();
                 Assert.Equal(("Alinan", "DBTW", "120.01.003", "P02"), (s.Tip, s.EvrakSeri, s.CariKodu, s.PersonelKodu));
                 var l = Assert.Single(s.Satirlar);
@@ -312,17 +312,17 @@ namespace DranoTor.Tests
             SatiraDokun(siparisler, sa3);
 
             var sayfa2 = Acilan<Tekstil.PlanliSts.PlanliSts2>(md);
-            Assert.True(Phone.WaitFor(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "120.01.003"));
+            Olmali(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "120.01.003");
             Bas(sayfa2, "Btnileri");
             var sayfa3 = Acilan<Tekstil.PlanliSts.PlanliSts3>(md);
             var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Alan<Picker>(sayfa3, "PickerBeden").Items.Count > 0));
+            Olmali(() => satirlar.ItemsSource?.Cast<Modull.Stoklar>().Count() == 2 && Alan<Picker>(sayfa3, "PickerBeden").Items.Count > 0);
             // each delivery lands on the line of the stock picked
             foreach (var (kod, ad, fiyat, miktar, kalan, renk, beden) in new[] { ("STK007", "Basic", "250", 5, 25, "Beyaz", "M"), ("STK009", "Slim", "750", 3, 7, "Mavi", "32") })
             {
                 // the picker opens filtered by the stock picked before it: the user searches for the next one
                 ListeSec<Depolar.SevkStok_Renk>(md, sayfa3, "Btn_Stok_Sec", "Listeye_gelen_Stok", o => Ozellik(o, "StokBarkod") == kod, "Stok_search", ad);
-                Assert.True(Phone.WaitFor(() => Metin(sayfa3, "Entry_kodu") == kod && Metin(sayfa3, "Entry_Brm_Fiyat") == fiyat));
+                Olmali(() => Metin(sayfa3, "Entry_kodu") == kod && Metin(sayfa3, "Entry_Brm_Fiyat") == fiyat);
                 Yaz(sayfa3, "Entry_Miktar", miktar.ToString());
                 Bas(sayfa3, "Btn_Ekle");
                 Bekle(sayfa3, () => satirlar.ItemsSource.Cast<Modull.Stoklar>().Any(s => s.kod == kod && s.tamamlananmiktar == miktar && s.kalanmiktar == kalan), "Entry_Miktar");

@@ -29,13 +29,13 @@ namespace DranoTor.Tests
             var nav = (NavigationPage)md.Detail;
             nav.PopToRootAsync(false).Wait();
             var menu = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => (menu.ItemsSource as IEnumerable<Modull.Menu>)?.Any(m => m.Icon == "MOBIL_VERIGUNCELLE") == true));
+            Olmali(() => (menu.ItemsSource as IEnumerable<Modull.Menu>)?.Any(m => m.Icon == "MOBIL_VERIGUNCELLE") == true);
             menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
             var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
             Dokun(Gorseller(guncelle.Content).First(i => ((FileImageSource)i.Source).File == "cariguncelle.png"));
             var yukleniyor = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
-            Assert.True(Phone.WaitFor(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Cariler Güncelleniyor...") && !yukleniyor.IsLoading
-                && App.Database.VerileriGetirCariAsync().Result.Count == 8));
+            Olmali(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Cariler Güncelleniyor...") && !yukleniyor.IsLoading
+                && App.Database.VerileriGetirCariAsync().Result.Count == 8);
         }
 
         static IEnumerable<Image> Gorseller(View v) =>
@@ -50,12 +50,12 @@ namespace DranoTor.Tests
         {
             Bas(page, button);
             var grid = Acilan<Ortak.Cariler>(md).FindByName<SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() => grid.View.Records.Count > 0));
+            Olmali(() => grid.View.Records.Count > 0);
             ((Ortak.Cariler)((NavigationPage)md.Detail).CurrentPage).FindByName<SearchBar>("filterText").Text = kodu;
             CarilerKayit cari = null;
             Assert.True(Phone.WaitFor(() => (cari = grid.View.Records.OfType<CarilerKayit>().FirstOrDefault(c => c.CARIKODU == kodu)) != null), kodu + " is not listed");
             grid.TapRow(cari);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page);
         }
 
         /// <summary>Presses a "?" button and taps the row of the picker's list that matches.</summary>
@@ -66,7 +66,7 @@ namespace DranoTor.Tests
             TSatir row = null;
             Assert.True(Phone.WaitFor(() => (row = (list.ItemsSource as IEnumerable)?.OfType<TSatir>().FirstOrDefault(satir)) != null), "no such row in " + liste);
             SatiraDokun(list, row);
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == page));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page);
         }
 
         /// <summary>Waits for the page's state; on a timeout the message shows what the page shows.</summary>
@@ -106,29 +106,29 @@ namespace DranoTor.Tests
             var p1 = SayfaAc<PlanliSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlanliSatis");
             CariSec(md, p1, "BtnCari", "120.01.003");
             ListedenSec<Depolar.Depos, SprModell>(md, p1, "BtnDepo", "Liste_Depo", d => d.depoID == 1);
-            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCari") == "Ege Tekstil San. ve Tic. Ltd."));
+            Olmali(() => Metin(p1, "EntryCari") == "Ege Tekstil San. ve Tic. Ltd.");
 
             Bas(p1, "BtnListele");
             var siparisler = p1.FindByName<ListView>("Liste_Cariler");
-            Assert.True(Phone.WaitFor(() => siparisler.ItemsSource?.Cast<SprModell>().Count() == 1));
+            Olmali(() => siparisler.ItemsSource?.Cast<SprModell>().Count() == 1);
             var siparis = siparisler.ItemsSource.Cast<SprModell>().Single();
             Assert.Equal(("SA", 3, "10.12.2026"), (siparis.EvrakSeri, siparis.EvrakSira, siparis.Tarih));
             SatiraDokun(siparisler, siparis);
 
             var p2 = Acilan<PlanliSatis2>(md);
-            Assert.True(Phone.WaitFor(() => int.TryParse(Metin(p2, "EntryNo"), out _) && Metin(p2, "EntryCariKodu") == "120.01.003"));
+            Olmali(() => int.TryParse(Metin(p2, "EntryNo"), out _) && Metin(p2, "EntryCariKodu") == "120.01.003");
             int evrakNo = int.Parse(Metin(p2, "EntryNo"));
             Bas(p2, "Btnileri");
 
             var p3 = Acilan<PlanliSatis3>(md);
             var satirlar = Alan<ListView>(p3, "Liste_stoklar");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource?.Cast<Stoklar>().Count() == 2));
+            Olmali(() => satirlar.ItemsSource?.Cast<Stoklar>().Count() == 2);
             Okut(p3, "EntryBarkodu", "8691234500101");
             Bekle(() => Metin(p3, "EntryStokKodu") == "STK007" && Metin(p3, "Entry_Brm_Fiyat") == N(210.00m),
                 () => $"{Metin(p3, "EntryStokKodu")} {Metin(p3, "Entry_Brm_Fiyat")} " + string.Join(" / ", Phone.Alerts));
             Yaz(p3, "Entry_Miktar", "5");
             Bas(p3, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => satirlar.ItemsSource.Cast<Stoklar>().Any(s => s.kod == "STK007" && s.tamamlananmiktar == 5 && s.kalanmiktar == 25)));
+            Olmali(() => satirlar.ItemsSource.Cast<Stoklar>().Any(s => s.kod == "STK007" && s.tamamlananmiktar == 5 && s.kalanmiktar == 25));
             Bas(p3, "Btn_Tamamla");
 
             var p4 = Acilan<PlanliSatis4>(md);
@@ -136,7 +136,7 @@ namespace DranoTor.Tests
             Assert.Equal(N(84.00m), Metin(p4, "Entry_KDV"));
             Bas(p4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
 
             var t = f.Server.Tables;
             lock (t.Gate)
@@ -170,7 +170,7 @@ namespace DranoTor.Tests
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
             Yaz(p2, "Entry_Miktar", "3");
             Bas(p2, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Olmali(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
             Bas(p2, "Btn_Tamamla");
 
             var p3 = Acilan<PlansizSatis3>(md);
@@ -178,7 +178,7 @@ namespace DranoTor.Tests
             Assert.Equal(N(1.35m), Metin(p3, "Entry_KDV"));
             Bas(p3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
 
             lock (t.Gate)
             {
@@ -193,9 +193,9 @@ namespace DranoTor.Tests
         public void PlansizSatisWithoutACustomerIsRefused()
         {
             var md = GirisYap(f, "admin", "1234");
-            Assert.True(Phone.WaitFor(() => Carousel(md).Children.Any(p => Tile(p, "MOBIL_SATIS") != null)));
+            Olmali(() => Carousel(md).Children.Any(p => Tile(p, "MOBIL_SATIS") != null));
             var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
-            Assert.True(Phone.WaitFor(() => Metin(p1, "EntryCariKodu") == ""));
+            Olmali(() => Metin(p1, "EntryCariKodu") == "");
 
             Bas(p1, "Btnileri");
 
@@ -224,7 +224,7 @@ namespace DranoTor.Tests
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
             Yaz(p2, "Entry_Miktar", "2");
             Bas(p2, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1));
+            Olmali(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
             Bas(p2, "Btn_Tamamla");
 
             var p3 = Acilan<Iade3>(md);
@@ -232,7 +232,7 @@ namespace DranoTor.Tests
             Assert.Equal(N(1.70m), Metin(p3, "Entry_KDV"));
             Bas(p3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
 
             lock (t.Gate)
             {
@@ -252,14 +252,14 @@ namespace DranoTor.Tests
             ListedenSec<Depolar.Personeller, SprModell>(md, p, "BtnListele_Plasiyer", "Liste_Personeller", x => x.cari_per_kod == "P01");
             ListedenSec<Depolar.SorM, SprModell>(md, p, "BtnListele_SrmMerkezi", "Liste_SorM", x => x.som_kod == "SM02");
             ListedenSec<Depolar.OdmP, OdemePlani>(md, p, "BtnListele_OdemePlani", "Liste_OdmP", x => x.odp_no == "2");
-            Assert.True(Phone.WaitFor(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
-                && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani"))));
+            Olmali(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
+                && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani")));
 
             // a 1% line, then an 8% one: each line's VAT is taken on its own amount
             foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("8691234500057", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
             {
                 Okut(p, "Entry_kodu", barkod);
-                Assert.True(Phone.WaitFor(() => Metin(p, "EntryStokAdi") == adi && Metin(p, "Entry_Brm_Fiyat") == N(fiyat)));
+                Olmali(() => Metin(p, "EntryStokAdi") == adi && Metin(p, "Entry_Brm_Fiyat") == N(fiyat));
                 Yaz(p, "Entry_Miktar", miktar);
                 Bas(p, "Btn_Ekle");
                 Bekle(() => SiparisUrunEkleme.stok_bilgileri.Count == satir, () => $"{Metin(p, "Entry_Miktar")} {Metin(p, "Entry_Brm_Fiyat")} {App.Database.VerileriGetirAsync().Result.First().StokKodu} "
@@ -271,7 +271,7 @@ namespace DranoTor.Tests
             Assert.Equal((N(700.00m), N(36.40m), N(736.40m)), (Metin(onay, "Entry_Ara_Toplam"), Metin(onay, "Entry_KDV"), Metin(onay, "Entry_Genel_Toplam")));
             Bas(onay, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
 
             var t = f.Server.Tables;
             lock (t.Gate)

@@ -40,12 +40,12 @@ namespace DranoTor.Tests
         {
             var nav = (NavigationPage)md.Detail;
             Bas(page, button);
-            Assert.True(Phone.WaitFor(() => nav.CurrentPage != page));
+            Olmali(() => nav.CurrentPage != page);
             var list = nav.CurrentPage.FindByName<ListView>(liste);
             object row = null;
             Assert.True(Phone.WaitFor(() => (row = Satirlar(list).FirstOrDefault(satir)) != null), "no such row in " + nav.CurrentPage.GetType().Name);
             SatiraDokun(list, row);
-            Assert.True(Phone.WaitFor(() => nav.CurrentPage == page));
+            Olmali(() => nav.CurrentPage == page);
         }
 
         static bool Depo(object row, string adi) => ((SprModell)row).depoAdi == adi;
@@ -53,24 +53,24 @@ namespace DranoTor.Tests
         /// <summary>Looks a stock up by barcode on a slip page and queues a line of it.</summary>
         static void SatirEkle(Page page, string barkod, string adi, string miktar)
         {
-            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Olmali(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
             Gir(page, "Entry_kodu", barkod);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == adi && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
-            Assert.True(Phone.WaitFor(() => Alan<string>(page, "brim_adi") == "ADET"));
+            Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == adi && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor);
+            Olmali(() => Alan<string>(page, "brim_adi") == "ADET");
             int once = Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count;
             Yaz(page, "Entry_Miktar", miktar);
             Bas(page, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1));
+            Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1);
         }
 
         /// <summary>Completes a slip once its document number is in and waits for "Kaydedildi"; returns the movements it wrote.</summary>
         List<StokHareket> Tamamla(MasterDetail md, Page page)
         {
-            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _)));
+            Olmali(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _));
             int sonId = f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Max(h => h.Id));
             Bas(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
-            Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage != page));
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage != page);
             return f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Where(h => h.Id > sonId).ToList());
         }
 
@@ -87,7 +87,7 @@ namespace DranoTor.Tests
             var page = SayfaAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo"));
+            Olmali(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo");
             double merkez = Miktar("STK003", 1), ankara = Miktar("STK003", 2);
 
             SatirEkle(page, Nohut, "Nohut 1 kg", "5");
@@ -105,26 +105,26 @@ namespace DranoTor.Tests
             var page = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Yemek Gideri");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri"));
+            Olmali(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri");
             double merkez = Miktar("STK002", 1), lot = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK002", 1, partiKodu: "MRC2609", lotNo: 1));
 
-            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Olmali(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
             Gir(page, "Entry_kodu", "8691234500040");
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Kırmızı Mercimek 1 kg" && !Yukleniyor));
+            Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == "Kırmızı Mercimek 1 kg" && !Yukleniyor);
             Bas(page, "Btn_PartiKodu");
             var partiler = Acilan<Ortak.Partiler>(md);
             var grid = partiler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() => partiler.FindByName<SearchBar>("filterText").Text == "-")); // the page's "Parti-Lot" text
+            Olmali(() => partiler.FindByName<SearchBar>("filterText").Text == "-"); // the page's "Parti-Lot" text
             partiler.FindByName<SearchBar>("filterText").Text = "";
             PartiMiktar parti = null;
-            Assert.True(Phone.WaitFor(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "MRC2609")) != null));
+            Olmali(() => (parti = grid.View.Records.Cast<PartiMiktar>().FirstOrDefault(p => p.PartiKodu == "MRC2609")) != null);
             Sakin(); // the search box's filter settles
             grid.TapRow(grid.View.Records.Cast<PartiMiktar>().First(p => p.PartiKodu == "MRC2609"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Olmali(() => Alan<Entry>(page, "EntryPartiKodu").Text == "MRC2609-1" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor);
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
             Yaz(page, "Entry_Miktar", "2");
             Bas(page, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
+            Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1);
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal((HareketTip.Sarf, 24.0, (int?)null, (int?)1, "MRC2609", (int?)1), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));
@@ -144,14 +144,14 @@ namespace DranoTor.Tests
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Kargo Gideri");
             double merkez = Miktar("STK003", 1);
-            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Olmali(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
             Phone.Scan(Nohut);
             var kamera = Icinde<Image>(page).First(i => i.GestureRecognizers.Count > 0);
             Dokun(kamera);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor);
             Yaz(page, "Entry_Miktar", "3");
             Bas(page, "Btn_Ekle");
-            Assert.True(Phone.WaitFor(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1));
+            Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1);
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal((HareketTip.Fire, "STK003", 3.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.CikisDepo));
@@ -166,21 +166,21 @@ namespace DranoTor.Tests
             SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "4");
 
             var sarf = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
-            Assert.True(Phone.WaitFor(() => int.TryParse(Alan<Entry>(sarf, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor));
+            Olmali(() => int.TryParse(Alan<Entry>(sarf, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
             Assert.Empty(Satirlar(Alan<ListView>(sarf, "Liste_stoklar")));
 
             page = SayfaAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
 
-            Assert.True(Phone.WaitFor(() => Satirlar(page.FindByName<ListView>("Liste_stoklar")).Cast<Siparis_Model>().Any(s => s.StokKodu == "STK004" && s.Miktar == "4" && s.BirimAdi == "ADET")));
+            Olmali(() => Satirlar(page.FindByName<ListView>("Liste_stoklar")).Cast<Siparis_Model>().Any(s => s.StokKodu == "STK004" && s.Miktar == "4" && s.BirimAdi == "ADET"));
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
-            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryHedefDepo").Text == "İzmir Şube Depo"));
+            Olmali(() => page.FindByName<Entry>("EntryHedefDepo").Text == "İzmir Şube Depo");
             double izmir = Miktar("STK004", 3);
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal(("DepoSatis", "STK004", 4.0, (int?)3, (int?)1, 4 * 210.0), (h.Tip, h.StokKodu, h.Miktar, h.GirisDepo, h.CikisDepo, h.Tutar));
             Assert.Equal(izmir + 4, Miktar("STK004", 3));
-            Assert.True(Phone.WaitFor(() => !App.Database.IslemStoklariniGetir().Result.Any(s => s.EkleyenSayfa == Enums.EkleyenSayfa.SatisFisi)));
+            Olmali(() => !App.Database.IslemStoklariniGetir().Result.Any(s => s.EkleyenSayfa == Enums.EkleyenSayfa.SatisFisi));
         }
 
         [Fact]
@@ -193,21 +193,21 @@ namespace DranoTor.Tests
             Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
 
             Gir(page, "Entry_barkodu", Un);
-            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg"));
+            Olmali(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg");
             Yaz(page, "Entry_Miktar", "2");
             Bas(page, "Btn_Ekle");
             var list = page.FindByName<ListView>("Liste_stoklar");
-            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 1));
+            Olmali(() => Satirlar(list).Count == 1);
             var etiket = (EtiketModel)Satirlar(list)[0];
             Assert.Equal(("STK001", Un, 45.0.ToString("N"), 2), (etiket.StokKodu, etiket.Barkodu, etiket.Fiyat, etiket.Miktar));
 
             Bas(page, "BtnRafEtiket");
-            Assert.True(Phone.WaitFor(() => Phone.SavedFiles.Any(p => Path.GetFileName(p) == "Etiket.pdf")));
+            Olmali(() => Phone.SavedFiles.Any(p => Path.GetFileName(p) == "Etiket.pdf"));
             Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(Phone.SavedFiles.Last()), 0, 4));
 
             int onceki = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Count);
             Bas(page, "Btn_BarkodYazdir");
-            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 0));
+            Olmali(() => Satirlar(list).Count == 0);
             var baski = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Skip(onceki).ToList());
             Assert.Equal(("STK001", Un, 2, "admin"), (baski.Single().StokKodu, baski.Single().Barkod, baski.Single().Adet, baski.Single().Kullanici));
         }
@@ -222,7 +222,7 @@ namespace DranoTor.Tests
             var ziyaretler = (IList)f.Server.Tables.GetType().GetProperties().First(p => p.Name.Contains("Ziyaret")).GetValue(f.Server.Tables);
             int once = f.Server.Tables.Read(() => ziyaretler.Count);
 
-            Assert.True(Phone.WaitFor(() => page.FindByName<Picker>("PckrAdres").ItemsSource != null));
+            Olmali(() => page.FindByName<Picker>("PckrAdres").ItemsSource != null);
             Yaz(page, "EntryCari_Kodu", "120.01.001");
             Yaz(page, "EntryCari_Adi", "Yıldız Market");
             Yaz(page, "EntryYetkili", "Hasan Yıldız");
@@ -240,16 +240,16 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Stok.MOBIL_Stok_StokSayim>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayim");
             Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryDepo").Text == "İzmir Şube Depo"));
+            Olmali(() => Alan<Entry>(page, "EntryDepo").Text == "İzmir Şube Depo");
 
-            Assert.True(Phone.WaitFor(() => !Yukleniyor));
+            Olmali(() => !Yukleniyor);
             Gir(page, "EntryBarkodu", Nohut);
-            Assert.True(Phone.WaitFor(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor));
+            Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor);
             Yaz(page, "EntryMiktar", "12");
             Bas(page, "Btn_Ekle");
 
             var list = Alan<ListView>(page, "Liste_Sayimlar");
-            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 1));
+            Olmali(() => Satirlar(list).Count == 1);
             var satir = (Sayim)Satirlar(list)[0];
             Assert.Equal(("STK003", "Nohut 1 kg", 12.0, "ADET"), (satir.Kodu, satir.Adi, satir.Miktar, satir.Birim));
             var kayit = f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Single(s => s.Guid == satir.guid));
@@ -265,19 +265,19 @@ namespace DranoTor.Tests
             Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Bas(page, "BtnGetir");
             var sayimlar = page.FindByName<ListView>("Liste_Sayimlar");
-            Assert.True(Phone.WaitFor(() => Satirlar(sayimlar).Count > 0));
+            Olmali(() => Satirlar(sayimlar).Count > 0);
             var sayim = Satirlar(sayimlar).Cast<SayimaDevam>().First();
             Assert.Equal(("20.11.2026", "Merkez Depo", "SYM", "1"), (sayim.Tarih, sayim.DepoAdi, sayim.Seri, sayim.EvrakNo));
 
             SatiraDokun(sayimlar, sayim);
             var sayimSayfasi = Acilan<Stok.MOBIL_Stok_StokSayim>(md);
             var list = Alan<ListView>(sayimSayfasi, "Liste_Sayimlar");
-            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 3));
+            Olmali(() => Satirlar(list).Count == 3);
             Assert.Equal(new[] { "STK001:118:ADET", "STK003:40:ADET", "STK004:2:KOLI" }, Satirlar(list).Cast<Sayim>().Select(s => $"{s.Kodu}:{s.Miktar}:{s.Birim}"));
 
             var nohut = Satirlar(list).Cast<Sayim>().Single(s => s.Kodu == "STK003");
             SatiraDokun(list, nohut);
-            Assert.True(Phone.WaitFor(() => Satirlar(list).Count == 2));
+            Olmali(() => Satirlar(list).Count == 2);
             Assert.False(f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Any(s => s.Guid == nohut.guid)));
         }
 
@@ -289,7 +289,7 @@ namespace DranoTor.Tests
             Yaz(page, "EntryBarkod", "8691234500101");
             Bas(page, "BtnSorgula");
             var list = page.FindByName<ListView>("Liste");
-            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007" && Satirlar(list).Count == 3));
+            Olmali(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007" && Satirlar(list).Count == 3);
 
             var depolar = Satirlar(list).Cast<StokBilgisiModel_Detay>().ToList();
             var beklenen = f.Server.Tables.Read(() => f.Server.Tables.Depolar.Select(d => d.Adi + "=" + EkoServer.Tables.Sayi(f.Server.Tables.StokMiktar("STK007", d.No))).ToList());
@@ -301,7 +301,7 @@ namespace DranoTor.Tests
             SatiraDokun(list, Satirlar(list).Cast<StokBilgisiModel_Detay>().First(d => d.Col1 == "Merkez Depo"));
             var beden = Acilan<FiyatGor.BedenKirilim>(md);
             var grid = beden.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
-            Assert.True(Phone.WaitFor(() => grid.View.Records.Cast<BedenKirilimModel>().Select(b => b.Bedeni).SequenceEqual(new[] { "L", "M", "S" })));
+            Olmali(() => grid.View.Records.Cast<BedenKirilimModel>().Select(b => b.Bedeni).SequenceEqual(new[] { "L", "M", "S" }));
             var kirilim = grid.View.Records.Cast<BedenKirilimModel>().Select(b => $"{b.Bedeni}={b.DepoMiktari}");
             var sunucu = f.Server.Tables.Read(() => new[] { "L", "M", "S" }.Select(b => $"{b}={f.Server.Tables.StokMiktar("STK007", 1, beden: b)}").ToList());
             Assert.Equal(sunucu, kirilim);
@@ -313,7 +313,7 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<FiyatGor.FiyatGor>(md, "MOBIL_STOK", "MOBIL_STOK_StokBilgisi");
             Gir(page, "EntryBarkod", "8691234500101");
-            Assert.True(Phone.WaitFor(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007"));
+            Olmali(() => page.FindByName<Entry>("EntryStokKodu").Text == "STK007");
 
             Dokun(Icinde<Image>(page).First(i => i.Source is FileImageSource s && s.File == "yesil"));
             var ayrinti = Acilan<FiyatGor.StokAyrintisi>(md);
@@ -346,7 +346,7 @@ namespace DranoTor.Tests
 
             var fiyatGor = SayfaAc<FiyatGor.FiyatGor>(md, "MOBIL_STOK", "MOBIL_STOK_StokBilgisi");
             Gir(fiyatGor, "EntryBarkod", "8691234500262");
-            Assert.True(Phone.WaitFor(() => fiyatGor.FindByName<Entry>("EntryStokKodu").Text == "STK020" && fiyatGor.FindByName<Entry>("EntryStokAd").Text == "Mısır Unu 1 kg"));
+            Olmali(() => fiyatGor.FindByName<Entry>("EntryStokKodu").Text == "STK020" && fiyatGor.FindByName<Entry>("EntryStokAd").Text == "Mısır Unu 1 kg");
         }
     }
 }

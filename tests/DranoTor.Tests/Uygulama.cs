@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using DranoTor.Host;
 using DranoTor.MasterPage;
@@ -46,6 +47,10 @@ namespace DranoTor.Tests
         /// <summary>The user acts once the screen has settled: the app has finished what it started.</summary>
         public static void Sakin() => Assert.True(Phone.WaitForIdle(), "the app is still busy");
 
+        /// <summary>Waits until the condition holds; a failure names the condition waited for.</summary>
+        public static void Olmali(Func<bool> kosul, TimeSpan? sure = null, [CallerArgumentExpression(nameof(kosul))] string ne = null) =>
+            Assert.True(Phone.WaitFor(kosul, sure), "waited for " + ne);
+
         public static void Yaz(Page page, string entry, string text)
         {
             Sakin();
@@ -79,8 +84,8 @@ namespace DranoTor.Tests
             var md = Phone.WaitForPage<MasterDetail>();
             Assert.NotNull(md);
             var yan = md.FindByName<ListView>("ListMenu");
-            Assert.True(Phone.WaitFor(() => md.FindByName<Label>("EntryKullaniciAdi").Text.StartsWith("Kul.Adı") && Eko(md).FindByName<Image>("Name_1").ClassId != ""
-                && ((IEnumerable<Modull.Menu>)yan.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE")));
+            Olmali(() => md.FindByName<Label>("EntryKullaniciAdi").Text.StartsWith("Kul.Adı") && Eko(md).FindByName<Image>("Name_1").ClassId != ""
+                && ((IEnumerable<Modull.Menu>)yan.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
             return md;
         }
 
@@ -99,7 +104,7 @@ namespace DranoTor.Tests
             nav.PopToRootAsync(false).Wait();
             var carousel = Carousel(md);
             Dokun(Yerlesik(carousel, modul));
-            Assert.True(Phone.WaitFor(() => nav.CurrentPage != carousel));
+            Olmali(() => nav.CurrentPage != carousel);
             Dokun(Yerlesik(nav.CurrentPage, sayfa));
             return Acilan<T>(md);
         }
