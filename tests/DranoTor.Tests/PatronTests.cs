@@ -35,7 +35,7 @@ namespace DranoTor.Tests
         /// <summary>Presses Getir and waits for the list the server answered.</summary>
         static List<T> Getir<T>(Page page, Func<List<T>, bool> hazir = null)
         {
-            ((IButtonController)Alan<Button>(page, "BtnGetir")).SendClicked();
+            Bas(page, "BtnGetir");
             List<T> rows = null;
             Assert.True(Phone.WaitFor(() => (rows = Satirlar<T>(page)).Count > 0 && (hazir == null || hazir(rows))), "no rows");
             return rows;
@@ -191,7 +191,7 @@ namespace DranoTor.Tests
             var page = Ac(md, sayfa, key);
 
             // "?" beside the main group opens the group list; a tap there chooses Tekstil and comes back.
-            ((IButtonController)Alan<Button>(page, "BtnAnaGrup")).SendClicked();
+            Bas(page, "BtnAnaGrup");
             var grup = Acilan<Depolar.AnaGrup>(md);
             var liste = grup.FindByName<ListView>("Liste_AnaGrup");
             Olmali(() => liste.ItemsSource != null);
@@ -209,7 +209,7 @@ namespace DranoTor.Tests
             Assert.Equal(ilk, rows[0].StokKodu);
             Assert.Equal(7, Hucreler(page, rows[0]).Count);
 
-            ((IButtonController)Alan<Button>(page, "Btn_Temizle")).SendClicked();
+            Bas(page, "Btn_Temizle");
             Olmali(() => Alan<Entry>(page, "EntryAnaGrup").Text == "");
         }
 
@@ -264,7 +264,7 @@ namespace DranoTor.Tests
             var page = Ac<FifoDuraganMallar>(md, "MOBIL_PATRON_FifoDuraganMallarRaporu");
             Alan<DatePicker>(page, "PickerBaslama").Date = Alan<DatePicker>(page, "PickerBitis").Date.AddDays(1);
 
-            ((IButtonController)Alan<Button>(page, "BtnGetir")).SendClicked();
+            Bas(page, "BtnGetir");
 
             Assert.Equal("Veritabanından bilgiler getirilemedi.", Phone.WaitForAlert(a => a.Title == "UYARI").Message);
             Assert.Empty(Satirlar<FifoDuraganMallarModel>(page));
