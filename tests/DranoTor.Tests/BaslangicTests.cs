@@ -128,13 +128,8 @@ namespace DranoTor.Tests
         public void SideMenuItemOpensItsPage()
         {
             var md = GirisYap(f, "admin", "1234");
-            var list = md.FindByName<ListView>("ListMenu");
-            Olmali(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_FINANS_Odeme"));
-            var items = ((IEnumerable<Modull.Menu>)list.ItemsSource).ToList();
 
-            list.NotifyRowTapped(items.FindIndex(m => m.Icon == "MOBIL_FINANS_Odeme"), null);
-
-            Acilan<Finans.Odeme>(md);
+            YanMenudenAc<Finans.Odeme>(md, "MOBIL_FINANS_Odeme");
         }
     }
 }

@@ -75,16 +75,6 @@ namespace DranoTor.Tests
             Assert.True(Phone.WaitFor(() => ((NavigationPage)md.Detail).CurrentPage == acan), typeof(P).Name + " did not close");
         }
 
-        /// <summary>Opens a page from the side menu's list.</summary>
-        static T YanMenudenAc<T>(MasterDetail md, string key) where T : Page
-        {
-            var list = md.FindByName<ListView>("ListMenu");
-            Func<List<Modull.Menu>> items = () => ((IEnumerable<Modull.Menu>)list.ItemsSource)?.ToList() ?? new List<Modull.Menu>();
-            Olmali(() => items().Any(m => m.Icon == key));
-            list.NotifyRowTapped(items().FindIndex(m => m.Icon == key), null);
-            return Acilan<T>(md);
-        }
-
         /// <summary>Logs in as admin and waits until the first module page has all its tiles (the menus fill them as the rights arrive).</summary>
         MasterDetail Giris()
         {

@@ -41,11 +41,7 @@ namespace DranoTor.Tests
         /// <summary>Fills the phone's customer list as the side menu's "Verileri Güncelle" page does (Cariler reads it).</summary>
         static void CarileriGuncelle(MasterDetail md, int adet)
         {
-            var list = md.FindByName<ListView>("ListMenu");
-            Olmali(() => ((IEnumerable<Modull.Menu>)list.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
-            var items = ((IEnumerable<Modull.Menu>)list.ItemsSource).ToList();
-            list.NotifyRowTapped(items.FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
-            var sayfa = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            var sayfa = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             Dokun(Hepsi(sayfa).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "cariguncelle.png"));
             // the page shows its loading dialog while it deletes and rewrites the list
             Olmali(() => !Acr.UserDialogs.UserDialogs.Instance.IsShowing && App.Database.VerileriGetirCariAsync().Result.Count == adet);

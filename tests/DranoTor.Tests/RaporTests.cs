@@ -103,10 +103,7 @@ namespace DranoTor.Tests
         /// <summary>Runs the data update (the side menu's "Verileri Güncelle" page, its customer and stock tiles), which fills the phone's lists that the pickers show.</summary>
         void VeriGuncelle(MasterDetail md)
         {
-            var menu = md.FindByName<ListView>("ListMenu");
-            Olmali(() => Satirlar<Modull.Menu>(menu).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
-            menu.NotifyRowTapped(Satirlar<Modull.Menu>(menu).FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
-            var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             foreach (var resim in new[] { "cariguncelle.png", "stokguncelle.png" })
                 Dokun(Gorunumler(guncelle).OfType<Image>().Single(i => (i.Source as FileImageSource)?.File == resim));
             var dialogs = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;

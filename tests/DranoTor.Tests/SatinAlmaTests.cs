@@ -29,11 +29,7 @@ namespace DranoTor.Tests
         void VerileriGuncelle(MasterDetail md)
         {
             ((NavigationPage)md.Detail).PopToRootAsync(false).Wait();
-            var menu = md.FindByName<ListView>("ListMenu");
-            Olmali(() => ((IEnumerable<Modull.Menu>)menu.ItemsSource).Any(m => m.Icon == "MOBIL_VERIGUNCELLE"));
-            Sakin();
-            menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
-            var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             Image Resim(string dosya) => Ogeler(guncelle).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == dosya);
             Dokun(Resim("cariguncelle.png"));
             Olmali(() => App.Database.VerileriGetirCariAsync().Result.Count == f.Server.Tables.Cariler.Count);

@@ -28,10 +28,7 @@ namespace DranoTor.Tests
         {
             var nav = (NavigationPage)md.Detail;
             nav.PopToRootAsync(false).Wait();
-            var menu = md.FindByName<ListView>("ListMenu");
-            Olmali(() => (menu.ItemsSource as IEnumerable<Modull.Menu>)?.Any(m => m.Icon == "MOBIL_VERIGUNCELLE") == true);
-            menu.NotifyRowTapped(((IEnumerable<Modull.Menu>)menu.ItemsSource).ToList().FindIndex(m => m.Icon == "MOBIL_VERIGUNCELLE"), null);
-            var guncelle = Acilan<VeriGuncelleme.VeriGuncelle>(md);
+            var guncelle = YanMenudenAc<VeriGuncelleme.VeriGuncelle>(md, "MOBIL_VERIGUNCELLE");
             Dokun(Gorseller(guncelle.Content).First(i => ((FileImageSource)i.Source).File == "cariguncelle.png"));
             var yukleniyor = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
             Olmali(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Cariler Güncelleniyor...") && !yukleniyor.IsLoading

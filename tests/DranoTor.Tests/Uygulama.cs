@@ -135,6 +135,17 @@ namespace DranoTor.Tests
             (Page)typeof(Kullanici).GetMethods().Single(m => m.Name == nameof(SayfaAc) && m.IsGenericMethodDefinition)
                 .MakeGenericMethod(tip).Invoke(null, new object[] { md, modul, sayfa });
 
+        /// <summary>Opens a page from the side menu's list, once the menu has settled.</summary>
+        public static T YanMenudenAc<T>(MasterDetail md, string key) where T : Page
+        {
+            var list = md.FindByName<ListView>("ListMenu");
+            Func<List<Modull.Menu>> items = () => ((IEnumerable<Modull.Menu>)list.ItemsSource)?.ToList() ?? new List<Modull.Menu>();
+            Olmali(() => items().Any(m => m.Icon == key));
+            Sakin();
+            list.NotifyRowTapped(items().FindIndex(m => m.Icon == key), null);
+            return Acilan<T>(md);
+        }
+
         /// <summary>Taps a row of a Xamarin.Forms ListView, at once: the row is one of the list as it is now.</summary>
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
