@@ -133,7 +133,9 @@ namespace DranoTor.PaketlerMenu
 
                 case SAYFALAR.MOBIL_TEKSTIL_VerilenSiparis:
                 case SAYFALAR.MOBIL_TEKSTIL_AlinanSiparis:
-                case SAYFALAR.MOBIL_TEKSTIL_PlanliAlis: return new Tekstil.AlinanSiparisTekstil.TekstilCari();
+                case SAYFALAR.MOBIL_TEKSTIL_PlanliAlis:
+                    Tekstil.TektstilMenu.verilen_siparis = sayfa == SAYFALAR.MOBIL_TEKSTIL_AlinanSiparis ? "Verilen" : "";
+                    return new Tekstil.AlinanSiparisTekstil.TekstilCari();
                 case SAYFALAR.MOBIL_TEKSTIL_PlanliSatis: return new Tekstil.PlanliSts.PlanliSts1();
             }
             return null;

@@ -97,6 +97,7 @@ namespace DranoTor.Tekstil
                     Navigation.PushAsync(new PlanliSts.PlanliSts1());                
                     break;
                 case SAYFALAR.MOBIL_TEKSTIL_AlinanSiparis:
+                    verilen_siparis = "Verilen";
                     Navigation.PushAsync(new TekstilCari());
                     break;
                 case SAYFALAR.MOBIL_TEKSTIL_PlanliAlis:
@@ -110,10 +111,6 @@ namespace DranoTor.Tekstil
         private void TapGestureRecognizer_Tapped_Name_1(object sender, EventArgs e)
         {
             SayfaAc(Name_1.ClassId);
-
-            // This is set on every tap of the first tile, whichever section it holds and even when
-            // it is empty.
-            verilen_siparis = "Verilen";
         }
 
         private void TapGestureRecognizer_Tapped_Name_2(object sender, EventArgs e)

@@ -158,12 +158,22 @@ namespace DranoTor.Tests
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul2>(md);
+            // a line added and deleted again (tap it, "Sil") takes its VAT off the total
+            var liste = Alan<ListView>(sayfa2, "Liste_stoklar");
+            Barkod(sayfa2, "8691234500088");
+            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK005" && !string.IsNullOrEmpty(Metin(sayfa2, "Entry_Brm_Fiyat")), "EntryStokKodu", "Entry_Brm_Fiyat");
+            Yaz(sayfa2, "Entry_Miktar", "2");
+            Bas(sayfa2, "Btn_Ekle");
+            Satirlar<Siparis_Model>(liste, l => l.Count == 1);
+            Phone.Answer("Sil");
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
+            Satirlar<Siparis_Model>(liste, l => l.Count == 0);
             Func<bool> stokGeldi = () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45);
             Barkod(sayfa2, "8691234500019");
             Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa2, "Entry_Miktar", "100");
             Bas(sayfa2, "Btn_Ekle");
-            var satir = Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1).Single();
+            var satir = Satirlar<Siparis_Model>(liste, l => l.Count == 1).Single();
             Assert.Equal(4500, satir.Tutar);
             Bas(sayfa2, "Btn_Tamamla");
 
@@ -266,11 +276,21 @@ namespace DranoTor.Tests
             var md = GirisYap(f, "admin", "1234");
             VerileriGuncelle(md);
             SayfaAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_AlinanSiparis");
-            for (int siparis = 1; siparis <= 2; siparis++) // the saved order opens the next one, whose VAT starts from 0
+            // the saved order opens the next one, whose VAT starts from 0; the third comes from the side menu,
+            // after the supplier order's tile and the customer order's star there
+            for (int siparis = 1; siparis <= 3; siparis++)
             {
+                if (siparis == 3)
+                {
+                    var verilen = SayfaAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL", "MOBIL_TEKSTIL_VerilenSiparis");
+                    Dokun(Alan<Image>(verilen, "HizliErisim"));
+                    YanMenudenAc<Tekstil.AlinanSiparisTekstil.TekstilCari>(md, "MOBIL_TEKSTIL_AlinanSiparis");
+                }
                 var cari = Acilan<Tekstil.AlinanSiparisTekstil.TekstilCari>(md);
                 Yaz(cari, "Entry_kodu", "");
                 Cari(md, cari, "BtnSec", "120.01.003");
+                Bekle(cari, () => (Metin(cari, "Entry_kodu"), Metin(cari, "Entry_adi"), Metin(cari, "Entry_bakiye"))
+                    == ("120.01.003", f.Server.Tables.Cari("120.01.003").Adi, EkoServer.Tables.Para(f.Server.Tables.CariBakiye("120.01.003"))), "Entry_kodu", "Entry_adi", "Entry_bakiye");
                 ListeSec<Depolar.Personeller>(md, cari, "BtnPlasiyer", "Liste_Personeller", o => Ozellik(o, "cari_per_kod") == "P02");
                 Bekle(cari, () => Metin(cari, "EntryPlasiyer") == f.Server.Tables.Personel("P02").Adi, "EntryPlasiyer", "EntrySrm");
                 Bas(cari, "Btn_ileri");

@@ -160,6 +160,16 @@ namespace DranoTor.Tests
             Bas(p1, "Btnileri");
 
             var p2 = Acilan<PlansizSatis2>(md);
+            // a line added and deleted again (tap it, "Sil") takes its VAT off the total
+            var liste = Alan<ListView>(p2, "Liste_stoklar");
+            Okut(p2, "EntryBarkodu", "8691234500088");
+            Olmali(() => Metin(p2, "EntryStokKodu") == "STK005" && Metin(p2, "Entry_Brm_Fiyat") == N(35.00m));
+            Yaz(p2, "Entry_Miktar", "2");
+            Bas(p2, "Btn_Ekle");
+            Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 1);
+            Phone.Answer("Sil");
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
+            Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 0);
             Okut(p2, "EntryBarkodu", "8691234500019");
             var birimler = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK001" && Metin(p2, "Entry_Brm_Fiyat") == N(45.00m),
@@ -167,7 +177,7 @@ namespace DranoTor.Tests
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
             Yaz(p2, "Entry_Miktar", "3");
             Bas(p2, "Btn_Ekle");
-            Olmali(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
+            Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 1);
             Bas(p2, "Btn_Tamamla");
 
             var p3 = Acilan<PlansizSatis3>(md);

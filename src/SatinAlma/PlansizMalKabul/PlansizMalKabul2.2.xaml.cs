@@ -160,8 +160,8 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                 decimal tutar_hesab = decimal.Parse(cs.Tutar.ToString());
                 decimal say = decimal.Parse(cs.VergiOrani);
                 // vergi2 is the line amount times the rate as a fraction, e.g. 200 at 18 gives 36.
-                // It is not applied to toplamvergi here.
                 vergi2 = tutar_hesab * (say / 100);
+                toplamvergi -= vergi2;
                 try
                 {
                     // stok_bilgileri can hold a different set than eklenenler, so a missing index

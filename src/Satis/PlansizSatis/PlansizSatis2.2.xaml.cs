@@ -115,7 +115,7 @@ namespace DranoTor.Satis.PlansizSatis
                 double VergiSonuc = (liste_adet_tutar * Vergi) / 100;
 
                 liste_satir_vergi = decimal.Parse(VergiSonuc.ToString());
-                // toplamvergi only ever grows. Removing a line does not subtract its tax.
+                // Removing a line subtracts its tax again (Liste_stoklar_ItemTapped).
                 toplamvergi = toplamvergi + liste_satir_vergi;
         }
 
@@ -152,6 +152,7 @@ namespace DranoTor.Satis.PlansizSatis
                     // ssatir is the removed line's tax amount. Tutar and VergiOrani must parse as
                     // decimals, or the handler throws before anything is removed.
                     decimal ssatir = decimal.Parse(stoknesnesi.Tutar.ToString()) * (decimal.Parse(stoknesnesi.VergiOrani) / 100);
+                    toplamvergi -= ssatir;
                     try
                     {
                          stok_bilgileri.RemoveAt(index);

@@ -75,6 +75,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
             // Runs on every return from a lookup page, so choices made there show up here; a
             // failure leaves the fields as they were.
             var ayar = (await App.Database.VerileriGetirAsync()).First();
+            Entry_kodu.Text = ayar.CariKodu ?? ""; Entry_adi.Text = ayar.CariAdi ?? ""; Entry_bakiye.Text = ayar.CariBakiye ?? "";
             EntrySrm.Text = ayar.SorM_Adi ?? ""; EntryPlasiyer.Text = ayar.Personel_Adi ?? "";
 
             plasiyer_kodu = ayar.Personel_Kodu ?? "";
