@@ -37,7 +37,7 @@ namespace DranoTor.Cari
                 }
                 var request = new HttpClient();
                 request.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(ayarlistesi.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlistesi.First().Port) + @"/api/EkoYeni/CariBakiyeYaslandirma/?carikod=" + CariKodu + @"&srm_merkezi=&user=" + ayarlistesi.First().login_kul_adi + "&sifre=" + ayarlistesi.First().login_sifre;
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlistesi.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlistesi.First().Port) + @"/api/EkoYeni/CariBakiyeYaslandirma/?carikod=" + Uri.EscapeDataString(CariKodu) + @"&srm_merkezi=&user=" + Uri.EscapeDataString(ayarlistesi.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(ayarlistesi.First().login_sifre ?? "");
 
                 var http = await request.GetStringAsync(url);
 
