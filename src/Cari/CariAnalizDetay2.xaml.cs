@@ -41,8 +41,8 @@ namespace DranoTor.Cari
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 List<CariAnalizSinif> icerik = new List<CariAnalizSinif>();
-                link = "http://" + Sifrele.DBTdecrypt(tumayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(tumayarlar.First().Port) + "/api/EkoYeni/HesapDonemselBakiye/?carikod=" + cariKod + "&user="
-                    + tumayarlar.First().login_kul_adi + "&sifre=" + tumayarlar.First().login_sifre;
+                link = "http://" + Sifrele.DBTdecrypt(tumayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(tumayarlar.First().Port) + "/api/EkoYeni/HesapDonemselBakiye/?carikod=" + Uri.EscapeDataString(cariKod) + "&user="
+                    + Uri.EscapeDataString(tumayarlar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(tumayarlar.First().login_sifre ?? "");
                 string downlodevariable = null;
                 downlodevariable = await httpClient.GetStringAsync(link);
                 icerik = JsonConvert.DeserializeObject<List<CariAnalizSinif>>(downlodevariable);
