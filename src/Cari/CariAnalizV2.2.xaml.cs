@@ -23,6 +23,8 @@ namespace DranoTor.Cari
                 await DisplayAlert("İnternet", $"İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
             else
             {
+                try
+                {
                 List<Ayar> _Ayar = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -38,6 +40,10 @@ namespace DranoTor.Cari
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -53,8 +59,18 @@ namespace DranoTor.Cari
             string url = "http://" + Sifrele.DBTdecrypt(_Ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_Ayar.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar/?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
                 "&user=" + _Ayar.First().login_kul_adi + "&sifre=" + _Ayar.First().login_sifre;
 
-            string content = await client.GetStringAsync(url);
-            List<RaporFatura> _f = JsonConvert.DeserializeObject<List<RaporFatura>>(content);
+            List<RaporFatura> _f;
+            try
+            {
+                string content = await client.GetStringAsync(url);
+                _f = JsonConvert.DeserializeObject<List<RaporFatura>>(content);
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("HATA", ex.Message, "TAMAM");
+                return;
+            }
 
             switch (_Yaslandirma)
             {
@@ -121,6 +137,9 @@ namespace DranoTor.Cari
                         case ParaBirimi.USD:
                             await Navigation.PushAsync(new FaturaDetayIrsaliye(_f, "İrsaliye Detay (Ort. Vade) => USD"));
                             break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetayIrsaliye(_f, "İrsaliye Detay (Ort. Vade) => EUR"));
+                            break;
                     }
                     break;
                 case Yaslandirma.Siparis:
@@ -135,6 +154,9 @@ namespace DranoTor.Cari
                         case ParaBirimi.USD:
                             await Navigation.PushAsync(new FaturaDetaySiparis(_f, "Sipariş Detay (Ort. Vade) => USD"));
                             break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetaySiparis(_f, "Sipariş Detay (Ort. Vade) => EUR"));
+                            break;
                     }
                     break;
                 case Yaslandirma.Konsinye:
@@ -148,6 +170,9 @@ namespace DranoTor.Cari
                             break;
                         case ParaBirimi.USD:
                             await Navigation.PushAsync(new FaturaDetayKonsinye(_f, "Konsinye Detay (Ort. Vade) => USD"));
+                            break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetayKonsinye(_f, "Konsinye Detay (Ort. Vade) => EUR"));
                             break;
                     }
                     break;
@@ -219,8 +244,18 @@ namespace DranoTor.Cari
             string url = "http://" + Sifrele.DBTdecrypt(_Ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_Ayar.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar_AyBazli/?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
                 "&user=" + _Ayar.First().login_kul_adi + "&sifre=" + _Ayar.First().login_sifre;
 
-            string content = await client.GetStringAsync(url);
-            List<AyBazli> _f = JsonConvert.DeserializeObject<List<AyBazli>>(content);
+            List<AyBazli> _f;
+            try
+            {
+                string content = await client.GetStringAsync(url);
+                _f = JsonConvert.DeserializeObject<List<AyBazli>>(content);
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("HATA", ex.Message, "TAMAM");
+                return;
+            }
 
             string ProsedurAdi = "";
             switch (_Yaslandirma)
