@@ -108,6 +108,8 @@ namespace DranoTor.Cari
 
         async void Btn_CariEkstre_Clicked(System.Object sender, System.EventArgs e)
         {
+            try
+            {
             var liste = await App.Database.VerileriGetirAsync();
 
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", Acr.UserDialogs.MaskType.Clear);
@@ -186,6 +188,16 @@ namespace DranoTor.Cari
             liste_son.AddRange(CariEkstreEkranListesi_USD);
 
             await Navigation.PushAsync(new Ortak.CariEkstresi(liste_son, Ekstre_TL.CariEkstreListesi, Ekstre_USD.CariEkstreListesi, CariKodu, TurkishCharacterToEnglish(liste.First().CariAdi).ToUpper(),Ekstre_TL.LogoYolu));
+            }
+            catch (Exception ex)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Alert(ex.Message);
+            }
+            finally
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+            }
 
         }
 
@@ -203,6 +215,8 @@ namespace DranoTor.Cari
 
         async void Btn_Miktarsal_Clicked(System.Object sender, System.EventArgs e)
         {
+            try
+            {
             var liste = await App.Database.VerileriGetirAsync();
 
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", Acr.UserDialogs.MaskType.Clear);
@@ -227,10 +241,18 @@ namespace DranoTor.Cari
             }
 
             await Navigation.PushAsync(new Ortak.StokAnaliziMiktarsal(StokAnalizListesi_TL));
+            }
+            catch (Exception ex)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Alert(ex.Message);
+            }
         }
 
         async void Btn_Finansal_Clicked(System.Object sender, System.EventArgs e)
         {
+            try
+            {
             var liste = await App.Database.VerileriGetirAsync();
 
             Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", Acr.UserDialogs.MaskType.Clear);
@@ -257,6 +279,12 @@ namespace DranoTor.Cari
 
 
             await Navigation.PushAsync(new Ortak.StokAnaliziFinansal(StokAnalizListesi_TL));
+            }
+            catch (Exception ex)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Alert(ex.Message);
+            }
         }
 
         void Btn_UPB_Clicked(System.Object sender, System.EventArgs e)
