@@ -192,6 +192,8 @@ namespace DranoTor.Cari
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -207,6 +209,10 @@ namespace DranoTor.Cari
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
 
 
@@ -254,6 +260,7 @@ namespace DranoTor.Cari
 
         void CariTipDoldur()
         {
+            if (PckrCariTip.Items.Count > 0) return;
             PckrCariTip.Items.Add("Müşteri");
             PckrCariTip.Items.Add("Satıcı");
 
@@ -261,7 +268,10 @@ namespace DranoTor.Cari
 
         async void BolgeDoldur()
         {
+            if (PckrBolge.Items.Count > 0) return;
 
+            try
+            {
             var islem = await App.Database.VerileriGetirAsync();
 
             HttpClient client = new HttpClient();
@@ -275,11 +285,18 @@ namespace DranoTor.Cari
                 PckrBolge.Items.Add(item.BolgeAdi);
                 BolgeDegerleri.Add(item);
             }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         async void GrupDoldur()
         {
+            if (PckrGrup.Items.Count > 0) return;
 
+            try
+            {
             var islem = await App.Database.VerileriGetirAsync();
 
             HttpClient client = new HttpClient();
@@ -294,11 +311,18 @@ namespace DranoTor.Cari
                 PckrGrup.Items.Add(item.GrupAdi);
                 GrupDegerleri.Add(item);
             }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         async void PlasiyerDoldur()
         {
+            if (PckrPlasiyer.Items.Count > 0) return;
 
+            try
+            {
             var islem = await App.Database.VerileriGetirAsync();
 
             HttpClient client = new HttpClient();
@@ -312,6 +336,10 @@ namespace DranoTor.Cari
             {
                 PckrPlasiyer.Items.Add(item.PersonelAdi + " " + item.PersonelSoyadi);
                 PersonelDegerleri.Add(item);
+            }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -332,7 +360,7 @@ namespace DranoTor.Cari
 
                 foreach (var item in PersonelDegerleri)
                 {
-                    if (item.PersonelSoyadi.Contains(SeciliDeger.Split(' ')[1]))
+                    if ((item.PersonelAdi + " " + item.PersonelSoyadi) == SeciliDeger)
                     {
                         plasiyer_kodu = item.TemsilciKodu;
                     }

@@ -57,7 +57,7 @@ namespace DranoTor.CariEkle
         {
             try
             {
-                if (Entry_kodu.Text != "" || EntryVergiDaireNo.Text != "")
+                if (!string.IsNullOrEmpty(Entry_kodu.Text) || !string.IsNullOrEmpty(EntryVergiDaireNo.Text))
                 {
 
                     string cari_baglanti_tipi = "0";
@@ -87,22 +87,22 @@ namespace DranoTor.CariEkle
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariHesapEkleme/" +
-                          "?cari_kod=" + Entry_kodu.Text + 
-                          "&cariAdi=" + Entry_adi.Text +
+                          "?cari_kod=" + Kodla(Entry_kodu.Text) + 
+                          "&cariAdi=" + Kodla(Entry_adi.Text) +
                           "&vergiDairesi=" + ayarlar.First().VergiDairesi_Kodu + 
-                          "&vergiDairesiNo=" + EntryVergiDaireNo.Text +
+                          "&vergiDairesiNo=" + Kodla(EntryVergiDaireNo.Text) +
                           "&cari_hareket_tipi=" + 0 +
                           "&cari_baglanti_tipi=" + cari_baglanti_tipi +
-                          "&telefon=" + Entry_telefon.Text +
-                          "&ePosta=" + Entry_eposta.Text +
+                          "&telefon=" + Kodla(Entry_telefon.Text) +
+                          "&ePosta=" + Kodla(Entry_eposta.Text) +
                            "&bolge_kodu=" + bolge_kodu +
                           "&grup_kodu=" + grup_kodu +
                           "&temsilci_kodu=" + plasiyer_kodu +
                           "&ulke=" + ayarlar.First().Ulke_Adi +
                           "&il=" + ayarlar.First().Il_Adi +
                           "&ilce=" + ayarlar.First().Ilce_Adi +
-                          "&postaKodu=" + Entry_postakodu.Text +
-                          "&adres=" + Entry_adres.Text +
+                          "&postaKodu=" + Kodla(Entry_postakodu.Text) +
+                          "&adres=" + Kodla(Entry_adres.Text) +
                           "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
                     string response = await client.GetStringAsync(url);
                     UserDialogs.Instance.HideLoading();
@@ -120,8 +120,16 @@ namespace DranoTor.CariEkle
 
         }
 
+        private static string Kodla(string deger)
+        {
+            return Uri.EscapeDataString(deger ?? "");
+        }
+
         private void Temizle()
         {
+            bolge_kodu = "";
+            grup_kodu = "";
+            plasiyer_kodu = "";
             Entry_kodu.Text = "";
             EntryVergiDaireNo.Text = "";
             Entry_adi.Text = "";
@@ -155,7 +163,15 @@ namespace DranoTor.CariEkle
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + 
                     ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-                string response = await client.GetStringAsync(url);
+                string response;
+                try
+                {
+                    response = await client.GetStringAsync(url);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 KullaniciModel kul = JsonConvert.DeserializeObject<KullaniciModel>(response);
                 if (Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) != "203.0.113.10" )
                 {
@@ -206,22 +222,30 @@ namespace DranoTor.CariEkle
         }
         private void CariTipDoldur()
         {
+            if (PckrCariTip.Items.Count > 0) return;
             PckrCariTip.Items.Add("Müşteri");
             PckrCariTip.Items.Add("Satıcı");
         }
         private async void BolgeDoldur()
         {
-            List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariBolgeler/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-            string response = await client.GetStringAsync(url);
-            List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
-            BolgeDegerleri.Clear();
-            foreach (Urunler item in cariList)
+            if (PckrBolge.Items.Count > 0) return;
+            try
             {
-                PckrBolge.Items.Add(item.BolgeAdi);
-                BolgeDegerleri.Add(item);
+                List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariBolgeler/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                string response = await client.GetStringAsync(url);
+                List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
+                BolgeDegerleri.Clear();
+                foreach (Urunler item in cariList)
+                {
+                    PckrBolge.Items.Add(item.BolgeAdi);
+                    BolgeDegerleri.Add(item);
+                }
+            }
+            catch (Exception)
+            {
             }
 
 
@@ -234,17 +258,24 @@ namespace DranoTor.CariEkle
         private async void GrupDoldur()
         {
 
-            List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariGruplar/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-            string response = await client.GetStringAsync(url);
-            List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
-            GrupDegerleri.Clear();
-            foreach (Urunler item in cariList)
+            if (PckrGrup.Items.Count > 0) return;
+            try
             {
-                PckrGrup.Items.Add(item.GrupAdi);
-                GrupDegerleri.Add(item);
+                List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariGruplar/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                string response = await client.GetStringAsync(url);
+                List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
+                GrupDegerleri.Clear();
+                foreach (Urunler item in cariList)
+                {
+                    PckrGrup.Items.Add(item.GrupAdi);
+                    GrupDegerleri.Add(item);
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -252,17 +283,24 @@ namespace DranoTor.CariEkle
         private async void PlasiyerDoldur()
         {
 
-            List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariPersoneller/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-            string response = await client.GetStringAsync(url);
-            List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
-            PersonelDegerleri.Clear();
-            foreach (Urunler item in cariList)
+            if (PckrPlasiyer.Items.Count > 0) return;
+            try
             {
-                PckrPlasiyer.Items.Add(item.PersonelAdi + " " + item.PersonelSoyadi);
-                PersonelDegerleri.Add(item);
+                List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariPersoneller/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                string response = await client.GetStringAsync(url);
+                List<Urunler> cariList = JsonConvert.DeserializeObject<List<Urunler>>(response);
+                PersonelDegerleri.Clear();
+                foreach (Urunler item in cariList)
+                {
+                    PckrPlasiyer.Items.Add(item.PersonelAdi + " " + item.PersonelSoyadi);
+                    PersonelDegerleri.Add(item);
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -277,12 +315,10 @@ namespace DranoTor.CariEkle
             if (secili_index > -1)
             {
                 string isim = PckrPlasiyer.Items[secili_index];
-                string[] Isimler = isim.Split(' ');
-
                 foreach (Urunler item
                                     in PersonelDegerleri)
                 {
-                    if (item.PersonelSoyadi.Contains(Isimler[1]))
+                    if ((item.PersonelAdi + " " + item.PersonelSoyadi) == isim)
                     {
                         plasiyer_kodu = item.TemsilciKodu;
                     }
