@@ -62,7 +62,15 @@ namespace DranoTor.Depolar
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             string url = "http://" + Sifrele.DBTdecrypt(veriler.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler.First().Port) + "/api/EkoYeni/OPListesi/" + "?isim=" + isim + "&user=" + veriler.First().login_kul_adi + "&sifre=" + veriler.First().login_sifre;
-            string content = await client.GetStringAsync(url);
+            string content;
+            try
+            {
+                content = await client.GetStringAsync(url);
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is System.Threading.Tasks.TaskCanceledException)
+            {
+                return;
+            }
             OdemePlaniListesi = JsonConvert.DeserializeObject<List<OdemePlani>>(content);
             Liste_OdmP.ItemsSource = OdemePlaniListesi;
         }
