@@ -55,6 +55,8 @@ namespace DranoTor.Depolar
 
         private async void Gelen_Degerler()
         {
+            try
+            {
             List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();
             string isim = "";
             var http = new HttpClient();
@@ -63,6 +65,10 @@ namespace DranoTor.Depolar
             ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/SmListesi/?isim=" + isim + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre);
             Srm_adlari = JsonConvert.DeserializeObject<List<SprModell>>(music);
             Liste_SorM.ItemsSource = Srm_adlari;
+            }
+            catch (Exception)
+            {
+            }
         }
         void InitSearch()
         {
@@ -84,7 +90,7 @@ namespace DranoTor.Depolar
             {
                 Liste_SorM.ItemsSource = Srm_adlari;
             }
-            else
+            else if (Srm_adlari != null)
             {
                 Liste_SorM.ItemsSource = Srm_adlari.Where(x => x.som_isim.ToLower().Contains(filter.ToLower()));
             }
