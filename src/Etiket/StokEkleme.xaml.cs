@@ -261,6 +261,11 @@ namespace DranoTor.Etiket
                 {
                     for (int j = 0; j < _EtiketModelListesi[i].Miktar; j++)
                     {
+                        if ((sayac + 1) * 110 > _page.GetClientSize().Height)
+                        {
+                            _page = document.Pages.Add();
+                            sayac = 0;
+                        }
                         y5 = (sayac) * 110;
                         sayac++;
                         #region StokAdi

@@ -34,6 +34,19 @@ namespace Syncfusion.Drawing
         internal float Height { get; }
     }
 
+    /// <summary>A width and height in PDF points.</summary>
+    public struct SizeF
+    {
+        public SizeF(float width, float height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public float Width { get; }
+        public float Height { get; }
+    }
+
     public struct Color
     {
         Color(byte red, byte green, byte blue)

@@ -75,5 +75,7 @@ namespace Syncfusion.Pdf
         internal Sharp.PdfPage Page { get; }
         internal double ClientWidth => Page.Width.Point - 2 * Margin;
         internal double ClientHeight => Page.Height.Point - 2 * Margin;
+
+        public Syncfusion.Drawing.SizeF GetClientSize() => new Syncfusion.Drawing.SizeF((float)ClientWidth, (float)ClientHeight);
     }
 }
