@@ -19,13 +19,23 @@ namespace DranoTor.Finans
             var AyarGetir = await App.Database.VerileriGetirAsync();
 
             UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", MaskType.None);
-            var client = new System.Net.Http.HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var cont = await client.GetStringAsync("http://" + Sifrele.DBTdecrypt(AyarGetir.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(AyarGetir.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar/" +
-                "?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
-                "&user=" + AyarGetir.First().login_kul_adi + "&sifre=" + AyarGetir.First().login_sifre);
+            List<RaporFatura> Detay;
+            try
+            {
+                var client = new System.Net.Http.HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                var cont = await client.GetStringAsync("http://" + Sifrele.DBTdecrypt(AyarGetir.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(AyarGetir.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar/" +
+                    "?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
+                    "&user=" + AyarGetir.First().login_kul_adi + "&sifre=" + AyarGetir.First().login_sifre);
 
-            List<RaporFatura> Detay = JsonConvert.DeserializeObject<List<RaporFatura>>(cont);
+                Detay = JsonConvert.DeserializeObject<List<RaporFatura>>(cont);
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Uyarı", "Veriler Getirilemedi!", "TAMAM");
+                return;
+            }
 
 
 
@@ -110,6 +120,10 @@ namespace DranoTor.Finans
                             await Navigation.PushAsync(new FaturaDetayIrsaliye(Detay, "İrsaliye Detay (Ort. Vade) => USD"));
 
                             break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetayIrsaliye(Detay, "İrsaliye Detay (Ort. Vade) => EUR"));
+
+                            break;
                     }
                     break;
                 case Yaslandirma.Siparis:
@@ -127,6 +141,10 @@ namespace DranoTor.Finans
                             await Navigation.PushAsync(new FaturaDetaySiparis(Detay, "Sipariş Detay (Ort. Vade) => USD"));
 
                             break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetaySiparis(Detay, "Sipariş Detay (Ort. Vade) => EUR"));
+
+                            break;
                     }
                     break;
                 case Yaslandirma.Konsinye:
@@ -142,6 +160,10 @@ namespace DranoTor.Finans
                             break;
                         case ParaBirimi.USD:
                             await Navigation.PushAsync(new FaturaDetayKonsinye(Detay, "Konsinye Detay (Ort. Vade) => USD"));
+
+                            break;
+                        case ParaBirimi.EUR:
+                            await Navigation.PushAsync(new FaturaDetayKonsinye(Detay, "Konsinye Detay (Ort. Vade) => EUR"));
 
                             break;
                     }
@@ -217,13 +239,23 @@ namespace DranoTor.Finans
             var AyarGetir = await App.Database.VerileriGetirAsync();
 
             UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", MaskType.None);
-            var client = new System.Net.Http.HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var cont = await client.GetStringAsync("http://" + Sifrele.DBTdecrypt(AyarGetir.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(AyarGetir.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar_AyBazli/" +
-                "?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
-                "&user=" + AyarGetir.First().login_kul_adi + "&sifre=" + AyarGetir.First().login_sifre);
+            List<AyBazli> Aylar;
+            try
+            {
+                var client = new System.Net.Http.HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                var cont = await client.GetStringAsync("http://" + Sifrele.DBTdecrypt(AyarGetir.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(AyarGetir.First().Port) + "/api/EkoYeni/CariYaslandirmayaKonuDetaylar_AyBazli/" +
+                    "?CariKodu=" + CariKodu + "&_ParaBirimi=" + _ParaBirimi.ToString() + "&_Yaslandirma=" + _Yaslandirma.ToString() + "&_MusteriSatici=" + _MusteriSatici.ToString() +
+                    "&user=" + AyarGetir.First().login_kul_adi + "&sifre=" + AyarGetir.First().login_sifre);
 
-            List<AyBazli> Aylar = JsonConvert.DeserializeObject<List<AyBazli>>(cont);
+                Aylar = JsonConvert.DeserializeObject<List<AyBazli>>(cont);
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Uyarı", "Veriler Getirilemedi!", "TAMAM");
+                return;
+            }
 
 
 
@@ -415,6 +447,8 @@ namespace DranoTor.Finans
             }
 
             await Navigation.PushAsync(new Ortak.Aylar(Aylar, Item));
+
+            UserDialogs.Instance.HideLoading();
         }
         #endregion
         #region Button Tanımlamaları
