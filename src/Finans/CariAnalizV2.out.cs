@@ -82,6 +82,8 @@ namespace DranoTor.Finans
             List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
             UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", MaskType.Black);
+            try
+            {
 
             HttpClient client = new HttpClient();
 
@@ -119,6 +121,16 @@ namespace DranoTor.Finans
             yenikategori.AddRange(CariEkstreEkranListesi_USD);
 
             await Navigation.PushAsync(new CariEkstresi(yenikategori, Ekstre_TL.CariEkstreListesi, Ekstre_USD.CariEkstreListesi, CariKodu, TurkishCharacterToEnglish(liste.First().CariAdi).ToUpper(), Ekstre_TL.LogoYolu));
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Hata", "Veriler getirilemedi.", "TAMAM");
+            }
+            finally
+            {
+                UserDialogs.Instance.HideLoading();
+            }
         }
         public string TurkishCharacterToEnglish(string text)
         {
@@ -239,7 +251,7 @@ namespace DranoTor.Finans
                 HttpClient clienta = new HttpClient();
                 clienta.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var urla = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
+                var urla = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(liste.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(liste.First().login_sifre ?? "") + "";
                 var jsonStringa = await clienta.GetStringAsync(urla);
                 KullaniciModel kullanicimodel = JsonConvert.DeserializeObject<KullaniciModel>(jsonStringa);
 
