@@ -93,7 +93,8 @@ namespace DranoTor.Finans
             else
             {
                 //////           KULLANICI KONTROL EDİLİYOR
-
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
                 var client = new HttpClient();
@@ -112,7 +113,11 @@ namespace DranoTor.Finans
                         return;
                     }
                 }
-
+                }
+                catch (Exception)
+                {
+                    await this.DisplayAlert("UYARI", "Sunucuya bağlanılamadı.", "TAMAM");
+                }
 
             }
         }
