@@ -76,8 +76,16 @@ namespace DranoTor.FiyatGor
             var _data = await App.Database.VerileriGetirAsync();
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var url15 = "http://" + Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_data.First().Port) + "/api/PrileTo/YetkiKisimVeritabani3/?user=" + _data.First().login_kul_adi + "&sifre=" + _data.First().login_sifre + "";
-            KullaniciModel kullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url15));
+            KullaniciModel kullaniciModel;
+            try
+            {
+                var url15 = "http://" + Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_data.First().Port) + "/api/PrileTo/YetkiKisimVeritabani3/?user=" + _data.First().login_kul_adi + "&sifre=" + _data.First().login_sifre + "";
+                kullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url15));
+            }
+            catch (Exception)
+            {
+                return;
+            }
             if (Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) != "203.0.113.10" && kullaniciModel.OnlineKod != _data.First().OnlineKod)
             {
                 await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
