@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using DranoTor.Modull;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace DranoTor.FiyatGor
 {
@@ -59,7 +60,7 @@ namespace DranoTor.FiyatGor
                 var cariKodu = ayar.First().CariKodu ?? "";
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/StokAyrintisi/?tarih1=" + trh1 + "&tarih2=" + trh2 + "&carikod=" + cariKodu + "&stokkodu=" + stok_kodu + "&tip=" + tip + "&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
+                var uri = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/StokAyrintisi/?tarih1=" + trh1 + "&tarih2=" + trh2 + "&carikod=" + Uri.EscapeDataString(cariKodu) + "&stokkodu=" + Uri.EscapeDataString(stok_kodu ?? "") + "&tip=" + Uri.EscapeDataString(tip ?? "") + "&user=" + Uri.EscapeDataString(ayar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(ayar.First().login_sifre ?? "");
                 var json = await client.GetStringAsync(uri);
                 List<StokAyrintiClass> liste = JsonConvert.DeserializeObject<List<StokAyrintiClass>>(json);
                 List<StokAyrintiClass> list = new List<StokAyrintiClass>();
@@ -131,14 +132,14 @@ namespace DranoTor.FiyatGor
         }
         private void PickerTarihilk_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var deneme = e.NewDate.ToString().Replace(".", "-");
+            var deneme = e.NewDate.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture).Replace(".", "-");
             deneme = deneme.Substring(0, deneme.Length - 9);
             string[] ayrisiknot_tarih = deneme.Split('.', '/', '-');
             trh1 = ayrisiknot_tarih[2] + "-" + ayrisiknot_tarih[1] + "-" + ayrisiknot_tarih[0];
         }
         private void PickerTarihSon_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var deneme = e.NewDate.ToString().Replace(".", "-");
+            var deneme = e.NewDate.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture).Replace(".", "-");
             deneme = deneme.Substring(0, deneme.Length - 9);
             string[] ayrisiknot_tarih = deneme.Split('.', '/', '-');
             trh2 = ayrisiknot_tarih[2] + "-" + ayrisiknot_tarih[1] + "-" + ayrisiknot_tarih[0];
