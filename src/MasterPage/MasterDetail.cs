@@ -36,7 +36,13 @@ namespace DranoTor.MasterPage
         {
             base.OnAppearing();
             Kontrol();
-            await HizliErisimGetir("ILK");
+            try
+            {
+                await HizliErisimGetir("ILK");
+            }
+            catch (Exception)
+            {
+            }
             EntryIP.IsVisible      = false;
             EntryPort.IsVisible    = false;
         }
@@ -56,7 +62,15 @@ namespace DranoTor.MasterPage
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
                 string dataurl = "http://" + Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
-                var contentdata = await client.GetStringAsync(dataurl);
+                string contentdata;
+                try
+                {
+                    contentdata = await client.GetStringAsync(dataurl);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 KullaniciModel KullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(contentdata);
 
                 if (Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) != "203.0.113.10")//DEMODA İP KONTROLÜ YAPMA
