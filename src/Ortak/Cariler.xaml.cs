@@ -62,8 +62,8 @@ namespace DranoTor.Ortak
 
         }
         /// <summary>
-        /// Each rep option is name plus one space plus surname. The rep filter below relies on this
-        /// format to split off the surname.
+        /// Each rep option is name plus one space plus surname. The rep filter below builds the same
+        /// string from each record and compares it whole.
         /// </summary>
         async void BenimMusteriDoldur()
         {
@@ -215,11 +215,10 @@ namespace DranoTor.Ortak
                     List<CarilerKayit> secenekler = new List<CarilerKayit>();
                     foreach (CarilerKayit item in carilerKayit)
                     {
-                        // Only the second space-separated word of the selected name (the first
-                        // word of the surname, since options are built as name plus surname) is
-                        // matched against each record's surname, so every rep whose surname
-                        // contains that word is listed together.
-                        if (item.PersonelSoyadi.Contains(personela.Split(' ')[1]))
+                        // The whole selected name is compared with each record's name plus
+                        // surname, built the same way as the options, so only that rep's
+                        // customers are listed.
+                        if (item.PersonelAdi + " " + item.PersonelSoyadi == personela)
                         {
                             secenekler.Add(item);
                         }
@@ -288,8 +287,7 @@ namespace DranoTor.Ortak
         }
 
         /// <summary>
-        /// This copies fewer fields than the grid tap handler. Payment plan code and rep surname
-        /// are left as they were in the settings row.
+        /// This copies the same customer fields into the settings row as the grid tap handler.
         /// </summary>
         private async void Liste_bilgi_ItemTapped(object sender, ItemTappedEventArgs e)
         {
@@ -304,6 +302,7 @@ namespace DranoTor.Ortak
             ayarlar.USD_Bakiye = verimodel.USD_Bakiye;
             ayarlar.EUR_Bakiye = verimodel.EUR_Bakiye;
             ayarlar.OdemePlaniAdi = verimodel.OdemePlaniAdi;
+            ayarlar.OdemePlaniKodu = verimodel.OdemePlaniKodu ?? "";
             ayarlar.OdemePlaniOrtGun = verimodel.OdemePlaniOrtGun;
             ayarlar.CARIIL = verimodel.CARIIL;
             ayarlar.CARIILCE = verimodel.CARIILCE;
@@ -313,6 +312,7 @@ namespace DranoTor.Ortak
             ayarlar.BolgeKodu = verimodel.BolgeKodu;
             ayarlar.BolgeAdi = verimodel.BolgeAdi;
             ayarlar.Personel_Adi = verimodel.PersonelAdi;
+            ayarlar.Personel_Soyadi = verimodel.PersonelSoyadi;
 
             await App.Database.KaydetAsync(ayarlar);
             gelen_sayfa_adi = "";
@@ -346,11 +346,11 @@ namespace DranoTor.Ortak
                 // ignoring case. For example, "ank" finds a customer whose city is "Ankara" even
                 // if the name does not contain it.
                 dataGrid.ItemsSource = (from x in carilerKayit
-                                        where x.CARIKODU.ToLower().Contains(filter.ToLower()) ||
-                                        x.CARIADI.ToLower().Contains(filter.ToLower())
-                                        || x.CARITELEFON.ToLower().Contains(filter.ToLower())
-                                        || x.CARIIL.ToLower().Contains(filter.ToLower())
-                                        || x.CARIILCE.ToLower().Contains(filter.ToLower())
+                                        where (x.CARIKODU ?? "").ToLower().Contains(filter.ToLower()) ||
+                                        (x.CARIADI ?? "").ToLower().Contains(filter.ToLower())
+                                        || (x.CARITELEFON ?? "").ToLower().Contains(filter.ToLower())
+                                        || (x.CARIIL ?? "").ToLower().Contains(filter.ToLower())
+                                        || (x.CARIILCE ?? "").ToLower().Contains(filter.ToLower())
 
                                         select x).OrderBy(x => x.CARIADI);
             }
