@@ -136,7 +136,7 @@ namespace DranoTor.Ortak
             Listeye_gelen_Stok.BeginRefresh();
 
             if (String.IsNullOrWhiteSpace(filter))
-                Listeye_gelen_Stok.ItemsSource = stklr;
+                Listeye_gelen_Stok.ItemsSource = a;
             else
                 Listeye_gelen_Stok.ItemsSource = a.Where(x => x.StokAdi.ToLower().Contains(filter.ToLower()));
             Listeye_gelen_Stok.EndRefresh();
