@@ -45,11 +45,10 @@ namespace DranoTor.Ortak
         {
             InitializeComponent();
             byte[] bytes = Convert.FromBase64String(data);
-            // The stream is created once and handed out by the factory every time, so a second
-            // read starts at the end of the stream unless it is rewound.
-            System.IO.Stream stream = new System.IO.MemoryStream(bytes);
+            // The factory hands out a fresh stream over the bytes on every load, so each read
+            // starts at the beginning.
             // Replaces the placeholder picture set in the XAML with the decoded bytes.
-            UrunResmiSource.Source = ImageSource.FromStream(() => stream);
+            UrunResmiSource.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(bytes));
         }
     }
 }
