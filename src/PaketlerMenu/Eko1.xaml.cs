@@ -47,12 +47,21 @@ namespace DranoTor.PaketlerMenu
                 }
 
             #region Eko Yeni Kisim
-            List<Ayar> Database = await App.Database.VerileriGetirAsync();
+            List<Ayar> Database;
+            try
+            {
+            Database = await App.Database.VerileriGetirAsync();
             HttpClient httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             string abbb = "http://" + Sifrele.DBTdecrypt(Database.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Database.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Database.First().login_kul_adi + "&sifre=" + Database.First().login_sifre + "";
             var jsonn = await httpClient.GetStringAsync(abbb);
             KullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(jsonn);
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
+                return;
+            }
 
             if (Sifrele.DBTdecrypt(Database.First().VeriTabaniYolu) != "203.0.113.10" && KullaniciModel.OnlineKod != Database.First().OnlineKod)
             {
