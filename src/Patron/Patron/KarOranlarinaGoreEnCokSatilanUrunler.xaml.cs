@@ -171,17 +171,24 @@ namespace DranoTor.Patron.Patron
             }
             else
             {
-                var listekkk = await App.Database.VerileriGetirAsync();
-                HttpClient client1 = new HttpClient();
-                client1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri1 = "http://" + Sifrele.DBTdecrypt(listekkk.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(listekkk.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + listekkk.First().login_kul_adi + "&sifre=" + listekkk.First().login_sifre;
-
-                KullaniciModel kullanicimodel = JsonConvert.DeserializeObject<KullaniciModel>(await client1.GetStringAsync(uri1));
-
-                if (Sifrele.DBTdecrypt(listekkk.First().VeriTabaniYolu) != "203.0.113.10" && (kullanicimodel.OnlineKod != listekkk.First().OnlineKod))
+                try
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    Process.GetCurrentProcess().Kill();
+                    var listekkk = await App.Database.VerileriGetirAsync();
+                    HttpClient client1 = new HttpClient();
+                    client1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                    var uri1 = "http://" + Sifrele.DBTdecrypt(listekkk.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(listekkk.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + listekkk.First().login_kul_adi + "&sifre=" + listekkk.First().login_sifre;
+
+                    KullaniciModel kullanicimodel = JsonConvert.DeserializeObject<KullaniciModel>(await client1.GetStringAsync(uri1));
+
+                    if (Sifrele.DBTdecrypt(listekkk.First().VeriTabaniYolu) != "203.0.113.10" && (kullanicimodel.OnlineKod != listekkk.First().OnlineKod))
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        Process.GetCurrentProcess().Kill();
+                    }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
