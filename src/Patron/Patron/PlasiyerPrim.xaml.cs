@@ -198,6 +198,8 @@ namespace DranoTor.Patron.Patron
             }
             else
             {
+                try
+                {
                 List<Ayar> listem_;
                 listem_ = await App.Database.VerileriGetirAsync();
                 var http = new HttpClient();
@@ -212,6 +214,11 @@ namespace DranoTor.Patron.Patron
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
