@@ -52,10 +52,12 @@ namespace DranoTor.Patron.Patron
             }
             else                                // internet bağlantısı varsa..
             {
+                try
+                {
                 var veri = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri = "http://" + Sifrele.DBTdecrypt(veri.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + veri.First().login_kul_adi + "&sifre=" + veri.First().login_sifre;
+                var uri = "http://" + Sifrele.DBTdecrypt(veri.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(veri.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(veri.First().login_sifre ?? "");
                 var response = await client.GetStringAsync(uri);
                 var kullanicilistesi = JsonConvert.DeserializeObject<KullaniciModel>(response);
                 if (Sifrele.DBTdecrypt(veri.First().VeriTabaniYolu) != "203.0.113.10")
@@ -65,6 +67,11 @@ namespace DranoTor.Patron.Patron
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
