@@ -153,7 +153,7 @@ namespace DranoTor.Plasiyer
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
                 ItemTemplate = LoadDataTemplate()
             };
 

@@ -212,7 +212,7 @@ namespace DranoTor.Rapor
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Always,
-                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 }
+                HeightRequest = new OnIdiom<double> { Default = 500, Phone = 250, Tablet = 500 }
             };
             Liste_Anagruplar.ItemTapped += Liste_Anagruplar_ItemTapped;
 

@@ -290,7 +290,7 @@ namespace DranoTor.Stok
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 }
+                HeightRequest = new OnIdiom<double> { Default = 500, Phone = 250, Tablet = 500 }
             };
             Liste_Sayimlar.ItemTapped += Liste_Sayimlar_ItemTapped;
             Liste_Sayimlar.ItemTemplate = new DataTemplate(StokSayimSatiriOlustur);

@@ -234,7 +234,7 @@ namespace DranoTor.Patron.Patron1
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
             var itemTemplate = new DataTemplate();
             var itemTemplateLoader = new SatisFiyatinaGoreEnAzSatilan.ListItemTemplate

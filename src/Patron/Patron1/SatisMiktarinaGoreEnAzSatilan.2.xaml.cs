@@ -176,7 +176,7 @@ namespace DranoTor.Patron.Patron1
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
                 ItemTemplate = new DataTemplate(new azh { root = this }.LoadDataTemplate)
             };
             border9.Content = listView;

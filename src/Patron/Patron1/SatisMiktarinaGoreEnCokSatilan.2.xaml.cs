@@ -143,7 +143,7 @@ namespace DranoTor.Patron.Patron1
             {
                 SeparatorColor = Xamarin.Forms.Color.Black,
                 BackgroundColor = Xamarin.Forms.Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
             border9 = Cerceve(1, listView);
             tablo.Children.Add(border9);

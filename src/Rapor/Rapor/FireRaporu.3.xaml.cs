@@ -130,7 +130,7 @@ namespace DranoTor.Rapor.Rapor
                 SeparatorColor = Color.Black,
                 ItemTemplate = CreateFireRowTemplate(),
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
 
             border9 = new SfBorder

@@ -199,7 +199,7 @@ namespace DranoTor.Rapor.Rapor
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
             listView.ItemTemplate = new DataTemplate(CreateRowCell);
             border9.Content = listView;

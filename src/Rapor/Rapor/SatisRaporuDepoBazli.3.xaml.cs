@@ -171,7 +171,7 @@ namespace DranoTor.Rapor.Rapor
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 },
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
                 ItemTemplate = new DataTemplate(new ail { root = this }.LoadDataTemplate)
             };
             border9 = CreateBorder(listView);

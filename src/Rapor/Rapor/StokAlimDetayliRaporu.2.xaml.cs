@@ -144,7 +144,7 @@ namespace DranoTor.Rapor.Rapor
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 500, Tablet = 575 }
+                HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
             listView.ItemTapped += listView_ItemTapped;
             listView.ItemTemplate = new DataTemplate(new aiu { root = this }.LoadDataTemplate);

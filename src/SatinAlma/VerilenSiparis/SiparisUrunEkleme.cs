@@ -215,7 +215,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 }
+                HeightRequest = new OnIdiom<double> { Default = 500, Phone = 250, Tablet = 500 }
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
             Liste_stoklar.ItemTemplate = new DataTemplate(StokSatiri);

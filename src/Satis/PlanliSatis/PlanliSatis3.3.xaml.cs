@@ -186,7 +186,7 @@ namespace DranoTor.Satis.PlanliSatis
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 600 }
+                HeightRequest = new OnIdiom<double> { Default = 600, Phone = 250, Tablet = 600 }
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
 
