@@ -95,20 +95,27 @@ namespace DranoTor.Patron.Patron
                 return;
             }
 
-            List<Ayar> verilerr = await App.Database.VerileriGetirAsync();
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url_ = "http://" + Sifrele.DBTdecrypt(verilerr.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(verilerr.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + verilerr.First().login_kul_adi + "&sifre=" + verilerr.First().login_sifre;
-            var content = await client.GetStringAsync(url_);
-            KullaniciModel KullaniciModelListesi = JsonConvert.DeserializeObject<KullaniciModel>(content);
-
-            if (Sifrele.DBTdecrypt(verilerr.First().VeriTabaniYolu) != "203.0.113.10")
+            try
             {
-                if (KullaniciModelListesi.OnlineKod != verilerr.First().OnlineKod)
+                List<Ayar> verilerr = await App.Database.VerileriGetirAsync();
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url_ = "http://" + Sifrele.DBTdecrypt(verilerr.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(verilerr.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + verilerr.First().login_kul_adi + "&sifre=" + verilerr.First().login_sifre;
+                var content = await client.GetStringAsync(url_);
+                KullaniciModel KullaniciModelListesi = JsonConvert.DeserializeObject<KullaniciModel>(content);
+
+                if (Sifrele.DBTdecrypt(verilerr.First().VeriTabaniYolu) != "203.0.113.10")
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    System.Diagnostics.Process.GetCurrentProcess().Kill();
+                    if (KullaniciModelListesi.OnlineKod != verilerr.First().OnlineKod)
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        System.Diagnostics.Process.GetCurrentProcess().Kill();
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
 
 
@@ -121,7 +128,7 @@ namespace DranoTor.Patron.Patron
                 List<Ayar> veriler = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url_ = "http://" + Sifrele.DBTdecrypt(veriler.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler.First().Port) + "/api/EkoYeni/PATRONPlasiyerSatisveStokDetayliTahsilatRaporu/?&PlasiyerKodu=&user=" + veriler.First().login_kul_adi + "&sifre=" + veriler.First().login_sifre;
+                string url_ = "http://" + Sifrele.DBTdecrypt(veriler.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler.First().Port) + "/api/EkoYeni/PATRONPlasiyerSatisveStokDetayliTahsilatRaporu/?&PlasiyerKodu=&user=" + Uri.EscapeDataString(veriler.First().login_kul_adi) + "&sifre=" + Uri.EscapeDataString(veriler.First().login_sifre);
                 var content = await client.GetStringAsync(url_);
                 PlasiyerSatisveStokDetayliTahsilatRaporuModelListesi = JsonConvert.DeserializeObject<List<PlasiyerSatisveStokDetayliTahsilatRaporuModel>>(content);
             }
