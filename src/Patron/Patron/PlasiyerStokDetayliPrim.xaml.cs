@@ -212,6 +212,8 @@ namespace DranoTor.Patron.Patron
             }
             else
             {
+                try
+                {
                 List<Modull.Ayar> VeriListesi = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -226,6 +228,10 @@ namespace DranoTor.Patron.Patron
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
