@@ -198,6 +198,8 @@ namespace DranoTor.Patron.Patron
 			}
 			else
 			{
+				try
+				{
 				List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
 				using (var client = new HttpClient())
@@ -213,6 +215,11 @@ namespace DranoTor.Patron.Patron
 							Process.GetCurrentProcess().Kill();
 						}
 					}
+				}
+				}
+				catch (Exception)
+				{
+					await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
 				}
 			}
 		}
