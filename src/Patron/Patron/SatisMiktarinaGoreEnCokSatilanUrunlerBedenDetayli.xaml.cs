@@ -166,6 +166,8 @@ namespace DranoTor.Patron.Patron
 
             else
             {
+              try
+              {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -181,6 +183,11 @@ namespace DranoTor.Patron.Patron
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+              }
+              catch (Exception)
+              {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
+              }
                
             }
         }
