@@ -161,6 +161,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 var list = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -177,6 +179,11 @@ namespace DranoTor.Patron.Patron1
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
+                }
             }
         }
         private async void Getir()
@@ -188,7 +195,7 @@ namespace DranoTor.Patron.Patron1
                 HttpClient client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(list.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(list.First().Port) + "/api/EkoYeni/PATRONEksiSeviyeyeDusenStoklar/?&tarih1=" + PickerBaslama.Date.ToString("yyyyMMdd") + "&user=" + list.First().login_kul_adi + "&sifre=" + list.First().login_sifre;
+                string url = "http://" + Sifrele.DBTdecrypt(list.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(list.First().Port) + "/api/EkoYeni/PATRONEksiSeviyeyeDusenStoklar/?&tarih1=" + PickerBaslama.Date.ToString("yyyyMMdd") + "&user=" + Uri.EscapeDataString(list.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(list.First().login_sifre ?? "");
                 string content = await client.GetStringAsync(url);
                 EksiSeviyeyeDusenStoklarListesi = JsonConvert.DeserializeObject<List<EksiSeviyeyeDusenStoklar>>(content);
             }
