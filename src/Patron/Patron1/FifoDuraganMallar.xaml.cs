@@ -198,6 +198,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Ayar> AyarGetir = await App.Database.VerileriGetirAsync();
                 HttpClient scl2 = new HttpClient();
                 scl2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -211,6 +213,11 @@ namespace DranoTor.Patron.Patron1
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception e1)
+                {
+                    Debug.WriteLine(e1.Message);
                 }
             }
         }
