@@ -142,18 +142,25 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
-                var liste = await App.Database.VerileriGetirAsync();
-                var client = new HttpClient();
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
-
-                var json = await client.GetStringAsync(uri);
-                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<KullaniciModel>(json);
-
-                if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10" && data.OnlineKod != liste.First().OnlineKod)
+                try
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    Process.GetCurrentProcess().Kill();
+                    var liste = await App.Database.VerileriGetirAsync();
+                    var client = new HttpClient();
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                    var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+
+                    var json = await client.GetStringAsync(uri);
+                    var data = Newtonsoft.Json.JsonConvert.DeserializeObject<KullaniciModel>(json);
+
+                    if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10" && data.OnlineKod != liste.First().OnlineKod)
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        Process.GetCurrentProcess().Kill();
+                    }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
