@@ -173,18 +173,24 @@ namespace DranoTor.Patron.Patron1
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
                 return;
             }
-            List<Modull.Ayar> liste = await App.Database.VerileriGetirAsync();
-            var client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var adres = "http://" + Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/" + "?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
-            string _result = await client.GetStringAsync(adres);
-            var Cihazonlinekodu = Newtonsoft.Json.JsonConvert.DeserializeObject<Modull.KullaniciModel>(_result);
-            string onlinekodu = Cihazonlinekodu.OnlineKod;
-            var veritabaniyolu = Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu);//Kayıtlı veri tabanı yolu.
-            if (veritabaniyolu != "203.0.113.10" && onlinekodu != liste.First().OnlineKod)
+            try
             {
-                await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                System.Diagnostics.Process.GetCurrentProcess().Kill();
+                List<Modull.Ayar> liste = await App.Database.VerileriGetirAsync();
+                var client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                var adres = "http://" + Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/" + "?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                string _result = await client.GetStringAsync(adres);
+                var Cihazonlinekodu = Newtonsoft.Json.JsonConvert.DeserializeObject<Modull.KullaniciModel>(_result);
+                string onlinekodu = Cihazonlinekodu.OnlineKod;
+                var veritabaniyolu = Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu);//Kayıtlı veri tabanı yolu.
+                if (veritabaniyolu != "203.0.113.10" && onlinekodu != liste.First().OnlineKod)
+                {
+                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                    System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+            }
+            catch (Exception)
+            {
             }
         }
         private async void Getir()
