@@ -227,6 +227,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -245,6 +247,11 @@ namespace DranoTor.Patron.Patron1
                         var process = System.Diagnostics.Process.GetCurrentProcess();
                         process.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
