@@ -247,6 +247,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
                 HttpClient httpClientyer2u = new HttpClient();
@@ -263,6 +265,11 @@ namespace DranoTor.Patron.Patron1
                         var closer = System.Diagnostics.Process.GetCurrentProcess();
                         closer.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
 
