@@ -223,6 +223,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Modull.Ayar> dt = await App.Database.VerileriGetirAsync();
 
                 //LOGİN
@@ -240,6 +242,11 @@ namespace DranoTor.Patron.Patron1
                         Process.GetCurrentProcess().Kill();
                     }
 
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
@@ -261,7 +268,7 @@ namespace DranoTor.Patron.Patron1
 
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uriStok = "http://" + Modull.Sifrele.DBTdecrypt(dt.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(dt.First().Port) + "/api/EkoYeni/PATRONSatisMiktarinaGoreEnAzIlkYuz/?&tarih1=" + PickerBaslama.Date.ToString("yyyyMMdd") + "&tarih2=" + PickerBitis.Date.ToString("yyyyMMdd") + "&AnaGrupKodu=" + dt.First().AnaGrupKodu + "&AltGrupKodu=" + dt.First().AltGrupKodu + "&user=" + dt.First().login_kul_adi + "&sifre=" + dt.First().login_sifre;
+                var uriStok = "http://" + Modull.Sifrele.DBTdecrypt(dt.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(dt.First().Port) + "/api/EkoYeni/PATRONSatisMiktarinaGoreEnAzIlkYuz/?&tarih1=" + PickerBaslama.Date.ToString("yyyyMMdd") + "&tarih2=" + PickerBitis.Date.ToString("yyyyMMdd") + "&AnaGrupKodu=" + Uri.EscapeDataString(dt.First().AnaGrupKodu ?? "") + "&AltGrupKodu=" + Uri.EscapeDataString(dt.First().AltGrupKodu ?? "") + "&user=" + Uri.EscapeDataString(dt.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(dt.First().login_sifre ?? "");
                 string stokk = await client.GetStringAsync(uriStok);
 
                 var StokListesi = JsonConvert.DeserializeObject<List<StokSatisMiktarDeger>>(stokk);
