@@ -156,6 +156,8 @@ namespace DranoTor.Patron.Patron2
         }
         async void Kontrol()
         {
+            try
+            {
             bool accessInternet = CrossConnectivity.Current.IsConnected;
             if (!accessInternet)
             {
@@ -176,6 +178,10 @@ namespace DranoTor.Patron.Patron2
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
             }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         async void Getir()
@@ -186,7 +192,7 @@ namespace DranoTor.Patron.Patron2
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 string url = "http://" + Sifrele.DBTdecrypt(datas.First().VeriTabaniYolu)
-                    + ":" + Sifrele.DBTdecrypt(datas.First().Port) + "/api/EkoYeni/PATRONStokMaliyet/?&user=" + datas.First().login_kul_adi + "&sifre=" + datas.First().login_sifre;
+                    + ":" + Sifrele.DBTdecrypt(datas.First().Port) + "/api/EkoYeni/PATRONStokMaliyet/?&user=" + Uri.EscapeDataString(datas.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(datas.First().login_sifre ?? "");
                 var item = await httpClient.GetStringAsync(url);
                 StokMaliyetModelListesi = JsonConvert.DeserializeObject<List<StokMaliyetModel>>(item);
             }
