@@ -182,6 +182,8 @@ namespace DranoTor.Plasiyer
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             var veriler = await App.Database.VerileriGetirAsync();
             EntryCari_Kodu.Text = veriler.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = veriler.FirstOrDefault().CariAdi ?? "";
@@ -196,6 +198,11 @@ namespace DranoTor.Plasiyer
             PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0) PckrAdres.SelectedIndex = 0;
             GetLocation();
+            }
+            catch (Exception er)
+            {
+                await DisplayAlert("UYARI", er.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {
