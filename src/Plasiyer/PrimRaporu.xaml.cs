@@ -192,6 +192,8 @@ namespace DranoTor.Plasiyer {
             }
             else
             {
+                try
+                {
                 var LoginKontrol = await App.Database.VerileriGetirAsync();
                 var httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -202,6 +204,11 @@ namespace DranoTor.Plasiyer {
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
