@@ -48,6 +48,8 @@ namespace DranoTor.Plasiyer
                 return;
             }
 
+            try
+            {
             List<Ayar> item = await App.Database.VerileriGetirAsync();
             HttpClient httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -61,6 +63,11 @@ namespace DranoTor.Plasiyer
             {
                 await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                 Process.GetCurrentProcess().Kill();
+            }
+            }
+            catch (System.Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
 
