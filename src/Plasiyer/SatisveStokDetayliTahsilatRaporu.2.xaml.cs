@@ -102,6 +102,8 @@ namespace DranoTor.Plasiyer
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client1 = new HttpClient();
                 client1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -112,6 +114,10 @@ namespace DranoTor.Plasiyer
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
