@@ -75,6 +75,8 @@ namespace DranoTor.Plasiyer
         }
         private async void Kontrol()
         {
+            try
+            {
             if (CrossConnectivity.Current.IsConnected == false)
             {
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
@@ -84,7 +86,7 @@ namespace DranoTor.Plasiyer
                 List<Modull.Ayar> Plasiyerliste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var _Plasiyeradres = "http://" + DranoTor.Modull.Sifrele.DBTdecrypt(Plasiyerliste.First().VeriTabaniYolu) + ":" + DranoTor.Modull.Sifrele.DBTdecrypt(Plasiyerliste.First().Port) + @"/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Plasiyerliste.First().login_kul_adi + "&sifre=" + Plasiyerliste.First().login_sifre;
+                var _Plasiyeradres = "http://" + DranoTor.Modull.Sifrele.DBTdecrypt(Plasiyerliste.First().VeriTabaniYolu) + ":" + DranoTor.Modull.Sifrele.DBTdecrypt(Plasiyerliste.First().Port) + @"/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(Plasiyerliste.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(Plasiyerliste.First().login_sifre ?? "");
                 var Plasiyerjson = await httpClient.GetStringAsync(_Plasiyeradres);
 
 
@@ -100,6 +102,11 @@ namespace DranoTor.Plasiyer
                     }
                 }
             }
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(ex.Message);
+            }
         }
         private async void Getir()
         {
@@ -108,7 +115,7 @@ namespace DranoTor.Plasiyer
                 List<Modull.Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var adres = "http://" + DranoTor.Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + DranoTor.Modull.Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/PLASIYERPlasiyerSatisveTahsilatRaporu/?&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                var adres = "http://" + DranoTor.Modull.Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + DranoTor.Modull.Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/PLASIYERPlasiyerSatisveTahsilatRaporu/?&user=" + Uri.EscapeDataString(liste.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(liste.First().login_sifre ?? "");
 
 
                 var json = await httpClient.GetStringAsync(adres);
