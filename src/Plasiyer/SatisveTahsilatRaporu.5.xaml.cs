@@ -46,9 +46,9 @@ namespace DranoTor.Plasiyer
                 cellPlasiyerAdı.SetBinding(Label.TextProperty, new Binding("PlasiyerAdı"));
                 grid.Children.Add(cellPlasiyerAdı, 1, 0);
                 var cellSatımMiktarı = new Label { VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray, HorizontalTextAlignment = TextAlignment.End };
-                // This quantity binding uses the currency format "{0:C2}", so the number is
-                // printed with the currency symbol and two decimals of the current culture.
-                cellSatımMiktarı.SetBinding(Label.TextProperty, new Binding("SatışMiktarı", stringFormat: "{0:C2}"));
+                // This quantity binding uses the number format "{0:N2}", so the number is
+                // printed with two decimals of the current culture and no currency symbol.
+                cellSatımMiktarı.SetBinding(Label.TextProperty, new Binding("SatışMiktarı", stringFormat: "{0:N2}"));
                 grid.Children.Add(cellSatımMiktarı, 2, 0);
                 var cellSatışTutarı = new Label{ HorizontalTextAlignment = TextAlignment.End,VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray };
                 cellSatışTutarı.SetBinding(Label.TextProperty, new Binding("SatışTutarı", stringFormat: "{0:C2}"));
@@ -57,9 +57,9 @@ namespace DranoTor.Plasiyer
                 cellSatışTutarıVergili.SetBinding(Label.TextProperty, new Binding("SatışTutarıVergili", stringFormat: "{0:C2}"));
                 grid.Children.Add(cellSatışTutarıVergili, 4, 0);
                 var cellSatışIadeMiktarı = new Label{ HorizontalTextAlignment = TextAlignment.End,VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray };
-                // The return quantity also goes through "{0:C2}", as does the net quantity below,
-                // so quantities and amounts look alike in the row.
-                cellSatışIadeMiktarı.SetBinding(Label.TextProperty, new Binding("SatışIadeMiktarı", stringFormat: "{0:C2}"));
+                // The return quantity also goes through "{0:N2}", as does the net quantity below,
+                // so quantities stand apart from amounts in the row.
+                cellSatışIadeMiktarı.SetBinding(Label.TextProperty, new Binding("SatışIadeMiktarı", stringFormat: "{0:N2}"));
                 grid.Children.Add(cellSatışIadeMiktarı, 5, 0);
                 var cellSatışIadeTutarı = new Label{ HorizontalTextAlignment = TextAlignment.End,VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray };
                 cellSatışIadeTutarı.SetBinding(Label.TextProperty, new Binding("SatışIadeTutarı", stringFormat: "{0:C2}"));
@@ -68,7 +68,7 @@ namespace DranoTor.Plasiyer
                 cellSatışIadeTutarıVergili.SetBinding(Label.TextProperty, new Binding("SatışIadeTutarıVergili", stringFormat: "{0:C2}"));
                 grid.Children.Add(cellSatışIadeTutarıVergili, 7, 0);
                 var cellSatışNetMiktarı = new Label { HorizontalTextAlignment = TextAlignment.End,VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray };
-                cellSatışNetMiktarı.SetBinding(Label.TextProperty, new Binding("SatışNetMiktarı", stringFormat: "{0:C2}"));
+                cellSatışNetMiktarı.SetBinding(Label.TextProperty, new Binding("SatışNetMiktarı", stringFormat: "{0:N2}"));
                 grid.Children.Add(cellSatışNetMiktarı, 8, 0);
                 var cellSatışNetTutarı = new Label { HorizontalTextAlignment = TextAlignment.End,VerticalTextAlignment = TextAlignment.Center, FontSize = 10, TextColor = Color.Gray };
                 cellSatışNetTutarı.SetBinding(Label.TextProperty, new Binding("SatışNetTutarı", stringFormat: "{0:C2}"));
