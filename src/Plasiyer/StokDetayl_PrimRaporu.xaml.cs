@@ -224,6 +224,8 @@ namespace DranoTor.Plasiyer
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 System.Net.Http.HttpClient clientGiriş = new System.Net.Http.HttpClient();
                 clientGiriş.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -239,6 +241,11 @@ namespace DranoTor.Plasiyer
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
