@@ -195,6 +195,8 @@ namespace DranoTor.Plasiyer
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             List<Ayar> ayars1 = await App.Database.VerileriGetirAsync();
 
             EntryCari_Kodu.Text = ayars1.FirstOrDefault().CariKodu ?? "";
@@ -212,6 +214,11 @@ namespace DranoTor.Plasiyer
                 PckrAdres.SelectedIndex = 0;
             }
             GetLocation();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {
