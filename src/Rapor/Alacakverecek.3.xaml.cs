@@ -91,8 +91,20 @@ namespace DranoTor.Rapor
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var response = "http://" + Sifrele.DBTdecrypt(SQL_ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(SQL_ayar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(SQL_ayar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(SQL_ayar.First().login_sifre ?? "");
-                var content = await client.GetStringAsync(response);
+                string content;
+                try
+                {
+                    var response = "http://" + Sifrele.DBTdecrypt(SQL_ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(SQL_ayar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(SQL_ayar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(SQL_ayar.First().login_sifre ?? "");
+                    content = await client.GetStringAsync(response);
+                }
+                catch (HttpRequestException)
+                {
+                    return;
+                }
+                catch (TaskCanceledException)
+                {
+                    return;
+                }
 
                 KullaniciModel AyarModelCagir = JsonConvert.DeserializeObject<KullaniciModel>(content);
                 if (Sifrele.DBTdecrypt(SQL_ayar.First().VeriTabaniYolu) != "203.0.113.10" && AyarModelCagir.OnlineKod != SQL_ayar.First().OnlineKod)
