@@ -43,7 +43,7 @@ namespace DranoTor.Rapor
             var HizliErisimGetir = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
             // ClassId mirrors the icon, DOLU when this page is on the quick-access list and BOS
             // when it is not, so later code can read the state without comparing image sources.
-            var HE = HizliErisimGetir.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var HE = HizliErisimGetir.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_HareketAnalizKupu.ToString()).FirstOrDefault();
             if (HE != null)
             {
                 HizliErisim.Source = "DOLU.png";
