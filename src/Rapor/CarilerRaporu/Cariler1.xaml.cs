@@ -292,7 +292,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             {
                 newdate = datekontrol.ToString().Replace("/", "-");
                 string[] parcala = newdate.Split('-');
-                trh1 = "2019-01-01";
+                trh1 = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -315,7 +315,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             {
                 newdate = datekontrol.ToString().Replace("/", "-");
                 string[] parcala = newdate.Split('-');
-                trh2 = "2019-12-11";
+                trh2 = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -330,7 +330,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             string tarih = e.NewDate.ToString().Replace(".", "-");
             string x = tarih.Substring(0, tarih.Length - 9);
             string[] parcala = x.Split('.', '/', '-');
-            trh1 = parcala[2] + "-" + parcala[1] + "-" + parcala[0];
+            trh1 = e.NewDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         [Obsolete]
@@ -348,7 +348,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             string tarih = e.NewDate.ToString().Replace(".", "-");
             string x = tarih.Substring(0, tarih.Length - 9);
             string[] parcala = x.Split('.', '/', '-');
-            trh2 = parcala[2] + "-" + parcala[1] + "-" + parcala[0];
+            trh2 = e.NewDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         async void VeritabaniTemizle()
