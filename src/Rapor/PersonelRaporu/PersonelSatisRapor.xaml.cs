@@ -325,7 +325,15 @@ namespace DranoTor.Rapor.PersonelRaporu
                 }
                 String url = "http://" + Modull.Sifrele.DBTdecrypt(yenisorgu.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(yenisorgu.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3" + "/?" + "user=" + yenisorgu.First().login_kul_adi + "&sifre=" + yenisorgu.First().login_sifre;
 
-                var veriler = await webI.GetStringAsync(url);
+                string veriler;
+                try
+                {
+                    veriler = await webI.GetStringAsync(url);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 Modull.KullaniciModel kullanici = JsonConvert.DeserializeObject<Modull.KullaniciModel>(veriler);
 
 
