@@ -240,6 +240,7 @@ namespace DranoTor.Rapor.Rapor
             if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
             else
+            try
             {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
@@ -252,6 +253,10 @@ namespace DranoTor.Rapor.Rapor
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
         private async void Getir()
