@@ -194,20 +194,27 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
-                List<Ayar> liste = await App.Database.VerileriGetirAsync();
-                HttpClient client = new HttpClient();
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var uri2 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
-                string respons2 = await client.GetStringAsync(uri2);
-                KullaniciModel dt = JsonConvert.DeserializeObject<KullaniciModel>(respons2);
-                
-                if(Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
+                try
                 {
-                    if (dt.OnlineKod != liste.First().OnlineKod)
+                    List<Ayar> liste = await App.Database.VerileriGetirAsync();
+                    HttpClient client = new HttpClient();
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                    var uri2 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                    string respons2 = await client.GetStringAsync(uri2);
+                    KullaniciModel dt = JsonConvert.DeserializeObject<KullaniciModel>(respons2);
+
+                    if(Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
                     {
-                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                        Process.GetCurrentProcess().Kill();
+                        if (dt.OnlineKod != liste.First().OnlineKod)
+                        {
+                            await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                            Process.GetCurrentProcess().Kill();
+                        }
                     }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
 
             }
