@@ -230,6 +230,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 var AyarlarVerileriniGetir = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -241,6 +243,11 @@ namespace DranoTor.Rapor.Rapor
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception ex)
+                {
+                    Debug.WriteLine(ex);
                 }
             }
         }
