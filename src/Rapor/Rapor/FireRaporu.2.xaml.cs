@@ -143,6 +143,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 var client2 = new System.Net.Http.HttpClient();
                 client2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -156,6 +158,11 @@ namespace DranoTor.Rapor.Rapor
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    Debug.WriteLine(ex);
                 }
             }
         }
