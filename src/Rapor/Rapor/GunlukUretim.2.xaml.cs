@@ -199,6 +199,8 @@ namespace DranoTor.Rapor.Rapor
             {
                 List<Ayar> kAdilar = await App.Database.VerileriGetirAsync();
 
+                try
+                {
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
@@ -217,6 +219,11 @@ namespace DranoTor.Rapor.Rapor
                 {
                     return;
                 }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
+                }
             }
 
         }
@@ -230,7 +237,7 @@ namespace DranoTor.Rapor.Rapor
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var url = "http://" + Sifrele.DBTdecrypt(kAdilar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(kAdilar.First().Port) + "/api/EkoYeni/RAPORGunlukUretim/?&tarih1=" +
                          DateTime.Now.AddYears(-10).ToString("yyyyMMdd") + "&tarih2=" + DateTime.Now.AddYears(0).ToString("yyyyMMdd") +
-                         "&Birim=1&VardiyaKodu=&OperasyonMerkezi=&user=" + kAdilar.First().login_kul_adi + "&sifre=" + kAdilar.First().login_sifre;
+                         "&Birim=1&VardiyaKodu=&OperasyonMerkezi=&user=" + Uri.EscapeDataString(kAdilar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(kAdilar.First().login_sifre ?? "");
                 var contents = await client.GetStringAsync(url);
                 GünlükÜretimModelListesi = JsonConvert.DeserializeObject<List<GünlükÜretimModel>>(contents);
 
