@@ -181,6 +181,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -190,6 +192,11 @@ namespace DranoTor.Rapor.Rapor
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
