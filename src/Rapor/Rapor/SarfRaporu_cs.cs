@@ -169,6 +169,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+              try
+              {
                 List<Ayar> ayar = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -184,6 +186,11 @@ namespace DranoTor.Rapor.Rapor
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+              }
+              catch (Exception)
+              {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
+              }
             }
         }
 
