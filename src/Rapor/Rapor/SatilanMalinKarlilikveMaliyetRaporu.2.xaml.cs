@@ -20,6 +20,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 List<Ayar> dbayar = await App.Database.VerileriGetirAsync();
 
                 var httpClient = new HttpClient();
@@ -38,6 +40,11 @@ namespace DranoTor.Rapor.Rapor
                         var processes = System.Diagnostics.Process.GetCurrentProcess();
                         processes.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
