@@ -91,8 +91,8 @@ namespace DranoTor.Rapor.Rapor
                 grid.Children.Add(LabelSatisBFiyatı);
 
                 Label LabelSatişMiktarı = new Label();
-                // This column uses the same currency format as the price columns.
-                LabelSatişMiktarı.SetBinding(Label.TextProperty, "SatışMiktarı", stringFormat: "{0:C2}");
+                // This column uses a plain number format with two decimals and no currency symbol.
+                LabelSatişMiktarı.SetBinding(Label.TextProperty, "SatışMiktarı", stringFormat: "{0:N2}");
                 LabelSatişMiktarı.HorizontalTextAlignment = TextAlignment.End;
                 LabelSatişMiktarı.VerticalTextAlignment = TextAlignment.Center;
                 LabelSatişMiktarı.FontSize = 10;
