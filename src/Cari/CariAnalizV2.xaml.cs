@@ -81,7 +81,7 @@ namespace DranoTor.Cari
         public async void SetHizliErisim(string _SAYFALAR)
         {
 
-            if ((await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_CARI_CariAnaliz.ToString()).FirstOrDefault() != null)
             {
 
                 HizliErisim.Source = "DOLU.png";

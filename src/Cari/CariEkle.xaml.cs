@@ -50,7 +50,7 @@ namespace DranoTor.Cari
             MasterDetail mas = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
 
             List<string> hizliErisimler = await mas.HizliErisimGetir(_SAYFALAR);
-            if (hizliErisimler.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (hizliErisimler.Where(x => x == SAYFALAR.MOBIL_CARI_CariEkle.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -74,7 +74,7 @@ namespace DranoTor.Etiket
         {
             MasterDetail masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             List<string> HizliErisimListesi = await masterDetail.HizliErisimGetir(_SAYFALAR);
-            string SayfaCagir = HizliErisimListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+            string SayfaCagir = HizliErisimListesi.Where(x => x == SAYFALAR.MOBIL_DEPO_EtiketYazdir.ToString()).FirstOrDefault();
             if (SayfaCagir != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -49,7 +49,7 @@ namespace DranoTor.Finans
 
 		public async void SetHizliErisim(string _SAYFALAR)
 		{
-			if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+			if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == hizliErisimSayfasi.ToString()).FirstOrDefault() != null)
 			{
 				HizliErisim.Source = "DOLU.png";
 				HizliErisim.ClassId = "DOLU";

@@ -54,7 +54,7 @@ namespace DranoTor.FiyatGor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var list_hizlierisim = await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            var _name_ = list_hizlierisim.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var _name_ = list_hizlierisim.Where(x => x == SAYFALAR.MOBIL_STOK_StokBilgisi.ToString()).FirstOrDefault();
             if (_name_ != null)
             {
                 HizliErisim.Source = "DOLU.png";

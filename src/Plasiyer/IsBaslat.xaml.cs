@@ -45,7 +45,7 @@ namespace DranoTor.Plasiyer
         {
             var DATAAA = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var resultttt = await DATAAA.HizliErisimGetir(_SAYFALAR);
-            if (resultttt.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (resultttt.Where(x => x == SAYFALAR.MOBIL_PLASIYER_IsBaslat.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png"; HizliErisim.ClassId = "DOLU";
             }

@@ -63,7 +63,7 @@ namespace DranoTor.Plasiyer
             MasterDetail md = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             List<string> sayfalarList = await md.HizliErisimGetir(_SAYFALAR);
 
-            if (sayfalarList.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (sayfalarList.Where(x => x == SAYFALAR.MOBIL_PLASIYER_IsBitir.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -235,14 +235,14 @@ namespace DranoTor.Plasiyer
             var MasterDetailPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
 
             // The constructor passes an empty string and the bookmark tap passes this page's enum
-            // name. In both cases the icon then reflects whether that same string is in the
+            // name. In both cases the icon then reflects whether this page's enum name is in the
             // returned list.
             List<string> hizliErisim = await MasterDetailPage.HizliErisimGetir(_SAYFALAR);
 
             // A match means the page is already in quick access: the filled icon is shown.
             // Otherwise the empty icon is shown. ClassId mirrors the icon so other code can read
             // the state without comparing image sources.
-            if (hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (hizliErisim.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PLASIYER_SatisveDetayliTahsilatRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

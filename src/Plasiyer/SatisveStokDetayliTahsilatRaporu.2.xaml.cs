@@ -36,7 +36,7 @@ namespace DranoTor.Plasiyer
 
             var masterPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var liste = await masterPage.HizliErisimGetir(_SAYFALAR);
-            var item = liste.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var item = liste.Where(x => x == SAYFALAR.MOBIL_PLASIYER_SatisveStokDetayliTahsilatRaporu.ToString()).FirstOrDefault();
 
             if (item != null)
             {

@@ -17,7 +17,7 @@ namespace DranoTor.Plasiyer
         {
             MasterPage.MasterDetail MasterDetail = ((Application.Current.MainPage.Navigation.ModalStack).FirstOrDefault() as MasterPage.MasterDetail);
 
-            if ((await MasterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await MasterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PLASIYER_SatisveTahsilatRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = ImageSource.FromFile("DOLU.png");
                 HizliErisim.ClassId = "DOLU";

@@ -53,7 +53,7 @@ namespace DranoTor.Plasiyer
         public async void SetHizliErisim(string _SAYFALAR)
         {
             #region EKO HIZLI ERISIM KONTROLU
-            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR)
+            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PLASIYER_Ziyaret.ToString())
                 .FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";

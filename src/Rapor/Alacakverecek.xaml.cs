@@ -28,8 +28,8 @@ namespace DranoTor.Rapor
             BtnSorM.Clicked += BtnSorM_Clicked;
             BtnTemizle.Clicked += BtnTemizle_Clicked;
 
-            // An empty key is checked on page open, which sets the icon's initial state before any
-            // tap.
+            // An empty key only reads the quick-access list, so on page open the icon shows whether
+            // this page is already on it, before any tap.
             SetHizliErisim("");
         }
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)

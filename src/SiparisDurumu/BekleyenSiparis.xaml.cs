@@ -41,7 +41,7 @@ namespace DranoTor.SiparisDurumu
             MasterDetail MasterPageSayfa = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
 
             List<string> items = await MasterPageSayfa.HizliErisimGetir(_SAYFALAR);
-            string isDataExist = items.Where(x => x == _SAYFALAR).FirstOrDefault();
+            string isDataExist = items.Where(x => x == SAYFALAR.MOBIL_SIPARISDURUMU_Bekleyen.ToString()).FirstOrDefault();
             if (isDataExist != null)
             {
                 HizliErisim.Source = "DOLU.png";

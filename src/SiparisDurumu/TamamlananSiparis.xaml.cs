@@ -44,7 +44,7 @@ namespace DranoTor.SiparisDurumu
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var ekranlar = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (ekranlar.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (ekranlar.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_SIPARISDURUMU_Tamamlanan.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -42,7 +42,7 @@ namespace DranoTor.Siparisler
         public async void SetHizliErisim (string _SAYFALAR)
         {
 
-            string DolBosDurum =(await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string DolBosDurum =(await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_Siparisler.ToString()).FirstOrDefault();
             if (DolBosDurum != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -181,7 +181,7 @@ namespace DranoTor.Stok
 
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            if (((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null))
+            if (((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_STOK_StokSayim.ToString()).FirstOrDefault() != null))
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -51,7 +51,7 @@ namespace DranoTor.StokEkleme
         {
             var MAster = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var result = await MAster.HizliErisimGetir(_SAYFALAR);
-            var itemToDelete = result.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var itemToDelete = result.Where(x => x == SAYFALAR.MOBIL_STOK_StokEkle.ToString()).FirstOrDefault();
 
             if (itemToDelete != null)
             {

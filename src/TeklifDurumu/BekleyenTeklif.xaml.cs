@@ -31,7 +31,7 @@ namespace DranoTor.TeklifDurumu
             SetHizliErisim("");
         }
         async void TapGestureRecognizer_Tapped_HizliErisim(System.Object sender, System.EventArgs e) { SetHizliErisim(SAYFALAR.MOBIL_TEKLIFDURUMU_Bekleyen.ToString()); }
-        public async void SetHizliErisim(string _SAYFALAR) { if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null) { HizliErisim.Source = "DOLU.png"; HizliErisim.ClassId = "DOLU"; } else { HizliErisim.Source = "BOS.png"; HizliErisim.ClassId = "BOS"; } }
+        public async void SetHizliErisim(string _SAYFALAR) { if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_TEKLIFDURUMU_Bekleyen.ToString()).FirstOrDefault() != null) { HizliErisim.Source = "DOLU.png"; HizliErisim.ClassId = "DOLU"; } else { HizliErisim.Source = "BOS.png"; HizliErisim.ClassId = "BOS"; } }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {

@@ -40,7 +40,7 @@ namespace DranoTor.TeklifDurumu
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var jsonList1 = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (jsonList1.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (jsonList1.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_TEKLIFDURUMU_Onaylanan.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

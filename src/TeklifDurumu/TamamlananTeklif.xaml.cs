@@ -44,7 +44,7 @@ namespace DranoTor.TeklifDurumu
         public async void SetHizliErisim(string _SAYFALAR)
         {
             MasterPage.MasterDetail md = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
-            if ((await md.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await md.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_TEKLIFDURUMU_Tamamlanan.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -47,7 +47,7 @@ namespace DranoTor.Uretim
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var hizliErisim = await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (hizliErisim.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_URETIM_FasonaCikisFisi.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 this.HizliErisim.ClassId = "DOLU";

@@ -52,7 +52,7 @@ namespace DranoTor.Uretim
         {
             var MainPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var hizliErisim = await MainPage.HizliErisimGetir(_SAYFALAR);
-            var result = hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var result = hizliErisim.Where(x => x == SAYFALAR.MOBIL_URETIM_FasondanIadeGirisFisi.ToString()).FirstOrDefault();
             if (result != null)
             {
                 HizliErisim.Source = ImageSource.FromFile("DOLU.png");

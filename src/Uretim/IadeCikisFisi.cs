@@ -47,7 +47,7 @@ namespace DranoTor.Uretim
 			//Hızlı Erişim sayfaları Listesi
 			var HizliErisimListesi = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-			string Secilen = HizliErisimListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+			string Secilen = HizliErisimListesi.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_URETIM_IadeCikisFisi.ToString()).FirstOrDefault();
 
 			if (Secilen != null)
 			{

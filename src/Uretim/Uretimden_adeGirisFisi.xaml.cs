@@ -37,7 +37,7 @@ namespace DranoTor.Uretim
             var masterDetail = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var SAYFALAR = await masterDetail.HizliErisimGetir(_SAYFALAR);
 
-            var sonuc = SAYFALAR.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var sonuc = SAYFALAR.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_URETIM_UretimdenIadeGirisFisi.ToString()).FirstOrDefault();
 
             if (sonuc != null)
             {

@@ -44,7 +44,7 @@ namespace DranoTor.Uretim
         {
             MasterPage.MasterDetail master = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
             List<string> list = await master.HizliErisimGetir(_SAYFALAR);
-            if (list.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (list.Where(x => x == SAYFALAR.MOBIL_URETIM_UretimeCikisFisi.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

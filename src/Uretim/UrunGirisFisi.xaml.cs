@@ -43,7 +43,7 @@ namespace DranoTor.Uretim
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var masterdetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
-            var ara = (await masterdetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var ara = (await masterdetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_URETIM_UrunGirisFisi.ToString()).FirstOrDefault();
 
             if (ara != null)
             {

@@ -98,7 +98,7 @@ namespace DranoTor.Patron.Patron
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var rootPage = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
-            if ((await rootPage.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await rootPage.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PATRON_KarOraninaGoreEnCokSatilanUrunler.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

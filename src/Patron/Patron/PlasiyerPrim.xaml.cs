@@ -129,7 +129,7 @@ namespace DranoTor.Patron.Patron
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            string _HIZLIERISIM = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string _HIZLIERISIM = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PATRON_PlasiyerPrimRaporu.ToString()).FirstOrDefault();
             if (_HIZLIERISIM != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -187,9 +187,9 @@ namespace DranoTor.Patron.Patron
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            // The name counts as a favourite when the quick-access list from the MasterDetail at
+            // The page counts as a favourite when the quick-access list from the MasterDetail at
             // the bottom of the modal stack contains it exactly.
-            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PATRON_PlasiyerSatisveDetayliTahsilatRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 // ClassId mirrors the icon state as "DOLU" or "BOS" so the state can be read

@@ -29,7 +29,7 @@ namespace DranoTor.Patron.Patron
         {
             var mster = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail;
             var result = mster.HizliErisimGetir(_SAYFALAR);
-            var satir = (await result).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var satir = (await result).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_PlasiyerSatisveStokDetayliTahsilatRaporu.ToString()).FirstOrDefault();
 
             if (satir != null)
             {

@@ -20,7 +20,7 @@ namespace DranoTor.Patron.Patron
         {
 
             var masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
-            var yildiz = (await masterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var yildiz = (await masterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_PlasiyerSatisveTahsilatRaporu.ToString()).FirstOrDefault();
 
             //YILDIZ DOLMASINI KONTROL ETTİRME
             if (yildiz != null)

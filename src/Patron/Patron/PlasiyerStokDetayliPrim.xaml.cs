@@ -144,7 +144,7 @@ namespace DranoTor.Patron.Patron
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var ListeHizliErisim = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (ListeHizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (ListeHizliErisim.Where(x => x == SAYFALAR.MOBIL_PATRON_PlasiyerStokDetayliPrimRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

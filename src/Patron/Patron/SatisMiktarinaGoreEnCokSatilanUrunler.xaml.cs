@@ -119,7 +119,7 @@ namespace DranoTor.Patron.Patron
 		{
 			var master = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail;
 			List<string> HizliErisimGetir = await master.HizliErisimGetir(_SAYFALAR);
-			var Dolu = HizliErisimGetir.Where(x => x == _SAYFALAR).FirstOrDefault();
+			var Dolu = HizliErisimGetir.Where(x => x == SAYFALAR.MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanUrunler.ToString()).FirstOrDefault();
 
 			if (Dolu != null)
 			{

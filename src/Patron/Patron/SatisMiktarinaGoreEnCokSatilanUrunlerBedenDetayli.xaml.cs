@@ -88,7 +88,7 @@ namespace DranoTor.Patron.Patron
             var _MasterDetail = (App.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail);
             var liste = await _MasterDetail.HizliErisimGetir(_SAYFALAR);
 
-            if (liste.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (liste.Where(x => x == SAYFALAR.MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanUrunlerBedenDetayli.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

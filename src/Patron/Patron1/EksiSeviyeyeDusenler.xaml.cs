@@ -99,7 +99,7 @@ namespace DranoTor.Patron.Patron1
             var result = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
 
-            if (result.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (result.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_EksiSeviyeyeDusenStoklarRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -92,7 +92,7 @@ namespace DranoTor.Patron.Patron1
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var _hızlıerisimler = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (_hızlıerisimler.FirstOrDefault(x => x == _SAYFALAR) != null)
+            if (_hızlıerisimler.FirstOrDefault(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_SatisFiyatiMaliyetindenDusukStoklarRaporu.ToString()) != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

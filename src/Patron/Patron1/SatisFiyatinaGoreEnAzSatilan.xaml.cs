@@ -146,7 +146,7 @@ namespace DranoTor.Patron.Patron1
         {
             var sayfa = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            if (sayfa.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (sayfa.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_SatisDegerineGoreEnAzSatilanIlk100Urun.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = HizliErisim.ClassId = "DOLU";

@@ -168,7 +168,7 @@ namespace DranoTor.Patron.Patron1
         {
             var ModuleList = (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            if ((await ModuleList).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await ModuleList).Where(x => x == SAYFALAR.MOBIL_PATRON_SatisDegerineGoreEnCokSatilanIlk100Urun.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -150,7 +150,7 @@ namespace DranoTor.Patron.Patron1
         public async void SetHizliErisim(string _SAYFALAR)
         {
             if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault()
-                as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+                as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_SatisMiktarinaGoreEnAzSatilanIlk100Urun.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -112,7 +112,7 @@ namespace DranoTor.Patron.Patron1
         {
             var response = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            var Liste = response.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var Liste = response.Where(x => x == SAYFALAR.MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanIlk100Urun.ToString()).FirstOrDefault();
             if (Liste != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -92,7 +92,7 @@ namespace DranoTor.Patron.Patron2
         public async void SetHizliErisim(string _SAYFALAR)
         {
             List<string> HizliErisimListesi = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            var SayfaReferansNum = HizliErisimListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var SayfaReferansNum = HizliErisimListesi.Where(x => x == SAYFALAR.MOBIL_PATRON_StokMaliyetRaporu.ToString()).FirstOrDefault();
             if (SayfaReferansNum != null)
             {
                 HizliErisim.Source = "DOLU.png";

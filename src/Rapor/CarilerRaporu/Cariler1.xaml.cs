@@ -36,7 +36,7 @@ namespace DranoTor.Rapor.CarilerRaporu
         {
             MasterDetail masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var hizliErisim = await masterDetail.HizliErisimGetir(_SAYFALAR);
-            string stok = hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault();
+            string stok = hizliErisim.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_Cariler.ToString()).FirstOrDefault();
             if (stok != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -46,7 +46,7 @@ namespace DranoTor.Rapor.PersonelRaporu
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            var kontrol = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var kontrol = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_PersonelSatis.ToString()).FirstOrDefault();
 
 
 

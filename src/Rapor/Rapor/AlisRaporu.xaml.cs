@@ -182,7 +182,7 @@ namespace DranoTor.Rapor.Rapor
         {
             var masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
             var result = await masterDetail.HizliErisimGetir(_SAYFALAR);
-            if (result.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (result.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_AlisRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -120,7 +120,7 @@ namespace DranoTor.Rapor.Rapor
             DranoTor.MasterPage.MasterDetail ms2 = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail;
 
             List<string> deger = await ms2.HizliErisimGetir(_SAYFALAR);
-            var sonuc = deger.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var sonuc = deger.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_CariBakiyeRaporu.ToString()).FirstOrDefault();
             if (sonuc != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -158,7 +158,7 @@ namespace DranoTor.Rapor.Rapor
         {
             var masterPage = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var tumveriListesi = await masterPage.HizliErisimGetir(_SAYFALAR);
-            var sonuc = tumveriListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var sonuc = tumveriListesi.Where(x => x == SAYFALAR.MOBIL_RAPOR_CekRaporu.ToString()).FirstOrDefault();
             if (sonuc != null)
             {
                 HizliErisim.Source = "DOLU.png";

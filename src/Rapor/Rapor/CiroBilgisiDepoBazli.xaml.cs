@@ -127,7 +127,7 @@ namespace DranoTor.Rapor.Rapor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var Tamam = await (((Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault()) as MasterDetail).HizliErisimGetir(_SAYFALAR));
-            if (Tamam.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (Tamam.Where(x => x == SAYFALAR.MOBIL_RAPOR_CiroBilgisiDepoBazli.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -154,7 +154,7 @@ namespace DranoTor.Rapor.Rapor
 
 		public async void SetHizliErisim(string _SAYFALAR)
 		{
-			if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+			if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_DepoPozisyonu.ToString()).FirstOrDefault() != null)
 			{
 				HizliErisim.Source = "DOLU.png";
 

@@ -83,7 +83,7 @@ namespace DranoTor.Rapor.Rapor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             List<string> HizliErisimDolu = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (HizliErisimDolu.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (HizliErisimDolu.Where(x => x == SAYFALAR.MOBIL_RAPOR_FireRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -130,7 +130,7 @@ namespace DranoTor.Rapor.Rapor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             string rowControl = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail)
-                    .HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+                    .HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_GunlukUretim.ToString()).FirstOrDefault();
 
             if (rowControl != null)
             {

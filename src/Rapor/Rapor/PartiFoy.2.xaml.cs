@@ -107,7 +107,7 @@ namespace DranoTor.Rapor.Rapor
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            var _HizliErisim = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var _HizliErisim = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_PartiFoy.ToString()).FirstOrDefault();
             if (_HizliErisim != null)
             {
                 HizliErisim.Source = "DOLU.png";

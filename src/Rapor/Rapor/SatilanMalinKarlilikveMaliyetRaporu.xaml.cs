@@ -178,9 +178,9 @@ namespace DranoTor.Rapor.Rapor
         {
 
             // Looks up the saved quick-access entries through the first modal page, which must be
-            // a MasterDetail. The star shows DOLU only when the key is among the returned entries,
+            // a MasterDetail. The star shows DOLU only when this page's key is among the returned entries,
             // otherwise BOS.
-            if ((from x in await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR) where x == _SAYFALAR select x).FirstOrDefault() != null)
+            if ((from x in await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR) where x == SAYFALAR.MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu.ToString() select x).FirstOrDefault() != null)
             {
                 this.HizliErisim.Source = "DOLU.png";
                 // ClassId mirrors the icon state, so other handlers can read it without comparing

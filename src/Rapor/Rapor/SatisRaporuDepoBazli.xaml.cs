@@ -260,8 +260,8 @@ namespace DranoTor.Rapor.Rapor
 
         #region Hızlı Erişim 
         /// <summary>
-        /// Passes the page's enum name so the favourite state is looked up for this screen; the
-        /// constructor passes an empty string instead.
+        /// Passes the page's enum name so the server toggles this screen's quick-access entry; the
+        /// constructor passes an empty string, which only reads the list.
         /// </summary>
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
         {
@@ -280,7 +280,7 @@ namespace DranoTor.Rapor.Rapor
             MasterPage.MasterDetail masterPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
             var snc = await masterPage.HizliErisimGetir(_SAYFALAR);
             // Exact, case-sensitive string match against the page name.
-            var control = snc.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var control = snc.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_SatisRaporuDepoBazli.ToString()).FirstOrDefault();
             if (control != null)
             {
                 HizliErisim.Source = "DOLU.png";

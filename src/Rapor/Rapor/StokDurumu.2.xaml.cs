@@ -92,7 +92,7 @@ namespace DranoTor.Rapor.Rapor
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            string sonuc = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string sonuc = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_StokDurumu.ToString()).FirstOrDefault();
             if (sonuc != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -41,7 +41,7 @@ namespace DranoTor.Rapor.StokRaporu
         {
             MasterDetail md = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var query = await md.HizliErisimGetir(_SAYFALAR);
-            if (query.Where(x => x == _SAYFALAR).FirstOrDefault() !=null)
+            if (query.Where(x => x == SAYFALAR.MOBIL_RAPOR_Stoklar.ToString()).FirstOrDefault() !=null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

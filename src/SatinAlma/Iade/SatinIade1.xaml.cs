@@ -48,7 +48,7 @@ public partial class SatinIade1 : ContentPage
         {
             var Op = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var HizliErisim_ = await Op.HizliErisimGetir(_SAYFALAR);
-            if (HizliErisim_.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (HizliErisim_.Where(x => x == SAYFALAR.MOBIL_SATINALMA_Iade.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

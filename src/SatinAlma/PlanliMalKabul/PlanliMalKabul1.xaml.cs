@@ -58,7 +58,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         public async void SetHizliErisim(string _SAYFALAR)
         {
             List<string> liste = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (liste.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (liste.Where(x => x == SAYFALAR.MOBIL_SATINALMA_PlanliMalKabul.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -65,7 +65,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
             bool cevap = false;
 
-            var bilgi = (await anasayfa.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var bilgi = (await anasayfa.HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_SATINALMA_PlansizMalKabul.ToString()).FirstOrDefault();
 
             if (bilgi != null)
             {

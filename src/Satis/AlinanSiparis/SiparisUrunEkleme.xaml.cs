@@ -60,7 +60,7 @@ namespace DranoTor.Satis.AlinanSiparis
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var navigasyon = (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            string prm = (await navigasyon).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string prm = (await navigasyon).Where(x => x == SAYFALAR.MOBIL_SATIS_AlinanSiparis.ToString()).FirstOrDefault();
             if (prm != null)
             {
                 HizliErisim.Source = "DOLU.png";

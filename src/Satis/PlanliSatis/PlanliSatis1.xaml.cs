@@ -58,7 +58,7 @@ namespace DranoTor.Satis.PlanliSatis
         public async void SetHizliErisim(string _SAYFALAR)
         {
             MasterDetail masterPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
-            if ((await masterPage.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await masterPage.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_SATIS_PlanliSatis.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

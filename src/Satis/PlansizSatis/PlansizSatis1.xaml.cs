@@ -63,7 +63,7 @@ namespace DranoTor.Satis.PlansizSatis
 		{
 			var Masterdetail_ = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
 
-			string sonuc = (await Masterdetail_.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR)?.FirstOrDefault();
+			string sonuc = (await Masterdetail_.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_SATIS_PlansizSatis.ToString())?.FirstOrDefault();
 
 			if (sonuc != null)
 			{

@@ -31,8 +31,8 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
         BtnPlasiyer.Clicked += BtnPlasiyer_Clicked;
         BtnSrm.Clicked += BtnSrm_Clicked;
 
-        // An empty key is passed, so on load the star reflects whether the returned shortcut list
-        // holds an empty entry.
+        // An empty key only reads the shortcut list, so on load the star reflects whether this
+        // page is on it.
         SetHizliErisim("");
 
     }
@@ -46,9 +46,9 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
     public async void SetHizliErisim(string _SAYFALAR)
     {
         // Assumes the first modal page is a MasterPage.MasterDetail; any other page there makes
-        // the cast null and the await throws. The star image only reflects whether _SAYFALAR is
+        // the cast null and the await throws. The star image only reflects whether this page's key is
         // among the returned shortcuts.
-        string Data = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+        string Data = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_TEKSTIL_AlinanSiparis.ToString()).FirstOrDefault();
 
         if (Data != null)
         {

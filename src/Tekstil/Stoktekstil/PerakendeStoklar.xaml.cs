@@ -49,7 +49,7 @@ namespace DranoTor.Tekstil.Stoktekstil
 
             var getir_hizli_erisime_ekle = (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            var a = (await getir_hizli_erisime_ekle).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var a = (await getir_hizli_erisime_ekle).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_STOK_StokSayim.ToString()).FirstOrDefault();
             if (a != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -54,7 +54,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             MasterDetail _md = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var _liste = await _md.HizliErisimGetir(_SAYFALAR);
 
-            if (_liste.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (_liste.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_DEPO_DepolarArasiSevk.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";

@@ -47,7 +47,7 @@ namespace DranoTor.UretimDepo.FireCikisi
             var oku = (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault()) as MasterDetail;
 
             var dbdegerler = await oku.HizliErisimGetir(_SAYFALAR);
-            var result = dbdegerler.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var result = dbdegerler.Where(x => x == SAYFALAR.MOBIL_DEPO_FireCikis.ToString()).FirstOrDefault();
             if (result != null)
             {
                 HizliErisim.Source = "DOLU.png";

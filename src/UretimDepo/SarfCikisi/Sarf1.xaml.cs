@@ -43,7 +43,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var ss = (App.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            var deger = (await ss).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var deger = (await ss).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_DEPO_SarfCikisi.ToString()).FirstOrDefault();
             if (deger != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -48,7 +48,7 @@ namespace DranoTor.UretimDepo.SatisFisi
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var gelen = await (App.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            string kontrol = gelen.Where(x => x == _SAYFALAR).FirstOrDefault();
+            string kontrol = gelen.Where(x => x == SAYFALAR.MOBIL_DEPO_SatisFisi.ToString()).FirstOrDefault();
 
             if (kontrol != null)
             {
