@@ -82,6 +82,8 @@ namespace DranoTor.Rapor.Rapor
                 return;
             }
 
+            try
+            {
             var mevcut = await App.Database.VerileriGetirAsync();
 
             var client = new HttpClient();
@@ -98,6 +100,11 @@ namespace DranoTor.Rapor.Rapor
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                     return;
                 }
+            }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
 
 
@@ -119,7 +126,7 @@ namespace DranoTor.Rapor.Rapor
                      "&AnaGrupKod=" +
                      "&AltGrupKod=" +
                      "&SeciliDepolarKod=" + depoID.GetValueOrDefault() +
-                     "&user=" + zeminSatis.First().login_kul_adi + "&sifre=" + zeminSatis.First().login_sifre;
+                     "&user=" + Uri.EscapeDataString(zeminSatis.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(zeminSatis.First().login_sifre ?? "");
 
 
                 var content = await client.GetStringAsync(uri);
