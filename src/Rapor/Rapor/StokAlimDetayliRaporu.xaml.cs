@@ -256,6 +256,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 var b = await App.Database.VerileriGetirAsync();
 
                 var client = new HttpClient();
@@ -274,6 +276,11 @@ namespace DranoTor.Rapor.Rapor
                     var currentProcess = Process.GetCurrentProcess();
                     currentProcess.Kill();
 
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }
