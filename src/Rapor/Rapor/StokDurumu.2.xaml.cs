@@ -161,6 +161,8 @@ namespace DranoTor.Rapor.Rapor
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
                 return;
             }
+            try
+            {
             List<Ayar> ayar = await App.Database.VerileriGetirAsync();
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -177,6 +179,11 @@ namespace DranoTor.Rapor.Rapor
                     var ac = Process.GetCurrentProcess();
                     ac.Kill();
                 }
+            }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
         private async void Getir()
