@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -169,7 +170,7 @@ namespace DranoTor.Rapor.StokRaporu
             {
                 TarihAyristir = TarihFormati[0].ToString().Replace("/", "-");
                 TarihAyristir.Split('-');
-                trh1 = "2019-01-06";
+                trh1 = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -192,7 +193,7 @@ namespace DranoTor.Rapor.StokRaporu
             {
                 TarihAyristir = TarihFormati[0].ToString().Replace("/", "-");
                 TarihAyristir.Split('-');
-                trh2 = "2019-11-06";
+                trh2 = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -206,7 +207,7 @@ namespace DranoTor.Rapor.StokRaporu
         {
             string tarih = e.NewDate.ToString().Replace(".", "-");
             var TarihAyristir = "";
-            TarihAyristir = tarih.Substring(0, tarih.Length - 9);
+            TarihAyristir = e.NewDate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             string[] TrAy = TarihAyristir.Split('.', '/', '-');
 
             trh1 = TrAy[2] + "-" + TrAy[1] + "-" + TrAy[0];
@@ -216,7 +217,7 @@ namespace DranoTor.Rapor.StokRaporu
         {
             string tarih = e.NewDate.ToString().Replace(".", "-");
             var TarihAyristir = "";
-            TarihAyristir = tarih.Substring(0, tarih.Length - 9);
+            TarihAyristir = e.NewDate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             string[] TrAy = TarihAyristir.Split('.', '/', '-');
 
             trh2 = TrAy[2] + "-" + TrAy[1] + "-" + TrAy[0];
