@@ -77,7 +77,10 @@ public partial class SatinIade1 : ContentPage
         {
             base.OnAppearing();
             Kontrol();
-            Tarih1();
+            if (tarihh == "")
+            {
+                Tarih1();
+            }
             Gelen_Degerler();
         }
 
@@ -107,7 +110,7 @@ public partial class SatinIade1 : ContentPage
 
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/StokHareketleriSonEvrakNo/?tip=" + TIP + "&cins=" + CINS + "&evrakTip=" + EVRAKTIP + "&evraknoSeri=" + EntryEvrakSeri.Text + "&evraknoSira=" + "" + "&user=" + liste.First().login_kul_adi + @"&sifre=" + liste.First().login_sifre;
+                string url_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/StokHareketleriSonEvrakNo/?tip=" + TIP + "&cins=" + CINS + "&evrakTip=" + EVRAKTIP + "&evraknoSeri=" + EntryEvrakSeri.Text + "&evraknoSira=" + "" + "&user=" + Uri.EscapeDataString(liste.First().login_kul_adi ?? "") + @"&sifre=" + Uri.EscapeDataString(liste.First().login_sifre ?? "");
                 var uri_ = await client.GetStringAsync(url_);
                 string ad = uri_.ToString().Replace('"', ' ');
                 EntryNo.Text = ad;
@@ -142,9 +145,11 @@ public partial class SatinIade1 : ContentPage
             }
             else
             {
+              try
+              {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient(); client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + @"&sifre=" + liste.First().login_sifre;
+                string url_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + @"/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(liste.First().login_kul_adi ?? "") + @"&sifre=" + Uri.EscapeDataString(liste.First().login_sifre ?? "");
                 var response10 = await client.GetStringAsync(url_);
                 var urun_ = JsonConvert.DeserializeObject<KullaniciModel>(response10);
                 if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
@@ -155,6 +160,11 @@ public partial class SatinIade1 : ContentPage
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+              }
+              catch (Exception x)
+              {
+                await DisplayAlert("UYARI", x.Message, "TAMAM");
+              }
             }
         }
 
@@ -173,7 +183,7 @@ public partial class SatinIade1 : ContentPage
             {
                 donustur = s.ToString().Replace('/', '-');
                 string[] bol = donustur.Split('-');
-                tarihh = "18-07-2019";
+                tarihh = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -207,14 +217,18 @@ public partial class SatinIade1 : ContentPage
             var sayfa_bilgisi = new Modull.SprModell();
             sayfa_bilgisi.CariKod = liste.First().CariKodu;
             sayfa_bilgisi.EvrakSeri = terminal_serisi;
-            sayfa_bilgisi.EvrakSira = int.Parse(EntryNo.Text);
+            if (!int.TryParse(EntryNo.Text, out int evrakSira))
+            {
+                await DisplayAlert("UYARI", "Evrak No Alınamadı!", "TAMAM"); return;
+            }
+            sayfa_bilgisi.EvrakSira = evrakSira;
             sayfa_bilgisi.OdemePlani = EntryOP.Text ?? "";
             sayfa_bilgisi.BelgeNo = EntryBelge.Text;
             sayfa_bilgisi.Tarih = tarihh;
             sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(sayfa_bilgisi);
 
-            if (EntryCariKodu.Text == "")
+            if (string.IsNullOrEmpty(EntryCariKodu.Text))
             {
                 await DisplayAlert("UYARI", "Cari Bilgisi Boş Geçilemez!", "TAMAM"); return;
             }
@@ -249,7 +263,7 @@ public partial class SatinIade1 : ContentPage
 
         private void PckrTarih_DateSelected(object sender, DateChangedEventArgs e)
         {
-            string s = e.NewDate.ToString().Replace('.', '-'); string a = s.Substring(0, s.Length - 9);
+            string s = e.NewDate.ToString("dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture).Replace('.', '-'); string a = s.Substring(0, s.Length - 9);
             string[] bol = a.Split('-');
             tarihh = bol[2] + "-" + bol[1] + "-" + bol[0];
         }
