@@ -65,7 +65,7 @@ namespace DranoTor.SatinAlma.Iade
                 d2 = txt1.ToString().Replace("/", "-");
                 string[] dizi__ = d2.Split('-');
 
-                trh = "18-07-2019";
+                trh = System.DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
