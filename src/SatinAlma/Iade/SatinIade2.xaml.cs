@@ -217,6 +217,8 @@ namespace DranoTor.SatinAlma.Iade
             }
             else
             {
+                try
+                {
                 var Ayarlar2 = await App.Database.VerileriGetirAsync();
                 var httpClient2 = new HttpClient();
                 httpClient2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -232,6 +234,10 @@ namespace DranoTor.SatinAlma.Iade
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch
+                {
                 }
             }
 
@@ -371,9 +377,15 @@ namespace DranoTor.SatinAlma.Iade
                       "/api/EkoYeni/BirimFiyatidnz/" +
                       "?code=" + EntryStokKodu.Text + "&birim=" + brim_adi + "&user=" + Ayarlar.First().login_kul_adi +
                       "&sifre=" + Ayarlar.First().login_sifre;
+            try
+            {
             var content_ = await httpClient.GetStringAsync(url);
             var degiskene_atilan_deger = JsonConvert.DeserializeObject<string>(content_);
             Entry_Brm_Fiyat.Text = degiskene_atilan_deger.ToString();
+            }
+            catch
+            {
+            }
         }
         private void brm()
         {
