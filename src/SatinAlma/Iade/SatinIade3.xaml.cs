@@ -42,6 +42,8 @@ namespace DranoTor.SatinAlma.Iade
                 return;
             }
 
+            try
+            {
             var veriler = await App.Database.VerileriGetirAsync();
             HttpClient client4 = new HttpClient();
             client4.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -57,6 +59,10 @@ namespace DranoTor.SatinAlma.Iade
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+            }
+            }
+            catch (Exception)
+            {
             }
             
         }
@@ -74,6 +80,8 @@ namespace DranoTor.SatinAlma.Iade
         {
             BtnOnay.IsEnabled = false;
             UserDialogs.Instance.ShowLoading("İade işleminiz gerçekleştiriliyor...", MaskType.Gradient);
+            try
+            {
             var veriler = await App.Database.VerileriGetirAsync();
             var webserviceip = veriler.First().WebService;
             string sonevrakserino = "";
@@ -99,8 +107,6 @@ namespace DranoTor.SatinAlma.Iade
                 }
             }
             sonevrakserino = sonevrakserino.Replace('"', ' ').Trim();
-            try
-            {
                 string evraktip = "";
                 if ((await App.Database.VerileriGetirAsync()).First().Irsaliyemi == "false")
                 {
@@ -184,9 +190,9 @@ namespace DranoTor.SatinAlma.Iade
                         string aciklama2 = "";
                         string aciklama3 = "";
 
-                        aciklama1 = EntryAciklama1.Text ?? "";
-                        aciklama2 = EntryAciklama2.Text ?? "";
-                        aciklama3 = EntryAciklama3.Text ?? "";
+                        aciklama1 = Uri.EscapeDataString(EntryAciklama1.Text ?? "");
+                        aciklama2 = Uri.EscapeDataString(EntryAciklama2.Text ?? "");
+                        aciklama3 = Uri.EscapeDataString(EntryAciklama3.Text ?? "");
 
 
                         string request2 = "http://" + Sifrele.DBTdecrypt(veriler.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler.First().Port) + "/api/EkoYeni/EvrakAciklamaEvrakNo/?evrakseri=" + gelenVeriler.EvrakSeri + "&user=" + veriler.First().login_kul_adi + "&sifre=" + veriler.First().login_sifre;
