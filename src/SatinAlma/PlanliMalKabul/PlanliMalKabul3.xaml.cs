@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -114,11 +115,17 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                 return;
             }
 
-            stokListeden.birimfiyat = double.Parse(Entry_Brm_Fiyat.Text.Trim());
+            if (!double.TryParse(Entry_Brm_Fiyat.Text?.Trim(), out double birimFiyat))
+            {
+                await DisplayAlert("UYARI", "Birim fiyat giriniz.", "TAMAM");
+                return;
+            }
+
+            stokListeden.birimfiyat = birimFiyat;
 
             stokListeden.tamamlananmiktar = stokListeden.tamamlananmiktar + double.Parse(Entry_Miktar.Text.Trim());
 
-            stokListeden.Tutar = double.Parse(Entry_Brm_Fiyat.Text) * stokListeden.tamamlananmiktar;
+            stokListeden.Tutar = birimFiyat * stokListeden.tamamlananmiktar;
 
             stokListeden.planlananmiktar = stokListeden.planlananmiktar;
             stokListeden.kalanmiktar = stokListeden.planlananmiktar - stokListeden.tamamlananmiktar;
@@ -176,7 +183,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                     HttpClient http = new HttpClient();
                     http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                    var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") ? liste.First().LotNo : "0") + "&Barkod=" + liste.First().Barkodu + "&StokPartiBarkod=" + istek + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                    var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "") + "&StokPartiBarkod=" + istek + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                     var content = await http.GetStringAsync(url);
 
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
@@ -231,21 +238,29 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                 return;
             }
 
-            List<Ayar> liste = await App.Database.VerileriGetirAsync();
-
-            HttpClient http = new HttpClient();
-            http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-
-            var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
-            var content = await http.GetStringAsync(url);
-
-            KullaniciModel kul = JsonConvert.DeserializeObject<KullaniciModel>(content);
-
-            if ((Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10") && (kul.OnlineKod != liste.First().OnlineKod))
+            try
             {
-                await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                System.Diagnostics.Process.GetCurrentProcess().Kill();
-                return;
+                List<Ayar> liste = await App.Database.VerileriGetirAsync();
+
+                HttpClient http = new HttpClient();
+                http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+
+                var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                var content = await http.GetStringAsync(url);
+
+                KullaniciModel kul = JsonConvert.DeserializeObject<KullaniciModel>(content);
+
+                if ((Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10") && (kul.OnlineKod != liste.First().OnlineKod))
+                {
+                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                    System.Diagnostics.Process.GetCurrentProcess().Kill();
+                    return;
+                }
+            }
+            catch (Exception Hata)
+            {
+                Hata.ToString();
+                await DisplayAlert("UYARI", "HATA", "TAMAM");
             }
         }
 
@@ -286,7 +301,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             {
                 degistir = tarih.ToString().Replace('/', '-');
                 var sonuc = degistir.Split('-');
-                trh = "17-07-2019";
+                trh = DateTime.Now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -429,7 +444,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                     Stoklar eklenecekStok = new Stoklar();
                     eklenecekStok.ad = item.STOKADI;
                     eklenecekStok.kod = item.STOKKOD;
-                    eklenecekStok.birimfiyat = Convert.ToDouble(item.BIRIMFIYAT.Replace('.', ','));
+                    eklenecekStok.birimfiyat = Convert.ToDouble(item.BIRIMFIYAT.Replace(',', '.'), CultureInfo.InvariantCulture);
                     eklenecekStok.planlananmiktar = double.Parse(item.MIKTAR.ToString());
                     eklenecekStok.tamamlananmiktar = double.Parse(0.ToString());
                     eklenecekStok.kalanmiktar = eklenecekStok.planlananmiktar - eklenecekStok.tamamlananmiktar;
