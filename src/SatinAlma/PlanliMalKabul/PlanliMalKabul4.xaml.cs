@@ -55,6 +55,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
 
                 HttpClient userPost = new HttpClient();
@@ -72,6 +74,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
                 }
+                }
+                catch { }
             }
 
         }
@@ -207,8 +211,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                                 "&user=" + liste.First().login_kul_adi + "" + "&sifre=" + liste.First().login_sifre + "";
                             var response3 = await client7.GetStringAsync(POSTWEBSERVİS_ADRESİ);
                             POSTWEBSERVİS_ADRESİ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/EvrakAciklamaEklemePro/?evraktip=" + (listele.First().Irsaliyemi == "true" ? 13 : 3) + "" +
-                                "&evrakseri=" + gelenVeriler.EvrakSeri + "&evraksira=" + response3 + "&acik1=" + aciklama1 + "&acik2=" + aciklama2 + "" +
-                                "&acik3=" + aciklama3 + "" + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
+                                "&evrakseri=" + gelenVeriler.EvrakSeri + "&evraksira=" + response3 + "&acik1=" + Uri.EscapeDataString(aciklama1) + "&acik2=" + Uri.EscapeDataString(aciklama2) + "" +
+                                "&acik3=" + Uri.EscapeDataString(aciklama3) + "" + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
                             var response2 = await client7.GetStringAsync(POSTWEBSERVİS_ADRESİ);
                         }
                         catch { }
