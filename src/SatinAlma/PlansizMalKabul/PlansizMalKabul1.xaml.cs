@@ -8,6 +8,7 @@ using DranoTor.Enums;
 using DranoTor.Modull;
 using DranoTor.MasterPage;
 using System.Threading.Tasks;
+using System.Globalization;
 using Syncfusion.XForms.Buttons;
 using Plugin.Connectivity;
 using Newtonsoft.Json;
@@ -109,7 +110,10 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             base.OnAppearing();
 
             Kontrol();
-            Tarih1();
+            if (tarihh == "")
+            {
+                Tarih1();
+            }
             Gelen_Degerler();
 
         }
@@ -129,7 +133,16 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             string uri = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
 
-            var result = await http.GetStringAsync(uri);
+            string result;
+            try
+            {
+                result = await http.GetStringAsync(uri);
+            }
+            catch (Exception hata)
+            {
+                await DisplayAlert("UYARI", hata.Message, "TAMAM");
+                return;
+            }
 
             KullaniciModel liste = JsonConvert.DeserializeObject<KullaniciModel>(result);
 
@@ -230,7 +243,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
                 string[] array = tarih.Split('-');
 
-                tarihh = "17-07-2019";
+                tarihh = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -272,10 +285,21 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
 
             SprModell bilgiler = new SprModell();
+            if (string.IsNullOrEmpty(EntryCariKodu.Text))
+            {
+                await DisplayAlert("UYARI", "Cari Bilgisi Boş Geçilemez!", "TAMAM");
+                return;
+            }
+            int evrakSira;
+            if (!int.TryParse(EntryNo.Text, out evrakSira))
+            {
+                await DisplayAlert("UYARI", "Evrak No Geçersiz!", "TAMAM");
+                return;
+            }
             ayarlar.First().CariKodu = EntryCariKodu.Text.Trim().ToString();
             bilgiler.CariKod = EntryCariKodu.Text.Trim().ToString();
             bilgiler.EvrakSeri = terminal_serisi;
-            bilgiler.EvrakSira = int.Parse(EntryNo.Text);
+            bilgiler.EvrakSira = evrakSira;
             bilgiler.BelgeNo = EntryBelge.Text;
             bilgiler.Tarih = tarihh;
             sayfa_bilgileri.Clear();
@@ -332,7 +356,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
         #endregion
         private void PckrTarih_DateSelected(object sender, DateChangedEventArgs e)
         {
-            string yeniTarih = e.NewDate.ToString().Replace(".", "-");
+            string yeniTarih = e.NewDate.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture).Replace(".", "-");
 
             string[] array = yeniTarih.Substring(0, yeniTarih.Length - 9).Split('-');
 
