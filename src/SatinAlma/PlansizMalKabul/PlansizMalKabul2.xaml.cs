@@ -345,8 +345,16 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
                 string url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
 
-                var content = await myHttpClient.GetStringAsync(url);
-                KullaniciModel GelenVeriler = JsonConvert.DeserializeObject<KullaniciModel>(content);
+                KullaniciModel GelenVeriler;
+                try
+                {
+                    var content = await myHttpClient.GetStringAsync(url);
+                    GelenVeriler = JsonConvert.DeserializeObject<KullaniciModel>(content);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
                 {
                     if (GelenVeriler.OnlineKod != liste.First().OnlineKod)
