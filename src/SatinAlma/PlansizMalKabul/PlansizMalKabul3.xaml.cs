@@ -39,6 +39,8 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
         }
         async void Kontrol()
         {
+            try
+            {
 
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -58,6 +60,11 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     var cikis = Process.GetCurrentProcess();
                     cikis.Kill();
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Uyarı", ex.Message, "TAMAM");
             }
         }
         private async void BtnIptal_Clicked(object sender, EventArgs e)
@@ -88,6 +95,8 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             HttpClient client3 = new HttpClient();
             client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             #region sonevraknoserinosonevraknosiparis
+            try
+            {
             foreach (DranoTor.Modull.SprModell items in PlansizMalKabul1.sayfa_bilgileri)
             {
                 if ((await App.Database.VerileriGetirAsync()).First().Irsaliyemi == "false")
@@ -102,6 +111,14 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                 }
                 var SonEvraknoAl = "http://" + Sifrele.DBTdecrypt(a.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(a.First().Port) + "/api/EkoYeni/CariHesapSonEvrakNo/?evrakTip=0&evraknoSeri=" + items.EvrakSeri + "&user=" + a.First().login_kul_adi + "&sifre=" + a.First().login_sifre;
                 soncarievrak = await client3.GetStringAsync(SonEvraknoAl);
+            }
+            }
+            catch (Exception ex)
+            {
+                BtnOnay.IsEnabled = true;
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Uyarı", ex.Message, "TAMAM");
+                return;
             }
             #endregion
             soncarievrak = soncarievrak.Replace('"', ' ').Trim();
