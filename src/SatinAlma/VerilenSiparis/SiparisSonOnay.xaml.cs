@@ -75,7 +75,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
 					odemeplani = "G" + odemeplani;
 				}
             }
-			Iskontor = Entry_Iskonto.Text != null ? Entry_Iskonto.Text.Trim() : "0";
+			Iskontor = !string.IsNullOrWhiteSpace(Entry_Iskonto.Text) ? Entry_Iskonto.Text.Trim() : "0";
 			var evraksirano = 0;
 			var siparis_tipi = "a";
 			if (siparis_tipi == "a")
