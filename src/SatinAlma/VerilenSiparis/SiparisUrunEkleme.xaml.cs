@@ -135,7 +135,15 @@ namespace DranoTor.SatinAlma.VerilenSiparis
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var yolu = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
-                var json = await client.GetStringAsync(yolu);
+                string json;
+                try
+                {
+                    json = await client.GetStringAsync(yolu);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 KullaniciModel kullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(json);
 
                 if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10" && kullaniciModel.OnlineKod != liste.First().OnlineKod)
@@ -212,6 +220,10 @@ namespace DranoTor.SatinAlma.VerilenSiparis
                 else if (PckrBirim.SelectedIndex == -1)
                 {
                     await DisplayAlert("UYARI", "Birim Seçiniz", "TAMAM");
+                }
+                else if (!double.TryParse(Entry_Miktar.Text, out _) || !double.TryParse(Entry_Brm_Fiyat.Text == null ? "0" : Entry_Brm_Fiyat.Text, out _))
+                {
+                    await DisplayAlert("UYARI", "Lütfen Geçerli Miktar ve Fiyat Giriniz", "TAMAM");
                 }
                 else
                 {
