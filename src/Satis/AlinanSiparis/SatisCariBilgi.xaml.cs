@@ -122,7 +122,15 @@ namespace DranoTor.Satis.AlinanSiparis
                 httpClient2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var url2 = "http://" + Sifrele.DBTdecrypt(row.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(row2.Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(row.login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(row.login_sifre ?? "") + "";
 
-                var json2 = await httpClient2.GetStringAsync(url2);
+                string json2;
+                try
+                {
+                    json2 = await httpClient2.GetStringAsync(url2);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
 
                 var data2 = Newtonsoft.Json.JsonConvert.DeserializeObject<KullaniciModel>(json2);
 
