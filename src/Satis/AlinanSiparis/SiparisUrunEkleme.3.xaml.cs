@@ -317,7 +317,7 @@ namespace DranoTor.Satis.AlinanSiparis
             {
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
-                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500 },
+                HeightRequest = new OnIdiom<double> { Phone = 250, Tablet = 500, Desktop = -1 },
                 ItemTemplate = LoadDataTemplate()
             };
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
