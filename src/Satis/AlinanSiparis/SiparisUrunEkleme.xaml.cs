@@ -104,7 +104,8 @@ namespace DranoTor.Satis.AlinanSiparis
             PckrBirim.Items.Clear();
             Gelen_Stok_Degerleri();
             decimal c = new decimal(0);
-            toplamvergi = c;
+            if (stok_bilgileri.Count == 0)
+                toplamvergi = c;
         }
 
         private async void Gelen_Stok_Degerleri()
@@ -153,7 +154,15 @@ namespace DranoTor.Satis.AlinanSiparis
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var Path = ("http://" + Sifrele.DBTdecrypt(list.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(list.First().Port)
                  + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + list.First().login_kul_adi + "&sifre=" + list.First().login_sifre);
-                var kul = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(Path));
+                KullaniciModel kul;
+                try
+                {
+                    kul = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(Path));
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 if ((Sifrele.DBTdecrypt(list.First().VeriTabaniYolu) != ("203.0.113.10") && (kul.OnlineKod != list.First().OnlineKod)))
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
@@ -188,7 +197,7 @@ namespace DranoTor.Satis.AlinanSiparis
             double iskonto = double.Parse(Entry_İskonto.Text != "" && Entry_İskonto.Text != null ? Entry_İskonto.Text : "0");
             double vergii = fiyat * iskonto / 100;
             double vergi_oran = double.Parse(vergi.ToString());
-            double vergi_toplam = fiyat * vergi_oran / 100;
+            double vergi_toplam = liste_adet_tutar * vergi_oran / 100;
             liste_satir_vergi = decimal.Parse(vergi_toplam.ToString());
             toplamvergi = toplamvergi + liste_satir_vergi;
         }
@@ -282,6 +291,12 @@ namespace DranoTor.Satis.AlinanSiparis
 
                                                 else
                                                 {
+                                                    double kontrol;
+                                                    if (!double.TryParse(Entry_Miktar.Text, out kontrol) || !double.TryParse(Entry_Brm_Fiyat.Text, out kontrol))
+                                                    {
+                                                        await DisplayAlert("UYARI", "Geçersiz Miktar veya Birim Fiyat", "TAMAM");
+                                                        return;
+                                                    }
                                                     Tutar_toplam();
                                                     Vergi_Top();
                                                     Siparis_Model model = new Siparis_Model();
