@@ -52,7 +52,7 @@ namespace DranoTor.Satis.Iade
             {
                 tarih1 = tarih.ToString().Replace("/", "-");
                 string[] Arr = tarih1.Split('-');
-                trh = "18-07-2019";
+                trh = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
             }
             else
