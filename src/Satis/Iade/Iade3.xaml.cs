@@ -45,7 +45,8 @@ namespace DranoTor.Satis.Iade
             }
             else
             {
-
+                try
+                {
                 List<Ayar> ayarListesi = await App.Database.VerileriGetirAsync();
                 var client2 = new HttpClient();
                 client2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -63,6 +64,11 @@ namespace DranoTor.Satis.Iade
                         var thisApp = System.Diagnostics.Process.GetCurrentProcess();
                         thisApp.Kill();
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Uyarı", ex.Message, "TAMAM");
                 }
             }
 
@@ -99,6 +105,8 @@ namespace DranoTor.Satis.Iade
             client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
 
+            try
+            {
             //sonevrakserino çekiliyor
             foreach (var item in Iade1.sayfa_bilgileri)
             {
@@ -126,9 +134,6 @@ namespace DranoTor.Satis.Iade
 
             sonevrakserino = sonevrakserino.Replace('"', ' ').Trim();
             //irsaliye oncesi kısım
-
-            try
-            {
 
                 if ((await App.Database.VerileriGetirAsync()).First().Irsaliyemi == "false")
                 {
