@@ -154,18 +154,24 @@ namespace DranoTor.Satis.PlanliSatis
             }
             else
             {
-                var ayarlar = await App.Database.VerileriGetirAsync();
-                HttpClient client = new HttpClient();
-                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-
-                var url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-
-                var modeller = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url));
-
-                if (Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) != "203.0.113.10" && modeller.OnlineKod != ayarlar.First().OnlineKod)
+                try
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    Process.GetCurrentProcess().Kill();
+                    var ayarlar = await App.Database.VerileriGetirAsync();
+                    HttpClient client = new HttpClient();
+                    client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+
+                    var url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+
+                    var modeller = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url));
+
+                    if (Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) != "203.0.113.10" && modeller.OnlineKod != ayarlar.First().OnlineKod)
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        Process.GetCurrentProcess().Kill();
+                    }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
@@ -176,6 +182,8 @@ namespace DranoTor.Satis.PlanliSatis
         }
         public async void GetirAsync(string CariKodu, String DepoNo, String tarih1, String tarih2, String SiraNo)
         {
+            try
+            {
             int sayac = 1;
             eklenen = new ArrayList();
             var ayarlar = await App.Database.VerileriGetirAsync();
@@ -213,6 +221,12 @@ namespace DranoTor.Satis.PlanliSatis
             UserDialogs.Instance.HideLoading();
             Liste_Cariler.ItemsSource = null;
             Liste_Cariler.ItemsSource = eklenen;
+            }
+            catch (Exception eq)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("UYARI", eq.Message, "TAMAM");
+            }
         }
 
 
