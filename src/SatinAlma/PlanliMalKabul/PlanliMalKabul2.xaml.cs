@@ -34,6 +34,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         public int secili_olan;
         public static int depoNo = -1;
         public static string tarihh = "";
+        private bool tarihAyarlandi;
         public static string depoID = "";
         public static string sayfa_Adi = "Planlı Mal Kabul";
         public static string gelen_sayfa_adi = "";
@@ -84,7 +85,11 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         {
             Kontrol();
             Gelen_Degerler();
-            Tarih1();
+            if (!tarihAyarlandi)
+            {
+                Tarih1();
+                tarihAyarlandi = true;
+            }
         }
         private async void BtnListele_Clicked(object sender, EventArgs e)
         {

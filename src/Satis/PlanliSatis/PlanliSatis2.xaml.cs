@@ -31,6 +31,7 @@ namespace DranoTor.Satis.PlanliSatis
         public static bool irsaliyemi;
         public static ArrayList sayfa_bilgileri = new ArrayList();
         public int secili_olan;
+        private bool tarihAyarlandi;
         Modull.SprModell ekle = new SprModell();
 
         public PlanliSatis2(string ad)
@@ -69,7 +70,11 @@ namespace DranoTor.Satis.PlanliSatis
         {
             Kontrol();       
             Gelen_Degerler();
-            Tarih1();
+            if (!tarihAyarlandi)
+            {
+                Tarih1();
+                tarihAyarlandi = true;
+            }
         }
 
         private async void Gelen_Degerler()
@@ -167,6 +172,8 @@ namespace DranoTor.Satis.PlanliSatis
 
         private async void Btnileri_Clicked(object sender, EventArgs e)
         {
+            try
+            {
             List<Ayar> sl = await App.Database.VerileriGetirAsync();
             string webServisOlanlar = sl.First().WebService;
             if (PckrPlansizsatis.SelectedIndex == 0)
@@ -180,7 +187,7 @@ namespace DranoTor.Satis.PlanliSatis
                 var url = "http://" + Sifrele.DBTdecrypt(sl.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(sl.First().Port) + "/api/EkoYeni/StokHareketleriYapilirmi/?" +
                     "tip=" + tip + "&cins=" + cins + "&evrakTip=" + evraktip + "&evraknoSeri=" + terminal_serisi + "&evrakNosira=" + EntryNo.Text + "&user=" + sl.First().login_kul_adi + "&sifre=" + sl.First().login_sifre;
                 var content2 = await client2.GetStringAsync(url);
-                var result = content2.ToString().Replace('"', ' ');
+                var result = content2.ToString().Replace("\"", "").Trim();
                 if (result == "1")
                 {
                     await DisplayAlert("UYARI", "Bu evrak numarasına ait kayıt vardır. Başka evrak numarası giriniz.", "TAMAM");
@@ -197,7 +204,7 @@ namespace DranoTor.Satis.PlanliSatis
                 client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 var url2 = "http://" + Sifrele.DBTdecrypt(sl.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(sl.First().Port) + "/api/EkoYeni/CariHesapHareketleriYapilirMi/?" +
                     "tip=" + tip2 + "&cins=" + cins2 + "&evrakTip=" + evraktip2 + "&evraknoSeri=" + terminal_serisi + "&evrakNosira=" + EntryNo.Text + "&user=" + sl.First().login_kul_adi + "&sifre=" + sl.First().login_sifre; var content3 = await client3.GetStringAsync(url2);
-                var result2 = content3.ToString().Replace('"', ' ');
+                var result2 = content3.ToString().Replace("\"", "").Trim();
                 if (result2 == "1")
                 {
                     await DisplayAlert("UYARI", "Bu evrak numarasına ait kayıt vardır. Başka evrak numarası giriniz.", "TAMAM");
@@ -238,6 +245,11 @@ namespace DranoTor.Satis.PlanliSatis
             else
             {
                 await Navigation.PushAsync(new PlanliSatis3(sayfa_Adi));
+            }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
             }
 
         }
@@ -281,6 +293,8 @@ namespace DranoTor.Satis.PlanliSatis
             }
             else
             {
+                try
+                {
                 List<Ayar> hsp = await App.Database.VerileriGetirAsync();
 
                 HttpClient client2 = new HttpClient();
@@ -293,6 +307,10 @@ namespace DranoTor.Satis.PlanliSatis
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
 
             }
