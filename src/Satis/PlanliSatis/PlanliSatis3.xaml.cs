@@ -204,6 +204,8 @@ namespace DranoTor.Satis.PlanliSatis
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -219,6 +221,11 @@ namespace DranoTor.Satis.PlanliSatis
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+                }
+                catch
+                {
+                    await DisplayAlert("UYARI", "HATA", "TAMAM");
+                }
             }
         }
 
@@ -232,6 +239,11 @@ namespace DranoTor.Satis.PlanliSatis
             if (Entry_Miktar.Text.Trim() == "" || Entry_Miktar.Text.Trim() == "0")
             {
                 await DisplayAlert("UYARI", "Miktar giriniz.", "TAMAM");
+                return;
+            }
+            if (!double.TryParse(Entry_Miktar.Text.Trim(), out _) || !double.TryParse(Entry_Brm_Fiyat.Text?.Trim(), out _))
+            {
+                await DisplayAlert("UYARI", "Geçerli bir miktar ve birim fiyat giriniz.", "TAMAM");
                 return;
             }
             var t = stokList.FirstOrDefault(x => x.kod == EntryStokKodu.Text);
@@ -388,7 +400,7 @@ namespace DranoTor.Satis.PlanliSatis
                     Modull.Stoklar s = new Modull.Stoklar();
                     s.ad = item.STOKADI;
                     s.kod = item.STOKKOD;
-                    s.birimfiyat = (Convert.ToDouble(item.BIRIMFIYAT.Replace('.', ',')));
+                    s.birimfiyat = (Convert.ToDouble(item.BIRIMFIYAT.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture));
                     s.planlananmiktar = double.Parse(item.MIKTAR.ToString());
                     s.tamamlananmiktar = double.Parse((0).ToString());
                     s.kalanmiktar = s.planlananmiktar - s.tamamlananmiktar;
