@@ -13,6 +13,7 @@ namespace DranoTor.Satis.PlansizSatis
 	using System.Diagnostics;
 	using DranoTor.Modull;
 	using DranoTor.Enums;
+	using System.Globalization;
 
 
 
@@ -97,7 +98,10 @@ namespace DranoTor.Satis.PlansizSatis
 			base.OnAppearing();
 
 			Kontrol();
-			Tarih1();
+			if (tarihh == "")
+			{
+				Tarih1();
+			}
 			Gelen_Degerler();
 
 		}
@@ -212,22 +216,29 @@ namespace DranoTor.Satis.PlansizSatis
 			}
 			else
 			{
-				var liste = await App.Database.VerileriGetirAsync();
-
-				var httpClient = new HttpClient();
-
-				httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-
-				var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
-				var content = await httpClient.GetStringAsync(uri);
-				KullaniciModel toplananKullanici = JsonConvert.DeserializeObject<KullaniciModel>(content);
-				if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
+				try
 				{
-					if (toplananKullanici.OnlineKod != liste.First().OnlineKod)
+					var liste = await App.Database.VerileriGetirAsync();
+
+					var httpClient = new HttpClient();
+
+					httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+
+					var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+					var content = await httpClient.GetStringAsync(uri);
+					KullaniciModel toplananKullanici = JsonConvert.DeserializeObject<KullaniciModel>(content);
+					if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
 					{
-						await this.DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-						Process.GetCurrentProcess().Kill();
+						if (toplananKullanici.OnlineKod != liste.First().OnlineKod)
+						{
+							await this.DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+							Process.GetCurrentProcess().Kill();
+						}
 					}
+				}
+				catch (Exception ex)
+				{
+					await this.DisplayAlert("UYARI", ex.Message, "TAMAM");
 				}
 			}
 		}
@@ -241,7 +252,7 @@ namespace DranoTor.Satis.PlansizSatis
 			PckrTarih.MaximumDate = Convert.ToDateTime(maxDate);
 			PckrTarih.Date = DateTime.Now;
 			PckrTarih.Format = "dd/MM/yyyy";
-			string gun = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+			string gun = DateTime.Now.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 
 			string yeni = "";
 
@@ -294,7 +305,13 @@ namespace DranoTor.Satis.PlansizSatis
 			SprModell sprModell = new SprModell();
 			sprModell.CariKod = liste.First().CariKodu;
 			sprModell.EvrakSeri = terminal_serisi;
-			sprModell.EvrakSira = Int32.Parse(EntryNo.Text);
+			int evrakSira;
+			if (!Int32.TryParse(EntryNo.Text, out evrakSira))
+			{
+				await this.DisplayAlert("UYARI", "Evrak No Alınamadı!", "TAMAM");
+				return;
+			}
+			sprModell.EvrakSira = evrakSira;
 			sprModell.OdemePlani = EntryOP.Text;
 			sprModell.BelgeNo = EntryBelge.Text;
 			sprModell.Tarih = tarihh;
@@ -351,7 +368,7 @@ namespace DranoTor.Satis.PlansizSatis
 
 		private void PckrTarih_DateSelected(object sender, Xamarin.Forms.DateChangedEventArgs e)
 		{
-			string gun = e.NewDate.ToString().ToString().Split(' ')[0];
+			string gun = e.NewDate.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 
 			string yeni = "";
 
