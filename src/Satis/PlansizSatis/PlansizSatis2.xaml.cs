@@ -367,6 +367,8 @@ namespace DranoTor.Satis.PlansizSatis
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -383,6 +385,10 @@ namespace DranoTor.Satis.PlansizSatis
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
