@@ -42,6 +42,8 @@ namespace DranoTor.Satis.PlansizSatis
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -55,6 +57,11 @@ namespace DranoTor.Satis.PlansizSatis
                         await this.DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Uyarı", ex.Message, "TAMAM");
                 }
             }
         }
@@ -90,6 +97,8 @@ namespace DranoTor.Satis.PlansizSatis
             client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
 
+            try
+            {
             foreach (SprModell data in PlansizSatis1.sayfa_bilgileri)
             {
                 if ((await App.Database.VerileriGetirAsync()).First().Irsaliyemi == "false")
@@ -110,8 +119,6 @@ namespace DranoTor.Satis.PlansizSatis
             soncarievrak = soncarievrak.Replace('"', ' ').Trim();
             sonevrakserino = sonevrakserino.Replace('"', ' ').Trim();
 
-            try
-            {
                 if ((await App.Database.VerileriGetirAsync()).First().Irsaliyemi == "false")
                 {
                     foreach (var item in _veriler)
@@ -216,9 +223,9 @@ namespace DranoTor.Satis.PlansizSatis
                         string aciklama2 = "";
                         string aciklama3 = "";
 
-                        aciklama1 = EntryAciklama1.Text ?? "";
-                        aciklama2 = EntryAciklama2.Text ?? "";
-                        aciklama3 = EntryAciklama3.Text ?? "";
+                        aciklama1 = Uri.EscapeDataString(EntryAciklama1.Text ?? "");
+                        aciklama2 = Uri.EscapeDataString(EntryAciklama2.Text ?? "");
+                        aciklama3 = Uri.EscapeDataString(EntryAciklama3.Text ?? "");
 
                         var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/EvrakAciklamaEvrakNo/?evrakseri=" + data.EvrakSeri + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
 
