@@ -162,6 +162,8 @@ namespace DranoTor.Satis
 			}
 			else
 			{
+				try
+				{
 				List<DranoTor.Modull.Ayar> liste = await App.Database.VerileriGetirAsync();
 				Uri kontrolurl3;
 				HttpClient client3 = new HttpClient();
@@ -174,6 +176,11 @@ namespace DranoTor.Satis
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+				}
+				catch (Exception)
+				{
+					await DisplayAlert("İnternet", "Sunucuya bağlanılamadı.", "TAMAM");
+				}
             }
 		}
 
