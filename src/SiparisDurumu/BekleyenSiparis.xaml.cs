@@ -80,6 +80,8 @@ namespace DranoTor.SiparisDurumu
             }
             else
             {
+                try
+                {
                 var bilgiSorgulama = await App.Database.VerileriGetirAsync();
                 HttpClient web = new HttpClient();
                 web.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -94,6 +96,10 @@ namespace DranoTor.SiparisDurumu
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
 
             }
@@ -125,8 +131,8 @@ namespace DranoTor.SiparisDurumu
 
                 string url = "http://" + Sifrele.DBTdecrypt(bilgiSorgulama.First().VeriTabaniYolu)
                             + ":" + Sifrele.DBTdecrypt(bilgiSorgulama.First().Port)
-                            + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + cariKod
-                            + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=Bekleyen&user=" + bilgiSorgulama.First().login_kul_adi + "&sifre=" + bilgiSorgulama.First().login_sifre + "";
+                            + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + Uri.EscapeDataString(cariKod)
+                            + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=Bekleyen&user=" + Uri.EscapeDataString(bilgiSorgulama.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(bilgiSorgulama.First().login_sifre ?? "") + "";
 
                 var content = await web.GetStringAsync(url);
                 List<SiparisModel> list = JsonConvert.DeserializeObject<List<SiparisModel>>(content);
