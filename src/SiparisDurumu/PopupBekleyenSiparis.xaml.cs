@@ -59,9 +59,17 @@ namespace DranoTor.SiparisDurumu
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
 
-                string istek_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/SiparisOnaylama/?evrakseri=" + BekleyenSiparis.tiklanan_EvrakSeri + "&evrakno=" + BekleyenSiparis.tiklanan_evrak_no + "&carikod=" + BekleyenSiparis.tiklanan_cari + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                try
+                {
+                    string istek_ = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/SiparisOnaylama/?evrakseri=" + BekleyenSiparis.tiklanan_EvrakSeri + "&evrakno=" + BekleyenSiparis.tiklanan_evrak_no + "&carikod=" + BekleyenSiparis.tiklanan_cari + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
 
-                string istek = await client.GetStringAsync(istek_);
+                    string istek = await client.GetStringAsync(istek_);
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Hata :", ex.Message, "OK");
+                    return;
+                }
 
                 MailGonder();
 
