@@ -73,10 +73,12 @@ namespace DranoTor.SiparisDurumu
             }
             else
             {
+                try
+                {
                 var aycek = await App.Database.VerileriGetirAsync();
                 HttpClient client2 = new HttpClient();
                 client2.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url2 = "http://" + Sifrele.DBTdecrypt(aycek.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(aycek.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + aycek.First().login_kul_adi + "&sifre=" + aycek.First().login_sifre;
+                string url2 = "http://" + Sifrele.DBTdecrypt(aycek.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(aycek.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + Uri.EscapeDataString(aycek.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(aycek.First().login_sifre ?? "");
                 string uri2 = url2;
                 var json = await client2.GetStringAsync(uri2);
                 var data11 = JsonConvert.DeserializeObject<KullaniciModel>(json);
@@ -87,6 +89,10 @@ namespace DranoTor.SiparisDurumu
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch
+                {
                 }
             }
         }
@@ -111,7 +117,7 @@ namespace DranoTor.SiparisDurumu
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Sipariş Raporu Getiriliyor...", Acr.UserDialogs.MaskType.Black);
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(vr.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(vr.First().Port) + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + cariKodu + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=Tamamlanan" + "&user=" + vr.First().login_kul_adi + "&sifre=" + vr.First().login_sifre;
+                string url = "http://" + Sifrele.DBTdecrypt(vr.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(vr.First().Port) + "/api/EkoYeni/SiparisDurumuGetirOnaylananBekleyenTamamlanan/?CariKod=" + Uri.EscapeDataString(cariKodu) + "&BaslamaTarihi=" + trh1 + "&BitisTarihi=" + trh2 + "&SiparisTuru=Tamamlanan" + "&user=" + Uri.EscapeDataString(vr.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(vr.First().login_sifre ?? "");
                 string uri = url;
                 var json = await client.GetStringAsync(uri);
                 var data11 = JsonConvert.DeserializeObject<List<SiparisModel>>(json);
