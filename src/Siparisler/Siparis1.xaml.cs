@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using Acr.UserDialogs;
@@ -111,7 +112,7 @@ namespace DranoTor.Siparisler
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/SiparisAyrintisi/?tarih1=" + trh1 + "&tarih2=" + trh2 + "&stokkodu=" + StokKodu + "&carikodu=" + CariKodu + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre ;
+                var url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/SiparisAyrintisi/?tarih1=" + trh1 + "&tarih2=" + trh2 + "&stokkodu=" + Uri.EscapeDataString(StokKodu) + "&carikodu=" + Uri.EscapeDataString(CariKodu) + "&user=" + Uri.EscapeDataString(ayarlar.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(ayarlar.First().login_sifre ?? "") ;
 
                 var content = await httpClient.GetStringAsync(url);
 
@@ -145,7 +146,7 @@ namespace DranoTor.Siparisler
             string bd = "";
             if (date.Contains("/"))
             {
-                bd = date.ToString().Replace("/", "-"); bd.Split('-'); trh1 = "2019-01-20";
+                bd = date.ToString().Replace("/", "-"); bd.Split('-'); trh1 = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 return;
             }
             bd = date.ToString().Replace(".", "-");
@@ -165,7 +166,7 @@ namespace DranoTor.Siparisler
             string bd = "";
             if (date.Contains("/"))
             {
-                bd = date.ToString().Replace("/", "-"); bd.Split('-'); trh2 = "2019-11-06";
+                bd = date.ToString().Replace("/", "-"); bd.Split('-'); trh2 = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 return;
             }
             bd = date.ToString().Replace(".", "-");
@@ -175,13 +176,13 @@ namespace DranoTor.Siparisler
 
         private void PickerTarihilk_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var tt = e.NewDate.ToString().Replace(".", "-");
+            var tt = e.NewDate.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             var tarih = tt.Substring(0, tt.Length - 9).Split('.', '/', '-');
             trh1 = tarih[2] + "-" + tarih[1] + "-" + tarih[0];
         }
         private void PickerTarihSon_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var tt = e.NewDate.ToString().Replace(".", "-");
+            var tt = e.NewDate.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             var tarih = tt.Substring(0, tt.Length - 9).Split('.', '/', '-');
             trh2 = tarih[2] + "-" + tarih[1] + "-" + tarih[0];
         }
