@@ -216,6 +216,8 @@ namespace DranoTor.Stok
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
                 var httpClient = new HttpClient();
@@ -232,6 +234,10 @@ namespace DranoTor.Stok
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
@@ -298,7 +304,16 @@ namespace DranoTor.Stok
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
                     string url = $@"http://{Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(liste.First().Port)}/api/EkoYeni/SayimEkle/?sym_evrakno={SayimaDevam.EvrakNo}&sym_depono={liste.First().depoID.ToString()}&sym_Stokkodu={ liste.First().StokKodu}&Tarih={trh1.ToString()}&Miktar={MiktarVar.ToString()}&BirimPntr={BirimPntr.ToString()}&PartiKodu={ liste.First().PartiKodu}&LotNo={(liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0")}&Barkodu={Barkod}&user={liste.First().login_kul_adi}&sifre={liste.First().login_sifre}";
-                    string icerik = await httpClient.GetStringAsync(url);
+                    string icerik;
+                    try
+                    {
+                        icerik = await httpClient.GetStringAsync(url);
+                    }
+                    catch (Exception)
+                    {
+                        await DisplayAlert("UYARI", "Sunucuya bağlanılamadı!", "TAMAM");
+                        return;
+                    }
                     SayimaDevam = JsonConvert.DeserializeObject<SayimaDevam>(icerik);
 
                     if (SayimaDevam.EvrakNo != null && SayimaDevam.EvrakNo != "")
