@@ -63,6 +63,8 @@ namespace DranoTor.Stok
             var answer = await DisplayActionSheet("Sil", "Kapat", null, "Sil");
             if (answer == "Sil")
             {
+                try
+                {
                 Sayim Sayim = e.Item as Sayim;
                 List<Ayar> source = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
@@ -70,6 +72,12 @@ namespace DranoTor.Stok
                 string url = "http://" + Sifrele.DBTdecrypt(source.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(source.First().Port) + "/api/EkoYeni/SayimSil/?guid=" + Sayim.guid + "&user=" + source.First().login_kul_adi + "&sifre=" + source.First().login_sifre;               
                 string result = JsonConvert.DeserializeObject<string>(await httpClient.GetStringAsync(url));
                 SayimListesiGetir();
+                }
+                catch (Exception ex)
+                {
+                    var x = ex;
+                    await DisplayAlert("Sil", "Silinemedi", "TAMAM");
+                }
             }
         }
         private async void EntryBarkodu_TextChanged(object sender, EventArgs e)
@@ -256,6 +264,8 @@ namespace DranoTor.Stok
             }
         public async void SayimListesiGetir()
         {
+            try
+            {
             var source = await App.Database.VerileriGetirAsync();
             HttpClient httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -263,6 +273,12 @@ namespace DranoTor.Stok
             var result = await httpClient.GetStringAsync(url);            
             SayimListesi = JsonConvert.DeserializeObject<List<Sayim>>(result);           
             Liste_Sayimlar.ItemsSource = SayimListesi;
+            }
+            catch (Exception ex)
+            {
+                var x = ex;
+                await DisplayAlert("Sayım", "Liste alınamadı", "TAMAM");
+            }
         }
     }
 }
