@@ -91,16 +91,22 @@ namespace DranoTor.StokEkleme
                 var veri = await App.Database.VerileriGetirAsync();
                 HttpClient hc = new HttpClient();
                 hc.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(veri.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri.First().Port) + "/api/EkoYeni/" + "StokEklemePro/?" + "StokAdi=" + EntryStokAdi.Text + "&" + "StokKodu=" + EntryStokKodu.Text + "&" + "Barkodu=" + EntryBarkodu.Text + "&" + "birimAdi=" + brim_adi + "&" + "Vergi=" + vergi + "&" +
-                                                                "fiyat=" + EntryFiyat.Text.Replace(',', '.') + "&" +
+                string url = "http://" + Sifrele.DBTdecrypt(veri.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri.First().Port) + "/api/EkoYeni/" + "StokEklemePro/?" + "StokAdi=" + Uri.EscapeDataString(EntryStokAdi.Text) + "&" + "StokKodu=" + Uri.EscapeDataString(EntryStokKodu.Text) + "&" + "Barkodu=" + Uri.EscapeDataString(EntryBarkodu.Text) + "&" + "birimAdi=" + Uri.EscapeDataString(brim_adi) + "&" + "Vergi=" + vergi + "&" +
+                                                                "fiyat=" + Uri.EscapeDataString(EntryFiyat.Text.Replace(',', '.')) + "&" +
                                                                 "user=" + veri.First().login_kul_adi + "&" + "sifre=" + veri.First().login_sifre;
-                await hc.GetStringAsync(url);
+                var cevap = await hc.GetAsync(url);
+                if (cevap.StatusCode == System.Net.HttpStatusCode.Conflict)
+                {
+                    await DisplayAlert("UYARI", "Bu stok daha önce eklenmiş", "TAMAM");
+                    return;
+                }
+                cevap.EnsureSuccessStatusCode();
                 await DisplayAlert("UYARI", "Stok Eklendi", "TAMAM");
                 await Navigation.PopAsync();
             }
             catch (Exception ex)
             {
-                await DisplayAlert("UYARI", "Bu stok daha önce eklenmiş", "TAMAM");
+                await DisplayAlert("UYARI", "Stok eklenemedi: " + ex.Message, "TAMAM");
             }
         }
 
