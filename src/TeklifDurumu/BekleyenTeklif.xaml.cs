@@ -57,6 +57,8 @@ namespace DranoTor.TeklifDurumu
             }
             else
             {
+                try
+                {
                 List<Ayar> listess = await App.Database.VerileriGetirAsync();
 
                 HttpClient httpClient = new HttpClient();
@@ -72,6 +74,10 @@ namespace DranoTor.TeklifDurumu
                         var process = System.Diagnostics.Process.GetCurrentProcess();
                         process.Kill();
                     }
+                }
+                }
+                catch
+                {
                 }
             }
         }
