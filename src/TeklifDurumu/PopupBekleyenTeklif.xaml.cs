@@ -75,7 +75,15 @@ namespace DranoTor.TeklifDurumu
 
                     "&sifre=" + liste.First().login_sifre);
 
-                var responseBody = await httpClient.GetStringAsync(apiYolu);
+                try
+                {
+                    var responseBody = await httpClient.GetStringAsync(apiYolu);
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("Hata :", ex.Message, "OK");
+                    return;
+                }
 
 
                 MailGonder();
