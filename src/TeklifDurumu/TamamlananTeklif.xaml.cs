@@ -76,6 +76,8 @@ namespace DranoTor.TeklifDurumu
             }
             else
             {
+                try
+                {
                 List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();
 
                 String url;
@@ -92,6 +94,10 @@ namespace DranoTor.TeklifDurumu
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch
+                {
                 }
 
 
