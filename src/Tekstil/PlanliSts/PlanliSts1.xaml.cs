@@ -70,6 +70,7 @@ namespace DranoTor.Tekstil.PlanliSts
 
         public ArrayList giden_veriler = new ArrayList();
         public ArrayList eklenen = new ArrayList();
+        private int listeleSurum = 0;
         private void BtnCikis_Clicked(object sender, EventArgs e)
         {
             this.Navigation.PopAsync();
@@ -82,7 +83,9 @@ namespace DranoTor.Tekstil.PlanliSts
 
         private async void Listele()
         {
+            int surum = ++listeleSurum;
             var liste = await App.Database.VerileriGetirAsync();
+            if (surum != listeleSurum) return;
             var ip = liste.First().WebService;
             if (PickerPlanlisatis.SelectedIndex == 0)
             {
@@ -102,6 +105,7 @@ namespace DranoTor.Tekstil.PlanliSts
                     client3.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     var siparisler_ = await client3.GetStringAsync(@"http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/AlinanSiparisListesiSayisi/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "" + "");                  
 
+                    if (surum != listeleSurum) return;
                     int toplam = int.Parse(siparisler_.ToString().Replace('"', ' '));
                     int yenisira = 0;
                     int sayac = 1;
@@ -109,6 +113,7 @@ namespace DranoTor.Tekstil.PlanliSts
                     for (int i = 0; i < 10; i += 10)
                     {
                         var siparisler__ = await client3.GetStringAsync(@"http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/AlinanSiparisListesiGetir/?yenisira=" + 309 + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "" + "");
+                        if (surum != listeleSurum) return;
 
                         var sipParse_ = JsonConvert.DeserializeObject<List<PlanliClass>>(siparisler__);
 
@@ -231,7 +236,8 @@ namespace DranoTor.Tekstil.PlanliSts
                  }
                 catch (Exception Exc)
                 {
-                    EntryDepo.Text = Exc.Message;
+                    indi.IsRunning = false;
+                    UserDialogs.Instance.Alert(Exc.Message);
                 }
             }
             else
