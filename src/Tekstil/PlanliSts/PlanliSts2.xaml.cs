@@ -77,6 +77,8 @@ namespace DranoTor.Tekstil.PlanliSts
         {
             var users = await App.Database.VerileriGetirAsync();
             var kullanici = users.First().WebService;
+            try
+            {
             if (PckrPlansizsatis.SelectedIndex == 0)
             {
                 string tip = "1", cins = "0", evrak = "1";
@@ -89,7 +91,7 @@ namespace DranoTor.Tekstil.PlanliSts
                 };
                 string url1 = "http://" + Sifrele.DBTdecrypt(users.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(users.First().Port) + "/api/EkoYeni/StokHareketleriYapilirmi/?tip=" + tip + "&cins=" + cins + "&evrakTip=" + evrak + "&evraknoSeri=DBTW&evrakNosira=" + (EntryNo.Text) + "&user=" + users.First().login_kul_adi + "&sifre=" + users.First().login_sifre;
                 var response1 = await client1.GetStringAsync(url1);
-                string yarrak2 = response1.ToString().Replace('"', ' ');
+                string yarrak2 = response1.ToString().Replace('"', ' ').Trim();
                 if (yarrak2 == "1")
                 {
                     await DisplayAlert("UYARI", "Bu evrak numarasına ait kayıt vardır. Başka evrak numarası giriniz.", "TAMAM"); return;
@@ -108,19 +110,30 @@ namespace DranoTor.Tekstil.PlanliSts
                 };
                 string url1 = "http://" + Sifrele.DBTdecrypt(users.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(users.First().Port) + "/api/EkoYeni/CariHesapHareketleriYapilirMi/?tip=" + tip + "&cins=" + cins + "&evrakTip=" + evrak + "&evraknoSeri=DBTW&evrakNosira=" + (EntryNo.Text) + "&user=" + users.First().login_kul_adi + "&sifre=" + users.First().login_sifre;
                 var response1 = await client1.GetStringAsync(url1);
-                string yarrak2 = response1.ToString().Replace('"', ' ');
+                string yarrak2 = response1.ToString().Replace('"', ' ').Trim();
                 if (yarrak2 == "1")
                 {
                     await DisplayAlert("UYARI", "Bu evrak numarasına ait kayıt vardır. Başka evrak numarası giriniz.", "TAMAM"); return;
                 }
               
             }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
+                return;
+            }
             SprModell ekle = new SprModell();
             ekle.Personel = EntryPersonel.Text ?? "";
             ekle.SorumluMerkezi = (EntrySorM.Text) ?? "";
             ekle.Tarih = DateTime.Parse(tarihh).ToString("dd.MM.yyyy");
             ekle.EvrakSeri = EntryEvrakSeri.Text;
-            ekle.EvrakSira = int.Parse(EntryNo.Text);
+            int evrakSira;
+            if (!int.TryParse(EntryNo.Text, out evrakSira))
+            {
+                await DisplayAlert("UYARI", "Geçerli bir evrak numarası giriniz.", "TAMAM"); return;
+            }
+            ekle.EvrakSira = evrakSira;
             ekle.BelgeNo = EntryBelge.Text ?? "";
             ekle.CariKod = EntryCariKodu.Text ?? "";
             ekle.CariUnvan = EntryCariAdi.Text ?? "";
