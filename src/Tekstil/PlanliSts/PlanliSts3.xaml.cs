@@ -155,7 +155,7 @@ namespace DranoTor.Tekstil.PlanliSts
             string URI2 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/BedenNoGetir/?renk=" + (PickerRenk.SelectedIndex + 1).ToString() + "&beden=" + (PickerBeden.SelectedIndex + 1).ToString() + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
             var json2 = await WebServisBilgileriClient2.GetStringAsync(URI2);
             string bedenosrg = json2;
-            bedenosrg = bedenosrg.Replace('\"', ' ');
+            bedenosrg = bedenosrg.Replace("\"", "");
             Stoklar stokk = stokList.FirstOrDefault(x => x.BedenNumarasi == bedenosrg && x.Barkod == barkodd);
             if (stokk == null)
             {
@@ -171,13 +171,18 @@ namespace DranoTor.Tekstil.PlanliSts
                 }
                 else
                 {
+                    if (!Double.TryParse(Entry_Brm_Fiyat.Text, out double brmFiyat))
+                    {
+                        await DisplayAlert("UYARI", "Birim fiyat giriniz.", "TAMAM");
+                        return;
+                    }
                     string URI4 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/ToptanVergi/?stokKodu=" + stokk.kod + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
                     vergi = (await WebServisBilgileriClient2.GetStringAsync(URI4)).Replace('\"', ' ').Trim();
                     vergi = vergi == "1" ? "0" : vergi == "2" ? "1" : vergi == "3" ? "8" : vergi == "4" ? "18" : "26";
                     Vergi_Top();
-                    stokk.birimfiyat = Double.Parse(Entry_Brm_Fiyat.Text.Trim());
+                    stokk.birimfiyat = brmFiyat;
                     stokk.tamamlananmiktar = stokk.tamamlananmiktar + Double.Parse(Entry_Miktar.Text.Trim());
-                    stokk.Tutar = Double.Parse(Entry_Brm_Fiyat.Text) * stokk.tamamlananmiktar;
+                    stokk.Tutar = brmFiyat * stokk.tamamlananmiktar;
                     stokk.planlananmiktar = stokk.planlananmiktar;
                     stokk.kalanmiktar = stokk.planlananmiktar - stokk.tamamlananmiktar;
                 }
