@@ -172,7 +172,7 @@ namespace DranoTor.Cari
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            this.Navigation.PopModalAsync();
+            this.Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)

@@ -141,7 +141,7 @@ namespace DranoTor.CariEkle
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)

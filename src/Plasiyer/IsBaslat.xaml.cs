@@ -104,7 +104,7 @@ namespace DranoTor.Plasiyer
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {

@@ -125,7 +125,7 @@ namespace DranoTor.Plasiyer
 
         void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {

@@ -107,7 +107,7 @@ namespace DranoTor.Uretim
 		}
 		private void Btn_Cikis_Clicked(object sender, EventArgs e)
 		{
-			Navigation.PopModalAsync();
+			Navigation.PopAsync();
 		}
 		private void BtnTemizle_Clicked(object sender, EventArgs e)
 		{
@@ -139,7 +139,7 @@ namespace DranoTor.Uretim
 					var AyarCek = await App.Database.VerileriGetirAsync();
 					var httpClient = new HttpClient();
 					httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-					var Uri = "http://"+ Modull.Sifrele.DBTdecrypt(AyarCek.First().VeriTabaniYolu) + ":"+ Modull.Sifrele.DBTdecrypt(AyarCek.First().Port) + "/api/EkoYeni/ZiyaretEkleme" + "/?carikodu=" + EntryCari_Kodu.Text + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + System.Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + System.Uri.EscapeDataString(yetkili) + "&user=" + AyarCek.First().login_kul_adi + "&sifre=" + AyarCek.First().login_sifre;
+					var Uri = "http://"+ Modull.Sifrele.DBTdecrypt(AyarCek.First().VeriTabaniYolu) + ":"+ Modull.Sifrele.DBTdecrypt(AyarCek.First().Port) + "/api/EkoYeni/ZiyaretEkleme" + "/?carikodu=" + System.Uri.EscapeDataString(EntryCari_Kodu.Text) + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + System.Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + System.Uri.EscapeDataString(yetkili) + "&user=" + AyarCek.First().login_kul_adi + "&sifre=" + AyarCek.First().login_sifre;
 					await httpClient.GetStringAsync(Uri);
 					await DisplayAlert("UYARI", "Kaydedildi", "OK");
 					Temizle();
@@ -174,6 +174,8 @@ namespace DranoTor.Uretim
         protected override async void OnAppearing()
         {
 			base.OnAppearing();
+			try
+			{
 			var AyarCek = await App.Database.VerileriGetirAsync();
 			EntryCari_Kodu.Text = AyarCek.FirstOrDefault().CariKodu ?? "";
 			EntryCari_Adi.Text = AyarCek.FirstOrDefault().CariAdi ?? "";
@@ -186,6 +188,11 @@ namespace DranoTor.Uretim
 			if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
 				PckrAdres.SelectedIndex = 0;
 			GetLocation();
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("UYARI", ex.Message, "OK");
+			}
 		}
 		private void SilBtnClick(object sender, EventArgs e)
 		{

@@ -99,7 +99,7 @@ namespace DranoTor.Uretim
         }
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {

@@ -108,7 +108,7 @@ namespace DranoTor.Uretim
         }
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            this.Navigation.PopModalAsync();
+            this.Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {
