@@ -115,7 +115,7 @@ namespace DranoTor.Uretim
         }
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {
@@ -150,7 +150,7 @@ namespace DranoTor.Uretim
                     var deger = await App.Database.VerileriGetirAsync();
                     System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var url = $"http://{Sifrele.DBTdecrypt(deger.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(deger.First().Port)}/api/EkoYeni/ZiyaretEkleme/?carikodu={EntryCari_Kodu.Text}&baslamaTarihi={DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss")}&bitisTarihi={DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss")}&EntryAciklama={Uri.EscapeDataString(EntryAciklama.Text)}&GorusmeKonusu={GorusmeKonusu}&IletisimSekli={IletisimSekli}&Yetkili={Uri.EscapeDataString(yetkili)}&user={deger.First().login_kul_adi}&sifre={deger.First().login_sifre}";
+                    var url = $"http://{Sifrele.DBTdecrypt(deger.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(deger.First().Port)}/api/EkoYeni/ZiyaretEkleme/?carikodu={EntryCari_Kodu.Text}&baslamaTarihi={DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss")}&bitisTarihi={DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss")}&EntryAciklama={Uri.EscapeDataString(EntryAciklama.Text)}&GorusmeKonusu={GorusmeKonusu}&IletisimSekli={IletisimSekli}&Yetkili={Uri.EscapeDataString(yetkili)}&user={Uri.EscapeDataString(deger.First().login_kul_adi ?? "")}&sifre={Uri.EscapeDataString(deger.First().login_sifre ?? "")}";
                     var json = await client.GetStringAsync(url);
                     await DisplayAlert("UYARI", "Kaydedildi", "OK");
                     Temizle();
@@ -189,6 +189,8 @@ namespace DranoTor.Uretim
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             var deger = await App.Database.VerileriGetirAsync();
 
             EntryCari_Kodu.Text = deger.FirstOrDefault().CariKodu ?? "";
@@ -196,7 +198,7 @@ namespace DranoTor.Uretim
 
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var url = $"http://{Sifrele.DBTdecrypt(deger.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(deger.First().Port)}/api/EkoYeni/CariAdresleriGetir/?carikod=" + deger.First().CariKodu + "&user=" + deger.First().login_kul_adi + "&sifre=" + deger.First().login_sifre;
+            var url = $"http://{Sifrele.DBTdecrypt(deger.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(deger.First().Port)}/api/EkoYeni/CariAdresleriGetir/?carikod=" + deger.First().CariKodu + "&user=" + Uri.EscapeDataString(deger.First().login_kul_adi ?? "") + "&sifre=" + Uri.EscapeDataString(deger.First().login_sifre ?? "");
             var json = await client.GetStringAsync(url);
             ZiyaretAdresListesi = JsonConvert.DeserializeObject<List<ZiyaretAdres>>(json);
             PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
@@ -206,6 +208,11 @@ namespace DranoTor.Uretim
                 PckrAdres.SelectedIndex = 0;
             }
             GetLocation();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
+            }
         }
         List<ZiyaretAdres> ZiyaretAdresListesi;
         private void SilBtnClick(object sender, EventArgs e)
