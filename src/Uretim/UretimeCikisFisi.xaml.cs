@@ -130,7 +130,7 @@ namespace DranoTor.Uretim
                     HttpClient cl = new HttpClient();
 
                     cl.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    string AppUrl = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + EntryCari_Kodu.Text + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + Uri.EscapeDataString(YETKILI) + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                    string AppUrl = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text) + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + Uri.EscapeDataString(YETKILI) + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
                     var cevap = await cl.GetStringAsync(AppUrl);
                     await DisplayAlert("UYARI", "Kaydedildi", "OK");
                     Temizle();
@@ -162,6 +162,8 @@ namespace DranoTor.Uretim
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             var ayarlar = await App.Database.VerileriGetirAsync();
 
             EntryCari_Kodu.Text = ayarlar.FirstOrDefault().CariKodu ?? "";
@@ -177,6 +179,11 @@ namespace DranoTor.Uretim
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
                 PckrAdres.SelectedIndex = 0;
             GetLocation();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {
