@@ -150,7 +150,7 @@ namespace DranoTor.Uretim
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                    string url = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + EntryCari_Kodu.Text + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + Uri.EscapeDataString(yetkili) + "&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
+                    string url = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text) + "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss") + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + Uri.EscapeDataString(yetkili) + "&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
 
 
 
@@ -190,6 +190,8 @@ namespace DranoTor.Uretim
         {
 
             base.OnAppearing();
+            try
+            {
             List<Ayar> ayar = await App.Database.VerileriGetirAsync();
             this.EntryCari_Kodu.Text = ayar.FirstOrDefault().CariKodu ?? "";
             this.EntryCari_Adi.Text = ayar.FirstOrDefault().CariAdi ?? "";
@@ -206,6 +208,11 @@ namespace DranoTor.Uretim
                 PckrAdres.SelectedIndex = 0;
             }
             GetLocation();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {
