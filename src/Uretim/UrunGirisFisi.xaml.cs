@@ -186,15 +186,22 @@ namespace DranoTor.Uretim
             EntryCari_Kodu.Text = (ayarlar.FirstOrDefault().CariKodu ?? "");
             EntryCari_Adi.Text = (ayarlar.FirstOrDefault().CariAdi ?? "");
 
-            HttpClient httpClient = new HttpClient();
-            httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + ayarlar.First().CariKodu + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-            string json = await httpClient.GetStringAsync(url);
-            ZiyaretAdresListesi = JsonConvert.DeserializeObject<List<ZiyaretAdres>>(json);
-            PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
-            if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
+            try
             {
-                PckrAdres.SelectedIndex = 0;
+                HttpClient httpClient = new HttpClient();
+                httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + ayarlar.First().CariKodu + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                string json = await httpClient.GetStringAsync(url);
+                ZiyaretAdresListesi = JsonConvert.DeserializeObject<List<ZiyaretAdres>>(json);
+                PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
+                if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
+                {
+                    PckrAdres.SelectedIndex = 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
             }
 
             GetLocation();
