@@ -141,6 +141,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();//veri tabanında ki bütün satırları getirir
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -155,6 +157,10 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                  
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
@@ -187,7 +193,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
         {
             SprModell modell= new SprModell();
 
-            modell.EvrakSira = Convert.ToInt32(EntryEvrakNo.Text);
+            int.TryParse(EntryEvrakNo.Text, out int evrakSira);
+            modell.EvrakSira = evrakSira;
             modell.EvrakSeri = EntryEvrakTip.Text;
             modell.BelgeNo = EntryBelge.Text;
             modell.Tarih = tarihh;
@@ -218,7 +225,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                 kontrol = tarih_kontrol.ToString().Replace(".", "-");
             }
             var tarih = kontrol.Split('-');
-            tarihh = tarih[1] + "-" + tarih[0] + "-" + tarih[2];
+            tarihh = tarih_kontrol.Contains("/") ? tarih[1] + "-" + tarih[0] + "-" + tarih[2] : tarih[2] + "-" + tarih[1] + "-" + tarih[0];
         }
 
         private void Tarih1()
