@@ -97,9 +97,9 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                         await DisplayAlert("Hata!", "Miktar boş geçilemez", "Tamam");
                         return;
                     }
-                    // Convert.ToDecimal throws on text that is not a number in the current
-                    // culture.
-                    if (Convert.ToDecimal(Entry_Miktar.Text) <= 0)
+                    // TryParse rejects text that is not a number in the current culture,
+                    // and zero or less.
+                    if (!decimal.TryParse(Entry_Miktar.Text, out decimal miktarKontrol) || miktarKontrol <= 0)
                     {
                         await DisplayAlert("Hata!", "Sıfır Miktar Eklenemez", "Tamam");
                         return;
@@ -233,9 +233,9 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                     try
                     {
                         // Each line gets its own data context and its own SubmitChanges call, so
-                        // the records are saved one by one. If line three fails, lines one and two
-                        // are already stored, the list is not cleared, and the error is shown by
-                        // the catch below.
+                        // the records are saved one by one. Each stored line is removed from the
+                        // list, so if line three fails only it and the later lines stay queued,
+                        // and the error is shown by the catch below.
                         for(int i = 0; i < AdimStoklar.stokList2.Count;i++)
                         {
                             var context = new DataClasses1DataContext();
@@ -290,11 +290,13 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                             };
                             context.STOKHAREKETLERIs.InsertOnSubmit(newRecord);
                             context.SubmitChanges();
+                            AdimStoklar.stokList2.RemoveAt(i);
+                            i--;
 
                         }
 
-                        // The list is cleared only after every line was submitted without an
-                        // exception.
+                        // Each line was already taken off the list as it was stored; this
+                        // Clear is only a safeguard.
                         AdimStoklar.stokList2.Clear();
                         Liste_stoklar.ItemsSource = AdimStoklar.stokList2;
                         await DisplayAlert("Başarılı!", "Stok Hareketleri Başarı İle Kaydedildi.", "Tamam");
@@ -318,6 +320,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                     }
                     catch (Exception ex)
                     {
+                        Liste_stoklar.ItemsSource = null;
+                        Liste_stoklar.ItemsSource = AdimStoklar.stokList2;
                         await UserDialogs.Instance.AlertAsync(ex.Message, "Uyarı !", "Tamam");
                     }
                 };
