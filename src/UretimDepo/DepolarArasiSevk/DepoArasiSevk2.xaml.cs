@@ -99,6 +99,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
         }
         private async void Kontrol()
         {
+            try
+            {
             if (!CrossConnectivity.Current.IsConnected)
             {
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
@@ -116,6 +118,10 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+            }
+            }
+            catch
+            {
             }
         }
         private static string UrlDeger(object deger)
@@ -177,7 +183,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                 }
                 Btn_Tamamla.IsEnabled = false;
                 string a = liste.First().WebService;
-                foreach (var item in eklenenler)
+                foreach (var item in eklenenler.ToList())
                 {
                     var depoid = liste.First().depoID;
                     var depoid2 = liste.First().depoID2;
@@ -194,6 +200,8 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                         ""
                         + "&user=" + UrlDeger(liste.First().login_kul_adi) + "&sifre=" + UrlDeger(liste.First().login_sifre);
                     var content = await httpClient.GetStringAsync(url);
+                    await App.Database.IslemStokSil(item);
+                    eklenenler.Remove(item);
                 }
                 await DisplayAlert("Uyarı", "Kaydedildi", "TAMAM");
                 eklenenler.Clear();
@@ -208,6 +216,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             {
                 Btn_Tamamla.IsEnabled = true;
                 UserDialogs.Instance.HideLoading();
+                yenile();
                 await DisplayAlert("Uyarı", "Kayıt İşlemi Başarısız!", "TAMAM");
 
             }
