@@ -85,6 +85,8 @@ namespace DranoTor.UretimDepo.FireCikisi
             else
             {
 
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient http = new HttpClient();
                 http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -96,6 +98,11 @@ namespace DranoTor.UretimDepo.FireCikisi
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("UYARI", ex.Message, "TAMAM");
                 }
             }
         }
@@ -120,7 +127,15 @@ namespace DranoTor.UretimDepo.FireCikisi
         private async void BtnIleri_Clicked(object sender, EventArgs e)
         {
             SprModell gonderilecek = new SprModell();
-            gonderilecek.EvrakSira = Convert.ToInt32(EntryEvrakNo.Text);
+            try
+            {
+                gonderilecek.EvrakSira = Convert.ToInt32(EntryEvrakNo.Text);
+            }
+            catch (FormatException ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
+                return;
+            }
             gonderilecek.EvrakSeri = EntryEvrakTip.Text;//evrak tip
             gonderilecek.BelgeNo = EntryBelge.Text;// belge no
             gonderilecek.Tarih = tarihh;
@@ -153,7 +168,7 @@ namespace DranoTor.UretimDepo.FireCikisi
             }
 
             string[] tarihh11 = tarih.Split('-');
-            tarihh = tarihh11[1] + "-" + tarihh11[0] + "-" + tarihh11[2];
+            tarihh = e.NewDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void Tarih1()
@@ -176,7 +191,7 @@ namespace DranoTor.UretimDepo.FireCikisi
                 OLMA2 = Convert.ToString(OLMA1).Replace("/", "-");
                 string[] tarih11 = OLMA2.Split('-');
 
-                tarihh = "18-07-2019";
+                tarihh = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
