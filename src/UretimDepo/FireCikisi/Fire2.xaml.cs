@@ -132,23 +132,30 @@ namespace DranoTor.UretimDepo.FireCikisi
                 return;
             }
 
-            var liste = await App.Database.VerileriGetirAsync();
-
-            HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";//web servise filtre göndermek için
-
-            var json = await client.GetStringAsync(uri);
-
-            var KullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(json);
-            if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
+            try
             {
-                if (KullaniciModel.OnlineKod != liste.First().OnlineKod)
+                var liste = await App.Database.VerileriGetirAsync();
+
+                HttpClient client = new HttpClient();
+                client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                var uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";//web servise filtre göndermek için
+
+                var json = await client.GetStringAsync(uri);
+
+                var KullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(json);
+                if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10")
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    Process.GetCurrentProcess().Kill();
-                    return;
+                    if (KullaniciModel.OnlineKod != liste.First().OnlineKod)
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        Process.GetCurrentProcess().Kill();
+                        return;
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
             }
         }
 
@@ -236,7 +243,7 @@ namespace DranoTor.UretimDepo.FireCikisi
                 var depo_id = liste.First().depoID;
                 var depo_id2 = liste.First().depoID2;
 
-                foreach (var item in eklenenler)
+                foreach (var item in eklenenler.ToList())
                 {
 
 
@@ -252,6 +259,9 @@ namespace DranoTor.UretimDepo.FireCikisi
                     EntryBelge.Text + "&Evraktip=0&Tip=1&Cins=4&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&MasrafKodu=" + liste.First().MasrafKodu + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
 
                     var json22 = await client.GetStringAsync(uri22);
+
+                    eklenenler.Remove(item);
+                    await App.Database.IslemStokSil(item);
 
 
                 }
@@ -269,6 +279,7 @@ namespace DranoTor.UretimDepo.FireCikisi
             {
                 Btn_Tamamla.IsEnabled = true;
                 UserDialogs.Instance.HideLoading();
+                yenile();
                 await DisplayAlert("Uyarı", "Kayıt İşlemi Başarısız!", "TAMAM");
             }
 
