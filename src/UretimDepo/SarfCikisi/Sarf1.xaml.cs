@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using Xamarin.Essentials;
@@ -78,6 +79,8 @@ namespace DranoTor.UretimDepo.SarfCikisi
             }
           
             //Kontrol
+            try
+            {
             List<Modull.Ayar> liste = await App.Database.VerileriGetirAsync();            
             var httpClient = new System.Net.Http.HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -88,6 +91,11 @@ namespace DranoTor.UretimDepo.SarfCikisi
             {
                 await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                 System.Diagnostics.Process.GetCurrentProcess().Kill();
+            }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "TAMAM");
             }
         }
 
@@ -111,7 +119,12 @@ namespace DranoTor.UretimDepo.SarfCikisi
         private async void BtnIleri_Clicked(object sender, EventArgs e)
         {
             Modull.SprModell spr = new Modull.SprModell();
-            spr.EvrakSira = Convert.ToInt32(EntryEvrakNo.Text);
+            if (!int.TryParse(EntryEvrakNo.Text, out int evrakSira))
+            {
+                await DisplayAlert("UYARI", "Evrak No geçerli bir sayı olmalıdır!", "TAMAM");
+                return;
+            }
+            spr.EvrakSira = evrakSira;
             spr.EvrakSeri = EntryEvrakTip.Text;
             spr.BelgeNo = EntryBelge.Text;
             spr.Tarih = tarihh;
@@ -140,7 +153,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                 a = zaa.ToString().Replace(".", "-");
             }
             var b = a.Split('-');
-            tarihh = b[1] + "-" + b[0] + "-" + b[2];
+            tarihh = e.NewDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
         private void Tarih1()
         {
@@ -156,7 +169,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
             {
                 a = vv.ToString().Replace("/", "-");
                 var b = a.Split('-');
-                tarihh = "18-07-2019";
+                tarihh = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             else
             {
