@@ -90,6 +90,8 @@ namespace DranoTor.UretimDepo.SarfCikisi
 
         private async void Kontrol()
         {
+            try
+            {
             if (CrossConnectivity.Current.IsConnected)
             {
                 var liste = await App.Database.VerileriGetirAsync();
@@ -115,6 +117,11 @@ namespace DranoTor.UretimDepo.SarfCikisi
             else
             {
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
+            }
+            }
+            catch (Exception hata)
+            {
+                await DisplayAlert("UYARI", hata.Message, "TAMAM");
             }
 
         }
