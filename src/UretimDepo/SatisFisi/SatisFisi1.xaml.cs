@@ -117,13 +117,20 @@ namespace DranoTor.UretimDepo.SatisFisi
                 httpc.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                 string URIkullanıcı = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3/?user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
 
-                var kullaniciJSonString = await httpc.GetStringAsync(URIkullanıcı);
-                var kullanicilar = JsonConvert.DeserializeObject<KullaniciModel>(kullaniciJSonString);
-
-                if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10" && kullanicilar.OnlineKod != liste.First().OnlineKod)
+                try
                 {
-                    await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
-                    Process.GetCurrentProcess().Kill();
+                    var kullaniciJSonString = await httpc.GetStringAsync(URIkullanıcı);
+                    var kullanicilar = JsonConvert.DeserializeObject<KullaniciModel>(kullaniciJSonString);
+
+                    if (Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) != "203.0.113.10" && kullanicilar.OnlineKod != liste.First().OnlineKod)
+                    {
+                        await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
+                        Process.GetCurrentProcess().Kill();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("UYARI", ex.Message, "TAMAM");
                 }
             }
         }
@@ -151,7 +158,13 @@ namespace DranoTor.UretimDepo.SatisFisi
         private async void BtnIleri_Clicked(object sender, EventArgs e)
         {
             SprModell st = new SprModell();
-            st.EvrakSira = Convert.ToInt32(EntryEvrakNo.Text);
+            int evrakSira;
+            if (!int.TryParse(EntryEvrakNo.Text, out evrakSira))
+            {
+                await DisplayAlert("UYARI", "Evrak No Boş Geçilemez!", "TAMAM");
+                return;
+            }
+            st.EvrakSira = evrakSira;
             st.EvrakSeri = EntryEvrakTip.Text;
             st.BelgeNo = EntryBelge.Text;
             st.Tarih = tarihh;
@@ -182,7 +195,7 @@ namespace DranoTor.UretimDepo.SatisFisi
             }
 
             String[] gun = tarih1.Split('-');
-            tarihh = gun[1] + "-" + gun[0] + "-" + gun[2];
+            tarihh = e.NewDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
         }
         private void Tarih1()
         {
