@@ -191,6 +191,8 @@ namespace DranoTor.UretimDepo.SatisFisi
         {
             if (CrossConnectivity.Current.IsConnected)
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -206,6 +208,11 @@ namespace DranoTor.UretimDepo.SatisFisi
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("UYARI", ex.Message, "TAMAM");
                 }
             }
             else
