@@ -244,6 +244,8 @@ namespace DranoTor.UretimDepo
         {
             if (CrossConnectivity.Current.IsConnected)
             {
+                try
+                {
                 List<Ayar> _ayar = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -253,9 +255,9 @@ namespace DranoTor.UretimDepo
                     + ":"
                     + Sifrele.DBTdecrypt(_ayar.First().Port)
                     + "/api/EkoYeni/YetkiKisimVeritabani3/?user="
-                    + _ayar.First().login_kul_adi
+                    + Uri.EscapeDataString(_ayar.First().login_kul_adi ?? "")
                     + "&sifre="
-                    + _ayar.First().login_sifre;
+                    + Uri.EscapeDataString(_ayar.First().login_sifre ?? "");
                 string veri = await client.GetStringAsync(url);
                 var siparisTest = JsonConvert.DeserializeObject<KullaniciModel>(veri);
 
@@ -272,6 +274,9 @@ namespace DranoTor.UretimDepo
 
                     }
                 }
+                }
+                catch (HttpRequestException ex) { Debug.WriteLine(ex); }
+                catch (System.Threading.Tasks.TaskCanceledException ex) { Debug.WriteLine(ex); }
 
 
 
