@@ -59,6 +59,8 @@ namespace DranoTor.Cari
             }
             else
             {
+                try
+                {
                 var ayar = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add(
@@ -84,6 +86,10 @@ namespace DranoTor.Cari
                         var process = System.Diagnostics.Process.GetCurrentProcess();
                         process.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
