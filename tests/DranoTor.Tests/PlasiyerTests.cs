@@ -244,6 +244,8 @@ namespace DranoTor.Tests
             var page = SayfaAc<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
             Picker bolge = Alan<Picker>(page, "PckrBolge"), grup = Alan<Picker>(page, "PckrGrup"), plasiyer = Alan<Picker>(page, "PckrPlasiyer");
             Olmali(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir"));
+            var tip = Alan<Picker>(page, "PckrCariTip");
+            var adet = (bolge.Items.Count, tip.Items.Count, grup.Items.Count, plasiyer.Items.Count);
 
             Bas(page, "BtnListele_Il");
             var iller = Acilan<Depolar.Iller>(md);
@@ -251,6 +253,9 @@ namespace DranoTor.Tests
             Olmali(() => liste.ItemsSource != null && liste.ItemsSource.Cast<object>().Any());
             SatiraDokun(liste, liste.ItemsSource.Cast<object>().First(x => (string)x.GetType().GetProperty("Adi").GetValue(x) == "İzmir"));
             Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryIl").Text == "İzmir");
+            // back from the city list, the pickers are not filled a second time
+            Sakin();
+            Assert.Equal(adet, (bolge.Items.Count, tip.Items.Count, grup.Items.Count, plasiyer.Items.Count));
             Yaz(page, "Entry_kodu", "120.01.099");
             Yaz(page, "Entry_adi", "Körfez Gıda");
             Yaz(page, "EntryVergiDaireNo", "1234567890");

@@ -370,8 +370,17 @@ namespace DranoTor.Tests
         [Fact]
         public void KarlilikRaporuSetsOctobersSalesAgainstTheStocksCost()
         {
+            // the report is on admin's quick access before the login
+            var t = f.Server.Tables;
+            var admin = t.Read(() => t.Users.Single(u => u.User_name == "admin"));
+            var hizli = t.Read(() => admin.HizliErisimListesi.ToList());
+            t.Write(() => { admin.HizliErisimListesi.Add("MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu"); return 0; });
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.SatilanMalinKarlilikveMaliyetRaporu>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu");
+            // its star starts full, and opening the page leaves the list as it was
+            Olmali(() => Alan<Image>(sayfa, "HizliErisim").ClassId == "DOLU");
+            Assert.Equal(hizli.Append("MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu"), t.Read(() => admin.HizliErisimListesi.ToList()));
+            t.Write(() => { admin.HizliErisimListesi.Remove("MOBIL_RAPOR_SatilanMalinKarlilikveMaliyetRaporu"); return 0; });
             Olmali(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today);
             Bas(sayfa, "BtnTemizle");
             Olmali(() => Ayar().depoID == null);
@@ -388,6 +397,8 @@ namespace DranoTor.Tests
                 double maliyet = f.Server.Tables.Stok(g.Key).Maliyet, tutar = g.Sum(h => h.Tutar), miktar = g.Sum(h => h.Miktar);
                 Assert.Equal(tutar, s.SatışTutarı);
                 Assert.Equal(Math.Round(tutar - miktar * maliyet, 2), s.ToplamKar);
+                // the quantity column shows a number, not money
+                Assert.Equal(miktar.ToString("N2", Tr), Hucreler(Alan<ListView>(sayfa, "listView"), s)[5]);
             }
         }
 

@@ -250,6 +250,9 @@ namespace DranoTor.Tests
             var onay = Acilan<SatinAlma.VerilenSiparis.SiparisSonOnay>(md);
             Assert.Equal(N(25 * fiyat / 100), Metin(onay, "Entry_KDV")); // the line's amount at STK003's 1%
             int sayi = f.Server.Tables.Siparisler.Count;
+            // a discount typed and cleared again counts as none
+            Yaz(onay, "Entry_Iskonto", "5");
+            Yaz(onay, "Entry_Iskonto", "");
             Bas(onay, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Siparişiniz Eklendi");
             var s = f.Server.Tables.Siparisler.Skip(sayi).Single();

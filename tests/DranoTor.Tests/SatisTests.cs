@@ -156,6 +156,9 @@ namespace DranoTor.Tests
             lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.004"), t.StokMiktar("STK001", 1));
 
             var p1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
+            // a date picked before the customer and warehouse pickers stays picked when the page shows again
+            var gun = System.DateTime.Today.AddDays(-3);
+            Alan<DatePicker>(p1, "PckrTarih").Date = gun;
             FaturaBasligi(md, p1, "120.01.004");
             Bas(p1, "Btnileri");
 
@@ -183,6 +186,7 @@ namespace DranoTor.Tests
             var p3 = Acilan<PlansizSatis3>(md);
             Assert.Equal(N(135.00m), Metin(p3, "Entry_Ara_Toplam"));
             Assert.Equal(N(1.35m), Metin(p3, "Entry_KDV"));
+            Yaz(p3, "EntryAciklama1", "Koli & Kutu #2"); // the note goes to the server whole
             Bas(p3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
@@ -193,6 +197,9 @@ namespace DranoTor.Tests
                 Assert.Equal(stok - 3, t.StokMiktar("STK001", 1));
                 var fatura = t.CariHareketleri.Last();
                 Assert.Equal(("SatisFaturasi", "120.01.004"), (fatura.Tip, fatura.CariKodu));
+                var hareket = t.StokHareketleri.Last(h => h.StokKodu == "STK001" && h.Tip == "Satis");
+                Assert.Equal("Koli & Kutu #2", hareket.Aciklama);
+                Assert.Equal(gun, hareket.Tarih);
             }
         }
 

@@ -88,10 +88,22 @@ namespace DranoTor.Tests
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
             Olmali(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo");
+
+            // A line the server refuses (quantity 0) fails the slip: the line saved before it must not be saved again.
+            int ilkId = f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Max(h => h.Id));
+            SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "2");
+            SatirEkle(page, "8691234500088", "Galeta Unu 500 g", "0");
+            Bas(page, "Btn_Tamamla");
+            Phone.WaitForAlert(a => a.Message == "Kayıt İşlemi Başarısız!");
+            var list = Alan<ListView>(page, "Liste_stoklar");
+            Phone.Answer("Sil");
+            SatiraDokun(list, Satirlar(list).Cast<Siparis_Model>().Single(s => s.Miktar == "0"));
+            Olmali(() => !Satirlar(list).Cast<Siparis_Model>().Any(s => s.Miktar == "0"));
             double merkez = Miktar("STK003", 1), ankara = Miktar("STK003", 2);
 
             SatirEkle(page, Nohut, "Nohut 1 kg", "5");
             var yazilan = Tamamla(md, page);
+            Assert.Single(f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Where(h => h.Id > ilkId && h.StokKodu == "STK004").ToList()));
 
             var h = Assert.Single(yazilan);
             Assert.Equal((HareketTip.Transfer, "STK003", 5.0, (int?)2, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.GirisDepo, h.CikisDepo));
@@ -210,11 +222,23 @@ namespace DranoTor.Tests
             Olmali(() => Satirlar(list).Count == 0);
             var baski = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Skip(onceki).ToList());
             Assert.Equal(("STK001", Un, 2, "admin"), (baski.Single().StokKodu, baski.Single().Barkod, baski.Single().Adet, baski.Single().Kullanici));
+
+            // More shelf labels than an A4 page holds (7 at 110 pt) go on to a second page.
+            Gir(page, "Entry_barkodu", Un);
+            Olmali(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg");
+            Yaz(page, "Entry_Miktar", "8");
+            Bas(page, "Btn_Ekle");
+            Olmali(() => Satirlar(list).Count == 1);
+            int kayitli = Phone.SavedFiles.Count;
+            Bas(page, "BtnRafEtiket");
+            Olmali(() => Phone.SavedFiles.Count == kayitli + 1);
+            Assert.Equal(2, PdfSharpCore.Pdf.IO.PdfReader.Open(Phone.SavedFiles.Last(), PdfSharpCore.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
         }
 
         [Theory]
         [InlineData("MOBIL_URETIM_UretimeCikisFisi", typeof(Uretim.UretimeCikisFisi), "Üretime çıkış görüşmesi")]
         [InlineData("MOBIL_URETIM_FasonaCikisFisi", typeof(Uretim.FasonaCikisFisi), "Fason #9: 120 pantolon dikim & ütü")]
+        [InlineData("MOBIL_URETIM_IadeCikisFisi", typeof(Uretim.IadeCikisFisi), "İade çıkış görüşmesi")]
         public void ProductionFormSavesAVisit(string sayfa, Type tip, string aciklama)
         {
             var md = GirisYap(f, "admin", "1234");
@@ -232,6 +256,12 @@ namespace DranoTor.Tests
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Assert.Equal(once + 1, f.Server.Tables.Read(() => ziyaretler.Count));
             Assert.Equal(aciklama, f.Server.Tables.Read(() => f.Server.Tables.Ziyaretler.Last().Aciklama));
+
+            // The exit button goes back to the module menu; the app's shell (MasterDetail) stays the modal page on top.
+            var nav = (NavigationPage)md.Detail;
+            var menu = nav.Navigation.NavigationStack[nav.Navigation.NavigationStack.Count - 2];
+            Bas(page, "Btn_Cikis");
+            Olmali(() => nav.CurrentPage == menu && Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() == md);
         }
 
         [Fact]
