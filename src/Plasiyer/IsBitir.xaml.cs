@@ -221,6 +221,8 @@ namespace DranoTor.Plasiyer
             EntryCari_Kodu.Text = ayar.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = ayar.FirstOrDefault().CariAdi ?? "";
 
+            try
+            {
             HttpClient Adresclient = new HttpClient();
             Adresclient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");   //Gerekliyse
             string Adresurl = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + ayar.First().CariKodu + "&user=" + ayar.First().login_kul_adi + "&sifre=" + ayar.First().login_sifre;
@@ -231,6 +233,10 @@ namespace DranoTor.Plasiyer
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
             {
                 PckrAdres.SelectedIndex = 0;
+            }
+            }
+            catch (Exception)
+            {
             }
             GetLocation();
         }

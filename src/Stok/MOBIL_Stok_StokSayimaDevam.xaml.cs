@@ -171,6 +171,8 @@ namespace DranoTor.Stok
             }
             else
             {
+                try
+                {
                 var kullanici = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -190,6 +192,10 @@ namespace DranoTor.Stok
                             Process.GetCurrentProcess().Kill();
                         }
                     }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
         private void BtnGetir_Clicked(object sender, EventArgs e)

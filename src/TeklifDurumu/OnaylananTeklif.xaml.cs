@@ -76,6 +76,8 @@ namespace DranoTor.TeklifDurumu
             }
             else
             {
+                try
+                {
                 List<Ayar> verilerimiz = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -94,6 +96,10 @@ namespace DranoTor.TeklifDurumu
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

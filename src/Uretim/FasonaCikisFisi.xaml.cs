@@ -156,6 +156,8 @@ namespace DranoTor.Uretim
             EntryCari_Kodu.Text = ayarlistesi.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = ayarlistesi.FirstOrDefault().CariAdi ?? "";
             
+            try
+            {
             HttpClient httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             var apiurl = "http://" +
@@ -172,6 +174,10 @@ namespace DranoTor.Uretim
             PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
                 PckrAdres.SelectedIndex = 0;
+            }
+            catch (Exception)
+            {
+            }
             GetLocation();
         }
 

@@ -196,6 +196,8 @@ namespace DranoTor.Uretim
 
             EntryCari_Kodu.Text = Data.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = Data.FirstOrDefault().CariAdi ?? "";
+            try
+            {
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             var uri = "http://" + Sifrele.DBTdecrypt(Data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Data.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + Data.First().CariKodu + "&user=" + Data.First().login_kul_adi + "&sifre=" + Data.First().login_sifre;
@@ -206,6 +208,10 @@ namespace DranoTor.Uretim
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
             {
                 PckrAdres.SelectedIndex = 0;
+            }
+            }
+            catch (Exception)
+            {
             }
             GetLocation();
         }

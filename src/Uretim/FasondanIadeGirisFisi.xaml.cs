@@ -208,6 +208,8 @@ namespace DranoTor.Uretim
             var list = await App.Database.VerileriGetirAsync();
             EntryCari_Kodu.Text = list.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = list.FirstOrDefault().CariAdi ?? "";
+            try
+            {
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
@@ -221,6 +223,10 @@ namespace DranoTor.Uretim
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
             {
                 PckrAdres.SelectedIndex = 0;
+            }
+            }
+            catch (Exception)
+            {
             }
 
             GetLocation();

@@ -194,6 +194,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             }
             else
             {
+                try
+                {
                 List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -205,6 +207,10 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

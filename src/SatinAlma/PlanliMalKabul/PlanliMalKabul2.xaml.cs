@@ -62,6 +62,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             }
             else
             {
+                try
+                {
                 var Liste = await App.Database.VerileriGetirAsync();
                 var client1 = new HttpClient();
                 client1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -78,6 +80,10 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

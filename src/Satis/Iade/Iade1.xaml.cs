@@ -84,6 +84,8 @@ namespace DranoTor.Satis.Iade
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -99,6 +101,10 @@ namespace DranoTor.Satis.Iade
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

@@ -228,6 +228,8 @@ namespace DranoTor.Satis.Iade {
                 return;
             }
 
+            try
+            {
             List<Ayar> ID = await App.Database.VerileriGetirAsync();
 
             HttpClient Http_YetkiKisimVeritabani2Token = new HttpClient();
@@ -241,6 +243,10 @@ namespace DranoTor.Satis.Iade {
             {
                 await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                 Process.GetCurrentProcess().Kill();
+            }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -416,6 +422,8 @@ namespace DranoTor.Satis.Iade {
 
         private async void BirimFiyati()
         {
+            try
+            {
             List<Ayar> ayar = await App.Database.VerileriGetirAsync();
 
             HttpClient BirimFiyatiToken = new HttpClient();
@@ -426,6 +434,10 @@ namespace DranoTor.Satis.Iade {
             string fiyat = JsonConvert.DeserializeObject<string>(BirimFiyatiSonuc);
 
             Entry_Brm_Fiyat.Text = fiyat.ToString();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public async Task StokEklemeKisim()

@@ -54,6 +54,8 @@ namespace DranoTor.Satis.PlanliSatis
             }
             else
             {
+                try
+                {
                 var app = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -72,6 +74,10 @@ namespace DranoTor.Satis.PlanliSatis
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
             
