@@ -74,7 +74,7 @@ namespace DranoTor.Etiket
         {
             MasterDetail masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             List<string> HizliErisimListesi = await masterDetail.HizliErisimGetir(_SAYFALAR);
-            string SayfaCagir = HizliErisimListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+            string SayfaCagir = HizliErisimListesi.Where(x => x == SAYFALAR.MOBIL_DEPO_EtiketYazdir.ToString()).FirstOrDefault();
             if (SayfaCagir != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -261,6 +261,11 @@ namespace DranoTor.Etiket
                 {
                     for (int j = 0; j < _EtiketModelListesi[i].Miktar; j++)
                     {
+                        if ((sayac + 1) * 110 > _page.GetClientSize().Height)
+                        {
+                            _page = document.Pages.Add();
+                            sayac = 0;
+                        }
                         y5 = (sayac) * 110;
                         sayac++;
                         #region StokAdi

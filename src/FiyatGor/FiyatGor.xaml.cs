@@ -54,7 +54,7 @@ namespace DranoTor.FiyatGor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var list_hizlierisim = await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
-            var _name_ = list_hizlierisim.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var _name_ = list_hizlierisim.Where(x => x == SAYFALAR.MOBIL_STOK_StokBilgisi.ToString()).FirstOrDefault();
             if (_name_ != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -76,8 +76,16 @@ namespace DranoTor.FiyatGor
             var _data = await App.Database.VerileriGetirAsync();
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            var url15 = "http://" + Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_data.First().Port) + "/api/PrileTo/YetkiKisimVeritabani3/?user=" + _data.First().login_kul_adi + "&sifre=" + _data.First().login_sifre + "";
-            KullaniciModel kullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url15));
+            KullaniciModel kullaniciModel;
+            try
+            {
+                var url15 = "http://" + Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(_data.First().Port) + "/api/PrileTo/YetkiKisimVeritabani3/?user=" + _data.First().login_kul_adi + "&sifre=" + _data.First().login_sifre + "";
+                kullaniciModel = JsonConvert.DeserializeObject<KullaniciModel>(await client.GetStringAsync(url15));
+            }
+            catch (Exception)
+            {
+                return;
+            }
             if (Sifrele.DBTdecrypt(_data.First().VeriTabaniYolu) != "203.0.113.10" && kullaniciModel.OnlineKod != _data.First().OnlineKod)
             {
                 await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");

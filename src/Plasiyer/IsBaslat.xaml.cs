@@ -45,7 +45,7 @@ namespace DranoTor.Plasiyer
         {
             var DATAAA = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var resultttt = await DATAAA.HizliErisimGetir(_SAYFALAR);
-            if (resultttt.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (resultttt.Where(x => x == SAYFALAR.MOBIL_PLASIYER_IsBaslat.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png"; HizliErisim.ClassId = "DOLU";
             }
@@ -104,7 +104,7 @@ namespace DranoTor.Plasiyer
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
         private void BtnTemizle_Clicked(object sender, EventArgs e)
         {
@@ -182,6 +182,8 @@ namespace DranoTor.Plasiyer
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             var veriler = await App.Database.VerileriGetirAsync();
             EntryCari_Kodu.Text = veriler.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = veriler.FirstOrDefault().CariAdi ?? "";
@@ -196,6 +198,11 @@ namespace DranoTor.Plasiyer
             PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0) PckrAdres.SelectedIndex = 0;
             GetLocation();
+            }
+            catch (Exception er)
+            {
+                await DisplayAlert("UYARI", er.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {

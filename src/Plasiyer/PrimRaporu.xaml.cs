@@ -125,7 +125,7 @@ namespace DranoTor.Plasiyer {
         
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            if ((await ((Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR))).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await ((Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR))).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PLASIYER_PrimRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -192,6 +192,8 @@ namespace DranoTor.Plasiyer {
             }
             else
             {
+                try
+                {
                 var LoginKontrol = await App.Database.VerileriGetirAsync();
                 var httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -202,6 +204,11 @@ namespace DranoTor.Plasiyer {
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace DranoTor.Plasiyer
         public async void SetHizliErisim(string _SAYFALAR)
         {
             #region EKO HIZLI ERISIM KONTROLU
-            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR)
+            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PLASIYER_Ziyaret.ToString())
                 .FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -113,7 +113,7 @@ namespace DranoTor.Plasiyer
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
@@ -195,6 +195,8 @@ namespace DranoTor.Plasiyer
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            try
+            {
             List<Ayar> ayars1 = await App.Database.VerileriGetirAsync();
 
             EntryCari_Kodu.Text = ayars1.FirstOrDefault().CariKodu ?? "";
@@ -212,6 +214,11 @@ namespace DranoTor.Plasiyer
                 PckrAdres.SelectedIndex = 0;
             }
             GetLocation();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
+            }
         }
         private void SilBtnClick(object sender, EventArgs e)
         {

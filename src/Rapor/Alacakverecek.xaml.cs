@@ -28,8 +28,8 @@ namespace DranoTor.Rapor
             BtnSorM.Clicked += BtnSorM_Clicked;
             BtnTemizle.Clicked += BtnTemizle_Clicked;
 
-            // An empty key is checked on page open, which sets the icon's initial state before any
-            // tap.
+            // An empty key only reads the quick-access list, so on page open the icon shows whether
+            // this page is already on it, before any tap.
             SetHizliErisim("");
         }
         private async void TapGestureRecognizer_Tapped_HizliErisim(object sender, EventArgs e)
@@ -43,7 +43,7 @@ namespace DranoTor.Rapor
             var HizliErisimGetir = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR);
             // ClassId mirrors the icon, DOLU when this page is on the quick-access list and BOS
             // when it is not, so later code can read the state without comparing image sources.
-            var HE = HizliErisimGetir.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var HE = HizliErisimGetir.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_HareketAnalizKupu.ToString()).FirstOrDefault();
             if (HE != null)
             {
                 HizliErisim.Source = "DOLU.png";

@@ -83,7 +83,7 @@ namespace DranoTor.Stok
         public async void SetHizliErisim(string _SAYFALAR)
         {
 
-            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_STOK_StokSayimaDevam.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -171,6 +171,8 @@ namespace DranoTor.Stok
             }
             else
             {
+                try
+                {
                 var kullanici = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -190,6 +192,10 @@ namespace DranoTor.Stok
                             Process.GetCurrentProcess().Kill();
                         }
                     }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
         private void BtnGetir_Clicked(object sender, EventArgs e)

@@ -40,7 +40,7 @@ namespace DranoTor.TeklifDurumu
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var jsonList1 = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (jsonList1.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (jsonList1.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_TEKLIFDURUMU_Onaylanan.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -76,6 +76,8 @@ namespace DranoTor.TeklifDurumu
             }
             else
             {
+                try
+                {
                 List<Ayar> verilerimiz = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -94,6 +96,10 @@ namespace DranoTor.TeklifDurumu
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

@@ -47,7 +47,7 @@ namespace DranoTor.Uretim
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var hizliErisim = await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (hizliErisim.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_URETIM_FasonaCikisFisi.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 this.HizliErisim.ClassId = "DOLU";
@@ -105,7 +105,7 @@ namespace DranoTor.Uretim
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
@@ -156,6 +156,8 @@ namespace DranoTor.Uretim
             EntryCari_Kodu.Text = ayarlistesi.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = ayarlistesi.FirstOrDefault().CariAdi ?? "";
             
+            try
+            {
             HttpClient httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             var apiurl = "http://" +
@@ -172,6 +174,10 @@ namespace DranoTor.Uretim
             PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
                 PckrAdres.SelectedIndex = 0;
+            }
+            catch (Exception)
+            {
+            }
             GetLocation();
         }
 

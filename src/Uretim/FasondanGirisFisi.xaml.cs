@@ -51,7 +51,7 @@ namespace DranoTor.Uretim
         {
             MasterDetail _MasterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
 
-            if ((await _MasterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await _MasterDetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_URETIM_FasondanGirisFisi.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -109,7 +109,7 @@ namespace DranoTor.Uretim
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            this.Navigation.PopModalAsync();
+            this.Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
@@ -196,6 +196,8 @@ namespace DranoTor.Uretim
 
             EntryCari_Kodu.Text = Data.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = Data.FirstOrDefault().CariAdi ?? "";
+            try
+            {
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
             var uri = "http://" + Sifrele.DBTdecrypt(Data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Data.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + Data.First().CariKodu + "&user=" + Data.First().login_kul_adi + "&sifre=" + Data.First().login_sifre;
@@ -206,6 +208,10 @@ namespace DranoTor.Uretim
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
             {
                 PckrAdres.SelectedIndex = 0;
+            }
+            }
+            catch (Exception)
+            {
             }
             GetLocation();
         }

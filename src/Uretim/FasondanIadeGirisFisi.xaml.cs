@@ -52,7 +52,7 @@ namespace DranoTor.Uretim
         {
             var MainPage = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var hizliErisim = await MainPage.HizliErisimGetir(_SAYFALAR);
-            var result = hizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var result = hizliErisim.Where(x => x == SAYFALAR.MOBIL_URETIM_FasondanIadeGirisFisi.ToString()).FirstOrDefault();
             if (result != null)
             {
                 HizliErisim.Source = ImageSource.FromFile("DOLU.png");
@@ -117,7 +117,7 @@ namespace DranoTor.Uretim
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
@@ -208,6 +208,8 @@ namespace DranoTor.Uretim
             var list = await App.Database.VerileriGetirAsync();
             EntryCari_Kodu.Text = list.FirstOrDefault().CariKodu ?? "";
             EntryCari_Adi.Text = list.FirstOrDefault().CariAdi ?? "";
+            try
+            {
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
@@ -221,6 +223,10 @@ namespace DranoTor.Uretim
             if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
             {
                 PckrAdres.SelectedIndex = 0;
+            }
+            }
+            catch (Exception)
+            {
             }
 
             GetLocation();

@@ -43,7 +43,7 @@ namespace DranoTor.Uretim
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var masterdetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
-            var ara = (await masterdetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var ara = (await masterdetail.HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_URETIM_UrunGirisFisi.ToString()).FirstOrDefault();
 
             if (ara != null)
             {
@@ -106,7 +106,7 @@ namespace DranoTor.Uretim
 
         private void Btn_Cikis_Clicked(object sender, EventArgs e)
         {
-            Navigation.PopModalAsync();
+            Navigation.PopAsync();
         }
 
         private void BtnTemizle_Clicked(object sender, EventArgs e)
@@ -186,15 +186,22 @@ namespace DranoTor.Uretim
             EntryCari_Kodu.Text = (ayarlar.FirstOrDefault().CariKodu ?? "");
             EntryCari_Adi.Text = (ayarlar.FirstOrDefault().CariAdi ?? "");
 
-            HttpClient httpClient = new HttpClient();
-            httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-            string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + ayarlar.First().CariKodu + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
-            string json = await httpClient.GetStringAsync(url);
-            ZiyaretAdresListesi = JsonConvert.DeserializeObject<List<ZiyaretAdres>>(json);
-            PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
-            if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
+            try
             {
-                PckrAdres.SelectedIndex = 0;
+                HttpClient httpClient = new HttpClient();
+                httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/CariAdresleriGetir/?carikod=" + ayarlar.First().CariKodu + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre;
+                string json = await httpClient.GetStringAsync(url);
+                ZiyaretAdresListesi = JsonConvert.DeserializeObject<List<ZiyaretAdres>>(json);
+                PckrAdres.ItemsSource = ZiyaretAdresListesi.Select(x => x.Adres).ToList();
+                if (PckrAdres.SelectedIndex == -1 && ZiyaretAdresListesi.Count > 0)
+                {
+                    PckrAdres.SelectedIndex = 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("UYARI", ex.Message, "OK");
             }
 
             GetLocation();

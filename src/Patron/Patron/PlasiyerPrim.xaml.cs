@@ -129,7 +129,7 @@ namespace DranoTor.Patron.Patron
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            string _HIZLIERISIM = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string _HIZLIERISIM = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_PATRON_PlasiyerPrimRaporu.ToString()).FirstOrDefault();
             if (_HIZLIERISIM != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -198,6 +198,8 @@ namespace DranoTor.Patron.Patron
             }
             else
             {
+                try
+                {
                 List<Ayar> listem_;
                 listem_ = await App.Database.VerileriGetirAsync();
                 var http = new HttpClient();
@@ -212,6 +214,11 @@ namespace DranoTor.Patron.Patron
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }

@@ -144,7 +144,7 @@ namespace DranoTor.Patron.Patron
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var ListeHizliErisim = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (ListeHizliErisim.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (ListeHizliErisim.Where(x => x == SAYFALAR.MOBIL_PATRON_PlasiyerStokDetayliPrimRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -212,6 +212,8 @@ namespace DranoTor.Patron.Patron
             }
             else
             {
+                try
+                {
                 List<Modull.Ayar> VeriListesi = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -226,6 +228,10 @@ namespace DranoTor.Patron.Patron
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         System.Diagnostics.Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

@@ -119,7 +119,7 @@ namespace DranoTor.Patron.Patron
 		{
 			var master = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail;
 			List<string> HizliErisimGetir = await master.HizliErisimGetir(_SAYFALAR);
-			var Dolu = HizliErisimGetir.Where(x => x == _SAYFALAR).FirstOrDefault();
+			var Dolu = HizliErisimGetir.Where(x => x == SAYFALAR.MOBIL_PATRON_SatisMiktarinaGoreEnCokSatilanUrunler.ToString()).FirstOrDefault();
 
 			if (Dolu != null)
 			{
@@ -198,6 +198,8 @@ namespace DranoTor.Patron.Patron
 			}
 			else
 			{
+				try
+				{
 				List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
 				using (var client = new HttpClient())
@@ -213,6 +215,11 @@ namespace DranoTor.Patron.Patron
 							Process.GetCurrentProcess().Kill();
 						}
 					}
+				}
+				}
+				catch (Exception)
+				{
+					await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
 				}
 			}
 		}

@@ -146,7 +146,7 @@ namespace DranoTor.Patron.Patron1
         {
             var sayfa = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            if (sayfa.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (sayfa.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_PATRON_SatisDegerineGoreEnAzSatilanIlk100Urun.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = HizliErisim.ClassId = "DOLU";
@@ -227,6 +227,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -245,6 +247,11 @@ namespace DranoTor.Patron.Patron1
                         var process = System.Diagnostics.Process.GetCurrentProcess();
                         process.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }

@@ -168,7 +168,7 @@ namespace DranoTor.Patron.Patron1
         {
             var ModuleList = (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as DranoTor.MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
 
-            if ((await ModuleList).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await ModuleList).Where(x => x == SAYFALAR.MOBIL_PATRON_SatisDegerineGoreEnCokSatilanIlk100Urun.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -247,6 +247,8 @@ namespace DranoTor.Patron.Patron1
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
                 HttpClient httpClientyer2u = new HttpClient();
@@ -263,6 +265,11 @@ namespace DranoTor.Patron.Patron1
                         var closer = System.Diagnostics.Process.GetCurrentProcess();
                         closer.Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
 

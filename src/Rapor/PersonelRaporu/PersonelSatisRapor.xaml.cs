@@ -46,7 +46,7 @@ namespace DranoTor.Rapor.PersonelRaporu
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            var kontrol = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var kontrol = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_PersonelSatis.ToString()).FirstOrDefault();
 
 
 
@@ -325,7 +325,15 @@ namespace DranoTor.Rapor.PersonelRaporu
                 }
                 String url = "http://" + Modull.Sifrele.DBTdecrypt(yenisorgu.First().VeriTabaniYolu) + ":" + Modull.Sifrele.DBTdecrypt(yenisorgu.First().Port) + "/api/EkoYeni/YetkiKisimVeritabani3" + "/?" + "user=" + yenisorgu.First().login_kul_adi + "&sifre=" + yenisorgu.First().login_sifre;
 
-                var veriler = await webI.GetStringAsync(url);
+                string veriler;
+                try
+                {
+                    veriler = await webI.GetStringAsync(url);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
                 Modull.KullaniciModel kullanici = JsonConvert.DeserializeObject<Modull.KullaniciModel>(veriler);
 
 

@@ -182,7 +182,7 @@ namespace DranoTor.Rapor.Rapor
         {
             var masterDetail = Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail;
             var result = await masterDetail.HizliErisimGetir(_SAYFALAR);
-            if (result.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (result.Where(x => x == DranoTor.Enums.SAYFALAR.MOBIL_RAPOR_AlisRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -240,6 +240,7 @@ namespace DranoTor.Rapor.Rapor
             if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
             else
+            try
             {
                 var liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
@@ -252,6 +253,10 @@ namespace DranoTor.Rapor.Rapor
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
         private async void Getir()

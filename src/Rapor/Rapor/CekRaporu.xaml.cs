@@ -158,7 +158,7 @@ namespace DranoTor.Rapor.Rapor
         {
             var masterPage = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail;
             var tumveriListesi = await masterPage.HizliErisimGetir(_SAYFALAR);
-            var sonuc = tumveriListesi.Where(x => x == _SAYFALAR).FirstOrDefault();
+            var sonuc = tumveriListesi.Where(x => x == SAYFALAR.MOBIL_RAPOR_CekRaporu.ToString()).FirstOrDefault();
             if (sonuc != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -230,6 +230,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 var AyarlarVerileriniGetir = await App.Database.VerileriGetirAsync();
 
                 HttpClient client = new HttpClient();
@@ -241,6 +243,11 @@ namespace DranoTor.Rapor.Rapor
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception ex)
+                {
+                    Debug.WriteLine(ex);
                 }
             }
         }

@@ -127,7 +127,7 @@ namespace DranoTor.Rapor.Rapor
         public async void SetHizliErisim(string _SAYFALAR)
         {
             var Tamam = await (((Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault()) as MasterDetail).HizliErisimGetir(_SAYFALAR));
-            if (Tamam.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (Tamam.Where(x => x == SAYFALAR.MOBIL_RAPOR_CiroBilgisiDepoBazli.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -199,6 +199,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -215,6 +217,11 @@ namespace DranoTor.Rapor.Rapor
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }

@@ -107,7 +107,7 @@ namespace DranoTor.Rapor.Rapor
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            var _HizliErisim = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            var _HizliErisim = (await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_PartiFoy.ToString()).FirstOrDefault();
             if (_HizliErisim != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -181,6 +181,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+                try
+                {
                 var liste = await App.Database.VerileriGetirAsync();
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -190,6 +192,11 @@ namespace DranoTor.Rapor.Rapor
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
                 }
             }
         }

@@ -95,7 +95,7 @@ namespace DranoTor.Rapor.Rapor
 
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if ((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_SarfRaporu.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -169,6 +169,8 @@ namespace DranoTor.Rapor.Rapor
             }
             else
             {
+              try
+              {
                 List<Ayar> ayar = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -184,6 +186,11 @@ namespace DranoTor.Rapor.Rapor
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+              }
+              catch (Exception)
+              {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
+              }
             }
         }
 

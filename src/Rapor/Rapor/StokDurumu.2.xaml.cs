@@ -92,7 +92,7 @@ namespace DranoTor.Rapor.Rapor
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            string sonuc = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR).FirstOrDefault();
+            string sonuc = (await (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_RAPOR_StokDurumu.ToString()).FirstOrDefault();
             if (sonuc != null)
             {
                 HizliErisim.Source = "DOLU.png";
@@ -161,6 +161,8 @@ namespace DranoTor.Rapor.Rapor
                 await DisplayAlert("İnternet", "İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", "TAMAM");
                 return;
             }
+            try
+            {
             List<Ayar> ayar = await App.Database.VerileriGetirAsync();
             HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -177,6 +179,11 @@ namespace DranoTor.Rapor.Rapor
                     var ac = Process.GetCurrentProcess();
                     ac.Kill();
                 }
+            }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
         private async void Getir()

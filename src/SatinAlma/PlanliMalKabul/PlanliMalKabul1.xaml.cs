@@ -58,7 +58,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         public async void SetHizliErisim(string _SAYFALAR)
         {
             List<string> liste = await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterPage.MasterDetail).HizliErisimGetir(_SAYFALAR);
-            if (liste.Where(x => x == _SAYFALAR).FirstOrDefault() != null)
+            if (liste.Where(x => x == SAYFALAR.MOBIL_SATINALMA_PlanliMalKabul.ToString()).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -194,6 +194,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             }
             else
             {
+                try
+                {
                 List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -205,6 +207,10 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                 {
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     Process.GetCurrentProcess().Kill();
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }

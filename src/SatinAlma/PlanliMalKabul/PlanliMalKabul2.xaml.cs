@@ -34,6 +34,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
         public int secili_olan;
         public static int depoNo = -1;
         public static string tarihh = "";
+        private bool tarihAyarlandi;
         public static string depoID = "";
         public static string sayfa_Adi = "Planlı Mal Kabul";
         public static string gelen_sayfa_adi = "";
@@ -61,6 +62,8 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             }
             else
             {
+                try
+                {
                 var Liste = await App.Database.VerileriGetirAsync();
                 var client1 = new HttpClient();
                 client1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -78,13 +81,21 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
                         Process.GetCurrentProcess().Kill();
                     }
                 }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
         protected override void OnAppearing()
         {
             Kontrol();
             Gelen_Degerler();
-            Tarih1();
+            if (!tarihAyarlandi)
+            {
+                Tarih1();
+                tarihAyarlandi = true;
+            }
         }
         private async void BtnListele_Clicked(object sender, EventArgs e)
         {

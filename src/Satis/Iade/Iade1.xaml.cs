@@ -52,7 +52,7 @@ namespace DranoTor.Satis.Iade
         }
         public async void SetHizliErisim(string _SAYFALAR)
         {
-            if (((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == _SAYFALAR)).FirstOrDefault() != null)
+            if (((await (Application.Current.MainPage.Navigation.ModalStack.FirstOrDefault() as MasterDetail).HizliErisimGetir(_SAYFALAR)).Where(x => x == SAYFALAR.MOBIL_SATIS_Iade.ToString())).FirstOrDefault() != null)
             {
                 HizliErisim.Source = "DOLU.png";
                 HizliErisim.ClassId = "DOLU";
@@ -84,6 +84,8 @@ namespace DranoTor.Satis.Iade
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -99,6 +101,10 @@ namespace DranoTor.Satis.Iade
                         await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                         Process.GetCurrentProcess().Kill();
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
             }
         }
