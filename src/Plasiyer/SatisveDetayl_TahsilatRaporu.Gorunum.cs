@@ -114,7 +114,7 @@ namespace DranoTor.Plasiyer
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new anl { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new SatirSablonu { root = this }.LoadDataTemplate)
             };
 
             border9 = CreateBorder();

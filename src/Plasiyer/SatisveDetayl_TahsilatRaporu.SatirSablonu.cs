@@ -7,7 +7,7 @@ namespace DranoTor.Plasiyer
 {
     public partial class SatisveDetaylıTahsilatRaporu : ContentPage
     {
-        private sealed partial class anl
+        private sealed partial class SatirSablonu
         {
             internal SatisveDetaylıTahsilatRaporu root;
 

@@ -196,7 +196,7 @@ namespace DranoTor.Patron.Patron
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new aru { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new SatirSablonu { root = this }.LoadDataTemplate)
             };
             border9.Content = listView;
             tableGrid.Children.Add(border9);

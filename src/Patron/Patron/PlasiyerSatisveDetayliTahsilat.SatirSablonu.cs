@@ -4,7 +4,7 @@ namespace DranoTor.Patron.Patron
 {
     public partial class PlasiyerSatisveDetayliTahsilat : ContentPage
     {
-        private sealed partial class aru
+        private sealed partial class SatirSablonu
         {
             internal PlasiyerSatisveDetayliTahsilat root;
 

@@ -27,7 +27,7 @@ namespace DranoTor.Patron.Patron1
         private SfBorder border4;
         private SfBorder border9;
         /// <summary>
-        /// Rows are built by azh.LoadDataTemplate, and the search bar raises OnFilterTextChanged on
+        /// Rows are built by SatirSablonu.LoadDataTemplate, and the search bar raises OnFilterTextChanged on
         /// every text change.
         /// </summary>
         private ListView listView;
@@ -177,7 +177,7 @@ namespace DranoTor.Patron.Patron1
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new azh { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new SatirSablonu { root = this }.LoadDataTemplate)
             };
             border9.Content = listView;
             tableGrid.Children.Add(border9);

@@ -7,7 +7,7 @@ namespace DranoTor.Patron.Patron1
 {
     public partial class SatisMiktarinaGoreEnAzSatilan : ContentPage
     {
-        private sealed partial class azh
+        private sealed partial class SatirSablonu
         {
             internal SatisMiktarinaGoreEnAzSatilan root;
 

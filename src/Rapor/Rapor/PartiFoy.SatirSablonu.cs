@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace DranoTor.Rapor.Rapor {
     public partial class PartiFoy : global::Xamarin.Forms.ContentPage {
-        private sealed partial class afu {
+        private sealed partial class SatirSablonu {
             internal PartiFoy root;
 
             /// <summary>

@@ -172,7 +172,7 @@ namespace DranoTor.Rapor.Rapor
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White,
                 HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 },
-                ItemTemplate = new DataTemplate(new ail { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new SatirSablonu { root = this }.LoadDataTemplate)
             };
             border9 = CreateBorder(listView);
             Grid.SetRow(border9, 1);

@@ -4,7 +4,7 @@ namespace DranoTor.Rapor.Rapor {
     
     public partial class SatisRaporuDepoBazli : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class ail {
+        private sealed partial class SatirSablonu {
             internal SatisRaporuDepoBazli root;
 
             

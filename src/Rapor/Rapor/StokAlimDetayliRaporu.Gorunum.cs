@@ -147,7 +147,7 @@ namespace DranoTor.Rapor.Rapor
                 HeightRequest = new OnIdiom<double> { Default = 575, Phone = 500, Tablet = 575 }
             };
             listView.ItemTapped += listView_ItemTapped;
-            listView.ItemTemplate = new DataTemplate(new aiu { root = this }.LoadDataTemplate);
+            listView.ItemTemplate = new DataTemplate(new SatirSablonu { root = this }.LoadDataTemplate);
             border9.Content = listView;
 
             var tablo = new Grid { WidthRequest = 1200 };

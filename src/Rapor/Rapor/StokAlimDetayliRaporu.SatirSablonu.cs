@@ -1,6 +1,6 @@
 namespace DranoTor.Rapor.Rapor {
     public partial class StokAlimDetayliRaporu : global::Xamarin.Forms.ContentPage {
-        private sealed partial class aiu {
+        private sealed partial class SatirSablonu {
             internal StokAlimDetayliRaporu root;
 
             internal object LoadDataTemplate() {
