@@ -221,7 +221,7 @@ namespace DranoTor.Finans
 			Date2.MaximumDate = Convert.ToDateTime(yil); //Datepiken için Maksimum Tarih
 			Date2.Date = DateTime.Now; // Bugünkü tarihi pickera set ettim.
 			Date2.Format = "dd/MM/yyyy"; // Pickerin Tarih  Formatı
-			string namegor = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+			string namegor = DateTime.Now.ToShortDateString().Split(' ')[0];
 			string namegor1 = "";
 			if (namegor.Contains("/"))
 			{
@@ -243,7 +243,7 @@ namespace DranoTor.Finans
 			Date3.MaximumDate = Convert.ToDateTime(yil); //Datepiken için Maksimum Tarih
 			Date3.Date = DateTime.Now; // Bugünkü tarihi pickera set ettim.
 			Date3.Format = "dd/MM/yyyy"; // Pickerin Tarih  Formatı
-			string namegor = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+			string namegor = DateTime.Now.ToShortDateString().Split(' ')[0];
 			string namegor1 = "";
 			if (namegor.Contains("/"))
 			{
@@ -304,7 +304,7 @@ namespace DranoTor.Finans
 			Date1.MaximumDate = Convert.ToDateTime(yil); //Datepiken için Maksimum Tarih
 			Date1.Date = DateTime.Now; // Bugünkü tarihi pickera set ettim.
 			Date1.Format = "dd/MM/yyyy"; // Pickerin Tarih  Formatı
-			string namegor = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+			string namegor = DateTime.Now.ToShortDateString().Split(' ')[0];
 			string namegor1 = "";
 			if (namegor.Contains("/"))
 			{

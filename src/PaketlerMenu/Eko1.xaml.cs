@@ -555,7 +555,7 @@ namespace DranoTor.PaketlerMenu
         }
         private void Tarih()
         {
-            string tarix = DateTime.Now.ToShortDateString().ToString().Split(' ')[0].ToString();
+            string tarix = DateTime.Now.ToShortDateString().Split(' ')[0];
             string tarix_son = "";
             if (tarix.Contains("/"))
             {

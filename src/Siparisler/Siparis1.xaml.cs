@@ -142,7 +142,7 @@ namespace DranoTor.Siparisler
             PickerTarihilk.MaximumDate = Convert.ToDateTime(tarihler);
             PickerTarihilk.Date = DateTime.Now;
             PickerTarihilk.Format = "dd/MM/yyyy";
-            var date = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var date = DateTime.Now.ToShortDateString().Split(' ')[0];
             string bd = "";
             if (date.Contains("/"))
             {
@@ -162,7 +162,7 @@ namespace DranoTor.Siparisler
             PickerTarihSon.Date = DateTime.Now;
             PickerTarihSon.Format = "dd/MM/yyyy";
 
-            var date = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var date = DateTime.Now.ToShortDateString().Split(' ')[0];
             string bd = "";
             if (date.Contains("/"))
             {

@@ -97,7 +97,7 @@ namespace DranoTor.VeriGuncelleme
         public string suanki_tarih = "";
         private void Tarih()
         {
-            var donustur = DateTime.Now.ToShortDateString().ToString();
+            var donustur = DateTime.Now.ToShortDateString();
             var saatsiz = donustur.ToString().Split(' ');
             string onay = "";
             if (saatsiz[0].Contains("/"))

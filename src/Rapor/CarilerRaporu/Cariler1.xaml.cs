@@ -286,7 +286,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             PickerTarihilk.MaximumDate = Convert.ToDateTime(ertesi);
             PickerTarihilk.Date = DateTime.Now;
             PickerTarihilk.Format = "dd/MM/yyyy";
-            string datekontrol = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string datekontrol = DateTime.Now.ToShortDateString().Split(' ')[0];
             string newdate = "";
             if (datekontrol.Contains('/'))
             {
@@ -309,7 +309,7 @@ namespace DranoTor.Rapor.CarilerRaporu
             PickerTarihSon.MaximumDate = Convert.ToDateTime(ertesi);
             PickerTarihSon.Date = DateTime.Now;
             PickerTarihSon.Format = "dd/MM/yyyy";
-            string datekontrol = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string datekontrol = DateTime.Now.ToShortDateString().Split(' ')[0];
             string newdate = "";
             if (datekontrol.Contains('/'))
             {

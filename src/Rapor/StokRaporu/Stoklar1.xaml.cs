@@ -164,7 +164,7 @@ namespace DranoTor.Rapor.StokRaporu
             PickerTarihilk.MaximumDate = Convert.ToDateTime(TarihBitis);
             PickerTarihilk.Date = DateTime.Now;
             PickerTarihilk.Format = "dd/MM/yyyy";
-            String[] TarihFormati = DateTime.Now.ToShortDateString().ToString().Split(' ');
+            String[] TarihFormati = DateTime.Now.ToShortDateString().Split(' ');
             var TarihAyristir = "";
             if (TarihFormati[0].Contains("/"))
             {
@@ -187,7 +187,7 @@ namespace DranoTor.Rapor.StokRaporu
             PickerTarihSon.MaximumDate = Convert.ToDateTime(TarihBitis);
             PickerTarihSon.Date = DateTime.Now; 
             PickerTarihSon.Format = "dd/MM/yyyy";
-            String[] TarihFormati = DateTime.Now.ToShortDateString().ToString().Split(' ');
+            String[] TarihFormati = DateTime.Now.ToShortDateString().Split(' ');
             var TarihAyristir = "";
             if (TarihFormati[0].Contains("/"))
             {

@@ -176,7 +176,7 @@ public partial class SatinIade1 : ContentPage
             PckrTarih.Date = DateTime.Now;
             PckrTarih.Format = "dd/MM/yyyy";
 
-            var s = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var s = DateTime.Now.ToShortDateString().Split(' ')[0];
             string donustur = "";
 
             if (s.Contains("/"))

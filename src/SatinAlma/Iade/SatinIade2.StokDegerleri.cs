@@ -56,7 +56,7 @@ namespace DranoTor.SatinAlma.Iade
 
         private void Tarih()
         {
-            var cikti = System.DateTime.Now.ToShortDateString().ToString();
+            var cikti = System.DateTime.Now.ToShortDateString();
             string[] tarih = cikti.Split(' ');
             var txt1 = tarih[0];
             string d2 = "";

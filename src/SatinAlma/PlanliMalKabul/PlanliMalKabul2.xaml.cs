@@ -285,7 +285,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
             PckrTarih.Date = DateTime.Now;
 
             PckrTarih.Format = "dd/MM/yyyy";
-            string[] tarihS1 = DateTime.Now.ToShortDateString().ToString().Split(' ');
+            string[] tarihS1 = DateTime.Now.ToShortDateString().Split(' ');
             string aa = "";
 
 

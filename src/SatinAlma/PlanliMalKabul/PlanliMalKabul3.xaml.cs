@@ -293,7 +293,7 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
 
         void Tarih()
         {
-            string tarih = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string tarih = DateTime.Now.ToShortDateString().Split(' ')[0];
 
             string degistir = "";
 

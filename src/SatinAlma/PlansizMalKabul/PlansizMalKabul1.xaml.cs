@@ -234,7 +234,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
             PckrTarih.Format = "dd/MM/yyyy";
 
-            string now = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string now = DateTime.Now.ToShortDateString().Split(' ')[0];
 
             string tarih = "";
             if (now.Contains("/"))

@@ -192,7 +192,7 @@ namespace DranoTor.Satis.Iade
             PckrTarih.MaximumDate = Convert.ToDateTime(min_tarih);
             PckrTarih.Date = DateTime.Now;
             PckrTarih.Format = "dd/MM/yyyy";
-            string aa = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string aa = DateTime.Now.ToShortDateString().Split(' ')[0];
             string aa2 = "";
             if (aa.Contains("/"))
             {
@@ -274,7 +274,7 @@ namespace DranoTor.Satis.Iade
 
         private void PckrTarih_DateSelected(object sender, DateChangedEventArgs e)
         {
-            string aa = e.NewDate.ToString().ToString().Split(' ')[0];
+            string aa = e.NewDate.ToString().Split(' ')[0];
             string aa2 = "";
             if (aa.Contains("/"))
             {

@@ -46,7 +46,7 @@ namespace DranoTor.Satis.Iade
         }
         private void Tarih()
         {
-            string tarih = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string tarih = DateTime.Now.ToShortDateString().Split(' ')[0];
             string tarih1 = "";
             if (tarih.Contains("/"))
             {

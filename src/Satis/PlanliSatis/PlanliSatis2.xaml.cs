@@ -256,7 +256,7 @@ namespace DranoTor.Satis.PlanliSatis
 
         private void PckrTarih_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var date = e.NewDate.ToString().ToString().Split(' ');
+            var date = e.NewDate.ToString().Split(' ');
             string dates = "";
             string[] f;
             if (date[0].Contains("/"))
@@ -331,7 +331,7 @@ namespace DranoTor.Satis.PlanliSatis
             PckrTarih.MaximumDate = Convert.ToDateTime(maxday);
             PckrTarih.Date = DateTime.Now;
             PckrTarih.Format = "dd/MM/yyyy";
-            var dt = DateTime.Now.ToShortDateString().ToString().Split(' ');
+            var dt = DateTime.Now.ToShortDateString().Split(' ');
             string dts = "";
 
             if (dt[0].Contains("/"))

@@ -284,7 +284,7 @@ namespace DranoTor.Satis.PlanliSatis
         }
         void Tarih()
         {
-            var trh1 = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var trh1 = DateTime.Now.ToShortDateString().Split(' ')[0];
             string statusDate = "";
             if (trh1.Contains("/"))
             {

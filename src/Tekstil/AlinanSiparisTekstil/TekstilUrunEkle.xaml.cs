@@ -165,7 +165,7 @@ namespace DranoTor.Tekstil.AlinanSiparisTekstil
 
         private void Tarih()
         {
-            var bb = DateTime.Now.ToShortDateString().ToString().Split(' ')[0].ToString();
+            var bb = DateTime.Now.ToShortDateString().Split(' ')[0];
             var sp = bb.Replace(".", "-");
             string[] dizi = sp.Split('-');
             string ay;

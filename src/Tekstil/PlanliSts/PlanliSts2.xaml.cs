@@ -188,7 +188,7 @@ namespace DranoTor.Tekstil.PlanliSts
             PckrTarih.MaximumDate = Convert.ToDateTime(a);
             PckrTarih.Date = DateTime.Now;
             PckrTarih.Format = "dd/MM/yyyy";
-            string[] my_tarih = DateTime.Now.ToShortDateString().ToString().Split(new Char[] { ' ' })[0].ToString().Replace(".", "-").Split(new Char[] { '-' });
+            string[] my_tarih = DateTime.Now.ToShortDateString().Split(new Char[] { ' ' })[0].Replace(".", "-").Split(new Char[] { '-' });
             tarihh = my_tarih[2] + "-" + my_tarih[1] + "-" + my_tarih[0];
         }
     }

@@ -206,7 +206,7 @@ namespace DranoTor.Tekstil.PlanliSts
         }
         private void Tarih()
         {
-            var trhh = DateTime.Now.ToShortDateString().ToString();
+            var trhh = DateTime.Now.ToShortDateString();
             string[] arr3;
             arr3 = trhh.Split(' ');
             trhh = arr3[0].ToString();

@@ -237,7 +237,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             Pckr_Tarih.Date = DateTime.Now;
 
             Pckr_Tarih.Format = "dd/MM/yyyy";
-            var tarih_kontrol = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var tarih_kontrol = DateTime.Now.ToShortDateString().Split(' ')[0];
             string kontrol = "";
             if (tarih_kontrol.Contains("/"))
             {

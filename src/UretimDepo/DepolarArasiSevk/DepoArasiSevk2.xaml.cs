@@ -368,7 +368,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
 
         private void Tarih()
         {
-            var b = DateTime.Now.ToShortDateString().ToString().Split(new char[] { ' ' })[0];
+            var b = DateTime.Now.ToShortDateString().Split(new char[] { ' ' })[0];
 
             string dateString3 = "";
             if (b.Contains("/"))

@@ -182,7 +182,7 @@ namespace DranoTor.UretimDepo.FireCikisi
             Pckr_Tarih.Date = DateTime.Now;
             Pckr_Tarih.Format = "dd/MM/yyyy";
 
-            string OLMA1 = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string OLMA1 = DateTime.Now.ToShortDateString().Split(' ')[0];
             string OLMA2 = "";
 
 

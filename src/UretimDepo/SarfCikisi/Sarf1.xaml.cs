@@ -158,12 +158,12 @@ namespace DranoTor.UretimDepo.SarfCikisi
         private void Tarih1()
         {
             DateTime zaman;
-            zaman = DateTime.Now.AddDays(Convert.ToInt32(20));
+            zaman = DateTime.Now.AddDays(20);
             Pckr_Tarih.MinimumDate = Convert.ToDateTime("2017-01-01");
             Pckr_Tarih.MaximumDate = Convert.ToDateTime(zaman);
             Pckr_Tarih.Date = DateTime.Now;
             Pckr_Tarih.Format = "dd/MM/yyyy";
-            string vv = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string vv = DateTime.Now.ToShortDateString().Split(' ')[0];
             string a = "";
             if (vv.Contains("/"))
             {

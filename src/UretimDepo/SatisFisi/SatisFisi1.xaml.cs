@@ -206,7 +206,7 @@ namespace DranoTor.UretimDepo.SatisFisi
             Pckr_Tarih.Date = DateTime.Now;
             Pckr_Tarih.Format = "dd/MM/yyyy";
 
-            string tarih = System.DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            string tarih = System.DateTime.Now.ToShortDateString().Split(' ')[0];
             string tarih1 = "";
 
             if (tarih.Contains("/"))

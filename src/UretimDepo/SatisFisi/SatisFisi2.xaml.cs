@@ -412,7 +412,7 @@ namespace DranoTor.UretimDepo.SatisFisi
 
         private void Tarih()
         {
-            var n1 = DateTime.Now.ToShortDateString().ToString().Split(' ')[0];
+            var n1 = DateTime.Now.ToShortDateString().Split(' ')[0];
             string n2 = "";
             if (n1.Contains("/"))
             {
