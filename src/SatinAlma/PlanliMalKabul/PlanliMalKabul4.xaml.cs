@@ -245,7 +245,6 @@ namespace DranoTor.SatinAlma.PlanliMalKabul
 
         private async void BtnCikiss_Clicked(object sender, EventArgs e)
         {
-            _veriler2.Clear();
             await BackButtonPressed();
 
         }
