@@ -134,6 +134,9 @@ namespace DranoTor.Tests
             var sayfa4 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul4>(md);
             Assert.Equal(N(3750), Metin(sayfa4, "Entry_Ara_Toplam"));
             Assert.Equal((N(300), N(4050)), (Metin(sayfa4, "Entry_KDV"), Metin(sayfa4, "Entry_Genel_Toplam"))); // STK008's 8%
+            Phone.Answer(false); // "Çıkış", then HAYIR: the receipt keeps its lines
+            Bas(sayfa4, "BtnCikiss");
+            Phone.WaitForAlert(a => a.Message == "Çıkış Yapmak İstiyor musunuz!");
             int once = SonHareket();
             Bas(sayfa4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
@@ -152,6 +155,7 @@ namespace DranoTor.Tests
             Yaz(sayfa1, "EntryCariKodu", "");
             Cari(md, sayfa1, "BtnListele", "320.01.001");
             MerkezDepo(md, sayfa1);
+            ListeSec<Depolar.SorM>(md, sayfa1, "BtnSorM", "Liste_SorM", o => Ozellik(o, "som_kod") == "SM02");
             Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && Metin(sayfa1, "EntryDepo") == "Merkez Depo"
                 && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryDepo", "EntryNo");
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1);
@@ -184,7 +188,7 @@ namespace DranoTor.Tests
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             var h = Assert.Single(Yeniler(once));
-            Assert.Equal((HareketTip.Alis, "STK001", 100.0, 4500.0, "320.01.001", (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo));
+            Assert.Equal((HareketTip.Alis, "STK001", 100.0, 4500.0, "320.01.001", (int?)1, "SM02"), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo, h.SorumlulukMerkezi));
             Assert.Equal(stokOnce + 100, f.Server.Tables.StokMiktar("STK001", 1));
         }
 

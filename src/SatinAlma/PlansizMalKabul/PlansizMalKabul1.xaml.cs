@@ -302,6 +302,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
             bilgiler.EvrakSira = evrakSira;
             bilgiler.BelgeNo = EntryBelge.Text;
             bilgiler.Tarih = tarihh;
+            bilgiler.SorumluMerkezi = ayarlar.First().SorM_Kodu;
             sayfa_bilgileri.Clear();
             sayfa_bilgileri.Add(bilgiler);
             await App.Database.KaydetAsync(ayarlar.First());
