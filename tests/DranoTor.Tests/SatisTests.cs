@@ -268,6 +268,7 @@ namespace DranoTor.Tests
             ListedenSec<Depolar.OdmP, OdemePlani>(md, p, "BtnListele_OdemePlani", "Liste_OdmP", x => x.odp_no == "2");
             Olmali(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
                 && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani")));
+            Bas(p, "Btn_temizle"); // clears the line's fields, not the order's customer, rep and centre
 
             // a 1% line, then an 8% one: each line's VAT is taken on its own amount
             foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("8691234500057", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })

@@ -352,7 +352,6 @@ namespace DranoTor.Satis.AlinanSiparis
         private void Btn_temizle_Clicked(object sender, EventArgs e)
         {
             Temizle();
-            VeritabaniTemizle();
         }
 
         private async void Liste_stoklar_ItemTapped(object sender, ItemTappedEventArgs e)
