@@ -13,7 +13,7 @@ namespace DranoTor.Cari
     {
         public string sayfa_adi = "CariAnalizV2";
         public string gelen_paket_adi = "";
-        public CariAnalizV2Tumu CariAnalizV2Tumu = new CariAnalizV2Tumu();
+        public CariAnalizV2Tumu CariAnalizV2Tumu;
         string CariKodu = "";
         Enums.ParaBirimi _ParaBirimi;
         Enums.MusteriSatici _MusteriSatici;
@@ -317,16 +317,21 @@ namespace DranoTor.Cari
             VerileriGoster();
         }
 
+        bool tarihlerAyarlandi;
         protected async override void OnAppearing()
         {
             base.OnAppearing();
             Kontrol();
 
-            this.PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            this.PickerBaslama.Format = "dd/MM/yyyy";
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                this.PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                this.PickerBaslama.Format = "dd/MM/yyyy";
 
-            this.PickerBitis.Date = DateTime.Now.Date.AddMonths(0).Date;
-            this.PickerBitis.Format = "dd/MM/yyyy";
+                this.PickerBitis.Date = DateTime.Now.Date.AddMonths(0).Date;
+                this.PickerBitis.Format = "dd/MM/yyyy";
+            }
 
 
 

@@ -23,7 +23,7 @@ namespace DranoTor.Finans
         public string sayfa_adi = "CariAnalizV2";
 
         public string gelen_paket_adi = "";
-        public CariAnalizV2Tumu CariAnalizV2Tumu = new CariAnalizV2Tumu();
+        public CariAnalizV2Tumu CariAnalizV2Tumu;
         string CariKodu = "";
         public CariAnalizV2()
         {
@@ -144,6 +144,8 @@ namespace DranoTor.Finans
         }
         private async void Btn_Miktarsal_Clicked(object sender, EventArgs e)
         {
+            try
+            {
             List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
             UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", MaskType.Black);
@@ -162,10 +164,17 @@ namespace DranoTor.Finans
             }
 
             await Navigation.PushAsync(new StokAnaliziMiktarsal(StokAnalizListesi));
-
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert(ex.Message);
+            }
         }
         private async void Btn_Finansal_Clicked(object sender, EventArgs e)
         {
+            try
+            {
             List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
             UserDialogs.Instance.ShowLoading("Veriler Getiriliyor...", MaskType.Black);
@@ -184,7 +193,12 @@ namespace DranoTor.Finans
             }
 
             await Navigation.PushAsync(new StokAnaliziFinansal(StokAnalizListesi));
-
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert(ex.Message);
+            }
         }
 
         private void Btn_UPB_Clicked(object sender, EventArgs e)
@@ -215,16 +229,21 @@ namespace DranoTor.Finans
             VerileriGoster();
         }
 
+        bool tarihlerAyarlandi;
         protected async override void OnAppearing()
         {
             base.OnAppearing();
             Kontrol();
 
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            PickerBaslama.Format = "dd/MM/yyyy";
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                PickerBaslama.Format = "dd/MM/yyyy";
 
-            PickerBitis.Date = DateTime.Now.Date.AddMonths(0).Date;
-            PickerBitis.Format = "dd/MM/yyyy";
+                PickerBitis.Date = DateTime.Now.Date.AddMonths(0).Date;
+                PickerBitis.Format = "dd/MM/yyyy";
+            }
 
 
             List<Ayar> liste = await App.Database.VerileriGetirAsync();
@@ -247,6 +266,8 @@ namespace DranoTor.Finans
             }
             else
             {
+                try
+                {
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
                 HttpClient clienta = new HttpClient();
                 clienta.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
@@ -260,6 +281,8 @@ namespace DranoTor.Finans
                     await DisplayAlert("UYARI", "Bu hesabınıza başka bir cihaz tarafından giriş yapıldı! Uygulamadan Çıkılacak...", "TAMAM");
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
+                }
+                catch { }
             }
 
         }

@@ -286,6 +286,7 @@ namespace DranoTor.Tests
             CarileriGuncelle(md, f.Server.Tables.Cariler.Count);
             var page = SayfaAc<Cari.CariAnalizV2>(md, "MOBIL_CARI", "MOBIL_CARI_CariAnaliz");
             var nav = (NavigationPage)md.Detail;
+            Bas(page, "Btn_TL"); // before a customer is chosen: nothing to show yet
 
             CariSec(md, page, "BtnListele_CariAdi", "120.01.002");
             Func<string, string> etiket = ad => Alan<Label>(page, ad).Text;
