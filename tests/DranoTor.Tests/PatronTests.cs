@@ -189,8 +189,9 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = Ac(md, sayfa, key);
+            Alan<DatePicker>(page, "PickerBaslama").Date = new DateTime(2026, 9, 1);
 
-            // "?" beside the main group opens the group list; a tap there chooses Tekstil and comes back.
+            // "?" beside the main group opens the group list; a tap there chooses Tekstil and comes back, keeping the dates.
             Bas(page, "BtnAnaGrup");
             var grup = Acilan<Depolar.AnaGrup>(md);
             var liste = grup.FindByName<ListView>("Liste_AnaGrup");
@@ -198,7 +199,6 @@ namespace DranoTor.Tests
             SatiraDokun(liste, liste.ItemsSource.Cast<SprModell>().Single(g => g.AnaGrupAdi == "Tekstil"));
             Acilan<Page>(md);
             Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryAnaGrup").Text == "Tekstil");
-            Alan<DatePicker>(page, "PickerBaslama").Date = new DateTime(2026, 9, 1);
 
             var rows = Getir<StokSatisMiktarDeger>(page);
 

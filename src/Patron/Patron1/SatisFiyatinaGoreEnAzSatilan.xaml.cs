@@ -206,12 +206,19 @@ namespace DranoTor.Patron.Patron1
         }
 
 
+        bool tarihlerAyarlandi;
+
+
         protected async override void OnAppearing()
         {
             Kontrol();
             base.OnAppearing();
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                PickerBitis.Date = DateTime.Now.Date;
+            }
 
             var ayarlar = await App.Database.VerileriGetirAsync();
 

@@ -226,12 +226,18 @@ namespace DranoTor.Patron.Patron1
             }
         }
 
+        bool tarihlerAyarlandi;
+
         protected override async void OnAppearing()
         {
             Kontrol();
             base.OnAppearing();
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                PickerBitis.Date = DateTime.Now.Date;
+            }
 
             var liste = await App.Database.VerileriGetirAsync();
 

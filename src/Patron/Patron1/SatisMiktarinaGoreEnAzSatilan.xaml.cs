@@ -204,12 +204,17 @@ namespace DranoTor.Patron.Patron1
                     x.StokAdı.ToLower().Contains(searchBar.Text.ToLower()))
                 .ToList();
         }
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             Kontrol();
             base.OnAppearing();
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                PickerBitis.Date = DateTime.Now.Date;
+            }
             List<Modull.Ayar> dt = await App.Database.VerileriGetirAsync();
             EntryAnaGrup.Text = dt.First().AnaGrupAdi;
             EntryAltGrup.Text = dt.First().AltGrupAdi;

@@ -169,13 +169,18 @@ namespace DranoTor.Patron.Patron1
                 listView.ItemsSource = StokSatisMiktarDegerListesi;
             }
         }
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             Kontrol();
             base.OnAppearing();
 
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1);
-            PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1);
+                PickerBitis.Date = DateTime.Now.Date;
+            }
 
             List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();
             EntryAnaGrup.Text = Ayarlar.First().AnaGrupAdi;

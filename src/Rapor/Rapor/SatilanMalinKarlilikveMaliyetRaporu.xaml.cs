@@ -248,9 +248,10 @@ namespace DranoTor.Rapor.Rapor
                 listView.ItemsSource = SatilanMalinKarlilikveMaliyetRaporuModelListesi;
             }
         }
+        bool tarihlerAyarlandi;
         /// <summary>
         /// Runs each time the page becomes visible, not only once. It restores the saved warehouse
-        /// and resets the date range every time.
+        /// every time and sets the date range on the first time only.
         /// </summary>
         protected override async void OnAppearing()
         {
@@ -261,8 +262,12 @@ namespace DranoTor.Rapor.Rapor
             this.depoID = list.First().depoID;
             // The range starts one calendar month back, for example 31 March gives 28 or 29
             // February. Both dates use Date, so they carry no time of day.
-            this.PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1);
-            this.PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                this.PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1);
+                this.PickerBitis.Date = DateTime.Now.Date;
+            }
         }
     }
 }

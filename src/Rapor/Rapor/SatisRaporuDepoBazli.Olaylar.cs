@@ -60,6 +60,7 @@ namespace DranoTor.Rapor.Rapor
         }
 
 
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             Kontrol();
@@ -68,8 +69,12 @@ namespace DranoTor.Rapor.Rapor
             var zeminSatis = await App.Database.VerileriGetirAsync();
             EntryDepo.Text = zeminSatis.First().depoAdi;
             depoID = zeminSatis.First().depoID;
-            PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
-            PickerBitis.Date = DateTime.Now.Date;
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                PickerBaslama.Date = DateTime.Now.Date.AddMonths(-1).Date;
+                PickerBitis.Date = DateTime.Now.Date;
+            }
         }
 
 
