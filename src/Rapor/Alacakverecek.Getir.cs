@@ -406,6 +406,7 @@ namespace DranoTor.Rapor
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("UYARI", "Veritabanından bilgiler getirilemedi.", "TAMAM");
             }
         }
     }

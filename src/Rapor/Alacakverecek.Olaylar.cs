@@ -73,8 +73,10 @@ namespace DranoTor.Rapor
         async void Gelen_Degerler()
         {
             List<Ayar> SQL_ayar = await App.Database.VerileriGetirAsync();
-            PckrSatır.SelectedIndex = 0;
-            PckrParaBirimi.SelectedIndex = 0;
+            if (PckrSatır.SelectedIndex == -1)
+                PckrSatır.SelectedIndex = 0;
+            if (PckrParaBirimi.SelectedIndex == -1)
+                PckrParaBirimi.SelectedIndex = 0;
             EntrySorM.Text = SQL_ayar.First().SorM_Adi;
         }
 

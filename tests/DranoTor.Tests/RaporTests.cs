@@ -248,6 +248,10 @@ namespace DranoTor.Tests
             Bas(sayfa, "Btn_BuAy");
             Olmali(() => Alan<DatePicker>(sayfa, "PickerBaslama").Date == ayBasi && Alan<DatePicker>(sayfa, "PickerBitis").Date == ayBasi.AddMonths(1).AddDays(-1));
             satir.SelectedItem = "Cari";
+            Bas(sayfa, "BtnSorM"); // the centre list opened and left: the row choice stays
+            Acilan<Depolar.SorM>(md);
+            ((NavigationPage)md.Detail).PopAsync().Wait();
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == sayfa);
             var hareketler = f.Server.Tables.Read(() => f.Server.Tables.CariHareketleri.Where(h => h.Tarih >= ayBasi && h.Tarih < ayBasi.AddMonths(1)).ToList());
             var cariler = hareketler.GroupBy(h => f.Server.Tables.Cari(h.CariKodu).Adi).ToList();
             var liste = Alan<ListView>(sayfa, "Liste_Anagruplar");
@@ -356,9 +360,9 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var sayfa = SayfaAc<R.SatisRaporuDepoBazli>(md, "MOBIL_RAPOR", "MOBIL_RAPOR_SatisRaporuDepoBazli");
-            DepoSec(md, sayfa, 1);
             Olmali(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today);
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
+            DepoSec(md, sayfa, 1); // the warehouse chosen after the dates keeps them
             var stoklar = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026)
                 .GroupBy(h => h.StokKodu).ToDictionary(g => g.Key, g => g.Sum(h => h.Tip == HareketTip.SatisIade ? -h.Miktar : h.Miktar));
 
@@ -384,8 +388,8 @@ namespace DranoTor.Tests
             Olmali(() => Alan<DatePicker>(sayfa, "PickerBitis").Date == DateTime.Today);
             Bas(sayfa, "BtnTemizle");
             Olmali(() => Ayar().depoID == null);
-            DepoSec(md, sayfa, 1);
             Tarihler(sayfa, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31));
+            DepoSec(md, sayfa, 1);
             var ekim = Hareketler(h => (h.Tip == HareketTip.Satis || h.Tip == HareketTip.SatisIade) && h.Tarih.Month == 10 && h.Tarih.Year == 2026);
             var iadeli = ekim.Where(h => h.Tip == HareketTip.SatisIade).Select(h => h.StokKodu).ToList();
             var satislar = ekim.Where(h => !iadeli.Contains(h.StokKodu)).GroupBy(h => h.StokKodu).ToList();
