@@ -236,6 +236,15 @@ namespace DranoTor.Tests
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK002" && birim.Items.SequenceEqual(new[] { "ADET", "KOLI" }) && Metin(p2, "Entry_Brm_Fiyat") == "85,00",
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birim.Items)} {birim.SelectedIndex} "
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
+            // the goods come back into their lot, chosen from the lot list (its search box starts with the entry's "-")
+            Bas(p2, "BtnListele_Parti");
+            var partiler = Acilan<Ortak.Partiler>(md);
+            Alan<SearchBar>(partiler, "filterText").Text = "";
+            var lotlar = partiler.FindByName<SfDataGrid>("dataGrid");
+            object lot = null;
+            Olmali(() => (lot = lotlar.View?.Records.Cast<PartiMiktar>().FirstOrDefault(x => x.PartiKodu == "MRC2609")) != null);
+            lotlar.TapRow(lot);
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == p2 && Metin(p2, "EntryParti") == "MRC2609-1");
             Yaz(p2, "Entry_Miktar", "2");
             Bas(p2, "Btn_Ekle");
             Olmali(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);
@@ -253,6 +262,8 @@ namespace DranoTor.Tests
                 Assert.Equal(bakiye - 171.70, t.CariBakiye("120.01.001"), 2);
                 Assert.Equal(stok + 2, t.StokMiktar("STK002", 1));
                 Assert.Equal("SatisIadeFaturasi", t.CariHareketleri.Last().Tip);
+                var hareket = t.StokHareketleri.Last(h => h.StokKodu == "STK002");
+                Assert.Equal(("MRC2609", (int?)1), (hareket.PartiKodu, hareket.LotNo));
             }
         }
 

@@ -132,6 +132,8 @@ namespace DranoTor.Satis.Iade
             ayariGuncelle.StokKodu = "";
             ayariGuncelle.Birim = "";
             ayariGuncelle.BirimFiyati = "";
+            ayariGuncelle.PartiKodu = "";
+            ayariGuncelle.LotNo = "";
             await App.Database.KaydetAsync(ayariGuncelle);
         }
     }

@@ -288,6 +288,8 @@ namespace DranoTor.Satis.Iade {
             Siparis_Model element = new Siparis_Model();
             element.StokAdi = EntryStokAdi.Text;
             element.StokKodu = EntryStokKodu.Text;
+            element.PartiKodu = ayar.First().PartiKodu;
+            element.LotNo = ayar.First().LotNo;
             element.BirimFiyati = Entry_Brm_Fiyat.Text;
             element.VergiOrani = vergi;
             element.DepoNumarasi = "1";
