@@ -207,8 +207,6 @@ namespace DranoTor.Patron.Patron1
 
 
         bool tarihlerAyarlandi;
-
-
         protected async override void OnAppearing()
         {
             Kontrol();

@@ -227,7 +227,6 @@ namespace DranoTor.Patron.Patron1
         }
 
         bool tarihlerAyarlandi;
-
         protected override async void OnAppearing()
         {
             Kontrol();
