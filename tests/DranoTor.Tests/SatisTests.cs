@@ -243,6 +243,7 @@ namespace DranoTor.Tests
             var lotlar = partiler.FindByName<SfDataGrid>("dataGrid");
             object lot = null;
             Olmali(() => (lot = lotlar.View?.Records.Cast<PartiMiktar>().FirstOrDefault(x => x.PartiKodu == "MRC2609")) != null);
+            Sakin(); // the search box's filter settles, as in the consumption test's lot pick
             lotlar.TapRow(lot);
             Olmali(() => ((NavigationPage)md.Detail).CurrentPage == p2 && Metin(p2, "EntryParti") == "MRC2609-1");
             Yaz(p2, "Entry_Miktar", "2");
