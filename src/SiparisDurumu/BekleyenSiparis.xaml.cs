@@ -104,13 +104,18 @@ namespace DranoTor.SiparisDurumu
 
             }
         }
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             var bilgiSorgulama = await App.Database.VerileriGetirAsync();
             EntryCari.Text = bilgiSorgulama.First().CariAdi ?? "";
             SiparisGetir();

@@ -102,12 +102,17 @@ namespace DranoTor.SiparisDurumu
             }
         }
 
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             base.OnAppearing();
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             var Listem2 = await App.Database.VerileriGetirAsync();
             EntryCari.Text = Listem2.First().CariAdi ?? "";
         }

@@ -96,13 +96,18 @@ namespace DranoTor.SiparisDurumu
                 }
             }
         }
+        bool tarihlerAyarlandi;
         protected async override void OnAppearing()
         {
             base.OnAppearing();
 
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             EntryCari.Text = "";
             var vr = await App.Database.VerileriGetirAsync();
             EntryCari.Text = vr.First().CariAdi ?? "";

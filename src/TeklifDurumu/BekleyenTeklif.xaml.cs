@@ -81,12 +81,17 @@ namespace DranoTor.TeklifDurumu
                 }
             }
         }
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             base.OnAppearing();
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             var list = await App.Database.VerileriGetirAsync();
             this.EntryCari.Text = list.First().CariAdi ?? "";
 

@@ -104,13 +104,18 @@ namespace DranoTor.TeklifDurumu
             }
         }
         
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
 
 
             List<Ayar> ayarlar = await App.Database.VerileriGetirAsync();

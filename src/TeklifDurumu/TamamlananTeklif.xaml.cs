@@ -103,12 +103,17 @@ namespace DranoTor.TeklifDurumu
 
             }
         }
+        bool tarihlerAyarlandi;
         protected override async void OnAppearing()
         {
             base.OnAppearing();
             Kontrol();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             EntryCari.Text = "";
            
             List<Ayar> Ayarlar = await App.Database.VerileriGetirAsync();

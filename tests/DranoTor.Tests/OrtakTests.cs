@@ -134,6 +134,14 @@ namespace DranoTor.Tests
             {
                 var md = Giris();
                 var liste = Listele<SiparisDurumu.BekleyenSiparis, SiparisModel>(md, "MOBIL_SIPARISDURUMU", "Bekleyen", t => t.Siparisler, Evrak);
+                // A start date chosen before the customer picker is opened and left stays chosen.
+                var bekleyen = Acilan<SiparisDurumu.BekleyenSiparis>(md);
+                Alan<DatePicker>(bekleyen, "PickerTarihilk").Date = DateTime.Today.AddYears(-3);
+                Bas(bekleyen, "BtnCari");
+                Acilan<Ortak.Cariler>(md);
+                md.Detail.Navigation.PopAsync().Wait();
+                Assert.Same(bekleyen, Acilan<SiparisDurumu.BekleyenSiparis>(md));
+                Assert.Equal(DateTime.Today.AddYears(-3), Alan<DatePicker>(bekleyen, "PickerTarihilk").Date);
 
                 var popup = PopupAc<SiparisDurumu.PopupBekleyenSiparis, SiparisModel>(liste, Satirlar<SiparisModel>(liste.ItemsSource).Single(s => Evrak(s) == "SA-3"));
                 Assert.Equal(new[] { "Basic Tişört", "Slim Kot Pantolon" }, Satirlar<SiparisModel>(Alan<ListView>(popup, "liste_popup").ItemsSource).Select(s => s.StokAdı));
@@ -174,13 +182,17 @@ namespace DranoTor.Tests
             {
                 var md = Giris();
                 var liste = Listele<TeklifDurumu.BekleyenTeklif, TeklifModel>(md, "MOBIL_TEKLIFDURUMU", "Bekleyen", t => t.Teklifler, Evrak);
-                // The phone loses its connection while the customer picker is open; back on the page, it warns.
-                Bas(Acilan<TeklifDurumu.BekleyenTeklif>(md), "BtnCari");
+                // The phone loses its connection while the customer picker is open; back on the page, it warns
+                // and keeps the start date chosen before.
+                var bekleyen = Acilan<TeklifDurumu.BekleyenTeklif>(md);
+                Alan<DatePicker>(bekleyen, "PickerTarihilk").Date = DateTime.Today.AddYears(-3);
+                Bas(bekleyen, "BtnCari");
                 Acilan<Ortak.Cariler>(md);
                 Phone.IsConnected = false;
                 md.Detail.Navigation.PopAsync().Wait();
                 var uyari = Phone.WaitForAlert(a => a.Page == typeof(TeklifDurumu.BekleyenTeklif).FullName);
                 Assert.Equal("İnternet Bağlantınız yoktur. Lütfen cihazı internete bağlayınız.", uyari.Message);
+                Assert.Equal(DateTime.Today.AddYears(-3), Alan<DatePicker>(bekleyen, "PickerTarihilk").Date);
                 Phone.IsConnected = true;
 
                 var popup = PopupAc<TeklifDurumu.PopupBekleyenTeklif, TeklifModel>(liste, Satirlar<TeklifModel>(liste.ItemsSource).Single(s => Evrak(s) == "TK-3"));
