@@ -181,7 +181,7 @@ namespace DranoTor.Etiket
             }
             else
             {
-                if (Entry_Miktar.Text == "")
+                if (string.IsNullOrEmpty(Entry_Miktar.Text))
                 {
                     await DisplayAlert("UYARI!", "Lütfen basılacak barkod adetini giriniz!", "TAMAM");
                     return;

@@ -200,6 +200,11 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Etiket.StokEkleme>(md, "MOBIL_DEPO", "MOBIL_DEPO_EtiketYazdir");
+            // A scanned stock with no count typed yet is not queued.
+            Gir(page, "Entry_barkodu", Un);
+            Olmali(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg");
+            Bas(page, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen basılacak barkod adetini giriniz!");
             Bas(page, "Btn_temizle");
             Bas(page, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Bu ürüne ait barkod bulunamadı!");
