@@ -139,7 +139,7 @@ namespace DranoTor.Plasiyer
                     var veriler1 = await App.Database.VerileriGetirAsync();
                     HttpClient httpClient1 = new HttpClient();
                     httpClient1.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var URI1 = "http://" + Sifrele.DBTdecrypt(veriler1.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler1.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + EntryCari_Kodu.Text + "&baslamaTarihi=" +
+                    var URI1 = "http://" + Sifrele.DBTdecrypt(veriler1.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veriler1.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text) + "&baslamaTarihi=" +
                    DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") + "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss")
                     + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) + "&GorusmeKonusu=" + GorusmeKonusu + "&IletisimSekli=" + IletisimSekli + "&Yetkili=" + Uri.EscapeDataString(yetkili) + "&user=" + veriler1.First().login_kul_adi +
                     "&sifre=" + veriler1.First().login_sifre;

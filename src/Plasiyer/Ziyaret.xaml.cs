@@ -150,7 +150,7 @@ namespace DranoTor.Plasiyer
 
                     var http = new HttpClient();
                     http.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var url = "http://" + Sifrele.DBTdecrypt(ayars.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayars.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + EntryCari_Kodu.Text +
+                    var url = "http://" + Sifrele.DBTdecrypt(ayars.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayars.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text) +
                     #region Tarih Format
                     "&baslamaTarihi=" + new DateTime(DateTime.Today.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).Date.Year, DateTime.Today.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).Date.Month, DateTime.Today.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).Date.Day, TimePickerBaslama.Time.Hours, TimePickerBaslama.Time.Minutes, 0).ToString("yyyyMMddHHmmss") +
                     "&bitisTarihi=" + new DateTime(DateTime.Today.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).Date.Year, DateTime.Today.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).Date.Month, DateTime.Today.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).Date.Day, TimePickerBitis.Time.Hours, TimePickerBitis.Time.Minutes, 0).ToString("yyyyMMddHHmmss") +

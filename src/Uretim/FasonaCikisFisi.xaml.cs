@@ -203,7 +203,7 @@ namespace DranoTor.Uretim
                     HttpClient httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     var response = await httpClient.GetStringAsync("http://"+Sifrele.DBTdecrypt(ayarlistesi.First().VeriTabaniYolu) + ":"+Sifrele.DBTdecrypt(ayarlistesi.First().Port)+"/api/EkoYeni/ZiyaretEkleme/?" +
-                        "carikodu=" + EntryCari_Kodu.Text
+                        "carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text)
                     + "&baslamaTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes)).ToString("yyyyMMddHHmmss") +
                     "&bitisTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes)).ToString("yyyyMMddHHmmss") +
                     "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text) +

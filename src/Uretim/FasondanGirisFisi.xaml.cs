@@ -142,7 +142,7 @@ namespace DranoTor.Uretim
                 {
                     var Data = await App.Database.VerileriGetirAsync();
                     var uri = new Uri("http://" + Sifrele.DBTdecrypt(Data.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Data.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?carikodu="
-                        + EntryCari_Kodu.Text +
+                        + Uri.EscapeDataString(EntryCari_Kodu.Text) +
                         "&baslamaTarihi=" + DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(
                                 TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss") +
                         "&bitisTarihi=" + DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(

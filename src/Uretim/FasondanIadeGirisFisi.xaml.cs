@@ -156,7 +156,7 @@ namespace DranoTor.Uretim
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                    string URL = $"http://{Sifrele.DBTdecrypt(list.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(list.First().Port)}/api/EkoYeni/ZiyaretEkleme/?carikodu={EntryCari_Kodu.Text}" +
+                    string URL = $"http://{Sifrele.DBTdecrypt(list.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(list.First().Port)}/api/EkoYeni/ZiyaretEkleme/?carikodu={Uri.EscapeDataString(EntryCari_Kodu.Text)}" +
                         $"&baslamaTarihi={DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes).ToString("yyyyMMddHHmmss")}" +
                         $"&bitisTarihi={DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes).ToString("yyyyMMddHHmmss")}" +
                         $"&EntryAciklama={Uri.EscapeDataString(EntryAciklama.Text)}" +
