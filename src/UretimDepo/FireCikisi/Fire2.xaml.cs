@@ -338,6 +338,7 @@ namespace DranoTor.UretimDepo.FireCikisi
 
         private void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
+            StokPartiBarkod = StokPartiBarkod.Stok;
             gelen_sayfa_adi = "";
             Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text,""));
         }

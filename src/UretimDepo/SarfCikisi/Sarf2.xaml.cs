@@ -201,7 +201,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                 var webser_master_mi = liste.First().WebService;
                 var giris_depo = liste.First().depoID;
                 var cikis_depo = liste.First().depoID2;
-                foreach (var item in eklenenler)
+                foreach (var item in eklenenler.ToList())
                 {
                     Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Sevk İşlemi Yapılıyor...", MaskType.Clear);
                     var aa = Convert.ToInt32(EntryEvrakNo.Text).ToString();
@@ -232,6 +232,8 @@ namespace DranoTor.UretimDepo.SarfCikisi
                                 "&user=" + liste.First().login_kul_adi +
                                 "&sifre=" + liste.First().login_sifre;
                     await http.GetStringAsync(link);
+                    eklenenler.Remove(item);
+                    await App.Database.IslemStokSil(item);
                 }
 
                 await DisplayAlert("Uyarı", "Kaydedildi", "TAMAM");
@@ -245,6 +247,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
             {
                 Btn_Tamamla.IsEnabled = true;
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                yenile();
                 await DisplayAlert("Uyarı", "Kayıt İşlemi Başarısız!", "TAMAM");
             }
 
@@ -304,6 +307,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
 
         private void Btn_Stok_Sec_Clicked(object sender, EventArgs e)
         {
+            StokPartiBarkod = StokPartiBarkod.Stok;
             gelen_sayfa_adi = "";
             Navigation.PushAsync(new Ortak.Stoklar(Entry_kodu.Text, ""));
         }

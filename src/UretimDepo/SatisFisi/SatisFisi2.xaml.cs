@@ -249,7 +249,7 @@ namespace DranoTor.UretimDepo.SatisFisi
                 }
                 Btn_Tamamla.IsEnabled = false;
                 var webservicecek = liste.First().WebService;
-                foreach (var item in eklenenler)
+                foreach (var item in eklenenler.ToList())
                 {
                     string giden_depo_no = liste.First().depoID.ToString();
                     string gelen_depo_no = liste.First().depoID2.ToString();
@@ -260,6 +260,8 @@ namespace DranoTor.UretimDepo.SatisFisi
                     var ips = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokHareketEkle/?&PartiKodu=" + item.PartiKodu + "&LotNo="+(!string.IsNullOrEmpty(item.LotNo)?item.LotNo:"0")+"&StokKod=" + item.StokKodu + "&Miktar=" + item.Miktar + "&Birim=" + item.BirimAdi + "&EvrakNoSeri=" + EntryEvrakTip.Text + "&EvrakNoSira=" + EntryEvrakNo.Text + "&GirisDepoNo=" + gelen_depo_no + "&CikisDepoNo=" + giden_depo_no + "&Tarih=" + tarihh + "&BelgeNo=" + EntryBelge.Text+ "&Evraktip=15&Tip=2&Cins=6&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&user="+liste.First().login_kul_adi+"&sifre="+liste.First().login_sifre;
                     var uri = new Uri(ips);
                     await client.GetStringAsync(uri);
+                    eklenenler.Remove(item);
+                    await App.Database.IslemStokSil(item);
                 }
                 await DisplayAlert("Uyarı", "Kaydedildi", "TAMAM");
                 eklenenler.Clear();
@@ -272,6 +274,7 @@ namespace DranoTor.UretimDepo.SatisFisi
             {
                 Btn_Tamamla.IsEnabled = true;
                 UserDialogs.Instance.HideLoading();
+                yenile();
                 await DisplayAlert("Uyarı", "Kayıt İşlemi Başarısız!", "TAMAM");
             }
         }
@@ -340,7 +343,7 @@ namespace DranoTor.UretimDepo.SatisFisi
                 await App.Database.IslemStokSil(stok);
                 foreach (var item in eklenenler)
                 {
-                    await App.Database.IslemStokEkle(item);
+                    await App.Database.IslemStoklariniDuzenle(item);
                 }
                 try
                 {
