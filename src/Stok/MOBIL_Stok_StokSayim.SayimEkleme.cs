@@ -255,6 +255,11 @@ namespace DranoTor.Stok
             }
             else
             {
+                if (StokDetay == null)
+                {
+                    await DisplayAlert("UYARI", "Lütfen Stok Seçiniz", "TAMAM");
+                    return;
+                }
                 List<Ayar> liste = await App.Database.VerileriGetirAsync();
 
                 bool kontrol = false;

@@ -91,11 +91,13 @@ namespace DranoTor.Stok
         private async void BtnListele_StokKodu_Clicked(object sender, EventArgs e)
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
+            Barkod = "";
             await Navigation.PushAsync(new DranoTor.Ortak.Stoklar(EntryStokKodu.Text, ""));
         }
         private async void BtnListele_StokAdi_Clicked(object sender, EventArgs e)
         {
             StokPartiBarkod = StokPartiBarkod.Stok;
+            Barkod = "";
             await Navigation.PushAsync(new DranoTor.Ortak.Stoklar(EntryStokAdi.Text, ""));
         }
         private async void BtnListele_Depo_Clicked(object sender, EventArgs e)
@@ -255,10 +257,15 @@ namespace DranoTor.Stok
                 
             }
         }
+        bool tarihlerAyarlandi;
         protected override void OnAppearing()
             {               
                 base.OnAppearing();
-                Tarih1();        
+                if (!tarihlerAyarlandi)
+                {
+                    tarihlerAyarlandi = true;
+                    Tarih1();
+                }
                 Kontrol();
                 Gelen_Veriler();
             }

@@ -118,12 +118,17 @@ namespace DranoTor.Stok
 		{
 			trh2 = e.NewDate.ToString("dd/MM/yyyy");
 		}
+		bool tarihlerAyarlandi;
 		protected override void OnAppearing()
         {
             base.OnAppearing();
 
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             Kontrol();
 
             Gelen_Veriler();
