@@ -380,7 +380,7 @@ namespace DranoTor.Cari
 
                 foreach (var item in BolgeDegerleri)
                 {
-                    if (item.BolgeAdi.Contains(SeciliDeger))
+                    if (item.BolgeAdi == SeciliDeger)
                     {
                         bolge_kodu = item.BolgeKodu;
                     }
@@ -401,7 +401,7 @@ namespace DranoTor.Cari
 
                 foreach (var item in GrupDegerleri)
                 {
-                    if (item.GrupAdi.Contains(SeciliDeger))
+                    if (item.GrupAdi == SeciliDeger)
                     {
                         grup_kodu = item.GrupKodu;
                     }

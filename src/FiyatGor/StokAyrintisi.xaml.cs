@@ -43,11 +43,16 @@ namespace DranoTor.FiyatGor
         {
             Navigation.PushAsync(new Ortak.Cariler(""));
         }
+        bool tarihlerAyarlandi;
         protected async override void OnAppearing()
         {
             base.OnAppearing();
-            Tarih1();
-            Tarih2();
+            if (!tarihlerAyarlandi)
+            {
+                tarihlerAyarlandi = true;
+                Tarih1();
+                Tarih2();
+            }
             StokGetir(stkadi,tp);
             var ayar = await App.Database.VerileriGetirAsync();
             EntryCari.Text = ayar.First().CariAdi ?? "";

@@ -34,6 +34,11 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     await DisplayAlert("UYARI", "Birim Seçiniz", "TAMAM");
                     return;
                 }
+                if (StokDetay == null)
+                {
+                    await DisplayAlert("UYARI", "Lütfen Stok Seçiniz", "TAMAM");
+                    return;
+                }
                 Tutar_toplam();
                 Vergi_Top();
 

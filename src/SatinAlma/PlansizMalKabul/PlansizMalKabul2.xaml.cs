@@ -279,6 +279,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
                     if (StokDetay != null)
                     {
+                        PckrBirim.Items.Clear();
                         if (StokDetay.BIRIM_1_AD != null && StokDetay.BIRIM_1_AD != "")
                         {
                             var result = PckrBirim.Items.Where(x => x == StokDetay.BIRIM_1_AD).FirstOrDefault();

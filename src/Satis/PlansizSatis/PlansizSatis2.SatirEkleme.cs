@@ -32,6 +32,11 @@ namespace DranoTor.Satis.PlansizSatis
                 await DisplayAlert("UYARI", "Birim Seçiniz", "TAMAM");
                 return;
             }
+            if (StokDetay == null)
+            {
+                await DisplayAlert("UYARI", "Lütfen Stok Seçiniz", "TAMAM");
+                return;
+            }
             // Totals are computed before the model is built so satir_toplami holds this line's
             // total when it is stored below.
             Tutar_toplam();

@@ -312,6 +312,7 @@ namespace DranoTor.Satis.PlansizSatis
 
                     if (StokDetay != null)
                     {
+                        PckrBirim.Items.Clear();
                         if (StokDetay.BIRIM_1_AD != null && StokDetay.BIRIM_1_AD != "")
                         {
                             if (PckrBirim.Items.Where(x => x == StokDetay.BIRIM_1_AD).FirstOrDefault() == null)
