@@ -241,6 +241,8 @@ namespace DranoTor.Tests
         public void NewCustomerIsSavedWithItsRegionGroupRepAndCity()
         {
             var md = GirisYap(f, "admin", "1234");
+            // A region whose name holds another's ("Güney Ege" beside "Ege") does not give "Ege" its code.
+            f.Server.Tables.Write(() => { f.Server.Tables.Bolgeler.Add(new EkoServer.Rows.Kod { Kodu = "B04", Adi = "Güney Ege" }); return 0; });
             var page = SayfaAc<Cari.CariEkle>(md, "MOBIL_CARI", "MOBIL_CARI_CariEkle");
             Picker bolge = Alan<Picker>(page, "PckrBolge"), grup = Alan<Picker>(page, "PckrGrup"), plasiyer = Alan<Picker>(page, "PckrPlasiyer");
             Olmali(() => bolge.Items.Contains("Ege") && grup.Items.Contains("Toptancı") && plasiyer.Items.Contains("Mehmet Demir"));

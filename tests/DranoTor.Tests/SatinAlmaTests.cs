@@ -172,6 +172,14 @@ namespace DranoTor.Tests
             Phone.Answer("Sil");
             SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
             Satirlar<Siparis_Model>(liste, l => l.Count == 0);
+            // a barcode the server does not know leaves no stock to add: Ekle says so
+            Barkod(sayfa2, "8691234500088");
+            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK005", "EntryStokKodu");
+            Barkod(sayfa2, "8690000000000");
+            Sakin();
+            Yaz(sayfa2, "Entry_Miktar", "2");
+            Bas(sayfa2, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
             Func<bool> stokGeldi = () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45);
             Barkod(sayfa2, "8691234500019");
             Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");

@@ -173,6 +173,14 @@ namespace DranoTor.Tests
             Phone.Answer("Sil");
             SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
             Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 0);
+            // a barcode the server does not know leaves no stock to add: Ekle says so
+            Okut(p2, "EntryBarkodu", "8691234500088");
+            Olmali(() => Metin(p2, "EntryStokKodu") == "STK005");
+            Okut(p2, "EntryBarkodu", "8690000000000");
+            Sakin();
+            Yaz(p2, "Entry_Miktar", "2");
+            Bas(p2, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
             Okut(p2, "EntryBarkodu", "8691234500019");
             var birimler = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK001" && Metin(p2, "Entry_Brm_Fiyat") == N(45.00m),

@@ -120,6 +120,16 @@ namespace DranoTor.Tests
             Olmali(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri");
             double merkez = Miktar("STK002", 1), lot = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK002", 1, partiKodu: "MRC2609", lotNo: 1));
 
+            // A line the server refuses (quantity 0) fails the slip: the line saved before it is taken off the slip.
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, "8691234500088", "Galeta Unu 500 g", "0");
+            Bas(page, "Btn_Tamamla");
+            Phone.WaitForAlert(a => a.Message == "Kayıt İşlemi Başarısız!");
+            var list = Alan<ListView>(page, "Liste_stoklar");
+            Phone.Answer("Sil");
+            SatiraDokun(list, Satirlar(list).Cast<Siparis_Model>().Single(s => s.Miktar == "0"));
+            Olmali(() => Satirlar(list).Count == 0);
+
             Olmali(() => int.TryParse(Alan<Entry>(page, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
             Gir(page, "Entry_kodu", "8691234500040");
             Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == "Kırmızı Mercimek 1 kg" && !Yukleniyor);
@@ -175,7 +185,19 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
+            // A line the server refuses (quantity 0) fails the slip: the line saved before it is taken off the slip,
+            // and deleting the refused line keeps the one after it once.
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, "8691234500088", "Galeta Unu 500 g", "0");
             SatirEkle(page, Pirinc, "Baldo Pirinç 2,5 kg", "4");
+            Bas(page, "Btn_Tamamla");
+            Phone.WaitForAlert(a => a.Message == "Kayıt İşlemi Başarısız!");
+            var list = Alan<ListView>(page, "Liste_stoklar");
+            Phone.Answer("Sil");
+            SatiraDokun(list, Satirlar(list).Cast<Siparis_Model>().Single(s => s.Miktar == "0"));
+            Olmali(() => Satirlar(list).Count == 1);
 
             var sarf = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             Olmali(() => int.TryParse(Alan<Entry>(sarf, "EntryEvrakNo").Text?.Trim(), out _) && !Yukleniyor);
@@ -274,6 +296,8 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Stok.MOBIL_Stok_StokSayim>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayim");
+            // The date chosen before the warehouse picker is opened stays the count's date.
+            Alan<DatePicker>(page, "PickerTarihilk").Date = DateTime.Today.AddDays(-1);
             Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
             Olmali(() => Alan<Entry>(page, "EntryDepo").Text == "İzmir Şube Depo");
 
@@ -288,8 +312,14 @@ namespace DranoTor.Tests
             var satir = (Sayim)Satirlar(list)[0];
             Assert.Equal(("STK003", "Nohut 1 kg", 12.0, "ADET"), (satir.Kodu, satir.Adi, satir.Miktar, satir.Birim));
             var kayit = f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Single(s => s.Guid == satir.guid));
-            Assert.Equal((3, "STK003", 12.0, DateTime.Today), (kayit.DepoNo, kayit.StokKodu, kayit.Miktar, kayit.Tarih));
+            Assert.Equal((3, "STK003", 12.0, DateTime.Today.AddDays(-1)), (kayit.DepoNo, kayit.StokKodu, kayit.Miktar, kayit.Tarih));
             Assert.False(Alan<Entry>(page, "EntryDepo").IsEnabled);
+
+            // A barcode the server does not know leaves no stock to count: Ekle says so.
+            Gir(page, "EntryBarkodu", "8690000000000");
+            Olmali(() => !Yukleniyor);
+            Bas(page, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
         }
 
         [Fact]
@@ -297,7 +327,10 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<Stok.MOBIL_Stok_StokSayimaDevam>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayimaDevam");
+            // A start date chosen before the warehouse picker is opened stays chosen.
+            Alan<DatePicker>(page, "PickerTarihilk").Date = DateTime.Today.AddYears(-2);
             Sec(md, page, "BtnListele_Depo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Assert.Equal(DateTime.Today.AddYears(-2), Alan<DatePicker>(page, "PickerTarihilk").Date);
             Bas(page, "BtnGetir");
             var sayimlar = page.FindByName<ListView>("Liste_Sayimlar");
             Olmali(() => Satirlar(sayimlar).Count > 0);
@@ -359,6 +392,14 @@ namespace DranoTor.Tests
             var satirlar = Satirlar(list).Cast<StokAyrintiClass>().ToList();
             Assert.Equal(giris.Select(h => (int)Math.Round(h.Miktar)), satirlar.Select(s => s.Miktar));
             Assert.Contains(satirlar, s => s.EvrakTip == "Depo Transfer Fişi");
+
+            // A start date chosen before the customer picker is opened and left stays chosen.
+            Alan<DatePicker>(ayrinti, "PickerTarihilk").Date = DateTime.Today.AddYears(-2);
+            Bas(ayrinti, "BtnCari");
+            Acilan<Ortak.Cariler>(md);
+            md.Detail.Navigation.PopAsync().Wait();
+            Assert.Same(ayrinti, Acilan<FiyatGor.StokAyrintisi>(md));
+            Assert.Equal(DateTime.Today.AddYears(-2), Alan<DatePicker>(ayrinti, "PickerTarihilk").Date);
         }
 
         [Fact]
