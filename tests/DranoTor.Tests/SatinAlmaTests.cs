@@ -180,8 +180,18 @@ namespace DranoTor.Tests
             Yaz(sayfa2, "Entry_Miktar", "2");
             Bas(sayfa2, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+            // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
+            Barkod(sayfa2, "8691234500033");
+            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK002" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(85), "EntryStokKodu", "Entry_Brm_Fiyat");
+            LotSec(md, sayfa2, "MRC2609");
+            Yaz(sayfa2, "Entry_Miktar", "1");
+            Bas(sayfa2, "Btn_Ekle");
+            Satirlar<Siparis_Model>(liste, l => l.Count == 1);
+            Phone.Answer("Sil");
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
+            Satirlar<Siparis_Model>(liste, l => l.Count == 0);
             Func<bool> stokGeldi = () => Metin(sayfa2, "EntryStokKodu") == "STK001" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(45);
-            Barkod(sayfa2, "8691234500019");
+            GridSec<Ortak.Stoklar>(md, sayfa2, "BtnListele_StokKodu", o => Ozellik(o, "StokKodu") == "STK001");
             Bekle(sayfa2, stokGeldi, "EntryStokKodu", "Entry_Brm_Fiyat", "Entry_Miktar");
             Yaz(sayfa2, "Entry_Miktar", "100");
             Bas(sayfa2, "Btn_Ekle");
@@ -196,7 +206,7 @@ namespace DranoTor.Tests
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             var h = Assert.Single(Yeniler(once));
-            Assert.Equal((HareketTip.Alis, "STK001", 100.0, 4500.0, "320.01.001", (int?)1, "SM02"), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo, h.SorumlulukMerkezi));
+            Assert.Equal((HareketTip.Alis, "STK001", 100.0, 4500.0, "320.01.001", (int?)1, "SM02", null), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CariKodu, h.GirisDepo, h.SorumlulukMerkezi, h.PartiKodu));
             Assert.Equal(stokOnce + 100, f.Server.Tables.StokMiktar("STK001", 1));
         }
 

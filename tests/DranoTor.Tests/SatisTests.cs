@@ -23,8 +23,8 @@ namespace DranoTor.Tests
         readonly UygulamaFixture f;
         public SatisTests(UygulamaFixture fixture) => f = fixture;
 
-        /// <summary>Fills the offline customer list as the user does: the side menu's data refresh page, its customer tile.</summary>
-        static void CarileriGuncelle(MasterDetail md)
+        /// <summary>Fills the offline customer list (and, when asked, the stock list) as the user does: the side menu's data refresh page, its tiles.</summary>
+        static void CarileriGuncelle(MasterDetail md, bool stoklar = false)
         {
             var nav = (NavigationPage)md.Detail;
             nav.PopToRootAsync(false).Wait();
@@ -33,6 +33,10 @@ namespace DranoTor.Tests
             var yukleniyor = (Acr.UserDialogs.RecordingUserDialogs)Acr.UserDialogs.UserDialogs.Instance;
             Olmali(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Cariler Güncelleniyor...") && !yukleniyor.IsLoading
                 && App.Database.VerileriGetirCariAsync().Result.Count == 8);
+            if (!stoklar) return;
+            Dokun(Gorseller(guncelle.Content).First(i => ((FileImageSource)i.Source).File == "stokguncelle.png"));
+            Olmali(() => yukleniyor.Records.Any(r => r.Kind == "Loading" && r.Message == "Stoklar Günceleniyor...") && !yukleniyor.IsLoading
+                && App.Database.VerileriGetirStoklarAsync().Result.Count > 0);
         }
 
         static IEnumerable<Image> Gorseller(View v) =>
@@ -150,7 +154,7 @@ namespace DranoTor.Tests
         public void PlansizSatisInvoiceRaisesTheCustomersBalanceAndLowersTheStock()
         {
             var md = GirisYap(f, "admin", "1234");
-            CarileriGuncelle(md);
+            CarileriGuncelle(md, stoklar: true);
             var t = f.Server.Tables;
             double bakiye, stok;
             lock (t.Gate) (bakiye, stok) = (t.CariBakiye("120.01.004"), t.StokMiktar("STK001", 1));
@@ -181,7 +185,21 @@ namespace DranoTor.Tests
             Yaz(p2, "Entry_Miktar", "2");
             Bas(p2, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
-            Okut(p2, "EntryBarkodu", "8691234500019");
+            // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
+            Okut(p2, "EntryBarkodu", "8691234500033");
+            Olmali(() => Metin(p2, "EntryStokKodu") == "STK002" && Metin(p2, "Entry_Brm_Fiyat") == N(85.00m));
+            LotSec(md, p2, "MRC2609");
+            Yaz(p2, "Entry_Miktar", "1");
+            Bas(p2, "Btn_Ekle");
+            Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 1);
+            Phone.Answer("Sil");
+            SatiraDokun(liste, liste.ItemsSource.Cast<object>().Single());
+            Olmali(() => liste.ItemsSource?.Cast<Siparis_Model>().Count() == 0);
+            Bas(p2, "BtnListele_StokKodu");
+            var stoklar = Acilan<Ortak.Stoklar>(md).FindByName<SfDataGrid>("dataGrid");
+            object un = null;
+            Olmali(() => (un = stoklar.View?.Records.Cast<StokVT>().FirstOrDefault(x => x.StokKodu == "STK001")) != null);
+            stoklar.TapRow(un);
             var birimler = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK001" && Metin(p2, "Entry_Brm_Fiyat") == N(45.00m),
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birimler.Items)} {birimler.SelectedIndex} "
@@ -207,6 +225,7 @@ namespace DranoTor.Tests
                 Assert.Equal(("SatisFaturasi", "120.01.004"), (fatura.Tip, fatura.CariKodu));
                 var hareket = t.StokHareketleri.Last(h => h.StokKodu == "STK001" && h.Tip == "Satis");
                 Assert.Equal("Koli & Kutu #2", hareket.Aciklama);
+                Assert.Null(hareket.PartiKodu);
                 Assert.Equal(gun, hareket.Tarih);
             }
         }
@@ -244,16 +263,8 @@ namespace DranoTor.Tests
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK002" && birim.Items.SequenceEqual(new[] { "ADET", "KOLI" }) && Metin(p2, "Entry_Brm_Fiyat") == "85,00",
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birim.Items)} {birim.SelectedIndex} "
                     + $"{App.Database.VerileriGetirAsync().Result.First().StokKodu}/{App.Database.VerileriGetirAsync().Result.First().Barkodu} " + string.Join(" / ", Phone.Errors) + string.Join(" / ", Phone.Alerts));
-            // the goods come back into their lot, chosen from the lot list (its search box starts with the entry's "-")
-            Bas(p2, "BtnListele_Parti");
-            var partiler = Acilan<Ortak.Partiler>(md);
-            Alan<SearchBar>(partiler, "filterText").Text = "";
-            var lotlar = partiler.FindByName<SfDataGrid>("dataGrid");
-            object lot = null;
-            Olmali(() => (lot = lotlar.View?.Records.Cast<PartiMiktar>().FirstOrDefault(x => x.PartiKodu == "MRC2609")) != null);
-            Sakin(); // the search box's filter settles, as in the consumption test's lot pick
-            lotlar.TapRow(lot);
-            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == p2 && Metin(p2, "EntryParti") == "MRC2609-1");
+            // the goods come back into their lot, chosen from the lot list
+            LotSec(md, p2, "MRC2609");
             Yaz(p2, "Entry_Miktar", "2");
             Bas(p2, "Btn_Ekle");
             Olmali(() => Alan<ListView>(p2, "Liste_stoklar").ItemsSource?.Cast<Siparis_Model>().Count() == 1);

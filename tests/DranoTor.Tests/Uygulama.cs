@@ -150,6 +150,20 @@ namespace DranoTor.Tests
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
 
+        /// <summary>Picks a lot from the lot list (its search box starts with the entry's "-") and waits to be back on the page.</summary>
+        public static void LotSec(MasterDetail md, Page page, string partiKodu)
+        {
+            Bas(page, "BtnListele_Parti");
+            var partiler = Acilan<Ortak.Partiler>(md);
+            Alan<SearchBar>(partiler, "filterText").Text = "";
+            var lotlar = partiler.FindByName<Syncfusion.SfDataGrid.XForms.SfDataGrid>("dataGrid");
+            object lot = null;
+            Olmali(() => (lot = lotlar.View?.Records.Cast<Modull.PartiMiktar>().FirstOrDefault(x => x.PartiKodu == partiKodu)) != null);
+            Sakin(); // the search box's filter settles, as in the consumption test's lot pick
+            lotlar.TapRow(lot);
+            Olmali(() => ((NavigationPage)md.Detail).CurrentPage == page && Alan<Entry>(page, "EntryParti").Text == partiKodu + "-1");
+        }
+
         public static T Acilan<T>(MasterDetail md) where T : Page
         {
             var nav = (NavigationPage)md.Detail;

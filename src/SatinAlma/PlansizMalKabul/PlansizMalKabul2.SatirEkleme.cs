@@ -82,6 +82,10 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
 
                 stok_bilgileri.Add(dönüsteklendi);
                 eklenenler.Add(dönüsteklendi);
+                var ayar = await App.Database.IDileGetirAsync(ayarlar.First().ID);
+                ayar.PartiKodu = "";
+                ayar.LotNo = "";
+                await App.Database.KaydetAsync(ayar);
                 yenile();
                 Temizle();
                 EntryBarkodu.Focus();

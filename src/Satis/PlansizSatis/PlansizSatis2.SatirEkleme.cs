@@ -79,6 +79,10 @@ namespace DranoTor.Satis.PlansizSatis
             // in the same order.
             stok_bilgileri.Add(sipModels);
             eklenenler.Add(sipModels);
+            var ayar = await App.Database.IDileGetirAsync(ayars.First().ID);
+            ayar.PartiKodu = "";
+            ayar.LotNo = "";
+            await App.Database.KaydetAsync(ayar);
 
             yenile();
             Temizle();
