@@ -74,6 +74,14 @@ namespace DranoTor.Tests
             return f.Server.Tables.Read(() => f.Server.Tables.StokHareketleri.Where(h => h.Id > sonId).ToList());
         }
 
+        /// <summary>The texts of the row that a slip's line list shows for a line.</summary>
+        static List<string> SatirMetni(ListView list, object satir)
+        {
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
+            cell.BindingContext = satir;
+            return Icinde<Label>(cell.View).Select(l => l.Text).ToList();
+        }
+
         /// <summary>The elements of type T on a page (depth first).</summary>
         static IEnumerable<T> Icinde<T>(Element e) where T : Element =>
             (e is T t ? new[] { t } : Enumerable.Empty<T>()).Concat(((IElementController)e).LogicalChildren.SelectMany(Icinde<T>));
@@ -96,6 +104,7 @@ namespace DranoTor.Tests
             Bas(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Kayıt İşlemi Başarısız!");
             var list = Alan<ListView>(page, "Liste_stoklar");
+            Assert.Equal(new[] { "Galeta Unu 500 g", "0", "ADET" }, SatirMetni(list, Satirlar(list).Single()));
             Phone.Answer("Sil");
             SatiraDokun(list, Satirlar(list).Cast<Siparis_Model>().Single(s => s.Miktar == "0"));
             Olmali(() => !Satirlar(list).Cast<Siparis_Model>().Any(s => s.Miktar == "0"));
@@ -146,7 +155,8 @@ namespace DranoTor.Tests
             Alan<Picker>(page, "PckrBirim").SelectedIndex = 1; // KOLI
             Yaz(page, "Entry_Miktar", "2");
             Bas(page, "Btn_Ekle");
-            Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1);
+            Olmali(() => Satirlar(list).Count == 1);
+            Assert.Equal(new[] { "Kırmızı Mercimek 1 kg", "2", "KOLI" }, SatirMetni(list, Satirlar(list).Single()));
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal((HareketTip.Sarf, 24.0, (int?)null, (int?)1, "MRC2609", (int?)1), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));

@@ -170,6 +170,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                 SeparatorColor = Color.Black,
                 BackgroundColor = Color.White
             };
+            Liste_stoklar.ItemTemplate = StokSatiriSablonu();
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
             var listGrid = new Grid();
             Grid.SetRow(listGrid, 7);
@@ -345,6 +346,50 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             // in its place.
             Grid.SetRow(border, row);
             return border;
+        }
+
+        /// <summary>
+        /// Each row has three columns in a 4:1:1 width ratio, showing stock name, quantity and unit
+        /// name.
+        /// </summary>
+        private DataTemplate StokSatiriSablonu()
+        {
+            return new DataTemplate(() =>
+            {
+                var satirGrid = new Grid();
+                satirGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) });
+                satirGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                satirGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+                satirGrid.Children.Add(StokHucresi(0, "StokAdi", new Thickness(5, 0, 0, 0)));
+                satirGrid.Children.Add(StokHucresi(1, "Miktar", new Thickness(0)));
+                satirGrid.Children.Add(StokHucresi(2, "BirimAdi", new Thickness(0)));
+
+                return new ViewCell { View = satirGrid };
+            });
+        }
+
+        /// <summary>
+        /// Builds one cell: a small grey label bound to the given property, wrapped in a grid
+        /// placed in the given column.
+        /// </summary>
+        private static Grid StokHucresi(int sutun, string alan, Thickness kenarBosluk)
+        {
+            var etiket = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                FontSize = 10,
+                HorizontalOptions = LayoutOptions.Start,
+                HorizontalTextAlignment = TextAlignment.Start,
+                Margin = kenarBosluk,
+                TextColor = Color.Gray
+            };
+            etiket.SetBinding(Label.TextProperty, alan);
+
+            var hucre = new Grid();
+            Grid.SetColumn(hucre, sutun);
+            hucre.Children.Add(etiket);
+            return hucre;
         }
     }
 }

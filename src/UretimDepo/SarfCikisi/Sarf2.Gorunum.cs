@@ -206,6 +206,8 @@ namespace DranoTor.UretimDepo.SarfCikisi
             formGrid.Children.Add(border5);
 
             Liste_stoklar = new ListView { SeparatorColor = Color.Black, BackgroundColor = Color.White };
+            // The same columns (2:1:1) as the sales slip's lines.
+            Liste_stoklar.ItemTemplate = SatisFisi.SatisFisi2.StokSatirSablonu();
             Liste_stoklar.ItemTapped += Liste_stoklar_ItemTapped;
 
             var listeGrid = new Grid();

@@ -29,7 +29,7 @@ namespace DranoTor.UretimDepo.SatisFisi
         public static string terminal_serisi = "";
         public static string Text_stok_degeri = "";
 
-        private DataTemplate StokSatirSablonu()
+        internal static DataTemplate StokSatirSablonu()
         {
             // The factory runs once per created cell, so each row gets its own views rather than
             // shared instances.
