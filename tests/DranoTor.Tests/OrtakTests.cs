@@ -259,15 +259,20 @@ namespace DranoTor.Tests
         public void WarehouseExpenseStockAndLotPickers_FromTheConsumptionAndTransferPages() => AyariKoru(md =>
         {
             YerelListeleriDoldur(md);
+            // After a scanned stock (Nohut), the next one taken from the list (Buğday Unu) is looked up and shown.
+            void OkutupListedenAl(Page sayfa, string barkodKutusu, string listeDugmesi)
+            {
+                Yaz(sayfa, barkodKutusu, "8691234500057");
+                ((IEntryController)Alan<Entry>(sayfa, barkodKutusu)).SendCompleted();
+                Olmali(() => Alan<Entry>(sayfa, "EntryStokAdi").Text == "Nohut 1 kg" && Yuklendi());
+                Sec<Ortak.Stoklar, StokVT>(md, sayfa, listeDugmesi, "dataGrid", "filterText", "buğday", s => s.StokKodu, "STK001");
+                Olmali(() => Alan<Entry>(sayfa, "EntryStokAdi").Text == "Buğday Unu 1 kg" && Yuklendi());
+            }
+
             var sarf = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             Sec<Depolar.Depos, SprModell>(md, sarf, "BtnKaynakDepo", "Liste_Depo", "Stok_search", "ankara", d => d.depoAdi, "Ankara Şube Depo");
             Sec<Depolar.Masraf, SprModell>(md, sarf, "BtnMasraf", "Liste_Masraf", "Stok_search", "yakıt", m => m.MasrafKodu, "M02");
-            // After a scanned stock, the next one taken from the list is looked up and shown.
-            Yaz(sarf, "Entry_kodu", "8691234500057");
-            ((IEntryController)Alan<Entry>(sarf, "Entry_kodu")).SendCompleted();
-            Olmali(() => Alan<Entry>(sarf, "EntryStokAdi").Text == "Nohut 1 kg" && Yuklendi());
-            Sec<Ortak.Stoklar, StokVT>(md, sarf, "Btn_Stok_Sec", "dataGrid", "filterText", "buğday", s => s.StokKodu, "STK001");
-            Olmali(() => Alan<Entry>(sarf, "EntryStokAdi").Text == "Buğday Unu 1 kg" && Yuklendi());
+            OkutupListedenAl(sarf, "Entry_kodu", "Btn_Stok_Sec");
             Sec<Ortak.Partiler, PartiMiktar>(md, sarf, "Btn_PartiKodu", "dataGrid", "filterText", "2611", p => p.PartiKodu, "UN2611");
             var miktar = f.Server.Tables.Read(() => f.Server.Tables.StokMiktar("STK001", null, null, "UN2611", 2));
             var ayar = AyarSatiri();
@@ -275,11 +280,7 @@ namespace DranoTor.Tests
             Assert.Equal(("UN2611", "2", EkoServer.Tables.Sayi(miktar), "ADET"), (ayar.PartiKodu, ayar.LotNo, ayar.Miktar, ayar.Birim));
 
             var fire = SayfaAc<UretimDepo.FireCikisi.Fire2>(md, "MOBIL_DEPO", "MOBIL_DEPO_FireCikis");
-            Yaz(fire, "Entry_kodu", "8691234500057");
-            ((IEntryController)Alan<Entry>(fire, "Entry_kodu")).SendCompleted();
-            Olmali(() => Alan<Entry>(fire, "EntryStokAdi").Text == "Nohut 1 kg" && Yuklendi());
-            Sec<Ortak.Stoklar, StokVT>(md, fire, "Btn_Stok_Sec", "dataGrid", "filterText", "buğday", s => s.StokKodu, "STK001");
-            Olmali(() => Alan<Entry>(fire, "EntryStokAdi").Text == "Buğday Unu 1 kg" && Yuklendi());
+            OkutupListedenAl(fire, "Entry_kodu", "Btn_Stok_Sec");
 
             var sevk = SayfaAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
             Sec<Depolar.Depo2, SprModell>(md, sevk, "BtnHedefDepo", "Liste_Depo", "Stok_search", "izmir", d => d.depoAdi, "İzmir Şube Depo");
@@ -287,11 +288,8 @@ namespace DranoTor.Tests
 
             // A count line of a stock taken from the list carries no barcode scanned before it.
             var sayim = SayfaAc<Stok.MOBIL_Stok_StokSayim>(md, "MOBIL_STOK", "MOBIL_STOK_StokSayim");
-            Yaz(sayim, "EntryBarkodu", "8691234500057");
-            ((IEntryController)Alan<Entry>(sayim, "EntryBarkodu")).SendCompleted();
-            Olmali(() => Alan<Entry>(sayim, "EntryStokAdi").Text == "Nohut 1 kg" && Yuklendi());
-            Sec<Ortak.Stoklar, StokVT>(md, sayim, "BtnListele_StokKodu", "dataGrid", "filterText", "buğday", s => s.StokKodu, "STK001");
-            Olmali(() => Alan<Entry>(sayim, "EntryStokAdi").Text == "Buğday Unu 1 kg" && Alan<Picker>(sayim, "PckrBirim").SelectedItem != null && Yuklendi());
+            OkutupListedenAl(sayim, "EntryBarkodu", "BtnListele_StokKodu");
+            Olmali(() => Alan<Picker>(sayim, "PckrBirim").SelectedItem != null && Yuklendi());
             Yaz(sayim, "EntryMiktar", "5");
             Bas(sayim, "Btn_Ekle");
             var satirlar = Alan<ListView>(sayim, "Liste_Sayimlar");
