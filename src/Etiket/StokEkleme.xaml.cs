@@ -129,7 +129,7 @@ namespace DranoTor.Etiket
             {
                 HttpClient httpClientStok = new HttpClient();
                 httpClientStok.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var url3 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=&PartiKodu=&LotNo=&Barkod=" + Entry_barkodu.Text + "&StokPartiBarkod=" + (2).ToString() +
+                var url3 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=&PartiKodu=&LotNo=&Barkod=" + Uri.EscapeDataString(Entry_barkodu.Text ?? "") + "&StokPartiBarkod=" + (2).ToString() +
                     "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
                 var uri3 = new Uri(url3);
                 var response_stok = await httpClientStok.GetStringAsync(uri3);
@@ -226,7 +226,7 @@ namespace DranoTor.Etiket
                 {
                     HttpClient httpClientStok = new HttpClient();
                     httpClientStok.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var url3 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/EtiketYazdir?StokKodu=" + item.StokKodu + "&Barkod=" + item.Barkodu + "" +
+                    var url3 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/EtiketYazdir?StokKodu=" + item.StokKodu + "&Barkod=" + Uri.EscapeDataString(item.Barkodu ?? "") + "" +
                          "&Adet=" + item.Miktar.ToString() + "&Sira=" + Sira.ToString() + "&veriTabaniYolu=" + liste.First().VeriTabaniYolu + "&databaseAdi=" + MainPage.veritabaniAdi + "" +
                          "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
 

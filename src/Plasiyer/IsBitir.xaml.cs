@@ -166,7 +166,7 @@ namespace DranoTor.Plasiyer
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");   //Gerekliyse
                     string url = "http://" + Sifrele.DBTdecrypt(ayar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayar.First().Port) + "/api/EkoYeni/ZiyaretEkleme/?"
 
-                      + "carikodu=" + EntryCari_Kodu.Text
+                      + "carikodu=" + Uri.EscapeDataString(EntryCari_Kodu.Text)
                       + "&baslamaTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBaslama.Time.Hours).AddMinutes(TimePickerBaslama.Time.Minutes)).ToString("yyyyMMddHHmmss")
                       + "&bitisTarihi=" + (DateTime.Today.Date.AddHours(TimePickerBitis.Time.Hours).AddMinutes(TimePickerBitis.Time.Minutes)).ToString("yyyyMMddHHmmss")
                       + "&EntryAciklama=" + Uri.EscapeDataString(EntryAciklama.Text)

@@ -71,7 +71,7 @@ namespace DranoTor.Stok
 
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                    string url = $@"http://{Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(liste.First().Port)}/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu={liste.First().StokKodu}&PartiKodu={ liste.First().PartiKodu}&LotNo={(liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0")}&Barkod={liste.First().Barkodu}&StokPartiBarkod={StokBarkodParti}&user={liste.First().login_kul_adi}&sifre={liste.First().login_sifre}";
+                    string url = $@"http://{Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(liste.First().Port)}/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu={liste.First().StokKodu}&PartiKodu={ liste.First().PartiKodu}&LotNo={(liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0")}&Barkod={Uri.EscapeDataString(liste.First().Barkodu ?? "")}&StokPartiBarkod={StokBarkodParti}&user={liste.First().login_kul_adi}&sifre={liste.First().login_sifre}";
                     string icerik = await httpClient.GetStringAsync(url);
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(icerik);
 
@@ -308,7 +308,7 @@ namespace DranoTor.Stok
 
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                    string url = $@"http://{Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(liste.First().Port)}/api/EkoYeni/SayimEkle/?sym_evrakno={SayimaDevam.EvrakNo}&sym_depono={liste.First().depoID.ToString()}&sym_Stokkodu={ liste.First().StokKodu}&Tarih={trh1.ToString()}&Miktar={MiktarVar.ToString()}&BirimPntr={BirimPntr.ToString()}&PartiKodu={ liste.First().PartiKodu}&LotNo={(liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0")}&Barkodu={Barkod}&user={liste.First().login_kul_adi}&sifre={liste.First().login_sifre}";
+                    string url = $@"http://{Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu)}:{Sifrele.DBTdecrypt(liste.First().Port)}/api/EkoYeni/SayimEkle/?sym_evrakno={SayimaDevam.EvrakNo}&sym_depono={liste.First().depoID.ToString()}&sym_Stokkodu={ liste.First().StokKodu}&Tarih={trh1.ToString()}&Miktar={MiktarVar.ToString()}&BirimPntr={BirimPntr.ToString()}&PartiKodu={ liste.First().PartiKodu}&LotNo={(liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0")}&Barkodu={Uri.EscapeDataString(Barkod ?? "")}&user={liste.First().login_kul_adi}&sifre={liste.First().login_sifre}";
                     string icerik;
                     try
                     {

@@ -227,12 +227,27 @@ namespace DranoTor.Tests
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);
+            Barkod(sayfa2, "8691234500057"); // Nohut first: one unit, no second factor
+            Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK003", "EntryStokKodu");
             Barkod(sayfa2, "8691234500019");
             var birim = Alan<Picker>(sayfa2, "PckrBirim");
             Bekle(sayfa2, () => birim.Items.Count == 2 && birim.SelectedIndex == 0 && Metin(sayfa2, "Entry_Brm_Fiyat") == "45,00", "EntryStokKodu", "Entry_Brm_Fiyat");
+            LotSec(md, sayfa2, "UN2609"); // the goods go back out of their lot
             Yaz(sayfa2, "Entry_Miktar", "12");
             Bas(sayfa2, "Btn_Ekle");
-            Satirlar<Siparis_Model>(Alan<ListView>(sayfa2, "Liste_stoklar"), l => l.Count == 1);
+            var liste = Alan<ListView>(sayfa2, "Liste_stoklar");
+            Satirlar<Siparis_Model>(liste, l => l.Count == 1);
+            // a KOLI of Buğday Unu, taken from the stock list, is its own 10 units, whatever stock was scanned before
+            GridSec<Ortak.Stoklar>(md, sayfa2, "BtnListele_StokKodu", o => Ozellik(o, "StokKodu") == "STK001");
+            Bekle(sayfa2, () => birim.Items.Count == 2 && Metin(sayfa2, "EntryStokKodu") == "STK001", "EntryStokKodu");
+            birim.SelectedIndex = 1;
+            Yaz(sayfa2, "Entry_Miktar", "1");
+            Bas(sayfa2, "Btn_Ekle");
+            var koli = Satirlar<Siparis_Model>(liste, l => l.Count == 2)[1];
+            Assert.Equal(("10", ""), (koli.Miktar, koli.PartiKodu ?? "")); // nor is the lot of the line before carried to it
+            Phone.Answer("Sil");
+            SatiraDokun(liste, koli);
+            Satirlar<Siparis_Model>(liste, l => l.Count == 1);
             Bas(sayfa2, "Btn_Tamamla");
 
             var sayfa3 = Acilan<SatinAlma.Iade.SatinIade3>(md);
@@ -242,7 +257,7 @@ namespace DranoTor.Tests
             Bas(sayfa3, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             var h = Assert.Single(Yeniler(once));
-            Assert.Equal((HareketTip.AlisIade, "STK001", 12.0, 540.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CikisDepo));
+            Assert.Equal((HareketTip.AlisIade, "STK001", 12.0, 540.0, (int?)1, "UN2609", (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.Tutar, h.CikisDepo, h.PartiKodu, h.LotNo));
             Assert.Equal(stokOnce - 12, f.Server.Tables.StokMiktar("STK001", 1));
             Assert.Equal(bakiyeOnce + 545.4, f.Server.Tables.CariBakiye("320.01.001"), 2);
         }

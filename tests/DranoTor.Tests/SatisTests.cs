@@ -135,6 +135,10 @@ namespace DranoTor.Tests
             var p4 = Acilan<PlanliSatis4>(md);
             Assert.Equal(N(1050.00m), Metin(p4, "Entry_Ara_Toplam"));
             Assert.Equal(N(84.00m), Metin(p4, "Entry_KDV"));
+            Yaz(p4, "EntryAciklama1", "Koli & Kutu #2"); // the note goes to the server whole
+            Phone.Answer(false); // "Çıkış", then HAYIR: the dispatch note keeps its lines
+            Bas(p4, "BtnCikiss");
+            Phone.WaitForAlert(a => a.Message == "Çıkış Yapmak İstiyor musunuz!");
             Bas(p4, "BtnOnay");
             Phone.WaitForAlert(a => a.Message == "Kaydedildi");
             Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
@@ -143,7 +147,7 @@ namespace DranoTor.Tests
             lock (t.Gate)
             {
                 var hareket = t.StokHareketleri.Single(h => h.EvrakSira == evrakNo && h.StokKodu == "STK007" && h.Tip == "Satis");
-                Assert.Equal((5d, 1, "120.01.003", false), (hareket.Miktar, hareket.CikisDepo.Value, hareket.CariKodu, hareket.Faturali));
+                Assert.Equal((5d, 1, "120.01.003", false, "Koli & Kutu #2"), (hareket.Miktar, hareket.CikisDepo.Value, hareket.CariKodu, hareket.Faturali, hareket.Aciklama));
                 Assert.Contains(t.EIrsaliyeler, e => e.EvrakTip == 1 && e.EvrakSira == evrakNo);
                 var sa3 = t.Siparisler.Single(s => s.EvrakSeri == "SA" && s.EvrakSira == 3);
                 Assert.Equal(25, sa3.Satirlar.Single(l => l.StokKodu == "STK007").Kalan);
@@ -227,7 +231,27 @@ namespace DranoTor.Tests
                 Assert.Equal("Koli & Kutu #2", hareket.Aciklama);
                 Assert.Null(hareket.PartiKodu);
                 Assert.Equal(gun, hareket.Tarih);
+                bakiye = t.CariBakiye("120.01.004");
             }
+
+            // a sale left by Çıkış on its last page is not charged with the next one
+            foreach (var (barkod, kod, cikis) in new[] { ("8691234500088", "STK005", true), ("8691234500019", "STK001", false) })
+            {
+                var s1 = SayfaAc<PlansizSatis1>(md, "MOBIL_SATIS", "MOBIL_SATIS_PlansizSatis");
+                FaturaBasligi(md, s1, "120.01.004");
+                Bas(s1, "Btnileri");
+                var s2 = Acilan<PlansizSatis2>(md);
+                Okut(s2, "EntryBarkodu", barkod);
+                Olmali(() => Metin(s2, "EntryStokKodu") == kod);
+                Yaz(s2, "Entry_Miktar", "1");
+                Bas(s2, "Btn_Ekle");
+                Sakin();
+                Bas(s2, "Btn_Tamamla");
+                if (cikis) Phone.Answer(true);
+                Bas(Acilan<PlansizSatis3>(md), cikis ? "BtnCikiss" : "BtnOnay");
+                Olmali(() => ((NavigationPage)md.Detail).CurrentPage is CarouselPage);
+            }
+            lock (t.Gate) Assert.Equal(bakiye + 45.45, t.CariBakiye("120.01.004"), 2);
         }
 
         [Fact]
@@ -300,9 +324,19 @@ namespace DranoTor.Tests
             Olmali(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
                 && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani")));
             Bas(p, "Btn_temizle"); // clears the line's fields, not the order's customer, rep and centre
+            // a barcode the server does not know leaves no stock to add: Ekle says so
+            Okut(p, "Entry_kodu", "8691234500057");
+            Olmali(() => Metin(p, "EntryStokAdi") == "Nohut 1 kg");
+            Okut(p, "Entry_kodu", "8690000000000");
+            Sakin();
+            Yaz(p, "Entry_Miktar", "2");
+            Bas(p, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+            // a Code 39 barcode ("+" in it) finds its stock
+            f.Server.Tables.Write(() => { f.Server.Tables.Stok("STK003").Barkodlar.Add(new EkoServer.Rows.Barkod { Kodu = "NOHUT+1" }); return 0; });
 
             // a 1% line, then an 8% one: each line's VAT is taken on its own amount
-            foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("8691234500057", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
+            foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("NOHUT+1", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
             {
                 Okut(p, "Entry_kodu", barkod);
                 Olmali(() => Metin(p, "EntryStokAdi") == adi && Metin(p, "Entry_Brm_Fiyat") == N(fiyat));

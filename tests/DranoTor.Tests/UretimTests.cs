@@ -63,6 +63,15 @@ namespace DranoTor.Tests
             Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == once + 1);
         }
 
+        /// <summary>Empties a slip with its Temizle button (answered "Temizle"); the list then shows no line.</summary>
+        static void Temizle(Page page)
+        {
+            Phone.Answer("Temizle");
+            Bas(page, "Btn_Temizle");
+            Sakin();
+            Assert.Empty(Satirlar(Alan<ListView>(page, "Liste_stoklar")));
+        }
+
         /// <summary>Completes a slip once its document number is in and waits for "Kaydedildi"; returns the movements it wrote.</summary>
         List<StokHareket> Tamamla(MasterDetail md, Page page)
         {
@@ -173,6 +182,11 @@ namespace DranoTor.Tests
             Bas(page, "Btn_Tamamla");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz.");
 
+            // Temizle empties the slip and the list it shows
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            Temizle(page);
+
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Kargo Gideri");
             double merkez = Miktar("STK003", 1);
@@ -184,9 +198,11 @@ namespace DranoTor.Tests
             Yaz(page, "Entry_Miktar", "3");
             Bas(page, "Btn_Ekle");
             Olmali(() => Satirlar(Alan<ListView>(page, "Liste_stoklar")).Count == 1);
+            Yaz(page, "EntryBelge", "F-12 & 13"); // the document number goes to the server whole
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal((HareketTip.Fire, "STK003", 3.0, (int?)1), (h.Tip, h.StokKodu, h.Miktar, h.CikisDepo));
+            Assert.StartsWith("F-12 & 13 Masraf", h.Aciklama);
             Assert.Equal(merkez - 3, Miktar("STK003", 1));
         }
 

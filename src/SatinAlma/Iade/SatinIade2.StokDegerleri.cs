@@ -102,6 +102,7 @@ namespace DranoTor.SatinAlma.Iade
 
 
                 var d = JsonConvert.DeserializeObject<List<VeriModel>>(response);
+                birimDegerleri.Clear();
                 if (d != null)
                 {
                     foreach (var item in d)
@@ -140,6 +141,8 @@ namespace DranoTor.SatinAlma.Iade
             ayarlar.StokKodu = "";
             ayarlar.Birim = "";
             ayarlar.BirimFiyati = "";
+            ayarlar.PartiKodu = "";
+            ayarlar.LotNo = "";
             await App.Database.KaydetAsync(ayarlar);
 
 

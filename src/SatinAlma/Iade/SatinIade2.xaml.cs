@@ -109,7 +109,7 @@ namespace DranoTor.SatinAlma.Iade
                               "?StokKodu=" + liste.First().StokKodu +
                               "&PartiKodu=" + liste.First().PartiKodu +
                               "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") +
-                              "&Barkod=" + liste.First().Barkodu +
+                              "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "") +
                               "&StokPartiBarkod=" + sayi +
                               "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                     var content_ = await httpClient.GetStringAsync(url);
@@ -270,6 +270,8 @@ namespace DranoTor.SatinAlma.Iade
                 Siparis_Model stok_bilgi = new Siparis_Model();
                 stok_bilgi.StokAdi = EntryStokAdi.Text;
                 stok_bilgi.StokKodu = EntryStokKodu.Text;
+                stok_bilgi.PartiKodu = liste.First().PartiKodu;
+                stok_bilgi.LotNo = liste.First().LotNo;
                 stok_bilgi.BirimFiyati = Entry_Brm_Fiyat.Text;
                 stok_bilgi.VergiOrani = vergi;
                 stok_bilgi.DepoNumarasi = "1";
@@ -285,6 +287,7 @@ namespace DranoTor.SatinAlma.Iade
                 stok_bilgileri.Add(stok_bilgi);
                 yenile();
                 Temizle();
+                VeritabaniTemizle();
                 EntryStokKodu.Focus();
             }
         }

@@ -148,7 +148,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                 HttpClient myHttpClient = new HttpClient();
 
                 myHttpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + ((ayarlar.First().LotNo != null && ayarlar.First().LotNo != "") == true ? ayarlar.First().LotNo : "0") + "&Barkod=" + Barkod + "&StokPartiBarkod=" + i + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre + "";
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + ((ayarlar.First().LotNo != null && ayarlar.First().LotNo != "") == true ? ayarlar.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Barkod ?? "") + "&StokPartiBarkod=" + i + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre + "";
 
                 var content = await myHttpClient.GetStringAsync(url);
                 StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
@@ -247,7 +247,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                     HttpClient myHttpClient = new HttpClient();
 
                     myHttpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    string url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") == true ? liste.First().LotNo : "0") + "&Barkod=" + liste.First().Barkodu + "&StokPartiBarkod=" + i + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
+                    string url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") == true ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "") + "&StokPartiBarkod=" + i + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
                     var content = await myHttpClient.GetStringAsync(url);
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
                     vergi = StokDetay.PerakendeVergi.ToString();

@@ -34,7 +34,7 @@ namespace DranoTor.SatinAlma.VerilenSiparis
             {
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Barkod + "&StokPartiBarkod=" + secenek + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
+                var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Barkod ?? "") + "&StokPartiBarkod=" + secenek + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
                 var content = await client.GetStringAsync(url);
                 StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
                 if (StokDetay != null)

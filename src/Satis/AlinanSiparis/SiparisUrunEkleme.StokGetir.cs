@@ -43,7 +43,7 @@ namespace DranoTor.Satis.AlinanSiparis
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + liste.First().Barkodu + "&StokPartiBarkod=" + a + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                var url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "") + "&StokPartiBarkod=" + a + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                 var contento = await client.GetStringAsync(url);
                 StokDetay = JsonConvert.DeserializeObject<StokDetay>(contento);
 
@@ -184,7 +184,7 @@ namespace DranoTor.Satis.AlinanSiparis
         {
             var a = PckrBirim.SelectedIndex;
 
-            if (a > -1)
+            if (a > -1 && StokDetay != null)
             {
                 birim_adi = PckrBirim.Items[a];
                 if (StokDetay.BIRIM_1_AD == birim_adi)

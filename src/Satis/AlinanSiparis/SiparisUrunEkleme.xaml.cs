@@ -223,7 +223,7 @@ namespace DranoTor.Satis.AlinanSiparis
         private async void Btn_Ekle_Clicked(object sender, EventArgs e)
         {
             var listeler = await App.Database.VerileriGetirAsync();
-            if ((listeler.First().StokKodu == "" || listeler.First().StokKodu == null))
+            if ((listeler.First().StokKodu == "" || listeler.First().StokKodu == null || StokDetay == null))
             {
                 await DisplayAlert("UYARI", "Lütfen Stok Seçiniz", "TAMAM");
                 return;

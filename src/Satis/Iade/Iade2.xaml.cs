@@ -113,7 +113,7 @@ namespace DranoTor.Satis.Iade {
 
                     string StokDetayUrl = "http://" + Sifrele.DBTdecrypt(Liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(Liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu="
                         + Liste.First().StokKodu + "&PartiKodu=" + Liste.First().PartiKodu + "&LotNo=" + (Liste.First().LotNo!=null && Liste.First().LotNo != "" ? Liste.First().LotNo: "0")
-                        + "&Barkod=" + Liste.First().Barkodu + "&StokPartiBarkod=" + tur + "&user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
+                        + "&Barkod=" + Uri.EscapeDataString(Liste.First().Barkodu ?? "") + "&StokPartiBarkod=" + tur + "&user=" + Liste.First().login_kul_adi + "&sifre=" + Liste.First().login_sifre;
 
                     HttpClient Http_StokBarkodPartiStokKodu = new HttpClient();
                     Http_StokBarkodPartiStokKodu.DefaultRequestHeaders.Add("User-Agent", "Mozilla");

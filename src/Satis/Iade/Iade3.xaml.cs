@@ -235,7 +235,7 @@ namespace DranoTor.Satis.Iade
                         string geturi1 = "http://" + Sifrele.DBTdecrypt(ayarListesi.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarListesi.First().Port) + "/api/EkoYeni/StokHareketKaydet/?DBCno=0" + "&Tarih=" + data.Tarih + "&DBCno=0" + "&StokKod=" + lst_stok_products.StokKodu + "&PartiKodu=" + lst_stok_products.PartiKodu +
                            "&LotNo=" + (lst_stok_products.LotNo == null || lst_stok_products.LotNo == "" ? "0" : lst_stok_products.LotNo) +
                             "&Evraktip=" + (ayarListesi.First().Irsaliyemi == "true" ? 13 : 4) + "&Miktar=" + lst_stok_products.Miktar + "&NormalIade=1" + "&EvrakNoSeri=" + data.EvrakSeri + "&EvrakNoSira=" + sonevrakserino + "&Cins=0" + "&Tip=" + (ayarListesi.First().Irsaliyemi == "true" ? 0 : 1) + "&CariKodu=" +
-                          data.CariKod + "&BelgeNo=" + data.BelgeNo + "&OdemeOP=0" + "&DepoNo=" + (tp) + "&SrmMerkezi=" + ayarListesi.First().SorM_Kodu + "&GirisDepoId=" + (tp) +
+                          data.CariKod + "&BelgeNo=" + Uri.EscapeDataString(data.BelgeNo ?? "") + "&OdemeOP=0" + "&DepoNo=" + (tp) + "&SrmMerkezi=" + ayarListesi.First().SorM_Kodu + "&GirisDepoId=" + (tp) +
                             "&CikisDepoId=" + (tp) + "&Tutar=" + lst_stok_products.Tutar + "&siparistipi=plansiz" + "&HareketGuid=" + kabul + "&sth_evraknoSira=" + evraktip + "&fat_uuid=" + fat_uuid + "&user=" + ayarListesi.First().login_kul_adi + "&sifre=" + ayarListesi.First().login_sifre;
 
 

@@ -124,7 +124,7 @@ namespace DranoTor.Satis.PlanliSatis
                                      "?StokKodu=" + liste.First().StokKodu + "" +
                                      "&PartiKodu=" + liste.First().PartiKodu + "" +
                                      "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "") ? liste.First().LotNo : "0") + "" +
-                                     "&Barkod=" + liste.First().Barkodu + "" +
+                                     "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "") + "" +
                                      "&StokPartiBarkod=" + aramaTipi + "" +
                                      "&user=" + liste.First().login_kul_adi + "" +
                                      "&sifre=" + liste.First().login_sifre + "";

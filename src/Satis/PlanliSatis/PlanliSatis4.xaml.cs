@@ -89,7 +89,6 @@ namespace DranoTor.Satis.PlanliSatis
         }
         private async void BtnCikiss_Clicked(object sender, EventArgs e)
         {
-            _veriler2.Clear();
             await BackButtonPressed();
         }
         private void Entry_Iskonto_TextChanged(object sender, TextChangedEventArgs e)
@@ -200,7 +199,7 @@ namespace DranoTor.Satis.PlanliSatis
                         {
                             var depoId = app.First().depoID.ToString();
                             var Guid = "";
-                            var url = "http://" + Sifrele.DBTdecrypt(app.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(app.First().Port) + "/api/EkoYeni/StokHareketKaydet/?DBCno=0&Tarih=" + gelenVeriler.Tarih + "&DBCno=0&StokKod=" + veri.kod + "&PartiKodu=" + veri.PartiKodu + "&LotNo=" + (veri.LotNo != null && veri.LotNo != "" ? veri.LotNo : "0") + "&Evraktip=" + (app.First().Irsaliyemi == "true" ? 1 : 4) + "&Miktar=" + veri.tamamlananmiktar.ToString() + "&NormalIade=0&EvrakNoSeri=" + gelenVeriler.EvrakSeri + "&EvrakNoSira=" + gelenVeriler.EvrakSira.ToString() + "&Cins=0&Tip=1&CariKodu=" + gelenVeriler.CariKod + "&BelgeNo=" + (gelenVeriler.BelgeNo != null ? gelenVeriler.BelgeNo : "") + "&OdemeOP=0&DepoNo=" + depoId + "&SrmMerkezi=" + app.First().SorM_Kodu + "&GirisDepoId=" + depoId + "&CikisDepoId=" + depoId + "&Tutar=" + veri.Tutar.ToString() + "&siparistipi=planli&Iskonto=" + Iskontor + "&HareketGuid=" + Guid + "&sth_evraknoSira=" + evraktip + "&fat_uuid=" + fat_uuid + "&SiparisGuid=" + veri.Guid + "&PlasiyerKodu=" + app.First().Personel_Kodu + "&user=" + app.First().login_kul_adi + "&sifre=" + app.First().login_sifre + "";
+                            var url = "http://" + Sifrele.DBTdecrypt(app.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(app.First().Port) + "/api/EkoYeni/StokHareketKaydet/?DBCno=0&Tarih=" + gelenVeriler.Tarih + "&DBCno=0&StokKod=" + veri.kod + "&PartiKodu=" + veri.PartiKodu + "&LotNo=" + (veri.LotNo != null && veri.LotNo != "" ? veri.LotNo : "0") + "&Evraktip=" + (app.First().Irsaliyemi == "true" ? 1 : 4) + "&Miktar=" + veri.tamamlananmiktar.ToString() + "&NormalIade=0&EvrakNoSeri=" + gelenVeriler.EvrakSeri + "&EvrakNoSira=" + gelenVeriler.EvrakSira.ToString() + "&Cins=0&Tip=1&CariKodu=" + gelenVeriler.CariKod + "&BelgeNo=" + Uri.EscapeDataString(gelenVeriler.BelgeNo != null ? gelenVeriler.BelgeNo : "") + "&OdemeOP=0&DepoNo=" + depoId + "&SrmMerkezi=" + app.First().SorM_Kodu + "&GirisDepoId=" + depoId + "&CikisDepoId=" + depoId + "&Tutar=" + veri.Tutar.ToString() + "&siparistipi=planli&Iskonto=" + Iskontor + "&HareketGuid=" + Guid + "&sth_evraknoSira=" + evraktip + "&fat_uuid=" + fat_uuid + "&SiparisGuid=" + veri.Guid + "&PlasiyerKodu=" + app.First().Personel_Kodu + "&user=" + app.First().login_kul_adi + "&sifre=" + app.First().login_sifre + "";
 
                             Guid = await client3.GetStringAsync(url);
                         }
@@ -214,9 +213,9 @@ namespace DranoTor.Satis.PlanliSatis
                         var aciklama1 = "";
                         var aciklama2 = "";
                         var aciklama3 = "";
-                        aciklama1 = EntryAciklama1.Text ?? "";
-                        aciklama2 = EntryAciklama2.Text ?? "";
-                        aciklama3 = EntryAciklama3.Text ?? "";
+                        aciklama1 = Uri.EscapeDataString(EntryAciklama1.Text ?? "");
+                        aciklama2 = Uri.EscapeDataString(EntryAciklama2.Text ?? "");
+                        aciklama3 = Uri.EscapeDataString(EntryAciklama3.Text ?? "");
                         var url = "http://" + Sifrele.DBTdecrypt(app.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(app.First().Port) + "/api/EkoYeni/EvrakAciklamaEvrakNo/?evrakseri=" + gelenVeriler.EvrakSeri + "&user=" + app.First().login_kul_adi + "&sifre=" + app.First().login_sifre + "";
                         var Created_Fat_EvrakNo = await client4.GetStringAsync(url);
                         var url2 = "http://" + Sifrele.DBTdecrypt(app.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(app.First().Port) + "/api/EkoYeni/EvrakAciklamaEklemePro/?evraktip=" + (app.First().Irsaliyemi == "true" ? 1 : 4) + "&evrakseri=" + gelenVeriler.EvrakSeri + "&evraksira=" + Created_Fat_EvrakNo + "&acik1=" + aciklama1 + "&acik2=" + aciklama2 + "&acik3=" + aciklama3 + "&user=" + app.First().login_kul_adi + "&sifre=" + app.First().login_sifre + "";

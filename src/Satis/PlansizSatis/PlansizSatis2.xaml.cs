@@ -156,7 +156,7 @@ namespace DranoTor.Satis.PlansizSatis
                     "http://" + Sifrele.DBTdecrypt(veri1.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri1.First().Port) 
                     + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu
                     + "&LotNo=" + ((veri1.First().LotNo != null && veri1.First().LotNo != "" ? veri1.First().LotNo : "0")) + "&Barkod="
-                    + Barkod + "&StokPartiBarkod=" + StokPartiBarkodInt
+                    + Uri.EscapeDataString(Barkod ?? "") + "&StokPartiBarkod=" + StokPartiBarkodInt
                     +"&user=" + veri1.First().login_kul_adi
                     + "&sifre=" + veri1.First().login_sifre;
                 string var2 = await client.GetStringAsync(url);
@@ -257,7 +257,7 @@ namespace DranoTor.Satis.PlansizSatis
                         + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu
                         + "&PartiKodu=" + liste.First().PartiKodu
                         + "&LotNo=" + ((liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0"))
-                        + "&Barkod=" + liste.First().Barkodu
+                        + "&Barkod=" + Uri.EscapeDataString(liste.First().Barkodu ?? "")
                         + "&StokPartiBarkod=" + StokPartiBarkodInt
                         + "&user=" + liste.First().login_kul_adi
                         + "&sifre=" + liste.First().login_sifre;

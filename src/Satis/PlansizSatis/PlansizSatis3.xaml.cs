@@ -200,7 +200,7 @@ namespace DranoTor.Satis.PlansizSatis
                                   "Cins=0&" +
                                   "Tip=1&" +
                                   "CariKodu=" + data.CariKod + "&" +
-                                  "BelgeNo=" + data.BelgeNo + "&" +
+                                  "BelgeNo=" + Uri.EscapeDataString(data.BelgeNo ?? "") + "&" +
                                   "OdemeOP=" + data.OdemePlani + "&" +
                                   "DepoNo=" + depo_id + "&" +
                                   "SrmMerkezi=" + data.SorumluMerkezi + "&" +
@@ -263,7 +263,7 @@ namespace DranoTor.Satis.PlansizSatis
         void Hesaplama_Plansiz()
         {
             decimal? ToplamTutar = 0;
-            foreach (Siparis_Model data in PlansizSatis2.stok_bilgileri)
+            foreach (Siparis_Model data in _veriler)
             {
 
                 var stokadi = data.StokAdi;

@@ -131,12 +131,12 @@ namespace DranoTor.Tekstil.PlanliSts
                 HttpClient WebServisBilgileriClient13 = new HttpClient();
                 WebServisBilgileriClient13.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
-                string URI31 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/BarkodRenkNoGetir/?barkod=" + barkodd + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
+                string URI31 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/BarkodRenkNoGetir/?barkod=" + Uri.EscapeDataString(barkodd ?? "") + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
                 var json31 = await WebServisBilgileriClient13.GetStringAsync(URI31);
                 string renkno = json31;
                 renkno = renkno.Replace('\"', ' ');
 
-                string URI32 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/BarkodBedenNoGetir/?barkod=" + barkodd + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
+                string URI32 = "http://" + Sifrele.DBTdecrypt(islemYapilacakSatir.VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(islemYapilacakSatir.Port) + "/api/EkoYeni/BarkodBedenNoGetir/?barkod=" + Uri.EscapeDataString(barkodd ?? "") + "&user=" + islemYapilacakSatir.login_kul_adi + "&sifre=" + islemYapilacakSatir.login_sifre;
                 var json32 = await WebServisBilgileriClient13.GetStringAsync(URI32);
                 string bedenno = json32;
                 bedenno = bedenno.Replace('\"', ' ');

@@ -7,6 +7,7 @@ using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -51,7 +52,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                               "?StokKodu=" + (stok_kodu) +
                               "&PartiKodu=" + (parti_kodu) +
                               "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0" ) +
-                              "&Barkod=" + (Entry_kodu.Text ?? "") +
+                              "&Barkod=" + UrlDeger(Entry_kodu.Text) +
                               "&StokPartiBarkod=" + SPBarkod +
                               "&user=" + (liste.First().login_kul_adi) + "&sifre=" + (liste.First().login_sifre);
 
@@ -214,10 +215,10 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
             GelenVeri.Barkodu = "";
             GelenVeri.Birim = "";
             await App.Database.KaydetAsync(GelenVeri);
-            StoklariSil();
+            await StoklariSil();
         }
 
-        public async void StoklariSil()
+        public async Task StoklariSil()
         {
             var _eklenenler = await App.Database.IslemStoklariniGetir();
             eklenenler = _eklenenler.Where(x => x.EkleyenSayfa == EkleyenSayfa.DepolarArasiSevk).ToList();

@@ -73,7 +73,7 @@ namespace DranoTor.UretimDepo.DepolarArasiSevk
                 eklenenler = new List<Siparis_Model> { };
                 Temizle();
                 VeritabaniTemizle();
-                StoklariSil();
+                await StoklariSil();
                 Liste_stoklar.ItemsSource = null;
                 var liste = await App.Database.IslemStoklariniGetir();
                 eklenenler = liste.Where(x => x.EkleyenSayfa == EkleyenSayfa.DepolarArasiSevk).ToList();

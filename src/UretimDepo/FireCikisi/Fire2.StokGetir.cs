@@ -4,6 +4,7 @@ using DranoTor.Modull;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -32,7 +33,7 @@ namespace DranoTor.UretimDepo.FireCikisi
 					System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
 					client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 					string content = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu
-					+ "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Entry_kodu.Text + "&StokPartiBarkod=" + StokPartiBarkod1 + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+					+ "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Entry_kodu.Text ?? "") + "&StokPartiBarkod=" + StokPartiBarkod1 + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
 
 
 					var jsonString = await client.GetStringAsync(content);
@@ -166,10 +167,10 @@ namespace DranoTor.UretimDepo.FireCikisi
 			liste1.Birim = "";
 			await App.Database.KaydetAsync(liste1);
 
-			StoklariSil();
+			await StoklariSil();
 		}
 
-		public async void StoklariSil()
+		public async Task StoklariSil()
 		{
 			var Siparisliste = await App.Database.IslemStoklariniGetir();
 

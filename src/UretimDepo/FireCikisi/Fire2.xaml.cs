@@ -86,7 +86,7 @@ namespace DranoTor.UretimDepo.FireCikisi
                     eklenenler = new List<Siparis_Model>();
                     Temizle();
                     VeritabaniTemizle();
-                    StoklariSil();
+                    await StoklariSil();
                     Liste_stoklar.ItemsSource = null;
                     var eklenen = await App.Database.IslemStoklariniGetir();
 
@@ -256,7 +256,7 @@ namespace DranoTor.UretimDepo.FireCikisi
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
                     var uri22 = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokHareketEkle/?&PartiKodu=" + item.PartiKodu + "&LotNo=" + ((item.LotNo != null && item.LotNo != "") ? item.LotNo : "0") + "&StokKod=" + item.StokKodu + "&Miktar=" +
                     item.Miktar + "&Birim=" + item.BirimAdi + "&EvrakNoSeri=" + EntryEvrakTip.Text + "&EvrakNoSira=" + EntryEvrakNo.Text + "&GirisDepoNo=" + depo_id + "" + "&CikisDepoNo=" + depo_id + "&Tarih=" + tarihh + "" + "&BelgeNo=" +
-                    EntryBelge.Text + "&Evraktip=0&Tip=1&Cins=4&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&MasrafKodu=" + liste.First().MasrafKodu + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
+                    Uri.EscapeDataString(EntryBelge.Text ?? "") + "&Evraktip=0&Tip=1&Cins=4&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&MasrafKodu=" + liste.First().MasrafKodu + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre + "";
 
                     var json22 = await client.GetStringAsync(uri22);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
@@ -38,7 +39,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                     }
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    string uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Entry_kodu.Text + "&StokPartiBarkod=" + index.ToString() + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
+                    string uri = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Entry_kodu.Text ?? "") + "&StokPartiBarkod=" + index.ToString() + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                     string content = await client.GetStringAsync(uri);
 
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);
@@ -187,9 +188,9 @@ namespace DranoTor.UretimDepo.SarfCikisi
             ay.Barkodu = "";
             ay.Birim = "";
             await App.Database.KaydetAsync(ay);
-            StoklariSil();
+            await StoklariSil();
         }
-        public async void StoklariSil()
+        public async Task StoklariSil()
         {
             List<Siparis_Model> eklenenler2 = await App.Database.IslemStoklariniGetir();
             eklenenler = eklenenler2.Where(x => x.EkleyenSayfa == DranoTor.Enums.EkleyenSayfa.SarfCikisi).ToList();

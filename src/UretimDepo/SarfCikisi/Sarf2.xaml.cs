@@ -52,7 +52,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                 eklenenler = new List<Siparis_Model>();
                 Temizle();
                 VeritabaniTemizle();
-                StoklariSil();
+                await StoklariSil();
                 Liste_stoklar.ItemsSource =  null;
                 var liste = await App.Database.IslemStoklariniGetir();
                 eklenenler = liste.Where(x=>x.EkleyenSayfa== EkleyenSayfa.SarfCikisi).ToList();
@@ -218,7 +218,7 @@ namespace DranoTor.UretimDepo.SarfCikisi
                                 "&GirisDepoNo=" + giris_depo +
                                 "&CikisDepoNo=" + giris_depo +
                                 "&Tarih=" + tarihh +
-                                "&BelgeNo=" + EntryBelge.Text +
+                                "&BelgeNo=" + Uri.EscapeDataString(EntryBelge.Text ?? "") +
                                 "&Evraktip=0" +
                                 "&Tip=1" +
                                 "&Cins=5" +

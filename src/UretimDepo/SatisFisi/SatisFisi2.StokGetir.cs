@@ -4,6 +4,7 @@ using DranoTor.Modull;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net.Http;
 using Xamarin.Forms;
 
@@ -39,7 +40,7 @@ namespace DranoTor.UretimDepo.SatisFisi
                     hc.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
 
                     string url = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu="
-                       + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Entry_kodu.Text + "&StokPartiBarkod="
+                       + liste.First().StokKodu + "&PartiKodu=" + liste.First().PartiKodu + "&LotNo=" + (liste.First().LotNo != null && liste.First().LotNo != "" ? liste.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Entry_kodu.Text ?? "") + "&StokPartiBarkod="
                        + tip + "&user=" + liste.First().login_kul_adi + "&sifre=" + liste.First().login_sifre;
                     var kaynak = await hc.GetStringAsync(url);
                     StokDetay = JsonConvert.DeserializeObject<StokDetay>(kaynak);
@@ -217,9 +218,9 @@ namespace DranoTor.UretimDepo.SatisFisi
             ayar.Barkodu = "";
             ayar.Birim = "";
             await App.Database.KaydetAsync(ayar);
-            StoklariSil();
+            await StoklariSil();
         }
-        public async void StoklariSil()
+        public async Task StoklariSil()
         {
             var kayitlar = await App.Database.IslemStoklariniGetir();
             eklenenler = kayitlar.Where(x => x.EkleyenSayfa == EkleyenSayfa.SatisFisi).ToList();

@@ -79,7 +79,7 @@ namespace DranoTor.UretimDepo.SatisFisi
                 eklenenler = new List<Siparis_Model>();
                 Temizle();
                 VeritabaniTemizle();
-                StoklariSil();
+                await StoklariSil();
                 Liste_stoklar.ItemsSource = null;
                 var tumstoklar = await App.Database.IslemStoklariniGetir();
                 eklenenler = tumstoklar.Where(x => x.EkleyenSayfa == EkleyenSayfa.SatisFisi).ToList();
@@ -257,7 +257,7 @@ namespace DranoTor.UretimDepo.SatisFisi
                     string evrakno = Convert.ToInt32(EntryEvrakNo.Text).ToString();
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                    var ips = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokHareketEkle/?&PartiKodu=" + item.PartiKodu + "&LotNo="+(!string.IsNullOrEmpty(item.LotNo)?item.LotNo:"0")+"&StokKod=" + item.StokKodu + "&Miktar=" + item.Miktar + "&Birim=" + item.BirimAdi + "&EvrakNoSeri=" + EntryEvrakTip.Text + "&EvrakNoSira=" + EntryEvrakNo.Text + "&GirisDepoNo=" + gelen_depo_no + "&CikisDepoNo=" + giden_depo_no + "&Tarih=" + tarihh + "&BelgeNo=" + EntryBelge.Text+ "&Evraktip=15&Tip=2&Cins=6&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&user="+liste.First().login_kul_adi+"&sifre="+liste.First().login_sifre;
+                    var ips = "http://" + Sifrele.DBTdecrypt(liste.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(liste.First().Port) + "/api/EkoYeni/StokHareketEkle/?&PartiKodu=" + item.PartiKodu + "&LotNo="+(!string.IsNullOrEmpty(item.LotNo)?item.LotNo:"0")+"&StokKod=" + item.StokKodu + "&Miktar=" + item.Miktar + "&Birim=" + item.BirimAdi + "&EvrakNoSeri=" + EntryEvrakTip.Text + "&EvrakNoSira=" + EntryEvrakNo.Text + "&GirisDepoNo=" + gelen_depo_no + "&CikisDepoNo=" + giden_depo_no + "&Tarih=" + tarihh + "&BelgeNo=" + Uri.EscapeDataString(EntryBelge.Text ?? "")+ "&Evraktip=15&Tip=2&Cins=6&OdemeOP=0&NormalIade=0&PlasiyerKodu=&ProjeKodu=&SrmMerkezi=&CariKodu=&user="+liste.First().login_kul_adi+"&sifre="+liste.First().login_sifre;
                     var uri = new Uri(ips);
                     await client.GetStringAsync(uri);
                     eklenenler.Remove(item);
