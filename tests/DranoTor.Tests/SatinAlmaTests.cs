@@ -119,6 +119,7 @@ namespace DranoTor.Tests
 
             var sayfa2 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul2>(md);
             Olmali(() => !string.IsNullOrWhiteSpace(Metin(sayfa2, "EntryNo")) && Metin(sayfa2, "EntryCariKodu") == "320.01.002");
+            Yaz(sayfa2, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(sayfa2, "Btnileri");
             var sayfa3 = Acilan<SatinAlma.PlanliMalKabul.PlanliMalKabul3>(md);
             var satirlar = Alan<ListView>(sayfa3, "Liste_stoklar");
@@ -159,6 +160,7 @@ namespace DranoTor.Tests
             Bekle(sayfa1, () => Metin(sayfa1, "EntryCariKodu") == "320.01.001" && Metin(sayfa1, "EntryDepo") == "Merkez Depo"
                 && !string.IsNullOrWhiteSpace(Metin(sayfa1, "EntryNo")), "EntryCariKodu", "EntryDepo", "EntryNo");
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1);
+            Yaz(sayfa1, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.PlansizMalKabul.PlansizMalKabul2>(md);
@@ -224,6 +226,7 @@ namespace DranoTor.Tests
             Alan<Picker>(sayfa1, "PckrPlansizsatis").SelectedIndex = 1;
             Olmali(() => App.Database.VerileriGetirAsync().Result.First().Irsaliyemi == "false");
             double stokOnce = f.Server.Tables.StokMiktar("STK001", 1), bakiyeOnce = f.Server.Tables.CariBakiye("320.01.001");
+            Yaz(sayfa1, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);

@@ -119,6 +119,7 @@ namespace DranoTor.Tests
             var p2 = Acilan<PlanliSatis2>(md);
             Olmali(() => int.TryParse(Metin(p2, "EntryNo"), out _) && Metin(p2, "EntryCariKodu") == "120.01.003");
             int evrakNo = int.Parse(Metin(p2, "EntryNo"));
+            Yaz(p2, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(p2, "Btnileri");
 
             var p3 = Acilan<PlanliSatis3>(md);
@@ -168,6 +169,7 @@ namespace DranoTor.Tests
             var gun = System.DateTime.Today.AddDays(-3);
             Alan<DatePicker>(p1, "PckrTarih").Date = gun;
             FaturaBasligi(md, p1, "120.01.004");
+            Yaz(p1, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(p1, "Btnileri");
 
             var p2 = Acilan<PlansizSatis2>(md);
@@ -279,6 +281,7 @@ namespace DranoTor.Tests
 
             var p1 = SayfaAc<Iade1>(md, "MOBIL_SATIS", "MOBIL_SATIS_Iade");
             FaturaBasligi(md, p1, "120.01.001");
+            Yaz(p1, "EntryBelge", "No #12"); // the document number goes to the server whole
             Bas(p1, "Btnileri");
 
             var p2 = Acilan<Iade2>(md);

@@ -102,6 +102,11 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<UretimDepo.DepolarArasiSevk.DepoArasiSevk2>(md, "MOBIL_DEPO", "MOBIL_DEPO_DepolarArasiSevk");
+            // Temizle empties the slip and the list it shows
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
             Olmali(() => Alan<Entry>(page, "EntryKaynak").Text == "Merkez Depo" && Alan<Entry>(page, "EntryHedefDepo").Text == "Ankara Şube Depo");
@@ -133,6 +138,10 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
+            // Temizle empties the slip and the list it shows
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Yemek Gideri");
             Olmali(() => Alan<Entry>(page, "EntryMasraf").Text == "Yemek Gideri");
@@ -166,6 +175,7 @@ namespace DranoTor.Tests
             Bas(page, "Btn_Ekle");
             Olmali(() => Satirlar(list).Count == 1);
             Assert.Equal(new[] { "Kırmızı Mercimek 1 kg", "2", "KOLI" }, SatirMetni(list, Satirlar(list).Single()));
+            Yaz(page, "EntryBelge", "No #12"); // the document number goes to the server whole
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal((HareketTip.Sarf, 24.0, (int?)null, (int?)1, "MRC2609", (int?)1), (h.Tip, h.Miktar, h.GirisDepo, h.CikisDepo, h.PartiKodu, h.LotNo));
@@ -211,6 +221,11 @@ namespace DranoTor.Tests
         {
             var md = GirisYap(f, "admin", "1234");
             var page = SayfaAc<UretimDepo.SatisFisi.SatisFisi2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SatisFisi");
+            // Temizle empties the slip and the list it shows
+            Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
+            Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
+            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
             // A line the server refuses (quantity 0) fails the slip: the line saved before it is taken off the slip,
@@ -236,6 +251,7 @@ namespace DranoTor.Tests
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
             Olmali(() => page.FindByName<Entry>("EntryHedefDepo").Text == "İzmir Şube Depo");
             double izmir = Miktar("STK004", 3);
+            Yaz(page, "EntryBelge", "No #12"); // the document number goes to the server whole
             var h = Assert.Single(Tamamla(md, page));
 
             Assert.Equal(("DepoSatis", "STK004", 4.0, (int?)3, (int?)1, 4 * 210.0), (h.Tip, h.StokKodu, h.Miktar, h.GirisDepo, h.CikisDepo, h.Tutar));
