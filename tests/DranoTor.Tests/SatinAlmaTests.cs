@@ -183,7 +183,7 @@ namespace DranoTor.Tests
             Bas(sayfa2, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
             // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
-            Barkod(sayfa2, "8691234500033");
+            Barkod(sayfa2, Code39Barkod(f, "STK002")); // a Code 39 barcode finds its stock
             Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK002" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(85), "EntryStokKodu", "Entry_Brm_Fiyat");
             LotSec(md, sayfa2, "MRC2609");
             Yaz(sayfa2, "Entry_Miktar", "1");
@@ -230,7 +230,7 @@ namespace DranoTor.Tests
             Bas(sayfa1, "Btnileri");
 
             var sayfa2 = Acilan<SatinAlma.Iade.SatinIade2>(md);
-            Barkod(sayfa2, "8691234500057"); // Nohut first: one unit, no second factor
+            Barkod(sayfa2, Code39Barkod(f, "STK003")); // Nohut first (one unit, no second factor), by a Code 39 barcode
             Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK003", "EntryStokKodu");
             Barkod(sayfa2, "8691234500019");
             var birim = Alan<Picker>(sayfa2, "PckrBirim");
@@ -279,6 +279,9 @@ namespace DranoTor.Tests
             Yaz(sayfa, "EntryStokAdi", "");
             var birim = Alan<Picker>(sayfa, "PckrBirim");
             Func<bool> stokGeldi = () => Metin(sayfa, "EntryStokAdi").StartsWith("Nohut") && birim.SelectedIndex == 0 && Metin(sayfa, "Entry_Brm_Fiyat") != "0";
+            Yaz(sayfa, "Entry_kodu", Code39Barkod(f, "STK003")); // a Code 39 barcode finds its stock, as the list does
+            ((IEntryController)Alan<Entry>(sayfa, "Entry_kodu")).SendCompleted();
+            Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
             GridSec<Ortak.Stoklar>(md, sayfa, "Btn_Stok_Sec", o => Ozellik(o, "StokKodu") == "STK003");
             Bekle(sayfa, stokGeldi, "EntryStokAdi", "Entry_Brm_Fiyat", "EntryCariAdi");
             double fiyat = double.Parse(Metin(sayfa, "Entry_Brm_Fiyat"));

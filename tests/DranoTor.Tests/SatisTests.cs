@@ -125,7 +125,7 @@ namespace DranoTor.Tests
             var p3 = Acilan<PlanliSatis3>(md);
             var satirlar = Alan<ListView>(p3, "Liste_stoklar");
             Olmali(() => satirlar.ItemsSource?.Cast<Stoklar>().Count() == 2);
-            Okut(p3, "EntryBarkodu", "8691234500101");
+            Okut(p3, "EntryBarkodu", Code39Barkod(f, "STK007")); // a Code 39 barcode finds its stock
             Bekle(() => Metin(p3, "EntryStokKodu") == "STK007" && Metin(p3, "Entry_Brm_Fiyat") == N(210.00m),
                 () => $"{Metin(p3, "EntryStokKodu")} {Metin(p3, "Entry_Brm_Fiyat")} " + string.Join(" / ", Phone.Alerts));
             Yaz(p3, "Entry_Miktar", "5");
@@ -192,7 +192,7 @@ namespace DranoTor.Tests
             Bas(p2, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
             // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
-            Okut(p2, "EntryBarkodu", "8691234500033");
+            Okut(p2, "EntryBarkodu", Code39Barkod(f, "STK002")); // a Code 39 barcode finds its stock
             Olmali(() => Metin(p2, "EntryStokKodu") == "STK002" && Metin(p2, "Entry_Brm_Fiyat") == N(85.00m));
             LotSec(md, p2, "MRC2609");
             Yaz(p2, "Entry_Miktar", "1");
@@ -285,7 +285,7 @@ namespace DranoTor.Tests
             Bas(p1, "Btnileri");
 
             var p2 = Acilan<Iade2>(md);
-            Okut(p2, "EntryBarkodu", "8691234500033");
+            Okut(p2, "EntryBarkodu", Code39Barkod(f, "STK002")); // a Code 39 barcode finds its stock
             var birim = Alan<Picker>(p2, "PckrBirim");
             Bekle(() => Metin(p2, "EntryStokKodu") == "STK002" && birim.Items.SequenceEqual(new[] { "ADET", "KOLI" }) && Metin(p2, "Entry_Brm_Fiyat") == "85,00",
                 () => $"{Metin(p2, "EntryStokKodu")} {Metin(p2, "Entry_Brm_Fiyat")} {string.Join(",", birim.Items)} {birim.SelectedIndex} "
@@ -327,19 +327,18 @@ namespace DranoTor.Tests
             Olmali(() => Metin(p, "EntryCariAdi") == "Anadolu Ticaret Ltd. Şti." && Metin(p, "EntryPlasiyer") == "Ahmet"
                 && !string.IsNullOrEmpty(Metin(p, "EntrySrmMerkezi")) && !string.IsNullOrEmpty(Metin(p, "EntryOdemePlani")));
             Bas(p, "Btn_temizle"); // clears the line's fields, not the order's customer, rep and centre
-            // a barcode the server does not know leaves no stock to add: Ekle says so
-            Okut(p, "Entry_kodu", "8691234500057");
-            Olmali(() => Metin(p, "EntryStokAdi") == "Nohut 1 kg");
+            // a barcode the server does not know leaves no stock to add: Ekle says so, and another unit can still be picked
+            Okut(p, "Entry_kodu", "8691234500019");
+            Olmali(() => Metin(p, "EntryStokAdi") == "Buğday Unu 1 kg");
             Okut(p, "Entry_kodu", "8690000000000");
             Sakin();
             Yaz(p, "Entry_Miktar", "2");
             Bas(p, "Btn_Ekle");
             Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
-            // a Code 39 barcode ("+" in it) finds its stock
-            f.Server.Tables.Write(() => { f.Server.Tables.Stok("STK003").Barkodlar.Add(new EkoServer.Rows.Barkod { Kodu = "NOHUT+1" }); return 0; });
+            Alan<Picker>(p, "PckrBirim").SelectedIndex = 1;
 
             // a 1% line, then an 8% one: each line's VAT is taken on its own amount
-            foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { ("NOHUT+1", "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
+            foreach (var (barkod, adi, fiyat, miktar, satir) in new[] { (Code39Barkod(f, "STK003"), "Nohut 1 kg", 70.00m, "4", 1), ("8691234500088", "Galeta Unu 500 g", 35.00m, "12", 2) })
             {
                 Okut(p, "Entry_kodu", barkod);
                 Olmali(() => Metin(p, "EntryStokAdi") == adi && Metin(p, "Entry_Brm_Fiyat") == N(fiyat));

@@ -105,7 +105,7 @@ namespace DranoTor.Tests
             // Temizle empties the slip and the list it shows
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
-            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, Code39Barkod(f, "STK003"), "Nohut 1 kg", "1"); // a Code 39 barcode finds its stock
             Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "Ankara Şube Depo"));
@@ -140,7 +140,7 @@ namespace DranoTor.Tests
             var page = SayfaAc<UretimDepo.SarfCikisi.Sarf2>(md, "MOBIL_DEPO", "MOBIL_DEPO_SarfCikisi");
             // Temizle empties the slip and the list it shows
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
-            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, Code39Barkod(f, "STK003"), "Nohut 1 kg", "1"); // a Code 39 barcode finds its stock
             Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnMasraf", "Liste_Masraf", r => ((SprModell)r).MasrafAdi == "Yemek Gideri");
@@ -194,7 +194,7 @@ namespace DranoTor.Tests
 
             // Temizle empties the slip and the list it shows
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
-            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, Code39Barkod(f, "STK003"), "Nohut 1 kg", "1"); // a Code 39 barcode finds its stock
             Temizle(page);
 
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
@@ -224,7 +224,7 @@ namespace DranoTor.Tests
             // Temizle empties the slip and the list it shows
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
-            SatirEkle(page, Nohut, "Nohut 1 kg", "1");
+            SatirEkle(page, Code39Barkod(f, "STK003"), "Nohut 1 kg", "1"); // a Code 39 barcode finds its stock
             Temizle(page);
             Sec(md, page, "BtnKaynakDepo", "Liste_Depo", r => Depo(r, "Merkez Depo"));
             Sec(md, page, "BtnHedefDepo", "Liste_Depo", r => Depo(r, "İzmir Şube Depo"));
@@ -302,6 +302,17 @@ namespace DranoTor.Tests
             Bas(page, "BtnRafEtiket");
             Olmali(() => Phone.SavedFiles.Count == kayitli + 1);
             Assert.Equal(2, PdfSharpCore.Pdf.IO.PdfReader.Open(Phone.SavedFiles.Last(), PdfSharpCore.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
+
+            // A Code 39 barcode finds its stock and goes to the server's print whole.
+            Bas(page, "Btn_temizle");
+            string code39 = Code39Barkod(f, "STK001");
+            Gir(page, "Entry_barkodu", code39);
+            Olmali(() => page.FindByName<Entry>("Entry_kodu").Text == "Buğday Unu 1 kg");
+            Yaz(page, "Entry_Miktar", "1");
+            Bas(page, "Btn_Ekle");
+            onceki = f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Count);
+            Bas(page, "Btn_BarkodYazdir");
+            Olmali(() => f.Server.Tables.Read(() => f.Server.Tables.EtiketBaskilari.Skip(onceki).Any(b => b.Barkod == code39)));
         }
 
         [Theory]
@@ -344,7 +355,7 @@ namespace DranoTor.Tests
             Olmali(() => Alan<Entry>(page, "EntryDepo").Text == "İzmir Şube Depo");
 
             Olmali(() => !Yukleniyor);
-            Gir(page, "EntryBarkodu", Nohut);
+            Gir(page, "EntryBarkodu", Code39Barkod(f, "STK003")); // a Code 39 barcode finds its stock
             Olmali(() => Alan<Entry>(page, "EntryStokAdi").Text == "Nohut 1 kg" && Alan<Picker>(page, "PckrBirim").SelectedIndex == 0 && !Yukleniyor);
             Yaz(page, "EntryMiktar", "12");
             Bas(page, "Btn_Ekle");
@@ -354,7 +365,7 @@ namespace DranoTor.Tests
             var satir = (Sayim)Satirlar(list)[0];
             Assert.Equal(("STK003", "Nohut 1 kg", 12.0, "ADET"), (satir.Kodu, satir.Adi, satir.Miktar, satir.Birim));
             var kayit = f.Server.Tables.Read(() => f.Server.Tables.Sayimlar.Single(s => s.Guid == satir.guid));
-            Assert.Equal((3, "STK003", 12.0, DateTime.Today.AddDays(-1)), (kayit.DepoNo, kayit.StokKodu, kayit.Miktar, kayit.Tarih));
+            Assert.Equal((3, "STK003", 12.0, DateTime.Today.AddDays(-1), Code39Barkod(f, "STK003")), (kayit.DepoNo, kayit.StokKodu, kayit.Miktar, kayit.Tarih, kayit.Barkodu));
             Assert.False(Alan<Entry>(page, "EntryDepo").IsEnabled);
 
             // A barcode the server does not know leaves no stock to count: Ekle says so.

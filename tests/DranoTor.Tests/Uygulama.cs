@@ -150,6 +150,14 @@ namespace DranoTor.Tests
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
 
+        /// <summary>Gives a stock, on the server, a Code 39 barcode (one with a "+" in it) and returns it.</summary>
+        public static string Code39Barkod(UygulamaFixture f, string stok) => f.Server.Tables.Write(() =>
+        {
+            var s = f.Server.Tables.Stok(stok);
+            if (!s.Barkodlar.Any(b => b.Kodu == stok + "+39")) s.Barkodlar.Add(new EkoServer.Rows.Barkod { Kodu = stok + "+39" });
+            return stok + "+39";
+        });
+
         /// <summary>Picks a lot from the lot list (its search box starts with the entry's "-") and waits to be back on the page.</summary>
         public static void LotSec(MasterDetail md, Page page, string partiKodu)
         {

@@ -148,7 +148,7 @@ namespace DranoTor.SatinAlma.PlansizMalKabul
                 HttpClient myHttpClient = new HttpClient();
 
                 myHttpClient.DefaultRequestHeaders.Add("User-Agent", "Mozilla");
-                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + ((ayarlar.First().LotNo != null && ayarlar.First().LotNo != "") == true ? ayarlar.First().LotNo : "0") + "&Barkod=" + Uri.EscapeDataString(Barkod ?? "") + "&StokPartiBarkod=" + i + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre + "";
+                string url = "http://" + Sifrele.DBTdecrypt(ayarlar.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(ayarlar.First().Port) + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu + "&LotNo=" + ((ayarlar.First().LotNo != null && ayarlar.First().LotNo != "") == true ? ayarlar.First().LotNo : "0") + "&Barkod=" + Barkod + "&StokPartiBarkod=" + i + "&user=" + ayarlar.First().login_kul_adi + "&sifre=" + ayarlar.First().login_sifre + "";
 
                 var content = await myHttpClient.GetStringAsync(url);
                 StokDetay = JsonConvert.DeserializeObject<StokDetay>(content);

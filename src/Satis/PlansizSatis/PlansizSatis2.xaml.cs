@@ -156,7 +156,7 @@ namespace DranoTor.Satis.PlansizSatis
                     "http://" + Sifrele.DBTdecrypt(veri1.First().VeriTabaniYolu) + ":" + Sifrele.DBTdecrypt(veri1.First().Port) 
                     + "/api/EkoYeni/StokGetirBarkodPartiStokKodunaGore/?StokKodu=" + StokKodu + "&PartiKodu=" + PartiKodu
                     + "&LotNo=" + ((veri1.First().LotNo != null && veri1.First().LotNo != "" ? veri1.First().LotNo : "0")) + "&Barkod="
-                    + Uri.EscapeDataString(Barkod ?? "") + "&StokPartiBarkod=" + StokPartiBarkodInt
+                    + Barkod + "&StokPartiBarkod=" + StokPartiBarkodInt
                     +"&user=" + veri1.First().login_kul_adi
                     + "&sifre=" + veri1.First().login_sifre;
                 string var2 = await client.GetStringAsync(url);
