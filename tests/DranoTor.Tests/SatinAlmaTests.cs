@@ -177,11 +177,7 @@ namespace DranoTor.Tests
             // a barcode the server does not know leaves no stock to add: Ekle says so
             Barkod(sayfa2, "8691234500088");
             Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK005", "EntryStokKodu");
-            Barkod(sayfa2, "8690000000000");
-            Sakin();
-            Yaz(sayfa2, "Entry_Miktar", "2");
-            Bas(sayfa2, "Btn_Ekle");
-            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+            BilinmeyenBarkodlaEkle(sayfa2, "EntryBarkodu");
             // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
             Barkod(sayfa2, Code39Barkod(f, "STK002")); // a Code 39 barcode finds its stock
             Bekle(sayfa2, () => Metin(sayfa2, "EntryStokKodu") == "STK002" && Metin(sayfa2, "Entry_Brm_Fiyat") == N(85), "EntryStokKodu", "Entry_Brm_Fiyat");

@@ -186,11 +186,7 @@ namespace DranoTor.Tests
             // a barcode the server does not know leaves no stock to add: Ekle says so
             Okut(p2, "EntryBarkodu", "8691234500088");
             Olmali(() => Metin(p2, "EntryStokKodu") == "STK005");
-            Okut(p2, "EntryBarkodu", "8690000000000");
-            Sakin();
-            Yaz(p2, "Entry_Miktar", "2");
-            Bas(p2, "Btn_Ekle");
-            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+            BilinmeyenBarkodlaEkle(p2, "EntryBarkodu");
             // the next stock scanned shows its own units and price; a lot chosen for its line is not carried to the stock after it
             Okut(p2, "EntryBarkodu", Code39Barkod(f, "STK002")); // a Code 39 barcode finds its stock
             Olmali(() => Metin(p2, "EntryStokKodu") == "STK002" && Metin(p2, "Entry_Brm_Fiyat") == N(85.00m));
@@ -330,11 +326,7 @@ namespace DranoTor.Tests
             // a barcode the server does not know leaves no stock to add: Ekle says so, and another unit can still be picked
             Okut(p, "Entry_kodu", "8691234500019");
             Olmali(() => Metin(p, "EntryStokAdi") == "Buğday Unu 1 kg");
-            Okut(p, "Entry_kodu", "8690000000000");
-            Sakin();
-            Yaz(p, "Entry_Miktar", "2");
-            Bas(p, "Btn_Ekle");
-            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+            BilinmeyenBarkodlaEkle(p, "Entry_kodu");
             Alan<Picker>(p, "PckrBirim").SelectedIndex = 1;
 
             // a 1% line, then an 8% one: each line's VAT is taken on its own amount

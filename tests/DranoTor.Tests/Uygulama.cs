@@ -150,6 +150,17 @@ namespace DranoTor.Tests
         public static void SatiraDokun(ListView list, object item) =>
             list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null);
 
+        /// <summary>Scans a barcode the server does not know (it answers null), types a quantity and presses Ekle: the page must say so.</summary>
+        public static void BilinmeyenBarkodlaEkle(Page page, string barkodKutusu)
+        {
+            Yaz(page, barkodKutusu, "8690000000000");
+            ((IEntryController)Alan<Entry>(page, barkodKutusu)).SendCompleted();
+            Sakin();
+            Yaz(page, "Entry_Miktar", "2");
+            Bas(page, "Btn_Ekle");
+            Phone.WaitForAlert(a => a.Message == "Lütfen Stok Seçiniz");
+        }
+
         /// <summary>Gives a stock, on the server, a Code 39 barcode (one with a "+" in it) and returns it.</summary>
         public static string Code39Barkod(UygulamaFixture f, string stok) => f.Server.Tables.Write(() =>
         {
